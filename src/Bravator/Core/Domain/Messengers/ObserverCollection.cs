@@ -1,0 +1,11 @@
+using Bravator.Core.Domain.Interfaces;
+
+namespace Bravator.Core.Domain.Messengers
+{
+    /// <summary>
+    /// Concrete form of BaseObserverCollection with no extra behaviour.
+    /// </summary>
+    public class ObserverCollection<T> : BaseObserverCollection<T> where T: IEntity
+    {
+    }
+}

@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Bravator.Core.Domain.Buffs.Data;
+using Bravator.Core.Domain.EventArguments;
+using Bravator.Core.Domain.Interfaces;
+using Bravator.Core.Domain.Messengers;
+using Bravator.Core.Domain.Messengers.MissionConsumers;
+using Bravator.Core.GameData;
+using Bravator.Core.GameData.Enums;
+using Bravator.Core.GameData.Models;
+using UnityEngine;
+namespace Bravator.Core.Domain.Plugins.BuildingPlugins
+{
+	public class BastionRevengePlugin : BaseEntity, IPlugin, IDisposable, IMissionEventConsumer<CastleAddedEventArgs>, IOnMissionCastlesUnitedConsumer
+	{
+		/// <summary>
+		/// Shared across instances; the first BuffCode loaded wins for all of them.
+		/// </summary>
+		private static BuffModel _buffModel;
+		private readonly ITileBuilding _building;
+		private readonly MissionMessenger _missionMessenger;
+		private readonly float _percentOfDamage;
+		public PluginType PluginType => PluginType.BastionRevenge;
+		public BastionRevengePlugin(PluginModel pluginModel,
+			ITileBuilding building,
+			MissionMessenger missionMessenger,
+			IGameDataManager gameDataManager)
+		{
+			_building = building;
+			_missionMessenger = missionMessenger;
+			_percentOfDamage = float.Parse(pluginModel.Settings["PercentOfDamage"], CultureInfo.InvariantCulture);
+			var buffCode = pluginModel.Settings["BuffCode"];
+			_buffModel = _buffModel ?? gameDataManager.Buffs.GetItem(buffCode);
+			// Stays subscribed to castle additions for its whole lifetime, so every added castle
+			// that contains this building gets a buff.
+			missionMessenger.Register(MissionEvent.CastleAdded, this);
+			missionMessenger.Register(this);
+		}
+		public void Consume(CastleAddedEventArgs eventArgs)
+		{
+			var castle = eventArgs.Castle;
+			if (castle.CastleParts.Any(x => x.Location == _building.Location))
+				AddBuff(castle);
+		}
+		public void OnMissionCastlesUnited(Castle newCastle, Guid[] castleIds)
+		{
+			if (newCastle.CastleParts.Any(x => x.Location == _building.Location))
+				AddBuff(newCastle);
+		}
+		private void AddBuff(Castle castle)
+		{
+			// Tower positions are captured at the time the buff is built, so towers added
+			// afterwards are not included.
+			var towerPositions = new HashSet<Vector2>();
+			foreach (var tower in castle.Towers)
+			{
+				towerPositions.Add(tower.Position);
+			}
+			var buffData = new BastionRevengeBuffData(_buffModel,
+				_building,
+				castle,
+				_percentOfDamage,
+				towerPositions);
+			castle.AddBuff(buffData);
+		}
+		protected override void Disposed()
+		{
+			base.Disposed();
+			// Both subscriptions are removed, since CastleAdded is never dropped earlier.
+			_missionMessenger.Remove(MissionEvent.CastleAdded, this);
+			_missionMessenger.Remove(this);
+		}
+	}
+}

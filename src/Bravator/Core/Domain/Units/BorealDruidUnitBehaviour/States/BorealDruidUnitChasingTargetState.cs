@@ -1,0 +1,45 @@
+using Bravator.Core.Domain.Interfaces;
+using Bravator.Core.Domain.Units.BaseStates;
+
+namespace Bravator.Core.Domain.Units.BorealDruidUnitBehaviour.States
+{
+    /// <summary>
+    /// Closes distance to a target and hands over once it is close enough to heal or to collect.
+    /// </summary>
+    public class BorealDruidUnitChasingTargetState : BaseChasingTargetState<ICampUnit, IBorealDruidUnitState>
+    {
+        private readonly BorealDruidUnitStateFactory _factory;
+
+        public BorealDruidUnitStateCode Code => BorealDruidUnitStateCode.ChasingTarget;
+
+        public BorealDruidUnitChasingTargetState(BorealDruidUnitStateContext context, BorealDruidUnitStateFactory factory) : base(context, factory)
+        {
+            _factory = factory;
+        }
+
+        protected override bool TryChangeStateOnTargetingTick(out IBorealDruidUnitState newState)
+        {
+            if (base.TryChangeStateOnTargetingTick(out newState))
+            {
+                return true;
+            }
+
+            // Heal range here is the unit's AttackRange attribute; the factory then picks standing
+            // or moving heal.
+            if (Entity.TargetType == TargetType.Heal && Entity.Distance <= ((IEntityWithAttributes)Entity).GetAttributeValue<float>(GameData.Enums.AttributeEnum.AttackRange))
+            {
+                newState = _factory.GetHealingStateBasedOnHealFollowRange();
+                return true;
+            }
+
+            // Uses the same 0.5 unit radius that keeps the collecting state alive.
+            if (Entity.TargetType == TargetType.Collectable && Entity.Distance < 0.5f)
+            {
+                newState = _factory.GetCollectingTreasureState();
+                return true;
+            }
+
+            return false;
+        }
+    }
+}

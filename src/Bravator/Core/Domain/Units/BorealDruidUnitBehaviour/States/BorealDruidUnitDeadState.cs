@@ -1,0 +1,20 @@
+using Bravator.Core.Domain.Interfaces;
+using Bravator.Core.Domain.Units.BaseStates;
+using UnityEngine;
+
+namespace Bravator.Core.Domain.Units.BorealDruidUnitBehaviour.States
+{
+    /// <summary>
+    /// Dead state; all behaviour comes from the base, and the druid does not move.
+    /// </summary>
+    public class BorealDruidUnitDeadState : BaseDeadState<ICampUnit, IBorealDruidUnitState>
+    {
+        public BorealDruidUnitStateCode Code => BorealDruidUnitStateCode.Dead;
+        public bool HasPath => false;
+        public Vector3 Direction => Vector3.zero;
+
+        public BorealDruidUnitDeadState(BorealDruidUnitStateContext context, BorealDruidUnitStateFactory factory) : base(context, factory)
+        {
+        }
+    }
+}

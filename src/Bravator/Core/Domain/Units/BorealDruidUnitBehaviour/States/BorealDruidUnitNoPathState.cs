@@ -1,0 +1,23 @@
+using Bravator.Core.Domain.Interfaces;
+using Bravator.Core.Domain.Interfaces.StateFactories;
+using Bravator.Core.Domain.Interfaces.States;
+using Bravator.Core.Domain.Units.BaseStates;
+using UnityEngine;
+
+namespace Bravator.Core.Domain.Units.BorealDruidUnitBehaviour.States
+{
+    /// <summary>
+    /// Used when no path exists; it relies on the base no-path state and takes the narrower context
+    /// and factory interfaces.
+    /// </summary>
+    public class BorealDruidUnitNoPathState : BaseWarriorNoPathState<ICampUnit, IBorealDruidUnitState>
+    {
+        public BorealDruidUnitStateCode Code => BorealDruidUnitStateCode.NoPath;
+        public bool HasPath => false;
+        public Vector3 Direction => Vector3.zero;
+
+        public BorealDruidUnitNoPathState(IBaseChasingStateContext<ICampUnit> context, IBaseNoPathStateFactory<IBorealDruidUnitState> factory) : base(context, factory)
+        {
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using Bravator.Core.Domain.Interfaces;
+using Bravator.Core.Domain.Units.BaseStates;
+using UnityEngine;
+
+namespace Bravator.Core.Domain.Units.BorealDruidUnitBehaviour.States
+{
+    /// <summary>
+    /// Stunned state; it does not move, and recovery is handled by the base state.
+    /// </summary>
+    public class BorealDruidUnitStunnedState : BaseStunnedState<ICampUnit, IBorealDruidUnitState>
+    {
+        public BorealDruidUnitStateCode Code => BorealDruidUnitStateCode.Stunned;
+        public bool HasPath => false;
+        public Vector3 Direction => Vector3.zero;
+
+        public BorealDruidUnitStunnedState(BorealDruidUnitStateContext context, BorealDruidUnitStateFactory factory) : base(context, factory)
+        {
+        }
+    }
+}

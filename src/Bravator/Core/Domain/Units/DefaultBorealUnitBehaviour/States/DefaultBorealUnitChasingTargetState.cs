@@ -1,0 +1,40 @@
+using Bravator.Core.Domain.Interfaces;
+using Bravator.Core.Domain.Units.BaseStates;
+
+namespace Bravator.Core.Domain.Units.DefaultBorealUnitBehaviour.States
+{
+    public class DefaultBorealUnitChasingTargetState : BaseChasingTargetState<ICampUnit, IDefaultBorealUnitState>, IDefaultBorealUnitState
+    {
+        private readonly DefaultBorealUnitStateFactory _factory;
+
+        public DefaultBorealUnitStateCode Code => DefaultBorealUnitStateCode.ChasingTarget;
+
+        public DefaultBorealUnitChasingTargetState(DefaultBorealUnitStateContext context, DefaultBorealUnitStateFactory factory)
+            : base(context, factory)
+        {
+            _factory = factory;
+        }
+
+        /// <summary>
+        /// Base transitions are checked first; the collectable check only adds a way out once the
+        /// unit is within 0.5 of the target.
+        /// </summary>
+        protected override bool TryChangeStateOnTargetingTick(out IDefaultBorealUnitState newState)
+        {
+            if (base.TryChangeStateOnTargetingTick(out newState))
+            {
+                return true;
+            }
+
+            // Same 0.5 threshold as the factory uses, so a unit arriving by chase enters
+            // collecting under the same rule as one found already close.
+            if (Entity.TargetType == TargetType.Collectable && Entity.Distance < 0.5f)
+            {
+                newState = _factory.GetCollectingTreasureState();
+                return true;
+            }
+
+            return false;
+        }
+    }
+}

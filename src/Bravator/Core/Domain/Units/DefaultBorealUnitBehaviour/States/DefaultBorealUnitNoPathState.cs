@@ -1,0 +1,25 @@
+using Bravator.Core.Domain.Interfaces;
+using Bravator.Core.Domain.Interfaces.StateFactories;
+using Bravator.Core.Domain.Interfaces.States;
+using Bravator.Core.Domain.States;
+using Bravator.Core.Domain.Units.BaseStates;
+using UnityEngine;
+
+namespace Bravator.Core.Domain.Units.DefaultBorealUnitBehaviour.States
+{
+    /// <summary>
+    /// Takes the base interfaces rather than the concrete context and factory, so the factory's
+    /// instances fit through those interfaces.
+    /// </summary>
+    public class DefaultBorealUnitNoPathState : BaseWarriorNoPathState<ICampUnit, IDefaultBorealUnitState>, IDefaultBorealUnitState
+    {
+        public DefaultBorealUnitStateCode Code => DefaultBorealUnitStateCode.NoPath;
+
+        public bool HasPath => false;
+        public Vector3 Direction => Vector3.zero;
+
+        public DefaultBorealUnitNoPathState(IBaseChasingStateContext<ICampUnit> context, IBaseNoPathStateFactory<IDefaultBorealUnitState> factory)
+            : base(context, factory)
+        { }
+    }
+}

@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+using System.Linq;
+using Bravator.Core.GameData.Enums;
+using Bravator.Core.GameData.Interfaces;
+using Bravator.Core.LocalizationData;
+
+namespace Bravator.Core.GameData.Models.DescriptionBuilders.Artifacts
+{
+    /// <summary>
+    /// Copies the cooldown and the gold amount from the plugin settings as raw strings.
+    /// </summary>
+    public static class ArtifactWoodenToysDescriptionBuilder
+    {
+        public static Dictionary<string, string> GetDescriptionParameters(ArtifactModel artifactModel, GameDataModel gameDataModel)
+        {
+            var parameters = new Dictionary<string, string>();
+            var plugin = gameDataModel.Plugins.Single(x => x.Code == artifactModel.Settings["PluginCode"]);
+            parameters.Add("<CooldownSec>", plugin.Settings["CooldownSec"]);
+            parameters.Add("<GoldAmount>", plugin.Settings["GoldAmount"]);
+            return parameters;
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using Bravator.Core.GameData.Models.DescriptionBuilders.Artifacts;
+using System.Linq;
+
+namespace Bravator.Core.GameData.Models.DescriptionBuilders.Cards
+{
+  /// <summary>
+  /// Card form of iron curtain; forwards to the artifact builder through ArtifactCode.
+  /// </summary>
+  public static class IronCurtainDescriptionBuilder
+  {
+    public static Dictionary<string, string> GetDescriptionParameters(CardModel cardModel, GameDataModel gameDataModel)
+    {
+      var artifactModel = gameDataModel.Artifacts.Single(x => x.Code == cardModel.ArtifactCode);
+      return ArtifactIronCurtainDescriptionBuilder.GetDescriptionParameters(artifactModel, gameDataModel);
+    }
+  }
+}

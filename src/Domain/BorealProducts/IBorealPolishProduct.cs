@@ -1,0 +1,10 @@
+namespace Orx.Core.Domain.BorealProducts
+{
+    /// <summary>
+    /// Product that grants a perk.
+    /// </summary>
+    public interface IBorealPolishProduct:IBorealProduct
+    {
+        Perk Perk { get; }
+    }
+}

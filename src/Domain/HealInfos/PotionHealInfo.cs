@@ -1,0 +1,26 @@
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.GameData.Enums;
+
+namespace Orx.Core.Domain.HealInfos
+{
+    /// <summary>
+    /// Heal from a potion: neutral element, zero rate and ranges, no area and no chaining.
+    /// </summary>
+    public class PotionHealInfo : BaseHealInfo, IHealInfo
+    {
+        public IHealSource HealSource { get; }
+        public HealType HealType => HealType.Potion;
+        public Element Element => Element.Neutral;
+        public float HealRpm => 0f;
+        public float HealRange => 0f;
+        public float AoeRange => 0f;
+        public bool IsAoe => false;
+
+        public int ChainCount => 0;
+
+        public PotionHealInfo(IHealSource borealUnit, int heal) : base(heal)
+        {
+            HealSource = borealUnit;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Orx.Core.Domain.Interfaces.Mediators
+{
+    /// <summary>
+    /// A damage effect reports its end and its disposal as two separate hooks.
+    /// </summary>
+    public interface IDamageEffectEventMediator : IBaseEntityEventsMediator
+    {
+        void EffectEnded();
+    }
+}

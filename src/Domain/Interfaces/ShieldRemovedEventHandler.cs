@@ -1,0 +1,9 @@
+using Orx.Core.Domain.Perks;
+
+namespace Orx.Core.Domain.Interfaces
+{
+    /// <summary>
+    /// Handler raised when a shield is removed.
+    /// </summary>
+    public delegate void ShieldRemovedEventHandler();
+}

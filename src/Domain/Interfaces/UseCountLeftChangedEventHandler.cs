@@ -1,0 +1,7 @@
+namespace Orx.Core.Domain.Interfaces
+{
+    /// <summary>
+    /// No arguments; read UseCountLeft again.
+    /// </summary>
+    public delegate void UseCountLeftChangedEventHandler();
+}

@@ -1,0 +1,10 @@
+namespace Orx.Core.Domain.Messengers.MissionConsumers
+{
+    public interface IOnMissionStatusUpdatedConsumer : IMissionConsumer
+    {
+        /// <summary>
+        /// Passes the updated status.
+        /// </summary>
+        void OnStatusUpdated(Status status);
+    }
+}

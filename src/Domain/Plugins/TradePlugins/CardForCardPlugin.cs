@@ -1,0 +1,61 @@
+using Orx.Core.Common.Extensions;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Services;
+using Orx.Core.GameData;
+using Orx.Core.Helpers;
+using System.Linq;
+
+namespace Orx.Core.Domain.Plugins.TradePlugins
+{
+    /// <summary>
+    /// Trades a card for a random card of the same gold price, with no counter and no limit on
+    /// uses.
+    /// </summary>
+    public class CardForCardPlugin : BaseEntity, ITradePlugin
+    {
+        private readonly IPlayerDeckService _playerDeckService;
+        private readonly IBuilding _building;
+
+        /// <summary>
+        /// Handlers are ignored because this plugin never shows a counter.
+        /// </summary>
+        public event System.EventHandler<EventArguments.CounterArgs> OnCounterChanged
+        {
+            add { }
+            remove { }
+        }
+
+        public int CounterMaxValue => 0;
+
+        public bool HasCounter => false;
+
+        public bool IsSkipExhaust => false;
+
+        public CardForCardPlugin(IBuilding entity, IPlayerDeckService playerDeckService)
+        {
+            _building = entity;
+            _playerDeckService = playerDeckService;
+        }
+
+        /// <summary>
+        /// Any card may be traded; the price match is checked only when picking the replacement.
+        /// </summary>
+        public bool CanTrade(MissionCard missionCard)
+        {
+            return true;
+        }
+
+        public void Trade(MissionCard missionCard)
+        {
+            // Cards with an X price are excluded and only an exact gold price match counts; if no
+            // card has that price, First throws.
+            var card = GameDataManager.Instance.Cards.Values.Where(x => !x.HasXPrice && x.Price == missionCard.PlayPrice.GoldPrice)
+                                                            .OrderByRandom(RandomHelper.TrueRnd)
+                                                            .First();
+
+            // The new card goes into the draw deck at the building's location; the traded card is
+            // not removed here.
+            _playerDeckService.AddCardToDrawDeck(card.Code, false, _building.Location);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Orx.Core.Domain.Services
+{
+    /// <summary>
+    /// Runs the tutorial for a mission once Start is called.
+    /// </summary>
+    public interface IMissionTutorialService
+    {
+        void Start();
+    }
+}

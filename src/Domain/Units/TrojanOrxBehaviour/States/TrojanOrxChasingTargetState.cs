@@ -1,0 +1,21 @@
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Interfaces.StateFactories;
+using Orx.Core.Domain.Interfaces.States;
+using Orx.Core.Domain.Units.BaseStates;
+using Orx.Core.Domain.Units.DefaultOrx;
+
+namespace Orx.Core.Domain.Units.TrojanOrxBehaviour.States
+{
+    /// <summary>
+    /// Target chasing comes entirely from the base state; this class only supplies the state code.
+    /// </summary>
+    public class TrojanOrxChasingTargetState : BaseChasingTargetState<IBaseOrxUnit, ITrojanOrxUnitState>, ITrojanOrxUnitState
+    {
+        public TrojanOrxUnitStateCode Code => TrojanOrxUnitStateCode.ChasingTarget;
+
+        public TrojanOrxChasingTargetState(TrojanOrxUnitStateContext context,
+            IBaseChasingTargetStateFactory<ITrojanOrxUnitState> factory) : base(context, factory)
+        {
+        }
+    }
+}

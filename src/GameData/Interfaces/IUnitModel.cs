@@ -1,0 +1,7 @@
+using Orx.Core.GameData.Models;
+
+namespace Orx.Core.GameData.Interfaces {
+    public interface IUnitModel : IEntityModel, IEntityModel<string>, IEntityWithAttributesModel, IModelWithPrecalculate {
+        string TitleTranslation { get; }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+namespace Orx.Core.LocalizationData
+{
+    [Serializable]
+    public class TranslationModel
+    {
+        public string Key { get; set; }
+        public string Value { get; set; }
+    }
+}
