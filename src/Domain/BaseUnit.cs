@@ -1,4 +1,3 @@
-using Orx.Core.Analytics;
 using Orx.Core.Common;
 using Orx.Core.Domain.Blocks;
 using Orx.Core.Domain.Buffs;
@@ -13,7 +12,6 @@ using Orx.Core.Domain.Messengers;
 using Orx.Core.Domain.Services;
 using Orx.Core.Domain.Transactions;
 using Orx.Core.Extensions;
-using Orx.Core.Factories;
 using Orx.Core.GameData;
 using Orx.Core.GameData.Enums;
 using Orx.Core.GameData.Interfaces;

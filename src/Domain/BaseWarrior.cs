@@ -8,7 +8,6 @@ using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Interfaces.Mediators;
 using Orx.Core.Domain.Messengers;
 using Orx.Core.Domain.Services;
-using Orx.Core.Domain.States;
 using Orx.Core.Domain.Units;
 using Orx.Core.GameData;
 using Orx.Core.GameData.Enums;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Orx.Core.GameData;
 using Orx.Core.GameData.Enums;
-using Orx.Core.GameData.Helpers;
 using Orx.Core.GameData.Models;
 
 namespace Orx.Core.Domain

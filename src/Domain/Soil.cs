@@ -13,8 +13,6 @@ using Orx.Core.GameData;
 using Orx.Core.GameData.Enums;
 using Orx.Core.GameData.Models;
 using Orx.Core.LocalizationData;
-using Orx.Core.UI.Images;
-using Orx.Core.UI.Infrastructure.Services;
 using UnityEngine;
 
 namespace Orx.Core.Domain

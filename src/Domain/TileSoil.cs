@@ -4,7 +4,6 @@ using Orx.Core.Domain.Extensions;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Messengers;
 using Orx.Core.Domain.Obstacles;
-using Orx.Core.Domain.Attributes;
 using Orx.Core.Extensions;
 using Orx.Core.GameData;
 using Orx.Core.GameData.Enums;

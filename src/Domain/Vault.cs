@@ -1,6 +1,5 @@
 using System;
 using Orx.Core.Common;
-using Orx.Core.Domain.Attributes;
 using Orx.Core.Domain.Blocks;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.EventArguments;

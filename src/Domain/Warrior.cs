@@ -5,17 +5,13 @@ using Orx.Core.Domain.Enums;
 using Orx.Core.Domain.EventArguments;
 using Orx.Core.Domain.Factories;
 using Orx.Core.Domain.Interfaces;
-using Orx.Core.Domain.Interfaces.Decks;
 using Orx.Core.Domain.Messengers;
-using Orx.Core.Domain.Modifiers;
-using Orx.Core.Domain.NetworkData;
 using Orx.Core.Domain.Observers;
 using Orx.Core.Domain.Services;
 using Orx.Core.GameData;
 using Orx.Core.GameData.Enums;
 using Orx.Core.GameData.Interfaces;
 using Orx.Core.GameData.Models;
-using Orx.Core.Utils.Logging;
 using SceneMain.Mediators;
 using System;
 

@@ -1,4 +1,4 @@
-namespace Enums
+namespace Orx.Core.Environments.Enums
 {
     public enum ApplicationEnvironmentType
     {

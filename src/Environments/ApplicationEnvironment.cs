@@ -1,4 +1,3 @@
-using Orx.Core.Environments.Enums;
 using UnityEngine;
 
 namespace Orx.Core.Environments

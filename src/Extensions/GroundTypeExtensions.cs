@@ -1,5 +1,5 @@
 using Orx.Core.Common.Extensions;
-using Orx.Core.Constants;
+using static Orx.Core.Constants;
 using Orx.Core.GameData.Enums;
 
 namespace Orx.Core.Extensions

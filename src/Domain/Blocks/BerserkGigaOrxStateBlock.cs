@@ -5,7 +5,6 @@ namespace Orx.Core.Domain.Blocks
     using Orx.Core.Domain.Services;
     using Orx.Core.Domain.Units;
     using Orx.Core.Domain.Units.BerserkGigaOrxBehavior;
-    using Orx.Core.Domain.Units.GigaOrxBehavior;
 
     /// <summary>
     /// State block for the berserk giga orx; it starts in the transformation state, not an initial

@@ -6,5 +6,6 @@ namespace Orx.Core.Domain.BorealProducts
     public interface IBorealPolishProduct:IBorealProduct
     {
         Perk Perk { get; }
+        string RequiredWeaponCode { get; }
     }
 }

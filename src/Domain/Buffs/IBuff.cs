@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Orx.Core.Domain.Buffs.BuffGroups;
 
 namespace Orx.Core.Domain.Buffs
 {

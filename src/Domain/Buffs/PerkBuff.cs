@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Orx.Core.Domain.EventArguments;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Services;
-using Orx.Core.Domain.Skills;
 
 namespace Orx.Core.Domain.Buffs
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Orx.Core.Common;
 using Orx.Core.Common.Extensions;
-using Orx.Core.Domain.Attributes;
 using Orx.Core.Domain.Blocks;
 using Orx.Core.Domain.Buffs;
 using Orx.Core.Domain.Camps.Data;
@@ -13,14 +12,9 @@ using Orx.Core.Domain.EventArguments;
 using Orx.Core.Domain.Factories;
 using Orx.Core.Domain.Helpers;
 using Orx.Core.Domain.Interfaces;
-using Orx.Core.Domain.Landscapes.Tile;
-using Orx.Core.Domain.Loggers;
-using Orx.Core.Domain.Maps.Cell;
 using Orx.Core.Domain.Messengers;
 using Orx.Core.Domain.Services;
 using Orx.Core.Domain.Transactions;
-using Orx.Core.Domain.Transactions.Buff;
-using Orx.Core.Domain.Transactions.Camp;
 using Orx.Core.GameData;
 using Orx.Core.GameData.Enums;
 using Orx.Core.GameData.Models;
@@ -28,15 +22,6 @@ using UnityEngine.Pool;
 
 namespace Orx.Core.Domain.Camps
 {
-    public interface IWarriorCamp : ICamp, IEntityWithPerks, ISpellTarget, IElementProvider, IEntityWithBuffs
-    {
-        /// <summary>
-        /// Takes range in cells and combineRatio as a percentage; Union divides it by 100 after
-        /// adding the zone bonus.
-        /// </summary>
-        public void Union(int range, float combineRatio);
-    }
-
     /// <summary>
     /// Доступен создания лагеря с одним и множеством воинов
     /// </summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Orx.Core.Common;
 using Orx.Core.Common.Extensions;
-using Orx.Core.Common.Pathfinding;
 using Orx.Core.Domain.Blocks;
 using Orx.Core.Domain.Camps.Data;
 using Orx.Core.Domain.EventArguments;
@@ -12,18 +11,11 @@ using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Messengers;
 using Orx.Core.Domain.Units;
 using Orx.Core.GameData.Enums;
-using Orx.Core.GameData.GameDataManagers.UnitGameData;
 using Orx.Core.GameData.Models;
 using UnityEngine;
 
 namespace Orx.Core.Domain.Camps
 {
-    public interface IBorealCamp: ICamp
-    {
-        public IBorealUnit Unit { get; }
-        ITileBuilding BorealBuilding { get; }
-
-    }
     /// <summary>
     /// A camp that holds one unit next to a building and stays where the building is.
     /// </summary>

@@ -9,7 +9,7 @@ namespace Orx.Core.Domain.Camps
     /// </summary>
     public interface IWarriorCamp : IMovableCamp, IEntityWithRunes, IEntityWithPerks, IEntityWithAttributes,
         IDomainEntity, IEntityWithElement, IEntityToCombine, IDynamicAntiFog, IAntiFog, IMotivationRecipient,
-        IEntityWithBuffs, IRestorable
+        IEntityWithBuffs, IRestorable, ICamp, ISpellTarget, IElementProvider
     {
         ISquad Squad { get; }
         List<ICampUnit> Units { get; }
@@ -46,5 +46,11 @@ namespace Orx.Core.Domain.Camps
         /// Asks for destruction rather than destroying right away.
         /// </summary>
         void RequestDestroy();
+
+        /// <summary>
+        /// Takes range in cells and combineRatio as a percentage; Union divides it by 100 after
+        /// adding the zone bonus.
+        /// </summary>
+        public void Union(int range, float combineRatio);
     }
 }

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Orx.Core.Common;
-using Orx.Core.Common.Dijkstra;
-using Orx.Core.Common.DijkstraTree;
 using Orx.Core.Common.Extensions;
 using Orx.Core.Domain.Blocks;
 using Orx.Core.Domain.Factories;

@@ -19,13 +19,10 @@ using Orx.Core.GameData.Models;
 using System;
 using Orx.Core.Common;
 using UnityEngine;
-using Orx.Core.Domain.Units.OrxAffectBehaviour.Boss;
 using Orx.Core.Domain.Units.BossWizdomiac;
 using Orx.Core.Domain.Units.BossBrutalkh;
 using Orx.Core.Domain.Units.BossTrixturgh;
 using Orx.Core.Domain.Units.BossFinal;
-using Orx.Core.Domain.Units.Warriors;
-using Orx.Core.Domain.Environments.Modules;
 
 namespace Orx.Core.Domain.Factories
 {

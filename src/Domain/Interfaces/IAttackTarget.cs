@@ -2,7 +2,6 @@ using Orx.Core.Domain.Blocks;
 using Orx.Core.Domain.Buffs;
 using Orx.Core.Domain.Enums;
 using Orx.Core.Domain.EventArguments;
-using Orx.Core.Domain.Weapons;
 using UnityEngine;
 
 namespace Orx.Core.Domain.Interfaces

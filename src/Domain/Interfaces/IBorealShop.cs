@@ -1,6 +1,4 @@
 using Orx.Core.Domain.BorealProducts;
-using Orx.Core.Domain.Purchase.Shop;
-using Orx.Core.Domain.Weapons;
 using Orx.Core.GameData.Enums;
 
 namespace Orx.Core.Domain.Interfaces

@@ -1,6 +1,5 @@
 using System;
 using Orx.Core.Domain.BorealProducts;
-using Orx.Core.Domain.Sound;
 using Orx.Core.GameData.Enums;
 
 namespace Orx.Core.Domain.Interfaces

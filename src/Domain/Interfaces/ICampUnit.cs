@@ -1,6 +1,5 @@
 using Orx.Core.Common;
 using Orx.Core.Domain.Camps;
-using Orx.Core.GameData.Messages;
 using UnityEngine;
 
 namespace Orx.Core.Domain.Interfaces

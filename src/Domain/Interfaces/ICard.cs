@@ -1,7 +1,6 @@
 using Orx.Core.Domain.Camps.Data;
 using Orx.Core.Domain.Cards;
 using Orx.Core.GameData.Enums;
-using Orx.Core.GameData.Messages;
 
 namespace Orx.Core.Domain.Interfaces
 {

@@ -1,8 +1,6 @@
 using System;
 using Orx.Core.Domain.EventArguments;
-using Orx.Core.Domain.Rewards.RewardComponents;
 using Orx.Core.GameData.Enums;
-using Orx.Core.Tags;
 
 namespace Orx.Core.Domain.Interfaces
 {

@@ -1,5 +1,4 @@
 using Orx.Core.Common;
-using Orx.Core.Domain.Weapons;
 using Orx.Core.GameData.Enums;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System;
 using Orx.Core.Domain.EventArguments;
-using Orx.Core.Domain.Weapons;
 using Orx.Core.GameData.Enums;
 
 namespace Orx.Core.Domain.Interfaces

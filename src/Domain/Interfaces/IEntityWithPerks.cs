@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Orx.Core.Domain.Perks;
 
 namespace Orx.Core.Domain.Interfaces
 {

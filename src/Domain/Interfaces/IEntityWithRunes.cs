@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Orx.Core.Data;
-using Orx.Core.Domain.Perks;
 
 namespace Orx.Core.Domain.Interfaces
 {

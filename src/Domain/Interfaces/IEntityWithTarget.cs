@@ -1,5 +1,4 @@
 using System;
-using Orx.Core.Tags;
 
 namespace Orx.Core.Domain.Interfaces
 {

@@ -1,4 +1,3 @@
-using Orx.Core.Domain.Weapons;
 using Orx.Core.GameData.Enums;
 
 namespace Orx.Core.Domain.Interfaces

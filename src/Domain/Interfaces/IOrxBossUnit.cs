@@ -1,17 +1,12 @@
 using System;
 using Orx.Core.Common;
 using Orx.Core.Domain.Buffs;
-using Orx.Core.Domain.Config;
 using Orx.Core.Domain.Contracts;
 using Orx.Core.Domain.EventArguments;
-using Orx.Core.Domain.Perks;
-using Orx.Core.Domain.Sound;
 using Orx.Core.Domain.Units;
 using Orx.Core.Domain.Units.BaseBoss;
 using Orx.Core.Domain.Units.BaseBoss.States;
-using Orx.Core.Domain.Units.BaseBoss.Tubelings;
 using UnityEngine;
-using Random = UnityEngine.Random;
 
 namespace Orx.Core.Domain.Interfaces
 {

@@ -2,8 +2,6 @@ using Orx.Core.Common;
 using Orx.Core.Domain.EventArguments;
 using Orx.Core.Domain.Units.BaseBoss;
 using Orx.Core.Domain.Units.BaseBoss.States;
-using Orx.Core.Domain.Units.BaseBoss.Tubelings;
-using Orx.Core.Domain.Weapons;
 using Orx.Core.GameData.Interfaces;
 using UnityEngine;
 

@@ -20,3 +20,14 @@ namespace Orx.Core.Domain.Interfaces
         void DamagingTick(float gameSpeed, float deltaTime);
     }
 }
+
+namespace Orx.Core.Domain.Interfaces
+{
+    /// <summary>
+    /// State with a code; TCode is covariant so a specific state fits a general one.
+    /// </summary>
+    public interface IState<out TCode> : IState where TCode : Enum
+    {
+        TCode Code { get;  }
+    }
+}

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Orx.Core.Common;
 using Orx.Core.Domain.Enums;
-using Orx.Core.Domain.HealthSystem;
 using Orx.Core.GameData.Interfaces;
 
 namespace Orx.Core.Domain.Interfaces

@@ -1,4 +1,3 @@
-using Orx.Core.Domain.Pets;
 using Orx.Core.GameData.Enums;
 using Orx.Core.GameData.Interfaces;
 

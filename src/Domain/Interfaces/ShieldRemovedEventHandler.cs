@@ -1,4 +1,3 @@
-using Orx.Core.Domain.Perks;
 
 namespace Orx.Core.Domain.Interfaces
 {

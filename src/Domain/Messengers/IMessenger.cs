@@ -1,5 +1,4 @@
 using System;
-using Orx.Core.Domain.Events;
 
 namespace Orx.Core.Domain.Messengers
 {

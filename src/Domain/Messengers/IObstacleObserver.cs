@@ -3,7 +3,6 @@ using Orx.Core.Common;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Units;
 using Orx.Core.Domain.Buildings;
-using Orx.Core.Domain.Mediators.Buildings;
 
 namespace Orx.Core.Domain.Messengers
 {

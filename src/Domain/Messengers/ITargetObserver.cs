@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Orx.Core.Common;
 using Orx.Core.Domain.Buildings;
 using Orx.Core.Domain.Interfaces;
-using Orx.Core.Domain.Mediators.Buildings;
 using Orx.Core.Domain.Units;
 using Orx.Core.GameData.Enums;
 using UnityEngine;

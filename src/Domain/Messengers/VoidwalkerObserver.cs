@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Orx.Core.Domain.Entities;
 using Orx.Core.Domain.EventArguments;
 using Orx.Core.Domain.Helpers;
 using Orx.Core.Domain.Interfaces;

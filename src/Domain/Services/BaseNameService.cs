@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Orx.Core.Common.Extensions;
 using Orx.Core.LocalizationData;
-using Orx.Core.Utils.ExtensionMethods;
 
 namespace Orx.Core.Domain.Services
 {

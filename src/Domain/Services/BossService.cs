@@ -4,7 +4,6 @@ using System.Linq;
 using Orx.Core.Common;
 using Orx.Core.Common.Extensions;
 using Orx.Core.Common.Helpers;
-using Orx.Core.Domain.Buildings.PortalBuilding;
 using Orx.Core.Domain.Buildings.TowerBuilding;
 using Orx.Core.Domain.Camps;
 using Orx.Core.Domain.Enums;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Orx.Core.Common.Helpers;
-using Orx.Core.Domain.Buildings.PortalBuilding;
 using Orx.Core.Domain.Buildings.TowerBuilding;
 using Orx.Core.Domain.Camps;
 using Orx.Core.Domain.Enums;

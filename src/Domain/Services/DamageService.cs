@@ -5,7 +5,6 @@ using Orx.Core.Domain.EventArguments;
 using Orx.Core.Domain.Factories;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Messengers;
-using Orx.Core.EditorInfo;
 using Orx.Core.GameData;
 using Orx.Core.GameData.Enums;
 using UnityEngine;

@@ -1,11 +1,9 @@
 using JetBrains.Annotations;
 using Orx.Core.Common;
-using Orx.Core.Common.Interfaces;
 using Orx.Core.Domain.EventArguments;
 using Orx.Core.Domain.Messengers;
 using Orx.Core.Domain.Messengers.MissionConsumers;
 using Orx.Core.Domain.Observers;
-using Orx.Core.Domain.Observers.TickConsumers;
 using Orx.Core.GameData;
 using Orx.Core.GameData.Enums;
 using System;

@@ -3,16 +3,11 @@ using System.Collections.Generic;
 using Orx.Core.Common;
 using Orx.Core.Domain.BorealProducts;
 using Orx.Core.Domain.Buildings;
-using Orx.Core.Domain.Entities;
 using Orx.Core.Domain.Enums;
-using Orx.Core.Domain.Events;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Messengers;
-using Orx.Core.Domain.Mission;
 using Orx.Core.GameData.Enums;
 using Orx.Core.GameData.Models;
-using Orx.Core.Domain.Location;
-using Orx.Core.Domain.Triggers;
 using Orx.Core.Domain.Units;
 
 namespace Orx.Core.Domain.Services

@@ -1,4 +1,3 @@
-using Orx.Core.Domain.Buildings.PortalBuilding;
 using Orx.Core.Domain.EventArguments;
 using Orx.Core.Domain.Helpers;
 using Orx.Core.Domain.InGameEventParameters;

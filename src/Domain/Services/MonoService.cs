@@ -1,4 +1,3 @@
-using Orx.Core.Domain.Buildings.BaseClasses;
 using Orx.Core.Domain.Buildings.TowerBuilding;
 using Orx.Core.Domain.EventArguments;
 using Orx.Core.Domain.Interfaces;

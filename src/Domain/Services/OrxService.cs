@@ -12,7 +12,6 @@ using Orx.Core.Domain.Units;
 using Orx.Core.GameData;
 using Orx.Core.GameData.Enums;
 using Orx.Core.GameData.Models;
-using Orx.Core.Persists.Models;
 using Orx.Core.Utils;
 using System;
 using System.Collections.Generic;

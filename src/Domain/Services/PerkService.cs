@@ -6,16 +6,9 @@ using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Messengers;
 using Orx.Core.Domain.Services;
 using Orx.Core.Domain.Spells;
-using Orx.Core.Domain.Spells.Enums; 
-using Orx.Core.Domain.Spells.Perks;
-using Orx.Core.Domain.Spells.Perks.Instantaneous;
-using Orx.Core.Domain.Spells.Perks.OneTickPerMission;
-using Orx.Core.Domain.SpellTargets;
-using Orx.Core.Domain.SpellTargets.Enums;
 using Orx.Core.GameData;
 using Orx.Core.GameData.Enums;
 using Orx.Core.GameData.Models;
-using Orx.Core.GameData.Models.Abilities; 
 
 namespace Orx.Core.Domain.Services
 {

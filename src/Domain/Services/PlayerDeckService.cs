@@ -14,15 +14,10 @@ using Orx.Core.Domain.Extensions;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Services; 
 using Orx.Core.Domain.Spells;
-using Orx.Core.Domain.Spells.Perks;
-using Orx.Core.Domain.Spells.Perks.Instantaneous;
-using Orx.Core.Domain.Spells.Perks.OneTickPerMission;
-using Orx.Core.Domain.SpellTargets;
 using Orx.Core.GameData;
 using Orx.Core.GameData.Enums;
 using EnchantCode = Orx.Core.GameData.Enums.EnchantCode;
 using CardType = Orx.Core.GameData.Enums.CardType;
-using Orx.Core.GameData.Models.Abilities;
 
 namespace Orx.Core.Domain.Services
 {

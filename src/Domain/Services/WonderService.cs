@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Orx.Core.Domain.Abstracts;
 using Orx.Core.Common;
 using Orx.Core.Common.Extensions;
 using Orx.Core.Domain.Environments;
@@ -11,7 +10,6 @@ using Orx.Core.Domain.Factories;
 using Orx.Core.Domain.Helpers;
 using Orx.Core.Domain.Messengers;
 using Orx.Core.Domain.Wonders;
-using Orx.Core.EditorInfo;
 using Orx.Core.GameData;
 using Orx.Core.GameData.Enums;
 using Orx.Core.GameData.Interfaces;

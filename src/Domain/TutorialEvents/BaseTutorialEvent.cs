@@ -1,4 +1,3 @@
-using Orx.Core.Domain.Entity;
 using Orx.Core.Domain.EventArguments;
 using Orx.Core.Domain.Messengers;
 using Orx.Core.GameData.Enums;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Orx.Core.Domain;
 using Orx.Core.Domain.Camps;
-using Orx.Core.Domain.Camps.Clan;
 using Orx.Core.Domain.Factories;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Messengers;

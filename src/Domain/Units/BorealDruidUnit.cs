@@ -1,6 +1,5 @@
 using Orx.Core.Common;
 using Orx.Core.Domain.Camps;
-using Orx.Core.Domain.GameEvents;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Interfaces.Mediators;
 using Orx.Core.Domain.Messengers;

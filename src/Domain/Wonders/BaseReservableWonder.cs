@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Orx.Core.Common;
-using Orx.Core.Domain.Attributes;
 using Orx.Core.Domain.Blocks;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Messengers;

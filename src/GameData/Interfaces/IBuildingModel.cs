@@ -31,3 +31,12 @@ namespace Orx.Core.GameData.Interfaces {
         bool IsHoliday { get; }
     }
 }
+
+namespace Orx.Core.GameData.Interfaces {
+    /// <summary>
+    /// Adds a typed code and its own localization cache reset to the base building model.
+    /// </summary>
+    public interface IBuildingModel<T> : IEntityModel<T>, IBuildingModel {
+        void ResetLocalizationCache(GameDataModel gameDataModel);
+    }
+}

@@ -3,7 +3,7 @@ using Orx.Core.GameData.Enums;
 using Orx.Core.GameData.Interfaces;
 using Orx.Core.GameData.Models;
 
-namespace Orx.Core.GameData.Orx
+namespace Orx.Core.Domain.Camps.Data
 {
     /// <summary>
     /// Unit data for an illusion copy. Everything comes from the template except health, size and

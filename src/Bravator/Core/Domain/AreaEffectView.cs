@@ -1,11 +1,10 @@
-using Bravator.Core.Common;
-using Bravator.Core.Domain.BuildingEffects;
-using Bravator.Core.Domain.Camps;
+using Orx.Core.Common;
+using Orx.Core.Domain.Camps;
 using System;
 using System.Collections.Generic;
-using Bravator.Core.Domain.Enums;
+using Orx.Core.Domain.Enums;
 
-namespace Bravator.Core.Domain
+namespace Orx.Core.Domain
 {
     /// <summary>
     /// Представление области, в рамках которой одна или несколько функций расширяют определённое действие

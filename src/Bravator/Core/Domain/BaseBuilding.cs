@@ -1,18 +1,16 @@
-using Bravator.Core.Domain.Blocks;
-using Bravator.Core.Domain.EventArguments;
-using Bravator.Core.Domain.Enums;
-using Bravator.Core.Domain.Interfaces.Consumers;
-using Bravator.Core.Domain.Interfaces.Mediators;
-using Bravator.Core.Domain.Interfaces.Providers;
-using Bravator.Core.Domain.Messengers;
-using Bravator.Core.Domain.Services;
-using Bravator.Core.GameData;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.GameData.Interfaces;
-using Bravator.Core.LocalizationData;
+using Orx.Core.Domain.Blocks;
+using Orx.Core.Domain.EventArguments;
+using Orx.Core.Domain.Enums;
+using Orx.Core.Domain.Interfaces.Mediators;
+using Orx.Core.Domain.Messengers;
+using Orx.Core.Domain.Services;
+using Orx.Core.GameData;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Interfaces;
+using Orx.Core.LocalizationData;
 using System;
 
-namespace Bravator.Core.Domain
+namespace Orx.Core.Domain
 {
     /// <summary>
     /// Базовый класс для здания

@@ -1,22 +1,22 @@
-using Bravator.Core.Common.Helpers;
-using Bravator.Core.Domain.Blocks;
-using Bravator.Core.Domain.Buffs;
-using Bravator.Core.Domain.Enums;
-using Bravator.Core.Domain.EventArguments;
-using Bravator.Core.Domain.HealInfos;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Interfaces.Mediators;
-using Bravator.Core.Domain.Messengers;
-using Bravator.Core.Domain.Services;
-using Bravator.Core.Domain.Units;
-using Bravator.Core.GameData;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.GameData.Models;
-using Bravator.Core.Helpers;
+using Orx.Core.Common.Helpers;
+using Orx.Core.Domain.Blocks;
+using Orx.Core.Domain.Buffs;
+using Orx.Core.Domain.Enums;
+using Orx.Core.Domain.EventArguments;
+using Orx.Core.Domain.HealInfos;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Interfaces.Mediators;
+using Orx.Core.Domain.Messengers;
+using Orx.Core.Domain.Services;
+using Orx.Core.Domain.Units;
+using Orx.Core.GameData;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Models;
+using Orx.Core.Helpers;
 using System;
 using System.Collections.Generic;
 
-namespace Bravator.Core.Domain
+namespace Orx.Core.Domain
 {
     /// <summary>
     /// Base for units that have attributes and hit points. It caches attribute values in fields,

@@ -1,5 +1,3 @@
-using Orx.Core.Domain.Blocks.ColliderBlocks.ColliderHandler;
-using Orx.Core.Domain.Blocks.ColliderBlocks.ColliderHandlerFactory;
 using Orx.Core.Domain.Interfaces;
 
 namespace Orx.Core.Domain.Blocks.ColliderBlocks

@@ -1,7 +1,6 @@
 using Orx.Core.Domain.Cards;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Messengers;
-using Orx.Core.Domain.Procedures.Context;
 using Orx.Core.Domain.Repositories;
 using Orx.Core.GameData.Enums;
 

@@ -1,5 +1,4 @@
 using Orx.Core.Domain.Pathfinding.FlowFields;
-using Orx.Core.Domain.Location;
 using Orx.Core.Domain.Services;
 
 namespace Orx.Core.Domain.Interfaces.States

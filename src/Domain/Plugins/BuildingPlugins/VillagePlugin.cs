@@ -2,8 +2,6 @@ using System;
 using System.Globalization;
 using System.Linq;
 using Orx.Core.Common;
-using Orx.Core.Configs;
-using Orx.Core.Domain.DataStorageWrappers;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.EventArguments;
 using Orx.Core.Domain.Interfaces;

@@ -5,7 +5,6 @@ using Orx.Core.Domain.Contracts;
 using Orx.Core.Domain.Enums;
 using Orx.Core.Domain.Units;
 using Orx.Core.GameData.Enums;
-using Orx.Core.Utils.ExtensionMethods;
 using UnityEngine;
 
 namespace Orx.Core.Domain.Transactions.Alarms

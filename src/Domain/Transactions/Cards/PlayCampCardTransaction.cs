@@ -5,7 +5,6 @@ using Orx.Core.Domain.Messengers;
 using Orx.Core.Domain.Transactions.Camps;
 using Orx.Core.Domain.Transactions.Spells;
 using Orx.Core.GameData.Enums;
-using Orx.Core.Utils.ExtensionMethods;
 
 namespace Orx.Core.Domain.Transactions.Cards
 {

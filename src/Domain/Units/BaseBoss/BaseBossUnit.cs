@@ -1,7 +1,5 @@
 using Orx.Core.Common;
 using Orx.Core.Domain.Buffs;
-using Orx.Core.Domain.Commands;
-using Orx.Core.Domain.Entity;
 using Orx.Core.Domain.EventArguments;
 using Orx.Core.Domain.Factories;
 using Orx.Core.Domain.Interfaces;

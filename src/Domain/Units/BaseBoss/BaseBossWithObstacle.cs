@@ -1,6 +1,5 @@
 using Orx.Core.Common;
 using Orx.Core.Common.Extensions;
-using Orx.Core.Domain.Entity;
 using Orx.Core.Domain.Factories;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Messengers;

@@ -3,7 +3,6 @@ using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Messengers;
 using Orx.Core.Domain.Services;
 using Orx.Core.Domain.Units.BossFinal;
-using Orx.Core.Domain.Units.Squads;
 using Orx.Core.GameData;
 using Orx.Core.GameData.Interfaces;
 

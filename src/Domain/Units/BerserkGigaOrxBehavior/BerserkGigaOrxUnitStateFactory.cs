@@ -1,7 +1,6 @@
 using Orx.Core.Domain.Interfaces.StateFactories;
 using Orx.Core.Domain.Interfaces.States;
 using Orx.Core.Domain.Units.BerserkGigaOrxBehavior.States;
-using Orx.Core.Domain.Units.GigaOrxBehavior;
 using Orx.Core.GameData.Enums;
 
 namespace Orx.Core.Domain.Units.BerserkGigaOrxBehavior

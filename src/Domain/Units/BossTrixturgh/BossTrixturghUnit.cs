@@ -9,7 +9,6 @@ using Orx.Core.GameData.Interfaces;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Common;
 using UnityEngine;
-using Orx.Core.Domain.Model;
 using Orx.Core.Domain.EventArguments;
 using Orx.Core.Domain.Enums;
 using Orx.Core.Domain.Units.BossTrixturgh.States;

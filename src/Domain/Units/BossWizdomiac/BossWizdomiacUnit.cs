@@ -2,7 +2,6 @@ using Orx.Core.Common;
 using System.Linq;
 using UnityEngine;
 using Orx.Core.Domain.EventArguments;
-using Orx.Core.Domain.Model;
 using Orx.Core.Domain.Services;
 using Orx.Core.Domain.Units.BaseBoss;
 using Orx.Core.Domain.Messengers;

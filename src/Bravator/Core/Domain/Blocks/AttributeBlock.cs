@@ -1,16 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Bravator.Core.Common.Extensions;
-using Bravator.Core.Domain.EntityAttributes;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.GameData;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.GameData.Models;
-using Bravator.Core.Utils;
+using Orx.Core.Common.Extensions;
+using Orx.Core.Domain.EntityAttributes;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.GameData;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Models;
+using Orx.Core.Utils;
 using UnityEngine.Pool;
 
-namespace Bravator.Core.Domain.Blocks
+namespace Orx.Core.Domain.Blocks
 {
     /// <summary>
     /// This clsss is used by Enity like objects as it handles its list of supported attributes

@@ -3,18 +3,18 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using global::Bravator.Core.Domain.Buffs;
-using global::Bravator.Core.Domain.EventArguments;
-using global::Bravator.Core.Domain.Factories;
-using global::Bravator.Core.Domain.Interfaces;
-using global::Bravator.Core.Domain.Messengers;
-using global::Bravator.Core.Domain.Services;
-using global::Bravator.Core.GameData;
-using global::Bravator.Core.GameData.Enums;
+using global::Orx.Core.Domain.Buffs;
+using global::Orx.Core.Domain.EventArguments;
+using global::Orx.Core.Domain.Factories;
+using global::Orx.Core.Domain.Interfaces;
+using global::Orx.Core.Domain.Messengers;
+using global::Orx.Core.Domain.Services;
+using global::Orx.Core.GameData;
+using global::Orx.Core.GameData.Enums;
 
 #endregion
 
-namespace Bravator.Core.Domain.Blocks
+namespace Orx.Core.Domain.Blocks
 {
     /// <summary>
     /// Holds the timed buffs on one entity and decides, per stack mode, whether a new buff is

@@ -1,11 +1,11 @@
 using System;
 using JetBrains.Annotations;
-using Bravator.Core.Domain.EventArguments;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Messengers;
-using Bravator.Core.GameData.Enums;
+using Orx.Core.Domain.EventArguments;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Messengers;
+using Orx.Core.GameData.Enums;
 
-namespace Bravator.Core.Domain.Blocks
+namespace Orx.Core.Domain.Blocks
 {
     /// <summary>
     /// Reports this entity's element to the mission. Neutral is never announced, so every

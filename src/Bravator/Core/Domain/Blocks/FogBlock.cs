@@ -1,13 +1,13 @@
 using System;
 using System.Linq;
 using JetBrains.Annotations;
-using Bravator.Core.Common;
-using Bravator.Core.Domain.EventArguments;
-using Bravator.Core.Domain.Messengers;
-using Bravator.Core.Domain.Services;
+using Orx.Core.Common;
+using Orx.Core.Domain.EventArguments;
+using Orx.Core.Domain.Messengers;
+using Orx.Core.Domain.Services;
 using SceneMain.Mediators;
 
-namespace Bravator.Core.Domain.Blocks
+namespace Orx.Core.Domain.Blocks
 {
     /// <summary>
     /// Tracks whether any of the entity's locations is fogged. It follows the mission's fog and

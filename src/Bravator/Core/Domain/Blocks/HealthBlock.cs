@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using global::Bravator.Core.Domain.Enums;
-using global::Bravator.Core.Domain.Interfaces;
+using global::Orx.Core.Domain.Enums;
+using global::Orx.Core.Domain.Interfaces;
 
-namespace Bravator.Core.Domain.Blocks
+namespace Orx.Core.Domain.Blocks
 {
     /// <summary>
     /// Aggregate health view over a squad; every query re-enumerates the source, so it reflects the

@@ -1,10 +1,10 @@
 using JetBrains.Annotations;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Observers;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.GameData.Models;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Observers;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Models;
 
-namespace Bravator.Core.Domain.Blocks
+namespace Orx.Core.Domain.Blocks
 {
     /// <summary>
     /// Keeps a copy of a perk whose flat and percent upgrades grow with the number of neuro

@@ -1,21 +1,14 @@
 using System;
 using System.Collections.Generic;
-using Bravator.Core.Common;
-using Bravator.Core.Common.Extensions;
-using Bravator.Core.Domain.EventArguments;
-using Bravator.Core.Domain.Helpers;
-using Bravator.Core.Domain.Interfaces;
+using Orx.Core.Common;
+using Orx.Core.Common.Extensions;
+using Orx.Core.Domain.EventArguments;
+using Orx.Core.Domain.Helpers;
+using Orx.Core.Domain.Interfaces;
 using UnityEngine;
 
-namespace Bravator.Core.Domain.Blocks
+namespace Orx.Core.Domain.Blocks
 {
-    public interface IPositionBlock
-    {
-        Point Location { get; }
-        Cell Cell { get; }
-        Vector2 Position { get; }
-    }
-    
     /// <summary>
     /// A position fixed at construction. Location, Cell and Position are computed once and never
     /// change.

@@ -1,11 +1,11 @@
 #region
 
-using global::Bravator.Core.Helpers;
+using global::Orx.Core.Helpers;
 using UnityEngine;
 
 #endregion
 
-namespace Bravator.Core.Domain.Blocks
+namespace Orx.Core.Domain.Blocks
 {
     /// <summary>
     /// Produces a small random XZ heading offset that changes every 2 to 4 time units while

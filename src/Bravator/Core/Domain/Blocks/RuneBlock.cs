@@ -3,16 +3,16 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using global::Bravator.Core.Domain.Interfaces;
-using global::Bravator.Core.Domain.Observers;
-using global::Bravator.Core.Domain.Services;
-using global::Bravator.Core.GameData;
-using global::Bravator.Core.GameData.Enums;
-using global::Bravator.Core.GameData.Models;
+using global::Orx.Core.Domain.Interfaces;
+using global::Orx.Core.Domain.Observers;
+using global::Orx.Core.Domain.Services;
+using global::Orx.Core.GameData;
+using global::Orx.Core.GameData.Enums;
+using global::Orx.Core.GameData.Models;
 
 #endregion
 
-namespace Bravator.Core.Domain.Blocks
+namespace Orx.Core.Domain.Blocks
 {
     /// <summary>
     /// Manages rune slots for an entity; a neuro rune is routed to a NeuroBlock, other runes become

@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
-using Bravator.Core.Domain.EventArguments;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Messengers;
-using Bravator.Core.GameData.Enums;
+using Orx.Core.Domain.EventArguments;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Messengers;
+using Orx.Core.GameData.Enums;
 
-namespace Bravator.Core.Domain.Blocks
+namespace Orx.Core.Domain.Blocks
 {
     /// <summary>
     /// Reports an element on behalf of a provider, taken from the first dependent entity only.

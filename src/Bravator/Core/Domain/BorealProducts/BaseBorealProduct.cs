@@ -1,9 +1,9 @@
 using JetBrains.Annotations;
-using Bravator.Core.Domain.Enums;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.GameData.Interfaces;
+using Orx.Core.Domain.Enums;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Interfaces;
 
-namespace Bravator.Core.Domain.BorealProducts
+namespace Orx.Core.Domain.BorealProducts
 {
     /// <summary>
     /// Holds the shop fields shared by every product, copied once from the model at construction.

@@ -1,16 +1,11 @@
 using System;
 using JetBrains.Annotations;
-using Bravator.Core.Domain.Units;
-using Bravator.Core.GameData;
-using Bravator.Core.GameData.Interfaces;
+using Orx.Core.Domain.Units;
+using Orx.Core.GameData;
+using Orx.Core.GameData.Interfaces;
 
-namespace Bravator.Core.Domain.BorealProducts
+namespace Orx.Core.Domain.BorealProducts
 {
-    public interface IBorealHealPotionProduct : IBorealProduct
-    {
-        BorealHealPotion BorealHealPotion { get; }
-    }
-
     public class BorealHealPotionProduct : BaseBorealProduct, IBorealHealPotionProduct
     {
         public BorealHealPotion BorealHealPotion { get; }

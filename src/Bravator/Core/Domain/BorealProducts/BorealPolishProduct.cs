@@ -1,16 +1,10 @@
 using JetBrains.Annotations;
-using Bravator.Core.Domain.Services;
-using Bravator.Core.Domain.Units;
-using Bravator.Core.GameData.Interfaces;
+using Orx.Core.Domain.Services;
+using Orx.Core.Domain.Units;
+using Orx.Core.GameData.Interfaces;
 
-namespace Bravator.Core.Domain.BorealProducts
+namespace Orx.Core.Domain.BorealProducts
 {
-    public interface IBorealPolishProduct : IBorealProduct
-    {
-        Perk Perk { get; }
-        string RequiredWeaponCode { get; }
-    }
-
     public class BorealPolishProduct : BaseBorealProduct, IBorealPolishProduct
     {
         public Perk Perk { get; }

@@ -1,20 +1,12 @@
 using System.Collections.Generic;
 using JetBrains.Annotations;
-using Bravator.Core.Domain.Units;
-using Bravator.Core.GameData;
-using Bravator.Core.GameData.Interfaces;
-using Bravator.Core.GameData.Models;
+using Orx.Core.Domain.Units;
+using Orx.Core.GameData;
+using Orx.Core.GameData.Interfaces;
+using Orx.Core.GameData.Models;
 
-namespace Bravator.Core.Domain.BorealProducts
+namespace Orx.Core.Domain.BorealProducts
 {
-    public interface IBorealWeaponProduct : IBorealProduct
-    {
-        string WeaponCode { get; }
-        string WeaponTitle { get; }
-        string WeaponImage { get; }
-        string WeaponDescription { get; }
-    }
-
     public class BorealWeaponProduct : BaseBorealProduct, IBorealWeaponProduct
     {
         public string WeaponCode { get; }

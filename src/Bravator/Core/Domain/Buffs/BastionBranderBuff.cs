@@ -1,4 +1,4 @@
-namespace Bravator.Core.Domain.Buffs
+namespace Orx.Core.Domain.Buffs
 {
     using System;
     using System.Collections.Generic;
@@ -6,8 +6,8 @@ namespace Bravator.Core.Domain.Buffs
     using Common.Extensions;
     using Data;
     using GameData.Enums;
-    using Bravator.Core.Domain.Buildings.TowerBuilding;
-    using Bravator.Core.Domain.Interfaces;
+    using Orx.Core.Domain.Buildings.TowerBuilding;
+    using Orx.Core.Domain.Interfaces;
     using Services;
     using UnityEngine;
 

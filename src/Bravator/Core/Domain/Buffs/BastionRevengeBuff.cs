@@ -1,4 +1,4 @@
-namespace Bravator.Core.Domain.Buffs
+namespace Orx.Core.Domain.Buffs
 {
     using System;
     using System.Collections.Generic;
@@ -7,9 +7,9 @@ namespace Bravator.Core.Domain.Buffs
     using EventArguments;
     using GameData.Enums;
     using Messengers;
-    using Bravator.Core.Common;
-    using Bravator.Core.Domain.Buildings.TowerBuilding;
-    using Bravator.Core.Domain.Interfaces;
+    using Orx.Core.Common;
+    using Orx.Core.Domain.Buildings.TowerBuilding;
+    using Orx.Core.Domain.Interfaces;
     using Services;
     using UnityEngine;
 

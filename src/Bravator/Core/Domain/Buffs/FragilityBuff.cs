@@ -1,12 +1,12 @@
-namespace Bravator.Core.Domain.Buffs
+namespace Orx.Core.Domain.Buffs
 {
     using System;
     using System.Collections.Generic;
     using Enums;
     using Interfaces;
-    using Bravator.Core.GameData;
-    using Bravator.Core.GameData.Enums;
-    using Bravator.Core.GameData.Models;
+    using Orx.Core.GameData;
+    using Orx.Core.GameData.Enums;
+    using Orx.Core.GameData.Models;
 
     /// <summary>
     /// Lowers the entity's health by a multiplicative factor, one factor per distinct damage source

@@ -1,10 +1,10 @@
-namespace Bravator.Core.Domain.Buffs
+namespace Orx.Core.Domain.Buffs
 {
     using System;
     using System.Globalization;
-    using Bravator.Core.Domain.Enums;
-    using Bravator.Core.GameData.Enums;
-    using Bravator.Core.GameData.Models;
+    using Orx.Core.Domain.Enums;
+    using Orx.Core.GameData.Enums;
+    using Orx.Core.GameData.Models;
 
     /// <summary>
     /// Buff data that reads its health reduction from the buff model settings and records which

@@ -1,12 +1,12 @@
-namespace Bravator.Core.Domain.Buffs
+namespace Orx.Core.Domain.Buffs
 {
     using System;
     using System.Collections.Generic;
     using EventArguments;
     using GameData.Enums;
     using Messengers;
-    using Bravator.Core.Common;
-    using Bravator.Core.GameData.Models;
+    using Orx.Core.Common;
+    using Orx.Core.GameData.Models;
 
     /// <summary>
     /// Asks for delayed gold at the map center for every destroyed building while the buff is

@@ -1,9 +1,9 @@
-namespace Bravator.Core.Domain.Buffs
+namespace Orx.Core.Domain.Buffs
 {
-    using Bravator.Core.Domain.Enums;
-    using Bravator.Core.GameData;
-    using Bravator.Core.GameData.Enums;
-    using Bravator.Core.GameData.Models;
+    using Orx.Core.Domain.Enums;
+    using Orx.Core.GameData;
+    using Orx.Core.GameData.Enums;
+    using Orx.Core.GameData.Models;
 
     /// <summary>
     /// A thin wrapper over the buff model looked up by code, exposing the model for the buff to

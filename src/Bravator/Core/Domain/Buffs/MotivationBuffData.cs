@@ -1,9 +1,9 @@
-namespace Bravator.Core.Domain.Buffs
+namespace Orx.Core.Domain.Buffs
 {
-    using Bravator.Core.Domain.Enums;
-    using Bravator.Core.GameData;
-    using Bravator.Core.GameData.Enums;
-    using Bravator.Core.GameData.Models;
+    using Orx.Core.Domain.Enums;
+    using Orx.Core.GameData;
+    using Orx.Core.GameData.Enums;
+    using Orx.Core.GameData.Models;
 
     /// <summary>
     /// Holds the buff model, its buff group, and the perk that the motivation buff grants.

@@ -1,9 +1,9 @@
 using System;
 using JetBrains.Annotations;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.GameData.Enums;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.GameData.Enums;
 
-namespace Bravator.Core.Domain.Buffs
+namespace Orx.Core.Domain.Buffs
 {
     /// <summary>
     /// Applies poison as a fixed number of damage ticks. Each tick is a separate Damage call

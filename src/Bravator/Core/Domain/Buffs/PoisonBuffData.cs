@@ -1,10 +1,10 @@
 using System;
-using Bravator.Core.Domain.Enums;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.GameData;
-using Bravator.Core.GameData.Enums;
+using Orx.Core.Domain.Enums;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.GameData;
+using Orx.Core.GameData.Enums;
 
-namespace Bravator.Core.Domain.Buffs
+namespace Orx.Core.Domain.Buffs
 {
     public class PoisonBuffData : IBuffData
     {

@@ -1,12 +1,12 @@
 using System;
-using Bravator.Core.Domain.Camps.Data;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.GameData;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.Domain.Helpers;
-using Bravator.Core.GameData.Models;
+using Orx.Core.Domain.Camps.Data;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.GameData;
+using Orx.Core.GameData.Enums;
+using Orx.Core.Domain.Helpers;
+using Orx.Core.GameData.Models;
 
-namespace Bravator.Core.Domain.Cards
+namespace Orx.Core.Domain.Cards
 {
     public abstract class BaseCard: BaseEntity, ICard
     {

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
-using Bravator.Core.Domain.Camps.Data;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.GameData.Interfaces;
-using Bravator.Core.GameData.Models;
+using Orx.Core.Domain.Camps.Data;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Interfaces;
+using Orx.Core.GameData.Models;
 
-namespace Bravator.Core.Domain.Cards
+namespace Orx.Core.Domain.Cards
 {
     /// <summary>
     /// Card data that copies almost everything from a template card but supplies its own camp data,

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Messengers;
-using Bravator.Core.Domain.Transactions;
-using Bravator.Core.GameData;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Messengers;
+using Orx.Core.Domain.Transactions;
+using Orx.Core.GameData;
 using UnityEngine;
 
-namespace Bravator.Core.Domain.ChainHit
+namespace Orx.Core.Domain.ChainHit
 {
     /// <summary>
     /// A strike that flies to a target, hits it, then leaps to the nearest unhit target within

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Bravator.Core.GameData;
-using Bravator.Core.Domain.Services;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Messengers;
+using Orx.Core.GameData;
+using Orx.Core.Domain.Services;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Messengers;
 
-namespace Bravator.Core.Domain.ChainHit
+namespace Orx.Core.Domain.ChainHit
 {
     public class DamageChainHit : BaseChainHit<IAttackTarget>
     {

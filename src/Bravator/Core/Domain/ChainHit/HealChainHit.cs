@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Bravator.Core.Domain.HealInfos;
-using Bravator.Core.Domain.Services;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Messengers;
-using Bravator.Core.GameData;
+using Orx.Core.Domain.HealInfos;
+using Orx.Core.Domain.Services;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Messengers;
+using Orx.Core.GameData;
 
-namespace Bravator.Core.Domain.ChainHit
+namespace Orx.Core.Domain.ChainHit
 {
     public class HealChainHit : BaseChainHit<IHealTarget>
     {

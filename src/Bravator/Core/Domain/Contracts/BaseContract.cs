@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Services;
-using Bravator.Core.Domain.Units;
-using Bravator.Core.GameData.Interfaces;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Services;
+using Orx.Core.Domain.Units;
+using Orx.Core.GameData.Interfaces;
 
-namespace Bravator.Core.Domain.Contracts
+namespace Orx.Core.Domain.Contracts
 {
     /// <summary>
     /// Shared contract logic: participants up to a slot limit, a multiplied bounty split evenly on

@@ -1,9 +1,9 @@
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Services;
-using Bravator.Core.Domain.Units;
-using Bravator.Core.GameData.Interfaces;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Services;
+using Orx.Core.Domain.Units;
+using Orx.Core.GameData.Interfaces;
 
-namespace Bravator.Core.Domain.Contracts
+namespace Orx.Core.Domain.Contracts
 {
     /// <summary>
     /// Contract on a single collectable wonder; bounty, participant limit and initial participants

@@ -1,8 +1,8 @@
 using System;
-using Bravator.Core.GameData.Enums;
+using Orx.Core.GameData.Enums;
 using System.Collections.Generic;
 
-namespace Bravator.Core.Domain.EntityAttributes
+namespace Orx.Core.Domain.EntityAttributes
 {
     /// <summary>
     /// This is a fixed-size array indexed by the numeric value of AttributeEnum. It assumes the

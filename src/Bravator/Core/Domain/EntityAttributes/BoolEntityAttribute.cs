@@ -1,10 +1,10 @@
 using System;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.GameData.Models;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Models;
 using System.Collections.Generic;
 
-namespace Bravator.Core.Domain.EntityAttributes
+namespace Orx.Core.Domain.EntityAttributes
 {
     /// <summary>
     /// InitializationBehaviour:

@@ -1,12 +1,12 @@
 using System;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.GameData.Models;
-using AttributeEnum = Bravator.Core.GameData.Enums.AttributeEnum;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Models;
+using AttributeEnum = Orx.Core.GameData.Enums.AttributeEnum;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Bravator.Core.Domain.EntityAttributes
+namespace Orx.Core.Domain.EntityAttributes
 {
     /// <summary>
     /// InitializationBehaviour:

@@ -1,11 +1,11 @@
-using Bravator.Core.Domain.Interfaces;
+using Orx.Core.Domain.Interfaces;
 using System;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.GameData.Models;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Models;
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace Bravator.Core.Domain.EntityAttributes
+namespace Orx.Core.Domain.EntityAttributes
 {
     /// <summary>
     /// InitializationBehaviour:

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
-using Bravator.Core.Common.Helpers;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.GameData.Models;
+using Orx.Core.Common.Helpers;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Models;
 
-namespace Bravator.Core.Domain.EntityAttributes
+namespace Orx.Core.Domain.EntityAttributes
 {
     /// <summary>
     /// InitializationBehaviour:

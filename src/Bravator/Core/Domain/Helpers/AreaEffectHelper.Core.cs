@@ -1,18 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Bravator.Core.Common;
-using Bravator.Core.Common.Extensions;
-using Bravator.Core.Domain.Camps;
-using Bravator.Core.Domain.Enums;
-using Bravator.Core.Domain.Environments;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.GameData;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.GameData.Interfaces;
-using Bravator.Core.GameData.Models;
+using Orx.Core.Common;
+using Orx.Core.Common.Extensions;
+using Orx.Core.Domain.Camps;
+using Orx.Core.Domain.Enums;
+using Orx.Core.Domain.Environments;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.GameData;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Interfaces;
+using Orx.Core.GameData.Models;
 
-namespace Bravator.Core.Domain.Helpers
+namespace Orx.Core.Domain.Helpers
 {
     using Services;
 

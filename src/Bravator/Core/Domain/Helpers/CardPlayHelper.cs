@@ -1,26 +1,24 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Bravator.Core.Common;
-using Bravator.Core.Common.Extensions;
-using Bravator.Core.Domain.Actions.Processors;
-using Bravator.Core.Domain.Cards;
-using Bravator.Core.Domain.Camps.Data;
-using Bravator.Core.Domain.Environments;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Preconditions;
-using Bravator.Core.Domain.Services;
-using Bravator.Core.Domain.Transactions.Spells;
-using Bravator.Core.Extensions;
-using Bravator.Core.GameData;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.GameData.Extensions;
-using Bravator.Core.GameData.Interfaces;
-using Bravator.Core.GameData.Models;
-using Bravator.Core.LocalizationData;
-using Bravator.Core.Utils;
+using Orx.Core.Common;
+using Orx.Core.Common.Extensions;
+using Orx.Core.Domain.Cards;
+using Orx.Core.Domain.Camps.Data;
+using Orx.Core.Domain.Environments;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Services;
+using Orx.Core.Domain.Transactions.Spells;
+using Orx.Core.Extensions;
+using Orx.Core.GameData;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Extensions;
+using Orx.Core.GameData.Interfaces;
+using Orx.Core.GameData.Models;
+using Orx.Core.LocalizationData;
+using Orx.Core.Utils;
 
-namespace Bravator.Core.Domain.Helpers
+namespace Orx.Core.Domain.Helpers
 {
     public static class CardPlayHelper
     {

@@ -1,12 +1,12 @@
 using System;
 using JetBrains.Annotations;
-using Bravator.Core.Common;
-using Bravator.Core.Common.Extensions;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.GameData.Models;
+using Orx.Core.Common;
+using Orx.Core.Common.Extensions;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Models;
 using UnityEngine;
 
-namespace Bravator.Core.Domain.Helpers
+namespace Orx.Core.Domain.Helpers
 {
     /// <summary>
     /// Grid X maps to world Z and grid Y to world X, with world Y as height; every conversion here

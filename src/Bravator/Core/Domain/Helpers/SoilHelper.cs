@@ -1,15 +1,15 @@
 using System;
 using System.Collections.Generic;
-using Bravator.Core.Common;
-using Bravator.Core.Common.Extensions;
-using Bravator.Core.Constants;
-using Bravator.Core.Domain.Contracts;
-using Bravator.Core.Domain.Environments;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.GameData.Interfaces;
-using Bravator.Core.GameData.Models;
+using Orx.Core.Common;
+using Orx.Core.Common.Extensions;
+using static Orx.Core.Constants;
+using Orx.Core.Domain.Contracts;
+using Orx.Core.Domain.Environments;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Interfaces;
+using Orx.Core.GameData.Models;
 
-namespace Bravator.Core.Domain.Helpers
+namespace Orx.Core.Domain.Helpers
 {
     using Services;
 

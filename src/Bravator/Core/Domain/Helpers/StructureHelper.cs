@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Bravator.Core.Common;
-using Bravator.Core.Common.Extensions;
-using Bravator.Core.Domain.Extensions;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.GameData.Enums;
+using Orx.Core.Common;
+using Orx.Core.Common.Extensions;
+using Orx.Core.Domain.Extensions;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.GameData.Enums;
 
-namespace Bravator.Core.Domain.Helpers
+namespace Orx.Core.Domain.Helpers
 {
     /// <summary>
     /// Detects structures whose open sides are all matched by neighbouring parts.

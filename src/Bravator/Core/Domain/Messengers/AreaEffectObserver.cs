@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.EqualityComparers;
-using Bravator.Core.Domain.EventArguments;
-using Bravator.Core.GameData.Enums;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.EqualityComparers;
+using Orx.Core.Domain.EventArguments;
+using Orx.Core.GameData.Enums;
 
-namespace Bravator.Core.Domain.Messengers
+namespace Orx.Core.Domain.Messengers
 {
     /// <summary>
     /// Queues provider and recipient changes and applies them only when the mission raises

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using Bravator.Core.Domain.EqualityComparers;
-using Bravator.Core.Domain.Interfaces;
+using Orx.Core.Domain.EqualityComparers;
+using Orx.Core.Domain.Interfaces;
 
-namespace Bravator.Core.Domain.Messengers
+namespace Orx.Core.Domain.Messengers
 {
     /// <summary>
     /// Queues adds and removes and applies them only in TryResetCache, so Entities stays stable

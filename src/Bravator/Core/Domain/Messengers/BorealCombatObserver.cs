@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using Bravator.Core.Domain.Units;
+using Orx.Core.Domain.Units;
 using UnityEngine;
 
-namespace Bravator.Core.Domain.Messengers
+namespace Orx.Core.Domain.Messengers
 {
     /// <summary>
     /// Tracks combat targets and how many followers each has, so followers spread across targets.

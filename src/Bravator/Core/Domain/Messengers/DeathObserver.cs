@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Bravator.Core.Domain.Messengers
+namespace Orx.Core.Domain.Messengers
 {
     /// <summary>
     /// Collects ids of units that died during the current tick; ResetCache empties it.

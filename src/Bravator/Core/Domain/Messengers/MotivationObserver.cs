@@ -1,17 +1,17 @@
 using System;
 using System.Collections.Generic;
-using Bravator.Core.Common;
-using Bravator.Core.Domain.Buffs;
-using Bravator.Core.Domain.Camps;
-using Bravator.Core.Domain.EventArguments;
-using Bravator.Core.Domain.Environments;
-using Bravator.Core.Domain.Helpers;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.GameData;
-using Bravator.Core.GameData.Enums;
+using Orx.Core.Common;
+using Orx.Core.Domain.Buffs;
+using Orx.Core.Domain.Camps;
+using Orx.Core.Domain.EventArguments;
+using Orx.Core.Domain.Environments;
+using Orx.Core.Domain.Helpers;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.GameData;
+using Orx.Core.GameData.Enums;
 using UnityEngine.Pool;
 
-namespace Bravator.Core.Domain.Messengers
+namespace Orx.Core.Domain.Messengers
 {
     /// <summary>
     /// Gives camps inside an influence zone a combined motivation buff from the active providers in

@@ -1,6 +1,6 @@
-using Bravator.Core.Domain.Interfaces;
+using Orx.Core.Domain.Interfaces;
 
-namespace Bravator.Core.Domain.Messengers
+namespace Orx.Core.Domain.Messengers
 {
     /// <summary>
     /// Concrete form of BaseObserverCollection with no extra behaviour.

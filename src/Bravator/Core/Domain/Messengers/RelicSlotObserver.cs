@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
-using Bravator.Core.Common.Extensions;
-using Bravator.Core.Domain.Relics;
+using Orx.Core.Common.Extensions;
+using Orx.Core.Domain.Relics;
 using UnityEngine;
 
-namespace Bravator.Core.Domain.Messengers
+namespace Orx.Core.Domain.Messengers
 {
     /// <summary>
     /// Tracks empty relic slots and slots moved to reserve; a slot is in at most one set.

@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
-using Bravator.Core.Common;
-using Bravator.Core.Common.Helpers;
-using Bravator.Core.Domain.EventArguments;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.GameData;
-using Bravator.Core.GameData.Enums;
+using Orx.Core.Common;
+using Orx.Core.Common.Helpers;
+using Orx.Core.Domain.EventArguments;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.GameData;
+using Orx.Core.GameData.Enums;
 
-namespace Bravator.Core.Domain.Messengers
+namespace Orx.Core.Domain.Messengers
 {
     /// <summary>
     /// Reveals invisible units that are within range of an opposing-side revealer, checked at a

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
-using Bravator.Core.Domain.Contracts;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.GameData.Enums;
+using Orx.Core.Domain.Contracts;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.GameData.Enums;
 using UnityEngine;
 
-namespace Bravator.Core.Domain.Messengers
+namespace Orx.Core.Domain.Messengers
 {
     /// <summary>
     /// Keeps collectable targets in a contract list and a general list, with one id set covering

@@ -1,13 +1,13 @@
 using System.Buffers;
 using System.Collections.Generic;
-using Bravator.Core.Common;
-using Bravator.Core.Domain.Helpers;
-using Bravator.Core.Domain.Obstacles;
-using Bravator.Core.Domain.Pathfinding;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.GameData.Models;
+using Orx.Core.Common;
+using Orx.Core.Domain.Helpers;
+using Orx.Core.Domain.Obstacles;
+using Orx.Core.Domain.Pathfinding;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Models;
 
-namespace Bravator.Core.Domain.Obstacles
+namespace Orx.Core.Domain.Obstacles
 {
     /// <summary>
     /// Places a map obstacle from a model at a location and rotation; zones may be null when the

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.GameData.Interfaces;
-using Bravator.Core.GameData.Models;
-using Bravator.Core.Utils;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Interfaces;
+using Orx.Core.GameData.Models;
+using Orx.Core.Utils;
 
-namespace Bravator.Core.GameData.Factories
+namespace Orx.Core.GameData.Factories
 {
     /// <summary>
     /// Registry of entries keyed by Code, filled once from a parsed list. The source file name

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using Bravator.Core.GameData.Models;
+using Orx.Core.GameData.Models;
 
-namespace Bravator.Core.GameData.Factories
+namespace Orx.Core.GameData.Factories
 {
     /// <summary>
     /// Registry of buffs that also links each buff to its group after the base constructor has

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
-using Bravator.Core.GameData.Interfaces;
-using Bravator.Core.GameData.Models;
-using Bravator.Core.Utils;
+using Orx.Core.GameData.Interfaces;
+using Orx.Core.GameData.Models;
+using Orx.Core.Utils;
 
-namespace Bravator.Core.GameData.Factories 
+namespace Orx.Core.GameData.Factories 
 {
     /// <summary>
     /// Utility class for obtaining building and vault models by code

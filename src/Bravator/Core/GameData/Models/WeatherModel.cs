@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.GameData.Interfaces;
-using Bravator.Core.GameData.Models.Data;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Interfaces;
+using Orx.Core.GameData.Models.Data;
 using UnityEngine;
 
-namespace Bravator.Core.GameData.Models
+namespace Orx.Core.GameData.Models
 {
   /// <summary>
   /// Weather entry loaded from game data, keyed by Code. Elements, restricted acts and mission

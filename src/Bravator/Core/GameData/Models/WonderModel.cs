@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.GameData.Interfaces;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Interfaces;
 
-namespace Bravator.Core.GameData.Models
+namespace Orx.Core.GameData.Models
 {
   /// <summary>
   /// Wonder entry keyed by Code. Settings holds per-wonder strings, such as the RelicCode read when

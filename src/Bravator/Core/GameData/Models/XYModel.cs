@@ -1,6 +1,6 @@
 using System;
 
-namespace Bravator.Core.GameData.Models
+namespace Orx.Core.GameData.Models
 {
   /// <summary>
   /// Integer grid position. The empty constructor lets serializers create it.

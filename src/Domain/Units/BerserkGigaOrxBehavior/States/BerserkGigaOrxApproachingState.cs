@@ -3,7 +3,6 @@ using Orx.Core.Domain.Pathfinding.FlowFields;
 using Orx.Core.Domain.Services;
 using Orx.Core.Domain.Units.BaseStates;
 using Orx.Core.Domain.Units.DefaultOrx;
-using Orx.Core.Domain.Units.GigaOrxBehavior;
 using UnityEngine;
 
 namespace Orx.Core.Domain.Units.BerserkGigaOrxBehavior.States

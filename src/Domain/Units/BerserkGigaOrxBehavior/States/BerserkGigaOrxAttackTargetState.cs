@@ -2,7 +2,6 @@ using System;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Units.BaseStates;
 using Orx.Core.Domain.Units.DefaultOrx;
-using Orx.Core.Domain.Units.GigaOrxBehavior;
 using Orx.Core.GameData.Enums;
 using UnityEngine;
 

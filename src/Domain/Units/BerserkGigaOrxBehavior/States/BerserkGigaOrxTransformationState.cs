@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Orx.Core.Domain.Transactions;
 using Orx.Core.Domain.Units.DefaultOrx;
 using Orx.Core.Domain.Units.GigaOrx;
-using Orx.Core.Domain.Units.GigaOrxBehavior;
 using Orx.Core.GameData.Enums;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Units.BaseStates;
 using Orx.Core.Domain.Units.DefaultOrx;
 using Orx.Core.Domain.Units.GigaOrx;
-using Orx.Core.Domain.Units.GigaOrxBehavior;
 using UnityEngine;
 
 namespace Orx.Core.Domain.Units.BerserkGigaOrxBehavior.States

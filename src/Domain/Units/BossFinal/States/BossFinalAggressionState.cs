@@ -3,7 +3,6 @@ using Orx.Core.Domain.EventArguments;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Messengers;
 using Orx.Core.Domain.Transactions;
-using Orx.Core.Domain.Transactions.Abilities;
 using Orx.Core.Domain.Units.BaseBoss;
 using Orx.Core.Domain.Units.DefaultOrx;
 using Orx.Core.GameData.Enums;

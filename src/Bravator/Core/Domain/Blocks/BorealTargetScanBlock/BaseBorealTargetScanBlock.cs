@@ -1,9 +1,9 @@
-using global::Bravator.Core.Domain.Interfaces;
-using global::Bravator.Core.Domain.Units;
-using global::Bravator.Core.GameData;
-using global::Bravator.Core.GameData.Enums;
+using global::Orx.Core.Domain.Interfaces;
+using global::Orx.Core.Domain.Units;
+using global::Orx.Core.GameData;
+using global::Orx.Core.GameData.Enums;
 
-namespace Bravator.Core.Domain.Blocks.BorealTargetScanBlock
+namespace Orx.Core.Domain.Blocks.BorealTargetScanBlock
 {
     /// <summary>
     /// Forwards scan work to a swappable state object and tells the unit when the target or

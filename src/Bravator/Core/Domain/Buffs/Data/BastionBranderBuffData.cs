@@ -1,12 +1,12 @@
 using System.Globalization;
 using JetBrains.Annotations;
-using Bravator.Core.Domain.Enums;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.GameData;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.GameData.Models;
+using Orx.Core.Domain.Enums;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.GameData;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Models;
 
-namespace Bravator.Core.Domain.Buffs.Data
+namespace Orx.Core.Domain.Buffs.Data
 {
     /// <summary>
     /// Carries settings for a castle effect that deals damage based on health, using a percentage

@@ -1,14 +1,14 @@
 using System.Collections.Generic;
 using System.Globalization;
 using JetBrains.Annotations;
-using Bravator.Core.Domain.Enums;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.GameData;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.GameData.Models;
+using Orx.Core.Domain.Enums;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.GameData;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Models;
 using UnityEngine;
 
-namespace Bravator.Core.Domain.Buffs.Data
+namespace Orx.Core.Domain.Buffs.Data
 {
     /// <summary>
     /// Carries settings for a bastion strike-back effect that deals a share of damage taken,

@@ -1,11 +1,11 @@
-namespace Bravator.Core.Domain.Camps.Data
+namespace Orx.Core.Domain.Camps.Data
 {
     using System;
     using System.Collections.Generic;
-    using Bravator.Core.Domain.Interfaces;
-    using Bravator.Core.GameData.Enums;
-    using Bravator.Core.GameData.Interfaces;
-    using Bravator.Core.GameData.Models;
+    using Orx.Core.Domain.Interfaces;
+    using Orx.Core.GameData.Enums;
+    using Orx.Core.GameData.Interfaces;
+    using Orx.Core.GameData.Models;
 
     /// <summary>
     /// Unit data that reads template fields from the unit model and adds campaign progress taken

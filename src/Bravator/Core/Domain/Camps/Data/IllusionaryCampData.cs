@@ -1,10 +1,10 @@
-namespace Bravator.Core.Domain.Camps.Data
+namespace Orx.Core.Domain.Camps.Data
 {
     using System;
     using System.Collections.Generic;
-    using Bravator.Core.GameData.Enums;
-    using Bravator.Core.GameData.Interfaces;
-    using Bravator.Core.GameData.Models;
+    using Orx.Core.GameData.Enums;
+    using Orx.Core.GameData.Interfaces;
+    using Orx.Core.GameData.Models;
 
     /// <summary>
     /// Camp data built from a template camp model, with its own code, camp type, unit and move

@@ -1,7 +1,7 @@
 using System;
-using Bravator.Core.Domain.Services;
-using Bravator.Core.GameData.Models;
-namespace Bravator.Core.Domain.Plugins.BuildingPlugins
+using Orx.Core.Domain.Services;
+using Orx.Core.GameData.Models;
+namespace Orx.Core.Domain.Plugins.BuildingPlugins
 {
 	/// <summary>
 	/// Adds initiative to the service for the plugin's lifetime and removes the same amount on

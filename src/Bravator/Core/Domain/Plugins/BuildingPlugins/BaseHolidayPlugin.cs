@@ -1,10 +1,10 @@
 using System;
-using Bravator.Core.Common;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Observers;
-using Bravator.Core.Domain.Services;
+using Orx.Core.Common;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Observers;
+using Orx.Core.Domain.Services;
 using UnityEngine;
-namespace Bravator.Core.Domain.Plugins.BuildingPlugins
+namespace Orx.Core.Domain.Plugins.BuildingPlugins
 {
 	/// <summary>
 	/// Marks the building as its nomad land's holiday building and leaves the provider registration

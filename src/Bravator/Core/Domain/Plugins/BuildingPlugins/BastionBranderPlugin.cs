@@ -1,16 +1,16 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using Bravator.Core.Domain.Buffs.Data;
-using Bravator.Core.Domain.Enums;
-using Bravator.Core.Domain.EventArguments;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Messengers;
-using Bravator.Core.Domain.Messengers.MissionConsumers;
-using Bravator.Core.GameData;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.GameData.Models;
-namespace Bravator.Core.Domain.Plugins.BuildingPlugins
+using Orx.Core.Domain.Buffs.Data;
+using Orx.Core.Domain.Enums;
+using Orx.Core.Domain.EventArguments;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Messengers;
+using Orx.Core.Domain.Messengers.MissionConsumers;
+using Orx.Core.GameData;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Models;
+namespace Orx.Core.Domain.Plugins.BuildingPlugins
 {
 	public class BastionBranderPlugin : BaseEntity, IPlugin, IDisposable, IMissionEventConsumer<CastleAddedEventArgs>, IOnMissionCastlesUnitedConsumer
 	{

@@ -1,14 +1,14 @@
 using System;
 using System.Linq;
-using Bravator.Core.Common;
-using Bravator.Core.Domain.Enums;
-using Bravator.Core.Domain.EventArguments;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Messengers;
-using Bravator.Core.Domain.Messengers.MissionConsumers;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.GameData.Models;
-namespace Bravator.Core.Domain.Plugins.BuildingPlugins
+using Orx.Core.Common;
+using Orx.Core.Domain.Enums;
+using Orx.Core.Domain.EventArguments;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Messengers;
+using Orx.Core.Domain.Messengers.MissionConsumers;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Models;
+namespace Orx.Core.Domain.Plugins.BuildingPlugins
 {
 	/// <summary>
 	/// Offers the castle that contains this part to the voidwalker observer, blocking the

@@ -1,7 +1,7 @@
 using System;
-using Bravator.Core.Domain.Camps;
-using Bravator.Core.GameData.Models;
-namespace Bravator.Core.Domain.Plugins.BuildingPlugins
+using Orx.Core.Domain.Camps;
+using Orx.Core.GameData.Models;
+namespace Orx.Core.Domain.Plugins.BuildingPlugins
 {
 	/// <summary>
 	/// Holds the camp that spawns UnitCode units; Camp is set from outside after construction.

@@ -1,8 +1,8 @@
 using System;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Messengers;
-using Bravator.Core.GameData.Models;
-namespace Bravator.Core.Domain.Plugins.BuildingPlugins
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Messengers;
+using Orx.Core.GameData.Models;
+namespace Orx.Core.Domain.Plugins.BuildingPlugins
 {
 	/// <summary>
 	/// Offers this castle building to the voidwalker observer as a conversion source while the

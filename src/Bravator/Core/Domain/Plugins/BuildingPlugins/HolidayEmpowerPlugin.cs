@@ -1,9 +1,9 @@
 using System;
-using Bravator.Core.Common;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Services;
-using Bravator.Core.GameData.Models;
-namespace Bravator.Core.Domain.Plugins.BuildingPlugins
+using Orx.Core.Common;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Services;
+using Orx.Core.GameData.Models;
+namespace Orx.Core.Domain.Plugins.BuildingPlugins
 {
 	/// <summary>
 	/// Adds a fixed amount of holiday power to the nomad land under its building while the building

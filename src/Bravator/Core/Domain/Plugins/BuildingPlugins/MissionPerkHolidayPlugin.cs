@@ -1,10 +1,10 @@
 using System;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Observers;
-using Bravator.Core.Domain.Services;
-using Bravator.Core.GameData;
-using Bravator.Core.GameData.Models;
-namespace Bravator.Core.Domain.Plugins.BuildingPlugins
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Observers;
+using Orx.Core.Domain.Services;
+using Orx.Core.GameData;
+using Orx.Core.GameData.Models;
+namespace Orx.Core.Domain.Plugins.BuildingPlugins
 {
 	/// <summary>
 	/// Provides a perk multiplier equal to the land's current holiday power, read fresh on each

@@ -1,9 +1,9 @@
 using System;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Observers;
-using Bravator.Core.Domain.Services;
-using Bravator.Core.GameData.Models;
-namespace Bravator.Core.Domain.Plugins.BuildingPlugins
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Observers;
+using Orx.Core.Domain.Services;
+using Orx.Core.GameData.Models;
+namespace Orx.Core.Domain.Plugins.BuildingPlugins
 {
 	/// <summary>
 	/// Provides a multiplier percent that scales with the land's holiday power.

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using Bravator.Core.Common;
-using Bravator.Core.Domain.Messengers;
+using Orx.Core.Common;
+using Orx.Core.Domain.Messengers;
 
-namespace Bravator.Core.Domain.Transactions.Artifacts
+namespace Orx.Core.Domain.Transactions.Artifacts
 {
     /// <summary>
     /// Keeps one gold generator for the silver abacus and tops it up instead of creating more.

@@ -1,11 +1,11 @@
 using System.Collections.Generic;
-using Bravator.Core.Common;
-using Bravator.Core.Common.Extensions;
-using Bravator.Core.Domain.Messengers;
-using Bravator.Core.Domain.Plugins.BuildingPlugins;
-using Bravator.Core.Domain.Transactions.Camps;
+using Orx.Core.Common;
+using Orx.Core.Common.Extensions;
+using Orx.Core.Domain.Messengers;
+using Orx.Core.Domain.Plugins.BuildingPlugins;
+using Orx.Core.Domain.Transactions.Camps;
 
-namespace Bravator.Core.Domain.Transactions.Barracks
+namespace Orx.Core.Domain.Transactions.Barracks
 {
     /// <summary>
     /// Runs after a camp is created and binds it to the active squad if that squad still has no

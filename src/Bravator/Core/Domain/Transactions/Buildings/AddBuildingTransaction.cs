@@ -1,13 +1,13 @@
 using System.Collections.Generic;
-using Bravator.Core.Common;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Messengers;
-using Bravator.Core.Domain.Transactions.Plugins;
-using Bravator.Core.Domain.Transactions.Spells;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.GameData.Interfaces;
+using Orx.Core.Common;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Messengers;
+using Orx.Core.Domain.Transactions.Plugins;
+using Orx.Core.Domain.Transactions.Spells;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Interfaces;
 
-namespace Bravator.Core.Domain.Transactions.Buildings
+namespace Orx.Core.Domain.Transactions.Buildings
 {
     /// <summary>
     /// Adds a building through the building service, then queues its spells and plugins.

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
-using Bravator.Core.Common;
-using Bravator.Core.Domain.Messengers;
-using Bravator.Core.Domain.Transactions.Buildings;
+using Orx.Core.Common;
+using Orx.Core.Domain.Messengers;
+using Orx.Core.Domain.Transactions.Buildings;
 
-namespace Bravator.Core.Domain.Transactions.Cards
+namespace Orx.Core.Domain.Transactions.Cards
 {
     /// <summary>
     /// Queues the building before the card play so the card is played after its building has been

@@ -1,12 +1,12 @@
 using System.Collections.Generic;
-using Bravator.Core.Common;
-using Bravator.Core.Domain.Messengers;
-using Bravator.Core.Domain.Transactions.Plugins;
-using Bravator.Core.Domain.Transactions.Spells;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.GameData.Models;
+using Orx.Core.Common;
+using Orx.Core.Domain.Messengers;
+using Orx.Core.Domain.Transactions.Plugins;
+using Orx.Core.Domain.Transactions.Spells;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Models;
 
-namespace Bravator.Core.Domain.Transactions.Castles
+namespace Orx.Core.Domain.Transactions.Castles
 {
     /// <summary>
     /// Creates one castle part from a building model; the part is exposed so

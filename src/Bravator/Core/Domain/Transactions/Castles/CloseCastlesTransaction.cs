@@ -1,16 +1,15 @@
 using System.Buffers;
 using System.Collections.Generic;
 using System.Linq;
-using Bravator.Core.Common;
-using Bravator.Core.Domain.Enums;
-using Bravator.Core.Domain.Helpers;
-using Bravator.Core.Domain.Messengers;
-using Bravator.Core.Domain.Quests;
-using Bravator.Core.Domain.Structures;
-using Bravator.Core.Domain.Transactions.Villages;
-using Bravator.Core.GameData.Enums;
+using Orx.Core.Common;
+using Orx.Core.Domain.Enums;
+using Orx.Core.Domain.Helpers;
+using Orx.Core.Domain.Messengers;
+using Orx.Core.Domain.Quests;
+using Orx.Core.Domain.Transactions.Villages;
+using Orx.Core.GameData.Enums;
 
-namespace Bravator.Core.Domain.Transactions.Castles
+namespace Orx.Core.Domain.Transactions.Castles
 {
     /// <summary>
     /// Waits for all castle parts placed at one location, then builds a castle for every side set

@@ -1,13 +1,13 @@
 using System.Collections.Generic;
-using Bravator.Core.Common;
-using Bravator.Core.Domain.EventArguments;
-using Bravator.Core.Domain.Messengers;
-using Bravator.Core.Domain.Transactions.Decorations;
-using Bravator.Core.Domain.Transactions.Tiles;
-using Bravator.Core.Domain.Units;
-using Bravator.Core.GameData.Enums;
+using Orx.Core.Common;
+using Orx.Core.Domain.EventArguments;
+using Orx.Core.Domain.Messengers;
+using Orx.Core.Domain.Transactions.Decorations;
+using Orx.Core.Domain.Transactions.Tiles;
+using Orx.Core.Domain.Units;
+using Orx.Core.GameData.Enums;
 
-namespace Bravator.Core.Domain.Transactions.Circles
+namespace Orx.Core.Domain.Transactions.Circles
 {
     /// <summary>
     /// Registers the platform before its tile is placed, then clears decorations under it.

@@ -1,12 +1,12 @@
 using System.Collections.Generic;
-using Bravator.Core.Common;
-using Bravator.Core.Domain.EventArguments;
-using Bravator.Core.Domain.Messengers;
-using Bravator.Core.Domain.Pathfinding;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.GameData.Models;
+using Orx.Core.Common;
+using Orx.Core.Domain.EventArguments;
+using Orx.Core.Domain.Messengers;
+using Orx.Core.Domain.Pathfinding;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Models;
 
-namespace Bravator.Core.Domain.Transactions.Decorations
+namespace Orx.Core.Domain.Transactions.Decorations
 {
     /// <summary>
     /// Despite the name, this adds an anti-decoration obstacle on every cell of the field around

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using Bravator.Core.Common;
-using Bravator.Core.Domain.Messengers;
+using Orx.Core.Common;
+using Orx.Core.Domain.Messengers;
 
-namespace Bravator.Core.Domain.Transactions.Gold
+namespace Orx.Core.Domain.Transactions.Gold
 {
     /// <summary>
     /// Thin wrapper so gold generator creation runs in transaction order; alternative locations may

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
-using Bravator.Core.Domain.Messengers;
-using Bravator.Core.Domain.Transactions.Waves;
+using Orx.Core.Domain.Messengers;
+using Orx.Core.Domain.Transactions.Waves;
 
-namespace Bravator.Core.Domain.Transactions.Missions
+namespace Orx.Core.Domain.Transactions.Missions
 {
     /// <summary>
     /// Queues a defeat check for each live wave, then a second step that waits for those checks

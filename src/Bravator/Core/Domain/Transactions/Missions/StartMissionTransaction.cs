@@ -1,17 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Bravator.Core.Common;
-using Bravator.Core.Common.Extensions;
-using Bravator.Core.Domain.Helpers;
-using Bravator.Core.Domain.Messengers;
-using Bravator.Core.Domain.Transactions.Buildings;
-using Bravator.Core.Domain.Transactions.Spells;
-using Bravator.Core.Domain.Transactions.Tiles;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.GameData.Models;
+using Orx.Core.Common;
+using Orx.Core.Common.Extensions;
+using Orx.Core.Domain.Helpers;
+using Orx.Core.Domain.Messengers;
+using Orx.Core.Domain.Transactions.Buildings;
+using Orx.Core.Domain.Transactions.Spells;
+using Orx.Core.Domain.Transactions.Tiles;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Models;
 
-namespace Bravator.Core.Domain.Transactions.Missions
+namespace Orx.Core.Domain.Transactions.Missions
 {
     /// <summary>
     /// Seeds the board: start tiles, neutral side buildings, then the mission's initial spells, all

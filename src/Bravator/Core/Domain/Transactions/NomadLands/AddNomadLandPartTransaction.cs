@@ -1,12 +1,12 @@
 using System.Buffers;
 using System.Collections.Generic;
-using Bravator.Core.Domain.EventArguments;
-using Bravator.Core.Domain.Helpers;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Messengers;
+using Orx.Core.Domain.EventArguments;
+using Orx.Core.Domain.Helpers;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Messengers;
 using UnityEngine.Pool;
 
-namespace Bravator.Core.Domain.Transactions.NomadLands
+namespace Orx.Core.Domain.Transactions.NomadLands
 {
     /// <summary>
     /// Adds one tile to the nomad land area, records it as a structure part and queues a whole

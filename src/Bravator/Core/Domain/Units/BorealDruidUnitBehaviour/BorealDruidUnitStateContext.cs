@@ -1,10 +1,10 @@
-using Bravator.Core.Domain.Blocks;
-using Bravator.Core.Domain.Interfaces.States;
-using Bravator.Core.Domain.Messengers;
-using Bravator.Core.Domain.Services;
-using Bravator.Core.GameData;
+using Orx.Core.Domain.Blocks;
+using Orx.Core.Domain.Interfaces.States;
+using Orx.Core.Domain.Messengers;
+using Orx.Core.Domain.Services;
+using Orx.Core.GameData;
 
-namespace Bravator.Core.Domain.Units.BorealDruidUnitBehaviour
+namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour
 {
     /// <summary>
     /// Same services as the default boreal context but typed to BorealDruidUnit, so states built on

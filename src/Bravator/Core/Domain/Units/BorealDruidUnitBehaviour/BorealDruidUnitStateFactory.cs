@@ -1,11 +1,11 @@
-using Bravator.Core.Common.Extensions;
-using Bravator.Core.Domain.Enums;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Interfaces.StateFactories;
-using Bravator.Core.Domain.Units.BorealDruidUnitBehaviour.States;
+using Orx.Core.Common.Extensions;
+using Orx.Core.Domain.Enums;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Interfaces.StateFactories;
+using Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States;
 using System;
 
-namespace Bravator.Core.Domain.Units.BorealDruidUnitBehaviour
+namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour
 {
     /// <summary>
     /// Builds every state of the druid's state machine and decides which one follows a change in

@@ -1,11 +1,11 @@
-using Bravator.Core.Domain.Blocks;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Interfaces.States;
-using Bravator.Core.Domain.Messengers;
-using Bravator.Core.Domain.Services;
-using Bravator.Core.GameData;
+using Orx.Core.Domain.Blocks;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Interfaces.States;
+using Orx.Core.Domain.Messengers;
+using Orx.Core.Domain.Services;
+using Orx.Core.GameData;
 
-namespace Bravator.Core.Domain.Units.DefaultBorealUnitBehaviour
+namespace Orx.Core.Domain.Units.DefaultBorealUnitBehaviour
 {
     /// <summary>
     /// Shared bag of services handed to every default boreal unit state; one instance serves all

@@ -1,10 +1,10 @@
-using Bravator.Core.Domain.Enums;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Interfaces.StateFactories;
-using Bravator.Core.Domain.Relics;
-using Bravator.Core.Domain.Units.DefaultBorealUnitBehaviour.States;
+using Orx.Core.Domain.Enums;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Interfaces.StateFactories;
+using Orx.Core.Domain.Relics;
+using Orx.Core.Domain.Units.DefaultBorealUnitBehaviour.States;
 
-namespace Bravator.Core.Domain.Units.DefaultBorealUnitBehaviour
+namespace Orx.Core.Domain.Units.DefaultBorealUnitBehaviour
 {
     /// <summary>
     /// Builds the state a unit switches to next. Each call creates a fresh state object, so a state

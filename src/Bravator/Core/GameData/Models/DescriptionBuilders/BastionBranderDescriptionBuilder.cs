@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Bravator.Core.GameData.Models.DescriptionBuilders
+namespace Orx.Core.GameData.Models.DescriptionBuilders
 {
   /// <summary>
   /// Fills the brander card placeholders from the tile's building plugin and from that plugin's

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Bravator.Core.GameData.Models.DescriptionBuilders
+namespace Orx.Core.GameData.Models.DescriptionBuilders
 {
   /// <summary>
   /// Same lookup chain as the brander, with three placeholders: damage percent, attack range and

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
-using Bravator.Core.GameData.Models.DescriptionBuilders.Buildings;
-using Bravator.Core.GameData.Models.DescriptionBuilders.Cards;
-using Bravator.Core.LocalizationData;
+using Orx.Core.GameData.Models.DescriptionBuilders.Buildings;
+using Orx.Core.GameData.Models.DescriptionBuilders.Cards;
+using Orx.Core.LocalizationData;
 
-namespace Bravator.Core.GameData.Models.DescriptionBuilders
+namespace Orx.Core.GameData.Models.DescriptionBuilders
 {
   /// <summary>
   /// Maps a card, building or artifact code to the builder for its description. Tier variants share

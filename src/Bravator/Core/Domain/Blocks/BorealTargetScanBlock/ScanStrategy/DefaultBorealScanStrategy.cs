@@ -1,9 +1,9 @@
-using global::Bravator.Core.Domain.Helpers;
-using global::Bravator.Core.Domain.Interfaces;
-using global::Bravator.Core.Domain.Messengers;
-using global::Bravator.Core.Domain.Units;
+using global::Orx.Core.Domain.Helpers;
+using global::Orx.Core.Domain.Interfaces;
+using global::Orx.Core.Domain.Messengers;
+using global::Orx.Core.Domain.Units;
 
-namespace Bravator.Core.Domain.Blocks.BorealTargetScanBlock.ScanStrategy
+namespace Orx.Core.Domain.Blocks.BorealTargetScanBlock.ScanStrategy
 {
     /// <summary>
     /// Default priority: attack target first, then a collectable, then the nearest wonder in wonder

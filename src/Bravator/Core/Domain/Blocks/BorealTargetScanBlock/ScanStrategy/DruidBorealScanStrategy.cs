@@ -1,11 +1,10 @@
-using global::Bravator.Core.Domain.Contracts;
-using global::Bravator.Core.Domain.Contexts;
-using global::Bravator.Core.Domain.Helpers;
-using global::Bravator.Core.Domain.Interfaces;
-using global::Bravator.Core.Domain.Messengers;
-using global::Bravator.Core.Domain.Units;
+using global::Orx.Core.Domain.Contracts;
+using global::Orx.Core.Domain.Helpers;
+using global::Orx.Core.Domain.Interfaces;
+using global::Orx.Core.Domain.Messengers;
+using global::Orx.Core.Domain.Units;
 
-namespace Bravator.Core.Domain.Blocks.BorealTargetScanBlock.ScanStrategy
+namespace Orx.Core.Domain.Blocks.BorealTargetScanBlock.ScanStrategy
 {
     /// <summary>
     /// Druid priority: heal an ally, then attack, then follow a unit in combat, then collect, then

@@ -1,10 +1,10 @@
-using global::Bravator.Core.Domain.Helpers;
-using global::Bravator.Core.Domain.Interfaces;
-using global::Bravator.Core.Domain.Messengers;
-using global::Bravator.Core.Domain.Units;
-using global::Bravator.Core.GameData.Enums;
+using global::Orx.Core.Domain.Helpers;
+using global::Orx.Core.Domain.Interfaces;
+using global::Orx.Core.Domain.Messengers;
+using global::Orx.Core.Domain.Units;
+using global::Orx.Core.GameData.Enums;
 
-namespace Bravator.Core.Domain.Blocks.BorealTargetScanBlock.ScanStrategy
+namespace Orx.Core.Domain.Blocks.BorealTargetScanBlock.ScanStrategy
 {
     /// <summary>
     /// Rogue priority: collectables before attacking, then a fallback search centred on the camp.

@@ -1,9 +1,9 @@
-using Bravator.Core.Domain.Pathfinding.FlowFields;
-using Bravator.Core.Domain.Services;
-using Bravator.Core.Domain.Units.BaseStates;
+using Orx.Core.Domain.Pathfinding.FlowFields;
+using Orx.Core.Domain.Services;
+using Orx.Core.Domain.Units.BaseStates;
 using UnityEngine;
 
-namespace Bravator.Core.Domain.Units.BorealDruidUnitBehaviour.States
+namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States
 {
     /// <summary>
     /// Heals while moving along the target's flow field, for when the ally is in attack range but

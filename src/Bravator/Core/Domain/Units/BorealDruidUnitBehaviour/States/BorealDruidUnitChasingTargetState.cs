@@ -1,7 +1,7 @@
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Units.BaseStates;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Units.BaseStates;
 
-namespace Bravator.Core.Domain.Units.BorealDruidUnitBehaviour.States
+namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States
 {
     /// <summary>
     /// Closes distance to a target and hands over once it is close enough to heal or to collect.

@@ -1,9 +1,9 @@
-using Bravator.Core.Common.Extensions;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Units.BaseStates;
+using Orx.Core.Common.Extensions;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Units.BaseStates;
 using UnityEngine;
 
-namespace Bravator.Core.Domain.Units.BorealDruidUnitBehaviour.States
+namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States
 {
     /// <summary>
     /// Stands on a collectable target, counts down its collection time, then collects it. Every

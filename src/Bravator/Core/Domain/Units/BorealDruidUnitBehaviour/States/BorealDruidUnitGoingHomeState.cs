@@ -1,11 +1,10 @@
-using Bravator.Core.Common;
-using Bravator.Core.Domain.Pathfinding.FlowFields;
-using Bravator.Core.Domain.Pathfinding.TilemapInformation;
-using Bravator.Core.Domain.Services;
-using Bravator.Core.Domain.Units.BaseStates.BorealUnit;
+using Orx.Core.Common;
+using Orx.Core.Domain.Pathfinding.FlowFields;
+using Orx.Core.Domain.Services;
+using Orx.Core.Domain.Units.BaseStates.BorealUnit;
 using UnityEngine;
 
-namespace Bravator.Core.Domain.Units.BorealDruidUnitBehaviour.States
+namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States
 {
     /// <summary>
     /// Walks to the ordered cell and switches to idle once the unit stands on it. Shopping is still

@@ -1,7 +1,7 @@
-using Bravator.Core.Domain.Units.BaseStates.BorealUnit;
+using Orx.Core.Domain.Units.BaseStates.BorealUnit;
 using UnityEngine;
 
-namespace Bravator.Core.Domain.Units.BorealDruidUnitBehaviour.States
+namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States
 {
     /// <summary>
     /// Waits on the ordered cell, may still shop, and walks back home if the ordered cell changes

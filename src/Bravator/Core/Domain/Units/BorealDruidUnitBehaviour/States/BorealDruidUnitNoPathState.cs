@@ -1,10 +1,10 @@
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Interfaces.StateFactories;
-using Bravator.Core.Domain.Interfaces.States;
-using Bravator.Core.Domain.Units.BaseStates;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Interfaces.StateFactories;
+using Orx.Core.Domain.Interfaces.States;
+using Orx.Core.Domain.Units.BaseStates;
 using UnityEngine;
 
-namespace Bravator.Core.Domain.Units.BorealDruidUnitBehaviour.States
+namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States
 {
     /// <summary>
     /// Used when no path exists; it relies on the base no-path state and takes the narrower context

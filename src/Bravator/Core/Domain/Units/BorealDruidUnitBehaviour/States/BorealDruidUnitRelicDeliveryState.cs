@@ -1,10 +1,10 @@
-using Bravator.Core.Domain.Pathfinding.FlowFields;
-using Bravator.Core.Domain.Relics;
-using Bravator.Core.Domain.Services;
-using Bravator.Core.Domain.Units.BaseStates.BorealUnit;
+using Orx.Core.Domain.Pathfinding.FlowFields;
+using Orx.Core.Domain.Relics;
+using Orx.Core.Domain.Services;
+using Orx.Core.Domain.Units.BaseStates.BorealUnit;
 using UnityEngine;
 
-namespace Bravator.Core.Domain.Units.BorealDruidUnitBehaviour.States
+namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States
 {
     /// <summary>
     /// Walks the carried relic to its reserved slot and installs it on arrival.

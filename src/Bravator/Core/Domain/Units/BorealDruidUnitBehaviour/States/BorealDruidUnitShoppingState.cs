@@ -1,10 +1,10 @@
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Pathfinding.FlowFields;
-using Bravator.Core.Domain.Services;
-using Bravator.Core.Domain.Units.BaseStates.BorealUnit;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Pathfinding.FlowFields;
+using Orx.Core.Domain.Services;
+using Orx.Core.Domain.Units.BaseStates.BorealUnit;
 using UnityEngine;
 
-namespace Bravator.Core.Domain.Units.BorealDruidUnitBehaviour.States
+namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States
 {
     /// <summary>
     /// Walks to a shop's trading post with a reserved product. Every exit either buys or cancels

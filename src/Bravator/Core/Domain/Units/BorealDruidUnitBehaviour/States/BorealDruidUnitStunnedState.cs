@@ -1,8 +1,8 @@
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Units.BaseStates;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Units.BaseStates;
 using UnityEngine;
 
-namespace Bravator.Core.Domain.Units.BorealDruidUnitBehaviour.States
+namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States
 {
     /// <summary>
     /// Stunned state; it does not move, and recovery is handled by the base state.

@@ -1,7 +1,7 @@
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Units.BaseStates;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Units.BaseStates;
 
-namespace Bravator.Core.Domain.Units.DefaultBorealUnitBehaviour.States
+namespace Orx.Core.Domain.Units.DefaultBorealUnitBehaviour.States
 {
     public class DefaultBorealUnitChasingTargetState : BaseChasingTargetState<ICampUnit, IDefaultBorealUnitState>, IDefaultBorealUnitState
     {

@@ -1,9 +1,9 @@
-using Bravator.Core.Common.Extensions;
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Units.BaseStates;
+using Orx.Core.Common.Extensions;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Units.BaseStates;
 using UnityEngine;
 
-namespace Bravator.Core.Domain.Units.DefaultBorealUnitBehaviour.States
+namespace Orx.Core.Domain.Units.DefaultBorealUnitBehaviour.States
 {
     /// <summary>
     /// Stands still while a timer counts down, then collects the wonder; every exit path cancels

@@ -1,8 +1,8 @@
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Units.BaseStates;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Units.BaseStates;
 using UnityEngine;
 
-namespace Bravator.Core.Domain.Units.DefaultBorealUnitBehaviour.States
+namespace Orx.Core.Domain.Units.DefaultBorealUnitBehaviour.States
 {
     /// <summary>
     /// Fighting happens in place: no path and zero direction, with the combat logic left to the

@@ -1,11 +1,11 @@
-using Bravator.Core.Common;
-using Bravator.Core.Domain.Pathfinding;
-using Bravator.Core.Domain.Pathfinding.FlowFields;
-using Bravator.Core.Domain.Services;
-using Bravator.Core.Domain.Units.BaseStates.BorealUnit;
+using Orx.Core.Common;
+using Orx.Core.Domain.Pathfinding;
+using Orx.Core.Domain.Pathfinding.FlowFields;
+using Orx.Core.Domain.Services;
+using Orx.Core.Domain.Units.BaseStates.BorealUnit;
 using UnityEngine;
 
-namespace Bravator.Core.Domain.Units.DefaultBorealUnitBehaviour.States
+namespace Orx.Core.Domain.Units.DefaultBorealUnitBehaviour.States
 {
     /// <summary>
     /// Walks the unit back to its ordered cell along a flow field, and switches to idle once it

@@ -1,12 +1,11 @@
-using Bravator.Core.Domain.Pathfinding;
-using Bravator.Core.Domain.Pathfinding.FlowFields;
-using Bravator.Core.Domain.Services;
-using Bravator.Core.Domain.States;
-using Bravator.Core.Domain.Units.BaseStates;
-using Bravator.Core.Domain.Units.BaseStates.BorealUnit;
+using Orx.Core.Domain.Pathfinding;
+using Orx.Core.Domain.Pathfinding.FlowFields;
+using Orx.Core.Domain.Services;
+using Orx.Core.Domain.Units.BaseStates;
+using Orx.Core.Domain.Units.BaseStates.BorealUnit;
 using UnityEngine;
 
-namespace Bravator.Core.Domain.Units.DefaultBorealUnitBehaviour.States
+namespace Orx.Core.Domain.Units.DefaultBorealUnitBehaviour.States
 {
     /// <summary>
     /// Holds at the ordered cell and goes home as soon as the unit's cell differs from it; shopping

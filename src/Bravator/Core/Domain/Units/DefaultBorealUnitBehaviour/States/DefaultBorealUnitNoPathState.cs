@@ -1,11 +1,10 @@
-using Bravator.Core.Domain.Interfaces;
-using Bravator.Core.Domain.Interfaces.StateFactories;
-using Bravator.Core.Domain.Interfaces.States;
-using Bravator.Core.Domain.States;
-using Bravator.Core.Domain.Units.BaseStates;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Interfaces.StateFactories;
+using Orx.Core.Domain.Interfaces.States;
+using Orx.Core.Domain.Units.BaseStates;
 using UnityEngine;
 
-namespace Bravator.Core.Domain.Units.DefaultBorealUnitBehaviour.States
+namespace Orx.Core.Domain.Units.DefaultBorealUnitBehaviour.States
 {
     /// <summary>
     /// Takes the base interfaces rather than the concrete context and factory, so the factory's

@@ -1,10 +1,10 @@
-using Bravator.Core.Domain.Pathfinding.FlowFields;
-using Bravator.Core.Domain.Relics;
-using Bravator.Core.Domain.Services;
-using Bravator.Core.Domain.Units.BaseStates.BorealUnit;
+using Orx.Core.Domain.Pathfinding.FlowFields;
+using Orx.Core.Domain.Relics;
+using Orx.Core.Domain.Services;
+using Orx.Core.Domain.Units.BaseStates.BorealUnit;
 using UnityEngine;
 
-namespace Bravator.Core.Domain.Units.DefaultBorealUnitBehaviour.States
+namespace Orx.Core.Domain.Units.DefaultBorealUnitBehaviour.States
 {
     /// <summary>
     /// Carries a relic to its reserved slot and installs it there, even if no route can be found.

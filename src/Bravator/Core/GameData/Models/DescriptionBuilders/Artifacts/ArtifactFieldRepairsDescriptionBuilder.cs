@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.GameData.Interfaces;
-using Bravator.Core.LocalizationData;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Interfaces;
+using Orx.Core.LocalizationData;
 
-namespace Bravator.Core.GameData.Models.DescriptionBuilders.Artifacts
+namespace Orx.Core.GameData.Models.DescriptionBuilders.Artifacts
 {
     /// <summary>
     /// Fills the heal placeholder from the plugin named in the artifact's PluginCode setting.

@@ -1,8 +1,8 @@
-using Bravator.Core.GameData.Models.DescriptionBuilders.Cards;
+using Orx.Core.GameData.Models.DescriptionBuilders.Cards;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Bravator.Core.GameData.Models.DescriptionBuilders.Buildings
+namespace Orx.Core.GameData.Models.DescriptionBuilders.Buildings
 {
     /// <summary>
     /// Building-side builder that reuses the parameters of the card that spawns this building.

@@ -1,9 +1,9 @@
-using Bravator.Core.LocalizationData;
+using Orx.Core.LocalizationData;
 using SceneMain.Helpers;
 using System.Linq;
 using System.Text;
 
-namespace Bravator.Core.GameData.Models.DescriptionBuilders.Buildings
+namespace Orx.Core.GameData.Models.DescriptionBuilders.Buildings
 {
     /// <summary>
     /// Composes text from an optional spell line, the perk description and a shared holiday line.

@@ -1,10 +1,10 @@
-using Bravator.Core.GameData.Interfaces;
-using Bravator.Core.LocalizationData;
+using Orx.Core.GameData.Interfaces;
+using Orx.Core.LocalizationData;
 using SceneMain.Helpers;
 using System.Linq;
 using System.Text;
 
-namespace Bravator.Core.GameData.Models.DescriptionBuilders.Buildings
+namespace Orx.Core.GameData.Models.DescriptionBuilders.Buildings
 {
     /// <summary>
     /// The spell text is used with no placeholder replacement, followed by the perk line and the

@@ -1,10 +1,10 @@
-using Bravator.Core.GameData.Interfaces;
-using Bravator.Core.LocalizationData;
+using Orx.Core.GameData.Interfaces;
+using Orx.Core.LocalizationData;
 using SceneMain.Helpers;
 using System.Linq;
 using System.Text;
 
-namespace Bravator.Core.GameData.Models.DescriptionBuilders.Buildings
+namespace Orx.Core.GameData.Models.DescriptionBuilders.Buildings
 {
     /// <summary>
     /// Composes card text from an optional spell line and the plugin line, with no shared holiday

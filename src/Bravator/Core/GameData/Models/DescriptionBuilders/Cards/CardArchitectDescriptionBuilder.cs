@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Bravator.Core.GameData.Models.DescriptionBuilders.Cards
+namespace Orx.Core.GameData.Models.DescriptionBuilders.Cards
 {
   /// <summary>
   /// Parameters use numbered {1} and {3} keys, and these must match the slots in the translated

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Bravator.Core.GameData.Models.DescriptionBuilders.Cards
+namespace Orx.Core.GameData.Models.DescriptionBuilders.Cards
 {
   /// <summary>
   /// Same shape as the architect builder, but the discount comes from the SpellPriceDiscount

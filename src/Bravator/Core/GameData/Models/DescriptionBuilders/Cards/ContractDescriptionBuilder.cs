@@ -1,10 +1,10 @@
 using System.Globalization;
-using static Bravator.Core.LocalizationData.LocalizationDataManager;
+using static Orx.Core.LocalizationData.LocalizationDataManager;
 using System.Linq;
 
 using static SceneMain.Helpers.PerkViewHelper;
 
-namespace Bravator.Core.GameData.Models.DescriptionBuilders.Cards
+namespace Orx.Core.GameData.Models.DescriptionBuilders.Cards
 {
   /// <summary>
   /// Fills the contract text. Only the first spell is read, so any further spells are ignored.

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using Bravator.Core.GameData.Models.DescriptionBuilders.Artifacts;
+using Orx.Core.GameData.Models.DescriptionBuilders.Artifacts;
 using System.Linq;
 
-namespace Bravator.Core.GameData.Models.DescriptionBuilders.Cards
+namespace Orx.Core.GameData.Models.DescriptionBuilders.Cards
 {
   /// <summary>
   /// Card form of first blood; forwards to the artifact builder through ArtifactCode.

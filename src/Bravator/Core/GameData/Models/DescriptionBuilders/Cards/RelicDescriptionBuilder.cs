@@ -1,9 +1,9 @@
 using System.Linq;
 using System.Text;
-using Bravator.Core.GameData.Models.DescriptionBuilders.Helpers;
-using Bravator.Core.LocalizationData;
+using Orx.Core.GameData.Models.DescriptionBuilders.Helpers;
+using Orx.Core.LocalizationData;
 
-namespace Bravator.Core.GameData.Models.DescriptionBuilders.Cards
+namespace Orx.Core.GameData.Models.DescriptionBuilders.Cards
 {
 	/// <summary>
 	/// Follows the chain spell, wonder, relic. Each lookup must match exactly one entry, or it

@@ -1,10 +1,10 @@
-using Bravator.Core.Common.Extensions;
-using Bravator.Core.Domain.Cards;
-using Bravator.Core.GameData.Enums;
-using Bravator.Core.GameData.Interfaces;
-using Bravator.Core.LocalizationData;
+using Orx.Core.Common.Extensions;
+using Orx.Core.Domain.Cards;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Interfaces;
+using Orx.Core.LocalizationData;
 
-namespace Bravator.Core.GameData.Models.DescriptionBuilders.Helpers
+namespace Orx.Core.GameData.Models.DescriptionBuilders.Helpers
 {
   /// <summary>
   /// Builds the signed holiday power label shown for buildings and spawn cards.

@@ -1,12 +1,12 @@
 using System;
 using System.Text;
-using Bravator.Core.Domain;
-using Bravator.Core.Domain.Relics;
-using Bravator.Core.GameData.Interfaces;
-using Bravator.Core.LocalizationData;
+using Orx.Core.Domain;
+using Orx.Core.Domain.Relics;
+using Orx.Core.GameData.Interfaces;
+using Orx.Core.LocalizationData;
 using SceneMain.Helpers;
 
-namespace Bravator.Core.GameData.Models.DescriptionBuilders.Helpers
+namespace Orx.Core.GameData.Models.DescriptionBuilders.Helpers
 {
   /// <summary>
   /// Relic text is the circle multiplier line, followed by the perk description when there is one.

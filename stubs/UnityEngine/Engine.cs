@@ -1,0 +1,122 @@
+// Stand-in for the Unity engine (not rebuilt): math, logging, colours and the few engine types the project names.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Mathf
+    {
+        public const float PI = (float) Math.PI;
+        public const float Deg2Rad = PI / 180f;
+        public const float Rad2Deg = 180f / PI;
+
+        public static float Sin(float f) => (float) Math.Sin(f);
+        public static float Cos(float f) => (float) Math.Cos(f);
+        public static float Atan(float f) => (float) Math.Atan(f);
+        public static float Atan2(float y, float x) => (float) Math.Atan2(y, x);
+        public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
+        public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
+        public static int CeilToInt(float f) => (int) Math.Ceiling(f);
+        public static int FloorToInt(float f) => (int) Math.Floor(f);
+        public static int RoundToInt(float f) => (int) Math.Round(f, MidpointRounding.ToEven);
+    }
+
+    /// <summary>The engine's console: written to standard error.</summary>
+    public static class Debug
+    {
+        public static bool isDebugBuild => false;
+        public static void Log(object message) => Console.Error.WriteLine(message);
+        public static void LogWarning(object message) => Console.Error.WriteLine("warning: " + message);
+        public static void LogError(object message) => Console.Error.WriteLine("error: " + message);
+    }
+
+    public static class Application
+    {
+        /// <summary>The player's version; a host sets it from its own build.</summary>
+        public static string version { get; set; } = "0.0.0";
+        public static bool isEditor => false;
+    }
+
+    public struct Color
+    {
+        public float r;
+        public float g;
+        public float b;
+        public float a;
+
+        public Color(float r, float g, float b, float a = 1f)
+        {
+            this.r = r;
+            this.g = g;
+            this.b = b;
+            this.a = a;
+        }
+
+        public static Color white => new Color(1, 1, 1);
+        public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
+    }
+
+    public struct Color32
+    {
+        public byte r;
+        public byte g;
+        public byte b;
+        public byte a;
+
+        public Color32(byte r, byte g, byte b, byte a)
+        {
+            this.r = r;
+            this.g = g;
+            this.b = b;
+            this.a = a;
+        }
+    }
+
+    public enum KeyCode
+    {
+        None = 0,
+    }
+
+    /// <summary>An engine object: the engine gives each one an instance id.</summary>
+    public class Object
+    {
+        private static int _lastInstanceId;
+        private readonly int _instanceId = System.Threading.Interlocked.Increment(ref _lastInstanceId);
+
+        public int GetInstanceID() => _instanceId;
+    }
+
+    public class MonoBehaviour : Object
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class SerializeField : Attribute
+    {
+    }
+}
+
+namespace UnityEngine.Serialization
+{
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+    public sealed class FormerlySerializedAsAttribute : System.Attribute
+    {
+        public FormerlySerializedAsAttribute(string oldName) => this.oldName = oldName;
+        public string oldName { get; }
+    }
+}
+
+namespace UnityEngine.Pool
+{
+    public static class ListPool<T>
+    {
+        public static List<T> Get() => new List<T>();
+        public static void Release(List<T> list) => list.Clear();
+    }
+
+    public static class HashSetPool<T>
+    {
+        public static HashSet<T> Get() => new HashSet<T>();
+        public static void Release(HashSet<T> set) => set.Clear();
+    }
+}
