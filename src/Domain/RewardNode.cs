@@ -29,6 +29,7 @@ namespace Orx.Core.Domain
         
         private readonly RewardNodeService _rewardNodeService;
         private readonly RewardModel _rewardModel;
+        private string _preSelectedCardCode;
         
         internal RewardNode(IGameDataManager gameDataManager, RewardNodeService rewardNodeService, RewardNodeSaveModel save) 
             : this(rewardNodeService, gameDataManager, save.Id, save.NodeCode)
@@ -80,6 +81,19 @@ namespace Orx.Core.Domain
         public void Skip()
         {
             _rewardNodeService.Skip();
+        }
+
+        /// <summary>
+        /// Remembers the card that GetReward() then takes.
+        /// </summary>
+        public void PreSelectCard(string cardCode, Guid? campaignCardId = null)
+        {
+            _preSelectedCardCode = cardCode;
+        }
+
+        public void GetReward()
+        {
+            GetReward(_preSelectedCardCode);
         }
 
         /// <summary>

@@ -1,3 +1,5 @@
+using Orx.Core.Common.Extensions;
+using UnityEngine;
 using System;
 using Orx.Core.Common;
 using Orx.Core.Domain.Extensions;
@@ -24,6 +26,7 @@ namespace Orx.Core.Domain
         private readonly IAntiDecorationObserver _antiDecorationObserver;
 
         public Point Location { get; }
+        public Vector2 Position => Location.ToV2();
         /// <summary>
         /// Fails when the soil has no obstacle.
         /// </summary>

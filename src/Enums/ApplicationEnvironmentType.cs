@@ -2,7 +2,7 @@ namespace Orx.Core.Environments.Enums
 {
     public enum ApplicationEnvironmentType
     {
-        Undefined = 0,
+        None = 0,
         Debug,
         Develop,
         Preview,

@@ -1,3 +1,4 @@
+using Orx.Core.Environments.Enums;
 using UnityEngine;
 
 namespace Orx.Core.Environments

@@ -1,3 +1,4 @@
+using Orx.Core.Common;
 using System;
 using System.Collections.Generic;
 using Orx.Core.Domain.Interfaces;

@@ -91,6 +91,8 @@ namespace Orx.Core.Domain.Camps
 
 		public void SetElement(Element element) { }
 
+		public void Union(int range, float combineRatio) { }
+
 		public void AddPerk(Perk perk) { }
 		public void AddPerks(List<Perk> perks) { }
 

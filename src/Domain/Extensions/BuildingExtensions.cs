@@ -4,6 +4,7 @@ using System.Linq;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Common.Extensions;
 using Orx.Core.Domain.Enums;
+using Orx.Core.GameData;
 using Orx.Core.GameData.Interfaces;
 using Orx.Core.GameData.Models;
 using Orx.Core.Domain.Environments;

@@ -23,4 +23,11 @@ namespace Orx.Core.Domain.Messengers
     {
         void Consume(TEventArgs eventArgs);
     }
+
+    /// <summary>
+    /// Any consumer a messenger keeps; it is an entity, so sets of consumers compare by id.
+    /// </summary>
+    public interface IConsumer : IEntity
+    {
+    }
 }

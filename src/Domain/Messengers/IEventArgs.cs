@@ -12,4 +12,11 @@ namespace Orx.Core.Domain.Messengers
         /// </summary>
         TEventEnum EventCode { get; }
     }
+
+    /// <summary>
+    /// Event args with no event code, handed to an IConsumer of their own type.
+    /// </summary>
+    public interface IEventArgs
+    {
+    }
 }

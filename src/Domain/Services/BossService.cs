@@ -24,7 +24,7 @@ namespace Orx.Core.Domain.Services
     /// Owns the mission boss: reserves its spawn tiles, spawns it on mission init and reports its
     /// defeat. When the mission has no boss model, every field stays unset and HasBoss stays false.
     /// </summary>
-    public class BossService : IOnMissionInitConsumer
+    public class BossService : BaseEntity, IOnMissionInitConsumer
     {
         private readonly MissionMessenger _missionMessenger;
         private readonly SoilService _soilService;

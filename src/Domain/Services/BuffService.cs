@@ -1,3 +1,4 @@
+using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Buffs;
 using Orx.Core.Domain.EventArguments;
 using Orx.Core.Domain.Interfaces;

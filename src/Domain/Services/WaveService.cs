@@ -14,7 +14,7 @@ namespace Orx.Core.Domain.Services
 	/// Holds waves in spawn-time order, tracks mission time against them, and adds wave parts for
 	/// orx villages and extra waves during play.
 	/// </summary>
-	public class WaveService : IOnMissionItemAddedConsumer
+	public class WaveService : BaseEntity, IOnMissionItemAddedConsumer
 	{
 		private const string NextWaveMultiplierStatusCode = "status_next_wave_multiplier";
 		

@@ -7,4 +7,10 @@ namespace Orx.Core.GameData.Interfaces {
         T Code { get; }
         void Validate(IGameDataManager gameDataManager);
     }
+
+    /// <summary>
+    /// A game data model keyed by a string code.
+    /// </summary>
+    public interface IEntityModel : IEntityModel<string> {
+    }
 }

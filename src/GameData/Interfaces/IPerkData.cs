@@ -6,7 +6,7 @@ namespace Orx.Core.GameData.Interfaces {
     /// <summary>
     /// Every member is settable, so perk data can be filled or overridden after creation.
     /// </summary>
-    public interface IPerkData {
+    public interface IPerkData : IEntityModel {
         string TitleTranslation { get; set; }
         string DescriptionTranslation { get; set; }
         string Image { get; set; }

@@ -107,6 +107,25 @@ namespace Orx.Core.GameData.Models
             return false;
         }
 
+        /// <summary>
+        /// Checks the fields every building shares: a title, and perks that the game data holds.
+        /// </summary>
+        public virtual void Validate(IGameDataManager gameDataManager)
+        {
+            if (string.IsNullOrEmpty(TitleTranslation))
+            {
+                UnityEngine.Debug.LogError($"{GetType().Name} '{Code}' - TitleTranslation is EMPTY!");
+            }
+
+            if (Perks != null)
+            {
+                foreach (var perkCode in Perks.Where(x => !gameDataManager.Perks.HasItem(x)))
+                {
+                    UnityEngine.Debug.LogError($"{GetType().Name} '{Code}' - Perk '{perkCode}' is NOT FOUND!");
+                }
+            }
+        }
+
         public virtual void ResetLocalizationCache(GameDataModel gameDataModel)
         {
         }

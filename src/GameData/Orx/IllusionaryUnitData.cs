@@ -27,6 +27,7 @@ namespace Orx.Core.Domain.Camps.Data
         public string                                                   PrefabEntity2DName => _unitTemplateModel.PrefabEntity2DName;
         public string                                                   PrefabEntity3DName => _unitTemplateModel.PrefabEntity3DName;
         public string                                                   BulletCode     => _unitTemplateModel.BulletCode;
+        public string                                                   Icon           => _unitTemplateModel.Icon;
         public Dictionary<string, string>                               Settings       => _unitTemplateModel.Settings;
         public string AnimationPresetCode { get; }
         public Dictionary<ElementCode, ElementEffectModel>              ElementEffects => _unitTemplateModel.ElementEffects;

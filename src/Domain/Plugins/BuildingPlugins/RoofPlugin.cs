@@ -2,6 +2,7 @@ using System;
 using Orx.Core.Common;
 using System.Linq;
 using Orx.Core.Domain.Camps;
+using Orx.Core.Domain.Interfaces;
 using System.Collections.Generic;
 using Orx.Core.Domain.Services;
 using Orx.Core.Common.Extensions;

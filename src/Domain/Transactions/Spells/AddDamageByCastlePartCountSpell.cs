@@ -1,4 +1,3 @@
-using GameData.DataModels;
 using Orx.Core.Domain.Messengers;
 using Orx.Core.GameData;
 using Orx.Core.GameData.Enums;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GameData.DataModels;
 using Orx.Core.Domain.Extensions;
 using Orx.Core.Domain.Messengers;
 using Orx.Core.Domain.Transactions.Buildings;

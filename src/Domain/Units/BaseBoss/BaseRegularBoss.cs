@@ -43,6 +43,21 @@ namespace Orx.Core.Domain.Units.BaseBoss
 
         public override bool IsInvisible => false;
 
+        /// <summary>
+        /// Since IsInvisible is always false, callers are expected never to ask for reveal state.
+        /// </summary>
+        public override bool IsRevealed => throw new NotSupportedException();
+
+        public override void Reveal()
+        {
+            throw new NotSupportedException();
+        }
+
+        public override void CancelReveal()
+        {
+            throw new NotSupportedException();
+        }
+
         protected BaseRegularBoss(IUnitData unitData, Vector2 position, IUnitSquad unitSquad,
             MissionMessenger missionMessenger,
             IGameDataManager gameDataManager, ITargetObserver targetObserver,

@@ -1,3 +1,4 @@
+using System;
 using Orx.Core.Domain.Interfaces.StateFactories;
 using Orx.Core.Domain.Interfaces.States;
 using Orx.Core.Domain.Units.BerserkGigaOrxBehavior.States;
@@ -23,6 +24,11 @@ namespace Orx.Core.Domain.Units.BerserkGigaOrxBehavior
 
         public IBerserkGigaOrxUnitState GetTransformationState() =>
             new BerserkGigaOrxTransformationState(_context, this);
+
+        /// <summary>
+        /// A berserk giga orx has no dead state, as a default orx has none: asking for one throws.
+        /// </summary>
+        public IBerserkGigaOrxUnitState GetDeadState() => throw new NotSupportedException();
 
         public IBerserkGigaOrxUnitState GetWaitingToResurrectState() =>
             new BerserkGigaOrxWaitingToResurrectState(_context, this);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Orx.Core.Common;
 using Orx.Core.Domain.Blocks;
+using Orx.Core.Domain.Factories;
 using Orx.Core.Domain.Helpers;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Interfaces.Mediators;

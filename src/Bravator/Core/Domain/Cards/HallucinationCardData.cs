@@ -40,7 +40,7 @@ namespace Orx.Core.Domain.Cards
         public string UpgradePrevCardCode => _cardTemplateModel.UpgradePrevCardCode;
         public string UpgradeNextCardCode => _cardTemplateModel.UpgradeNextCardCode;
         public string[] UpgradeList => _cardTemplateModel.UpgradeList;
-        public bool IsBravatorCard => _cardTemplateModel.IsBravatorCard;
+        public bool IsOrxCard => _cardTemplateModel.IsOrxCard;
         public CardType CardType => _cardTemplateModel.CardType;
         public CardRareType CardRareType => _cardTemplateModel.CardRareType;
         public TileModel TileModel => _cardTemplateModel.TileModel;

@@ -96,7 +96,15 @@ namespace Orx.Core.Domain.Units
         
         public IState CurrentState => _stateBlock.CurrentState;
         public ICamp Camp => _borealCamp;
-        public Cell OrderedPosition { get; }
+        public Cell OrderedPosition { get; private set; }
+
+        /// <summary>
+        /// Changing the post does not move the unit; the new cell is used when it goes home.
+        /// </summary>
+        public void UpdateOrderedPosition(Cell newOrderedPosition)
+        {
+            OrderedPosition = newOrderedPosition;
+        }
 
         public string[] TargetTags => GetAttributeValue<string[]>(AttributeEnum.TargetTags);
         public ITarget Target => _targetScanBlock.Target?.Target;

@@ -1,0 +1,6 @@
+namespace Orx.Core.Domain.Interfaces
+{
+    public interface IMotivationRecipient
+    {
+    }
+}
