@@ -42,8 +42,8 @@ namespace Orx.Core.Extensions
                     bool match = true;
                     for (int neighborSideIndex = 0; neighborSideIndex < sj; neighborSideIndex++)
                     {
-                        if ((rotatedSides[neighborSideIndex] != GroundType.Undefined)
-                            && (sides2[neighborSideIndex] != GroundType.Undefined)
+                        if ((rotatedSides[neighborSideIndex] != GroundType.Any)
+                            && (sides2[neighborSideIndex] != GroundType.Any)
                             && (rotatedSides[neighborSideIndex] != sides2[neighborSideIndex]))
                         {
                             match = false;

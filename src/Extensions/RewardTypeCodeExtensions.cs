@@ -11,9 +11,9 @@ namespace Orx.Core.Extensions
         {
             switch (type)
             {
-                case RewardTypeCode.UnlockCards:
-                case RewardTypeCode.UnlockRandomCard:
-                case RewardTypeCode.UpgradeCards:
+                case RewardTypeCode.AddCard:
+                case RewardTypeCode.AddRandomCard:
+                case RewardTypeCode.AddRandomOrxCard:
                     return true;
                 default:
                     return false;

@@ -108,15 +108,41 @@ namespace UnityEngine.Serialization
 
 namespace UnityEngine.Pool
 {
-    public static class ListPool<T>
+    /// <summary>Hands out collections: each one new, cleared on release.</summary>
+    public class CollectionPool<TCollection, TItem> where TCollection : class, ICollection<TItem>, new()
     {
-        public static List<T> Get() => new List<T>();
-        public static void Release(List<T> list) => list.Clear();
+        public static TCollection Get() => new TCollection();
+
+        /// <summary>Gets a collection and a handle that releases it when disposed.</summary>
+        public static PooledObject<TCollection> Get(out TCollection value)
+        {
+            value = Get();
+            return new PooledObject<TCollection>(value, Release);
+        }
+
+        public static void Release(TCollection toRelease) => toRelease.Clear();
     }
 
-    public static class HashSetPool<T>
+    public class ListPool<T> : CollectionPool<List<T>, T>
     {
-        public static HashSet<T> Get() => new HashSet<T>();
-        public static void Release(HashSet<T> set) => set.Clear();
+    }
+
+    public class HashSetPool<T> : CollectionPool<HashSet<T>, T>
+    {
+    }
+
+    /// <summary>A pooled object that goes back to its pool when disposed.</summary>
+    public struct PooledObject<T> : IDisposable where T : class
+    {
+        private readonly T _toReturn;
+        private readonly Action<T> _release;
+
+        internal PooledObject(T value, Action<T> release)
+        {
+            _toReturn = value;
+            _release = release;
+        }
+
+        void IDisposable.Dispose() => _release?.Invoke(_toReturn);
     }
 }

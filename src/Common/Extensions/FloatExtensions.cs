@@ -10,5 +10,11 @@ namespace Orx.Core.Common.Extensions
             // use the invariant culture.
             return number > 0 ? string.Format("+{0}", number) : number.ToString(CultureInfo.InvariantCulture);
         }
+
+        /// <summary>Formats the integer with a leading plus sign when positive.</summary>
+        public static string ToNumberWithSign(this int number)
+        {
+            return number > 0 ? string.Format("+{0}", number) : number.ToString(CultureInfo.InvariantCulture);
+        }
     }
 }

@@ -50,7 +50,7 @@ namespace Orx.Core.Common.Helpers
 
             for (var i = 0; i < attributesCount; i++)
             {
-                if (attributes[i].AttributeCode == AttributeCode.Element)
+                if (attributes[i].AttributeCode == AttributeEnum.Element)
                 {
                     return attributes[i].BasicElementCode;
                 }

@@ -121,7 +121,7 @@ namespace Orx.Core.Domain.Factories
             orxService.OrxCorruptionPerks.TryGetValue(unitModel.Code, out var unitPerkModels);
 
             // Unlike the other orx units, the trojan also receives orxService itself.
-            IOrxUnit unit = new TrojanOrxBehaviour.TrojanOrxUnit(unitModel, position, squad, unitPerkModels, _fogService, _missionMessenger, _gameDataManager, 
+            IOrxUnit unit = new Units.TrojanOrxBehaviour.TrojanOrxUnit(unitModel, position, squad, unitPerkModels, _fogService, _missionMessenger, _gameDataManager, 
                 _targetObserver, _rangeService, _missionStatisticService, _pathService, _itemService, _perkService, _damageForwardService,
                  _chainHitService, _buffFactory, _buffService, _revealObserver, _damageService, orxService, _targetScanBlockFactory, _tickObserver, _deathObserver, summonUnitModel, summonUnitCount);
 
@@ -180,7 +180,7 @@ namespace Orx.Core.Domain.Factories
                 // copies only the tags, so squad must not be null here.
                 case UnitType.MedevacOrx:
                     var orxSquad = new OrxUnitSquad(squad.Tags);
-                    unit = new MedevacOrxBehaviour.MedevacOrxUnit(unitModel, position, orxSquad, unitPerkModels, _fogService, _missionMessenger, _gameDataManager,
+                    unit = new Units.MedevacOrxBehaviour.MedevacOrxUnit(unitModel, position, orxSquad, unitPerkModels, _fogService, _missionMessenger, _gameDataManager,
                         _targetObserver, _rangeService, _missionStatisticService, _pathService, _itemService, _perkService, _damageForwardService, _chainHitService,
                          _buffFactory, _buffService, _revealObserver, _damageService, _targetScanBlockFactory, _tickObserver, _deathObserver, _healService);
                     break;

@@ -10,7 +10,7 @@ namespace Orx.Core.Domain.Observers
     /// Base for seasonal observers that collect providers of type T and rebuild their effect at
     /// most once per cache reset tick, when a provider changed or a reset was requested.
     /// </summary>
-    public abstract class BaseHolidayObserver<T> : BaseEntity, IHolidayObserver where T : IEntity
+    public abstract class BaseHolidayObserver<T> : BaseEntity, IHolidayObserver, IConsumer<ResetCacheTickEventArgs, MissionEvent> where T : IEntity
     {
         public ObserverCollection<T> Providers { get; } = new ObserverCollection<T>();
 

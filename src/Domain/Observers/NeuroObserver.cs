@@ -11,7 +11,7 @@ namespace Orx.Core.Domain.Observers
     /// Counts distinct linked entities, gives each one the total as its multiplier and shows the
     /// count as a mission status.
     /// </summary>
-    public class NeuroObserver : BaseEntity, INeuroObserver
+    public class NeuroObserver : BaseEntity, INeuroObserver, IConsumer<ResetCacheTickEventArgs, MissionEvent>
     {
         private const string NeuroCountStatusCode = "status_neuro_count";
         

@@ -15,7 +15,7 @@ using System.Linq;
 
 namespace Orx.Core.Domain.Services
 {
-    public class FogService : BaseEntity, IOnMissionOnCastlePartAddedConsumer
+    public class FogService : BaseEntity, IOnMissionOnCastlePartAddedConsumer, IConsumer<ResetCacheTickEventArgs, MissionEvent>, IConsumer<NomadLandPartAddedEventArgs, MissionEvent>
     {
         private readonly MissionMessenger _missionMessenger;
         private readonly IMissionDataManager _missionDataManager;

@@ -170,7 +170,7 @@ namespace Orx.Core.Domain.Services
                 if (_missionDataManager.Borders.ContainsKey(border))
                     continue;
                 var left = sides[i];
-                if (left == GroundType.None)
+                if (left == GroundType.Any)
                     continue;
                 _missionDataManager.Borders.Add(border, left);
             }

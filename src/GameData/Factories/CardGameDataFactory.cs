@@ -60,7 +60,7 @@ namespace Orx.Core.GameData.Factories
                     var tileBuildings = tileModel.Buildings.Select(tileBuildingModel =>
                             buildings.GetItem(tileBuildingModel.BuildingCode))
                         .ToArray();
-                    if (tileBuildings.Any(x => x.BuildingPrefabs.Any(y => y.ObstacleCode != ObstacleCode.None)))
+                    if (tileBuildings.Any(x => x.BuildingPrefabs.Any(y => y.ObstacleCode != ObstacleCode.Undefined)))
                     {
                         cardModel.SetHasObstacles(true);
                     }

@@ -39,8 +39,8 @@ namespace Orx.Core.GameData.Models
                     break;
                 }
                 
-                case QuestionType.RewardFor100PercentBorealIntimsy:
-                case QuestionType.RewardFor10OrxMissions:
+                case QuestionType.Reward:
+                case QuestionType.Advisor:
                 {
                     // The lookup is case-sensitive, so the key must be written exactly
                     // "rewardCode". Settings is not checked for null.

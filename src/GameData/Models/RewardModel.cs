@@ -36,7 +36,7 @@ namespace Orx.Core.GameData.Models
 
     public void Validate(IGameDataManager gameDataManager)
     {
-      if (RewardTypeCode == RewardTypeCode.Undefind)
+      if (RewardTypeCode == RewardTypeCode.Undefined)
       {
         UnityEngine.Debug.LogError($"{GetType().Name} '{Code}' - RewardTypeCode is missing!");        
       }
@@ -50,7 +50,7 @@ namespace Orx.Core.GameData.Models
 
       // Checked independently of the reward type, so every reward must set a selection mode even
       // if it adds no cards.
-      if (CardSelectMode == RewardCardSelectMode.Undefind)
+      if (CardSelectMode == RewardCardSelectMode.Undefined)
       {
         UnityEngine.Debug.LogError($"{GetType().Name} '{Code}' - CardSelectMode is missing!");
       }

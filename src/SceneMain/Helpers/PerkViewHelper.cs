@@ -204,8 +204,8 @@ namespace SceneMain.Helpers
                             string numberWithSign;
                             switch (attributeModel.Type)
                             {
-                                case AttributeType.FloatRestricted:
-                                case AttributeType.IntegerRestricted:
+                                case AttributeType.FloatOnly:
+                                case AttributeType.IntegerFlatOnly:
                                     // Restricted attribute types show the flat value converted to
                                     // an integer.
                                     numberWithSign = MathHelper.ConvertFloatToIntWithoutOverflow(attributeUpgradeModel.AddFlat.Value).ToNumberWithSign();
