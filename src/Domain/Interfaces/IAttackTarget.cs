@@ -22,5 +22,6 @@ namespace Orx.Core.Domain.Interfaces
         /// Souls given by this target.
         /// </summary>
         int Souls { get; }
+        void Damage(IDamageInfo damageInfo);
     }
 }

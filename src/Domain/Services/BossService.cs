@@ -226,8 +226,8 @@ namespace Orx.Core.Domain.Services
 
         private void OnBossAwakened()
         {
-            LocationOfOrx locationOfOrx = BossModel.Type;
-            if (locationOfOrx == LocationOfOrx.Neck)
+            BossType locationOfOrx = BossModel.Type;
+            if (locationOfOrx == BossType.Regular)
             {
                 foreach (Point location in SpawnCorner.GetConnectedLocation())
                 {

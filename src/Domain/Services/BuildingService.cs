@@ -29,7 +29,7 @@ namespace Orx.Core.Domain.Services
         public Building AddFortificationBuilding(string buildingCode, Common.Point location, SummonPosition summonPosition, Rotation rotation)
         {
             var type = _gameDataManager.Buildings.GetItem(buildingCode);
-            var prefabCode = type.GetBuildingPrefabCode(summonPosition);
+            var prefabCode = BuildingExtensions.GetBuildingPrefabCode(type, summonPosition);
             var buildingModel = new TileBuilding(buildingCode, prefabCode, rotation);
 
             return AddBuilding(buildingModel, location, null);
