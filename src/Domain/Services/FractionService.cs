@@ -276,7 +276,7 @@ namespace Orx.Core.Domain.Services
         {
             // In-development factions are visible only in the Debug environment.
             return !fractionModel.InDevelopment ||
-                   Orx.Core.Environments.ApplicationEnvironment.Type == global::Enums.ApplicationEnvironmentType.Debug;
+                   Orx.Core.Environments.ApplicationEnvironment.Type == Orx.Core.Environments.Enums.ApplicationEnvironmentType.Debug;
         }
 
         private void Save()

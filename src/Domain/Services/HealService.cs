@@ -58,7 +58,7 @@ namespace Orx.Core.Domain.Services
                 // first foundTargetsNum slots are read.
                 var healTargetsBuffer = ArrayPool<IHealTarget>.Shared.Rent(32);
                 int foundTargetsNum = _targetObserver.GetNearestHealTargets(healInfo, detectRange, hitPosition,
-                    ignoreHeightBlockers: false, healTargetsBuffer);
+                    ignoreInvisible: false, healTargetsBuffer);
                 for (int i = 0; i < foundTargetsNum; i++)
                 {
                     var nearestTarget = healTargetsBuffer[i];

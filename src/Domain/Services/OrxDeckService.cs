@@ -159,7 +159,7 @@ namespace Orx.Core.Domain.Services
             // The card is discarded before it is played, so it has left the hand by the time the
             // played event fires.
             DiscardInner(missionCard);
-            missionCard.Play(_missionDataManager.Mission);
+            missionCard.Play(_missionDataManager.Mission, default);
             _missionMessenger.OrxCardPlayed(missionCard);
         }
 

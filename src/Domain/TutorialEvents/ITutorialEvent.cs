@@ -12,5 +12,6 @@ namespace Orx.Core.Domain.TutorialEvents
         /// The tutorial event's model data.
         /// </summary>
         TutorialEventModel TutorialEventModel { get; }
+        void Dispose();
     }
 }
