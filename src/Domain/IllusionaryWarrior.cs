@@ -14,7 +14,7 @@ namespace Orx.Core.Domain
     /// A warrior built through BaseWarrior with both of its boolean constructor flags set to false;
     /// it adds no behaviour of its own.
     /// </summary>
-    public sealed class IllusionaryWarrior : BaseWarrior
+    public sealed class IllusionaryWarrior : BaseWarrior, ICampUnit
     {
         public IllusionaryWarrior(
             IUnitData unitData,

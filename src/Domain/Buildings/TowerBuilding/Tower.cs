@@ -29,7 +29,7 @@ namespace Orx.Core.Domain.Buildings.TowerBuilding
     /// its state block and sends buffs and vampire healing on to its castle.
     /// </summary>
     public class Tower : BaseBuilding, IDamageSource, IEntityWithObstacle, IEntityWithTarget, IEntityAntiDecor,
-        IConsumer<DamagingTickEventArgs, MissionEvent>, ITargetingTickConsumer, IDamager, ICastlePart
+        IConsumer<DamagingTickEventArgs, MissionEvent>, ITargetingTickConsumer, IDamager, ICastlePart, IDynamicAntiFog
     {
         #region Fields
 
