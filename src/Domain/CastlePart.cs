@@ -55,6 +55,7 @@ namespace Orx.Core.Domain
         public IRestoreProvider RestoreProvider => null;
 
         public bool IsInvisible => false;
+        public bool IsRevealed => throw new NotSupportedException();
         public event Action OnInvisibleChanged;
 
         public event EventHandler OnUpdated;
@@ -92,6 +93,16 @@ namespace Orx.Core.Domain
             // The aim is the centre cell of the obstacle when there is one, otherwise the part's
             // own position.
             AimPosition = Obstacle?.CenterCell.ToV2() ?? Position;
+        }
+
+        public void Reveal()
+        {
+            throw new NotSupportedException();
+        }
+
+        public void CancelReveal()
+        {
+            throw new NotSupportedException();
         }
 
         public void UpdateCastle(Castle newCastle, bool isMissionObjective)

@@ -1,6 +1,7 @@
 namespace Orx.Core.Domain.Interfaces
 {
-    public interface IElementProvider
+    public interface IElementProvider : IEntity
     {
+        Element Element { get; }
     }
 }

@@ -1,6 +1,6 @@
 namespace Orx.Core.Domain.Interfaces
 {
-    public interface IEntityToRotate
+    public interface IEntityToRotate : IEntityWithTarget, IMovingEntity, IEntityWithAttributes
     {
     }
 }

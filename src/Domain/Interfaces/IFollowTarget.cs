@@ -1,6 +1,6 @@
 namespace Orx.Core.Domain.Interfaces
 {
-    public interface IFollowTarget
+    public interface IFollowTarget : ITarget
     {
     }
 }

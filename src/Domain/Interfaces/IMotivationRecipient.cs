@@ -1,6 +1,6 @@
 namespace Orx.Core.Domain.Interfaces
 {
-    public interface IMotivationRecipient
+    public interface IMotivationRecipient : IEntity, IEntityWithLocation, IEntityWithBuffs
     {
     }
 }

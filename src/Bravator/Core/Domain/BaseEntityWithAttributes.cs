@@ -26,6 +26,8 @@ namespace Orx.Core.Domain
     public abstract class BaseEntityWithAttributes : BaseDomainEntity,
         IAliveEntity,
         IEntityWithAttributes,
+        IEntityToAttribute,
+        IHealSource,
         IConsumer<HealTickEventArgs, MissionEvent>,
         IConsumer<ResurrectTickEventArgs, MissionEvent>
     {

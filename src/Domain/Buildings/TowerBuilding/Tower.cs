@@ -106,6 +106,7 @@ namespace Orx.Core.Domain.Buildings.TowerBuilding
 
         public int RevealRange => _revealRange;
         public bool IsInvisible => false;
+        public bool IsRevealed => throw new NotSupportedException();
 
         public int DamageValue => _damage;
         public int DamageBonusPerTile => _damageBonusPerTile;
@@ -373,6 +374,16 @@ namespace Orx.Core.Domain.Buildings.TowerBuilding
             {
                 _missionMessenger.Invoke(new AddTowerDeactivatedIconEventArgs(this));
             }
+        }
+
+        public void Reveal()
+        {
+            throw new NotSupportedException();
+        }
+
+        public void CancelReveal()
+        {
+            throw new NotSupportedException();
         }
 
         #endregion
