@@ -110,7 +110,7 @@ namespace Orx.Core.Domain.Messengers
             foreach (KeyValuePair<ElementCode, int> item in elementsToEmpower)
             {
                 var code = item.Key;
-                if (code != ElementCode.None)
+                if (code != ElementCode.Neutral)
                 {
                     // Values from weather and from several artifacts add up. Example: weather 2
                     // plus an artifact 1 gives 3.
@@ -157,7 +157,7 @@ namespace Orx.Core.Domain.Messengers
         {
             var provider = eventArgs.Provider;
             var code = eventArgs.Element.Code;
-            if (code == ElementCode.None)
+            if (code == ElementCode.Neutral)
             {
                 return;
             }
@@ -171,7 +171,7 @@ namespace Orx.Core.Domain.Messengers
         public void Consume(ElementProviderRemovedEventArgs eventArgs)
         {
             var provider = eventArgs.Provider;
-            if (eventArgs.ElementCode == ElementCode.None)
+            if (eventArgs.ElementCode == ElementCode.Neutral)
             {
                 return;
             }

@@ -62,7 +62,7 @@ namespace Orx.Core.Domain
         {
             _missionMessenger = missionMessenger;
             BuildingModel = buildingModel;
-            CurrentBuildingState = hasInConstructionState ? BuildingState.InConstruction : BuildingState.Complete;
+            CurrentBuildingState = hasInConstructionState ? BuildingState.InConstruction : BuildingState.Alive;
 
             // This subscription holds the building alive through the messenger until Disposed
             // removes it, so each instance must be disposed once to stop wave restores.
@@ -115,7 +115,7 @@ namespace Orx.Core.Domain
             base.Restored();
             // Restoring keeps the construction phase: InConstructionDestroyed goes back to
             // InConstruction, Destroyed goes back to Complete.
-            SetState(IsInConstruction ? BuildingState.InConstruction : BuildingState.Complete);
+            SetState(IsInConstruction ? BuildingState.InConstruction : BuildingState.Alive);
         }
 
         /// <summary>
@@ -128,7 +128,7 @@ namespace Orx.Core.Domain
             {
                 // Finishing an already complete building does not change its state; an unfinished
                 // one becomes Complete or Destroyed depending on whether it is alive.
-                SetState(AliveState == AliveState.Alive ? BuildingState.Complete : BuildingState.Destroyed);
+                SetState(AliveState == AliveState.Alive ? BuildingState.Alive : BuildingState.Destroyed);
             }
 
             // Runs even when construction was already finished, so the objective conversion does

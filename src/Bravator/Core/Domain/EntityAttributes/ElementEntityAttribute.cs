@@ -52,6 +52,26 @@ namespace Orx.Core.Domain.EntityAttributes
         {
         }
 
+        /// <summary>
+        /// Takes the given element, or the entity model's BasicEnumValue when it is null.
+        /// </summary>
+        public ElementEntityAttribute(
+            IEntityToAttribute<Element> entity,
+            EntityAttributeModel entityAttributeModel,
+            AttributeModel attributeModel,
+            Element? element)
+            : this(entity, attributeModel, element ?? CalculateValue(null, entityAttributeModel.BasicEnumValue, attributeModel.Code))
+        {
+        }
+
+        /// <summary>
+        /// Takes the given element, or Neutral when it is null.
+        /// </summary>
+        public ElementEntityAttribute(IEntityToAttribute<Element> entity, AttributeModel attributeModel, Element? element)
+            : this(entity, attributeModel, element ?? Element.Neutral)
+        {
+        }
+
         private ElementEntityAttribute(IEntityToAttribute<Element> entity, AttributeModel attributeModel, Element element)
         {
             _entity = entity;
@@ -85,7 +105,7 @@ namespace Orx.Core.Domain.EntityAttributes
         private static Element CalculateValue(
             List<AttributeUpgradeModel> allUpgrades, string basicEnumValue, AttributeEnum attributeCode)
         {
-            return GetValue(basicEnumValue, attributeCode);
+            return new Element(GetValue(basicEnumValue, attributeCode));
         }
 
         public void Reset(
