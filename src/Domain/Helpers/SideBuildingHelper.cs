@@ -29,7 +29,7 @@ namespace Orx.Core.Domain.Helpers
                     continue;
                 }
 
-                if (soil.GroundType != GroundType.Hole)
+                if (soil.GroundType != GroundType.Lake)
                 {
                     continue;
                 }

@@ -396,7 +396,7 @@ namespace Orx.Core.Domain.Messengers
 
 				// The 2D aim position is lifted to 3D to test against the polygon; polygonPoints
 				// are expected in the same plane that ConvertV2ToV3 maps into.
-				Vector3 targetPosition = target.AimPosition.ConvertV2ToV3();
+				Vector3 targetPosition = MapHelper.ConvertV2ToV3(target.AimPosition);
 				if (targetPosition.IsInsidePolygon(polygonPoints))
 				{
 					count++;
@@ -429,7 +429,7 @@ namespace Orx.Core.Domain.Messengers
 
 		private bool AttackTargetIsTowerInLocations(IAttackTarget target, HashSet<Point> locations)
 		{
-			return (target is TowerBuilding.Tower tower) && tower.Locations.Any(locations.Contains);
+			return (target is Buildings.TowerBuilding.Tower tower) && tower.Locations.Any(locations.Contains);
 		}
 
 		/// <summary>

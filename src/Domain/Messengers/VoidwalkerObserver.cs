@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Orx.Core.Domain.EqualityComparers;
 using Orx.Core.Domain.EventArguments;
 using Orx.Core.Domain.Helpers;
 using Orx.Core.Domain.Interfaces;

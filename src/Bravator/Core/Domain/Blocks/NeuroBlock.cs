@@ -75,7 +75,7 @@ namespace Orx.Core.Domain.Blocks
                 var originalUpgrade = _originalNeuroPerk.Upgrades[i];
                 // The element replacement applies only on the first build. Later rebuilds replace
                 // it with Neutral, so the element is never stacked.
-                if (originalUpgrade.AttributeCode == AttributeUpgradeCode.ReplaceElement)
+                if (originalUpgrade.AttributeCode == AttributeEnum.Element)
                 {
                     upgrades[i] = new AttributeUpgradeModel
                     {

@@ -32,13 +32,13 @@ namespace Orx.Core.Domain.ChainHit
             _damageInfo.ReduceDamage(chainMultiplier);
             // Damage is dealt at the target's aim position rather than to the target object, with
             // no causing entity.
-            _damageService.Hit(CurrentTarget.AimPosition, _damageInfo, causingEntity: null);
+            _damageService.Hit(CurrentTarget.AimPosition, _damageInfo, target: null);
         }
 
         protected override bool GetTarget(float range, Vector2 position, HashSet<Guid> blackList, out IAttackTarget target)
         {
             // Aerial targets are never picked for a leap.
-            return _targetObserver.GetNearestTarget(_damageInfo, range, position, needAerial: false, out target, blackList);
+            return _targetObserver.GetNearestTarget(_damageInfo, range, position, ignoreInvisible: false, out target, blackList);
         }
     }
 }

@@ -38,7 +38,7 @@ namespace Orx.Core.Domain.Helpers
 
         public static Vector3 ConvertToMap(Corner corner, float verticalOffset = 0f)
         {
-            return ConvertToMap(corner.X, corner.Y, verticalOffset);
+            return ConvertToMap((float)corner.X, (float)corner.Y, verticalOffset);
         }
 
         public static Point ConvertV3ToPoint(Vector3 position)

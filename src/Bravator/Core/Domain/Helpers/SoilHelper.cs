@@ -31,14 +31,14 @@ namespace Orx.Core.Domain.Helpers
 
             Border[] borders = location.GetBorders();
             var sides = EnumValues.Directions;
-            for (int i = 0; i < sides.Count; i++)
+            for (int i = 0; i < sides.Length; i++)
             {
                 Direction side = sides[i];
                 foreach (Soil soil in soils)
                 {
                     // Indexing borders by the direction value assumes GetBorders returns borders
                     // in the same order as the Direction enum.
-                    if (soil.GroundType != GroundType.None && soil.Borders.Contains(borders[(int)side]))
+                    if (soil.GroundType != GroundType.Any && soil.Borders.Contains(borders[(int)side]))
                     {
                         ownSides[(int)side] = soil.GroundType;
                         break;
