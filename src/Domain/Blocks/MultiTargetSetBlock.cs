@@ -2,6 +2,7 @@ namespace Orx.Core.Domain.Blocks
 {
     using System;
     using System.Collections.Generic;
+    using Orx.Core.Domain.Enums;
     using Orx.Core.Domain.Interfaces;
 
     /// <summary>
@@ -29,7 +30,7 @@ namespace Orx.Core.Domain.Blocks
                 attackTarget.OnRestored += AttackTargetOnRestored;
                 attackTarget.OnDestroyed += AttackTargetOnDestroyed;
                 
-                if (attackTarget.AliveState == AttackTargetAliveState.Alive)
+                if (attackTarget.AliveState == AliveState.Alive)
                 {
                     AddPart(attackTarget);
                 }

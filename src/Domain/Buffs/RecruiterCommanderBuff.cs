@@ -183,12 +183,12 @@ namespace Orx.Core.Domain.Buffs
 
                     switch (attribute.Type) 
                     {
-                        case AttributeType.Integer:
-                        case AttributeType.RangeInteger:
+                        case AttributeType.IntegerFlatOnly:
+                        case AttributeType.IntegerFlatPercent:
                             _currentAccumulatedAttributes[attribute.Code] += entity.GetTotalAttributeValue<int>(attribute.Code);
                             break;
-                        case AttributeType.Float:
-                        case AttributeType.RangeFloat:
+                        case AttributeType.FloatOnly:
+                        case AttributeType.FloatPercent:
                             _currentAccumulatedAttributes[attribute.Code] += entity.GetTotalAttributeValue<float>(attribute.Code);
                             break;
                         default:

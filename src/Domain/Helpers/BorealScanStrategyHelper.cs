@@ -64,7 +64,7 @@ namespace Orx.Core.Domain.Helpers
                 out var collectableWonderTarget,
                 out var distance,
                 ignoreRelics: IgnoreRelics(borealUnit, relicSlotObserver),
-                customCondition: borealUnit.Contract as Domain.Contracts.ICollectableContract);
+                currentContract: borealUnit.Contract as Domain.Contracts.ICollectableContract);
 
             if (hasCollectableTarget)
             {

@@ -131,14 +131,14 @@ namespace Orx.Core.Domain.Helpers {
                     }
                     result[correctStageIndex][nodeIndex] = new ActNode(
                         seed: seed,
-                        code: stageCodes[nodeIndex],
-                        bottomIds: bottomNodeIds,
+                        nodeCode: stageCodes[nodeIndex],
+                        bottomNodeIds: bottomNodeIds,
                         fractionCode: fractionCode,
                         subFractionCode: subFractionCode,
                         stageIndex: correctStageIndex,
                         enabledInDemo: stageModel.EnabledInDemo,
-                        reward: reward,
-                        misionBossCode: bossCode,
+                        orxCommanderCode: reward,
+                        orxBossCode: bossCode,
                         gameDataManager: gameDataManager,
                         campaignService: campaignService,
                         storyProgressService: storyProgressService,
@@ -187,7 +187,7 @@ namespace Orx.Core.Domain.Helpers {
 
             Dictionary<string, int> settedCommanders = stageModelOrxCommanders ?? actModelOrxCommanders;
 
-            string[] selectedFactionCommanders = rnd.GetEntities( settedCommanders, nodeCount, lockedOrxCommanders );
+            string[] selectedFactionCommanders = RandomHelper.GetEntities( rnd, settedCommanders, nodeCount, lockedOrxCommanders );
 
             for ( int nodeIndex = 0; nodeIndex < nodeCount; nodeIndex++ ) {
                 // When fewer commanders are picked than there are nodes, the remaining slots stay

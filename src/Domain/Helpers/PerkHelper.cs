@@ -42,8 +42,8 @@ namespace Orx.Core.Domain.Helpers
                 var attributeValueSum = 0f;
                 switch (attributeModel.Type)
                 {
-                    case AttributeType.Integer:
-                    case AttributeType.IntegerAsPercent:
+                    case AttributeType.IntegerFlatOnly:
+                    case AttributeType.IntegerFlatPercent:
                         {
                             foreach (var entityToCombineWithRatio in entitiesToCombineWithRatio)
                             {
@@ -57,8 +57,8 @@ namespace Orx.Core.Domain.Helpers
                             break;
                         }
 
-                    case AttributeType.Float:
-                    case AttributeType.FloatAsPercent:
+                    case AttributeType.FloatOnly:
+                    case AttributeType.FloatPercent:
                         {
                             foreach (var entityToCombineWithRatio in entitiesToCombineWithRatio)
                             {

@@ -1,6 +1,6 @@
 namespace Orx.Core.Domain.Interfaces
 {
-    public interface IArrowHealInfo
+    public interface IArrowHealInfo : IHealInfo, IArrowInfo
     {
     }
 }

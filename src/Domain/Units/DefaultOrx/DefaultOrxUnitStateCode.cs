@@ -11,6 +11,7 @@ namespace Orx.Core.Domain.Units.DefaultOrx
         NoPath,
         Fighting,
         Stunned,
-        WaitingToResurrect
+        WaitingToResurrect,
+        Hanging
     }
 }

@@ -10,6 +10,7 @@ namespace Orx.Core.Domain.Units.DemolisherOrxBehaviour
         ChasingTarget,
         NoPath,
         Stunned,
-        WaitingToResurrect
+        WaitingToResurrect,
+        SpawningSquad
     }
 }

@@ -31,7 +31,7 @@ namespace Orx.Core.GameData.Models
     {
       // Intensity is only required once a weather type is set; a None type may leave it empty. The
       // check logs an error and does not throw, so loading carries on with the bad entry.
-      if (Type != WeatherType.None && Intensity == WeatherIntensity.None)
+      if (Type != WeatherType.Clear && Intensity == WeatherIntensity.Undefined)
       {
         Debug.LogError($"{GetType().Name} - {Code}: Intensity is EMPTY! Fill Intensity to continue!");
       }

@@ -45,7 +45,7 @@ namespace Orx.Core.Domain.Blocks.BorealTargetScanBlock.BaseStates
         protected bool TryGetAttackTargetWithTaunt(out IAttackTarget target, out float distance)
         {
             target = _targetObserver.GetBestNearestTarget(_borealUnit, _borealUnit.AgrRange, _borealUnit.Position,
-                onlyUnits: false, out distance, TargetScanFilterType.OnlyTaunt);
+                ignoreInvisible: false, out distance, TargetScanFilterType.OnlyTaunt);
 
             return target != null;
         }
