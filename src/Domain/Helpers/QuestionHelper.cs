@@ -6,6 +6,7 @@ using Orx.Core.Domain.Enums;
 using Orx.Core.Domain.Question;
 using Orx.Core.Domain.Services;
 using Orx.Core.GameData;
+using Orx.Core.GameData.Enums;
 using Orx.Core.GameData.Models;
 using Orx.Core.Helpers;
 
@@ -214,8 +215,7 @@ namespace Orx.Core.Domain.Helpers
 
             switch (questionModel.QuestionType)
             {
-                case QuestionType.OneRewardChoice:
-                case QuestionType.RewardOneCard:
+                case QuestionType.Reward:
                 {
                     var rewardModel = gameDataManager.Rewards.GetItem(questionModel.Settings["RewardCode"]);
                     return RewardHelper.RewardIsSuitable(rewardModel, campaignCards, campaignService, AvailableCountCardForRewardQuestion);

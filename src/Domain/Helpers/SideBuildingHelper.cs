@@ -68,7 +68,7 @@ namespace Orx.Core.Domain.Helpers
         {
             var buildingModel = gameDataManager.Buildings.GetItem(buildingCode);
             // The prefab depends on the matched side set's summon position.
-            var buildingPrefabCode = buildingModel.GetBuildingPrefabCode(sideSetModel.SummonPosition);
+            var buildingPrefabCode = BuildingExtensions.GetBuildingPrefabCode(buildingModel, sideSetModel.SummonPosition);
             return new TileBuilding(buildingModel.Code, buildingPrefabCode, rotation);
         }
     }

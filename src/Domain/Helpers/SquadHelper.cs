@@ -77,7 +77,7 @@ namespace Orx.Core.Domain.Helpers
                     }
                     
                     addedCount = 0;
-                    direction = direction.Rotate();
+                    direction = direction.Rotate(1);
                 }
             }
 
