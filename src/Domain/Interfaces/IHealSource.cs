@@ -1,6 +1,9 @@
 namespace Orx.Core.Domain.Interfaces
 {
-    public interface IHealSource : IEntity
+    /// <summary>
+    /// An entity that heals, on one side of the battle.
+    /// </summary>
+    public interface IHealSource : IEntity, IEntityWithSide
     {
     }
 }
