@@ -203,15 +203,15 @@ namespace Orx.Core.Domain.Helpers
                     }
             }
 
-            // Exactly one target is needed here; None and Road both mean any cell that holds a
-            // road part.
+            // Exactly one target is needed here; the default TileStandard and Road both mean any
+            // cell that holds a road part.
             if (targets == null || targets.Count != 1)
             {
                 throw new NotSupportedException("Please specify ONE target for card " + cardData.Code);
             }
 
             var target = targets[0];
-            if (target == EntityType.None || target == EntityType.Road)
+            if (target == EntityType.TileStandard || target == EntityType.Road)
             {
                 return GetAllRoadLocations(missionDataManager);
             }
