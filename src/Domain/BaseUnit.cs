@@ -26,7 +26,7 @@ namespace Orx.Core.Domain
     /// Base for mobile mission units: holds position, buffs, anti-fog range and squad membership,
     /// and relays tick and attribute changes to subclasses and listeners.
     /// </summary>
-    public abstract class BaseUnit : BaseEntityWithPerks, IUnit, IEntityToMove, ITickConsumer, IMissionEventConsumer<TargetingTickEventArgs>, IMissionEventConsumer<DamagingTickEventArgs>
+    public abstract class BaseUnit : BaseEntityWithPerks, IUnit, IEntityToBuff, IEntityToMove, ITickConsumer, IMissionEventConsumer<TargetingTickEventArgs>, IMissionEventConsumer<DamagingTickEventArgs>
     {
         public event Action OnInvisibleChanged;
 

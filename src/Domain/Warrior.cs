@@ -20,7 +20,7 @@ namespace Orx.Core.Domain
     /// <summary>
     /// Registers with the reveal observer only while alive and with a reveal range above 0.
     /// </summary>
-    public sealed class Warrior : BaseWarrior, IUnitWithSkin
+    public sealed class Warrior : BaseWarrior, IUnitWithSkin, IRevealEntity
     {
         private readonly RevealObserver _revealObserver;
         private int _revealRange;

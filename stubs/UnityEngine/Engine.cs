@@ -111,12 +111,37 @@ namespace UnityEngine.Pool
     public static class ListPool<T>
     {
         public static List<T> Get() => new List<T>();
+        public static PooledObject<List<T>> Get(out List<T> value) => CollectionPool<List<T>, T>.Get(out value);
         public static void Release(List<T> list) => list.Clear();
     }
 
     public static class HashSetPool<T>
     {
         public static HashSet<T> Get() => new HashSet<T>();
+        public static PooledObject<HashSet<T>> Get(out HashSet<T> value) => CollectionPool<HashSet<T>, T>.Get(out value);
         public static void Release(HashSet<T> set) => set.Clear();
+    }
+
+    /// <summary>Hands out new collections and clears them on release.</summary>
+    public static class CollectionPool<TCollection, TItem> where TCollection : class, ICollection<TItem>, new()
+    {
+        public static TCollection Get() => new TCollection();
+        public static PooledObject<TCollection> Get(out TCollection value) => new PooledObject<TCollection>(value = new TCollection(), Release);
+        public static void Release(TCollection toRelease) => toRelease.Clear();
+    }
+
+    /// <summary>Releases the pooled value when disposed.</summary>
+    public struct PooledObject<T> : IDisposable where T : class
+    {
+        private readonly T _value;
+        private readonly Action<T> _release;
+
+        public PooledObject(T value, Action<T> release)
+        {
+            _value = value;
+            _release = release;
+        }
+
+        public void Dispose() => _release(_value);
     }
 }

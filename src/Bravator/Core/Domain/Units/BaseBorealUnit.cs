@@ -38,7 +38,7 @@ namespace Orx.Core.Domain.Units
     /// delivery and contract membership on top of the shared unit behaviour, and restores itself
     /// after every defeated wave.
     /// </summary>
-    public abstract class BaseBorealUnit : BaseUnit, IBorealUnit
+    public abstract class BaseBorealUnit : BaseUnit, IBorealUnit, IRevealEntity
     {
         private readonly MissionMessenger _missionMessenger;
         private readonly RevealObserver _revealObserver;
