@@ -5,6 +5,7 @@ namespace Orx.Core.Domain.Units.BossFinal
     /// </summary>
     public enum BossFinalStateCode
     {
+        Undefined,
         Sleeping,
         SittingInCastle,
         Aggression,

@@ -10,7 +10,7 @@ namespace Orx.Core.Domain.Units.Caravan
     /// <summary>
     /// Dependencies shared by all caravan states, including both ends of the route.
     /// </summary>
-    public class CaravanUnitStateContext : IBaseAliveStateContext<CaravanUnit>
+    public class CaravanUnitStateContext : IBaseAliveStateContext<CaravanUnit>, IBaseDeadStateContext<CaravanUnit>, IBaseWaitingToResurrectStateContext<CaravanUnit>
     {
         public CaravanUnit Entity { get; }
         public IStateBlock StateBlock { get; }

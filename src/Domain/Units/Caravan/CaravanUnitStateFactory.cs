@@ -7,7 +7,7 @@ namespace Orx.Core.Domain.Units.Caravan
     /// Builds caravan states; every getter returns a new instance, and the choice between loading
     /// and unloading follows IsLoaded.
     /// </summary>
-    public class CaravanUnitStateFactory : IBaseAliveStateFactory<ICaravanUnitState>
+    public class CaravanUnitStateFactory : IBaseAliveStateFactory<ICaravanUnitState>, IBaseActiveStateFactory<ICaravanUnitState>, IBaseDeadStateFactory<ICaravanUnitState>, IBaseStunnedStateFactory<ICaravanUnitState>, IBaseWaitingToResurrectStateFactory<ICaravanUnitState>
     {
         private readonly CaravanUnitStateContext _context;
 

@@ -10,7 +10,7 @@ namespace Orx.Core.Domain.Units.DefaultOrx
     /// requests collapse onto GetActiveState so that one place decides between fighting, chasing
     /// and approaching.
     /// </summary>
-    public class DefaultOrxUnitStateFactory : IBaseTargetActionStateFactory<IDefaultOrxUnitState>, IBaseOrxApproachingStateFactory<IDefaultOrxUnitState>
+    public class DefaultOrxUnitStateFactory : IBaseTargetActionStateFactory<IDefaultOrxUnitState>, IBaseOrxApproachingStateFactory<IDefaultOrxUnitState>, IBaseChasingTargetStateFactory<IDefaultOrxUnitState>, IBaseOrxNoPathStateFactory<IDefaultOrxUnitState>, IBaseStunnedStateFactory<IDefaultOrxUnitState>, IBaseWaitingToResurrectStateFactory<IDefaultOrxUnitState>
     {
         private readonly DefaultOrxUnitStateContext _context;
 

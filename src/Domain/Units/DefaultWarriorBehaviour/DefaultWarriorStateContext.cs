@@ -11,7 +11,7 @@ namespace Orx.Core.Domain.Units.DefaultWarriorBehaviour
     /// Shared dependencies handed to every warrior state; the unit, blocks and services are passed
     /// in, and only the pathfinding mode is fixed.
     /// </summary>
-    public class DefaultWarriorStateContext : IBaseChasingStateContext<ICampUnit>, IBaseTargetActionStateContext<ICampUnit>
+    public class DefaultWarriorStateContext : IBaseChasingStateContext<ICampUnit>, IBaseTargetActionStateContext<ICampUnit>, IBaseDeadStateContext<ICampUnit>, IBaseWaitingToResurrectStateContext<ICampUnit>
     {
         public ICampUnit Entity { get; }
         public IStateBlock StateBlock { get; }

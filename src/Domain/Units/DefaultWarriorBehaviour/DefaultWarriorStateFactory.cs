@@ -10,7 +10,7 @@ namespace Orx.Core.Domain.Units.DefaultWarriorBehaviour
     /// Builds every warrior state and decides which one follows a change; each getter returns a new
     /// instance, so states are never shared.
     /// </summary>
-    public class DefaultWarriorStateFactory : IBaseTargetActionStateFactory<IDefaultWarriorState>
+    public class DefaultWarriorStateFactory : IBaseTargetActionStateFactory<IDefaultWarriorState>, IBaseNoPathStateFactory<IDefaultWarriorState>, IBaseChasingTargetStateFactory<IDefaultWarriorState>, IBaseDeadStateFactory<IDefaultWarriorState>, IBaseStunnedStateFactory<IDefaultWarriorState>, IBaseWaitingToResurrectStateFactory<IDefaultWarriorState>
     {
         private readonly DefaultWarriorStateContext _context;
 

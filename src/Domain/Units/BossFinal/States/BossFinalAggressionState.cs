@@ -14,7 +14,7 @@ namespace Orx.Core.Domain.Units.BossFinal.States
     /// Waits only for day to start, then drops back to the calm state. The calm state starts the
     /// next walk step on the next wave.
     /// </summary>
-    public class BossFinalAggressionState : BaseEntity, IUnitState, IMissionEventConsumer<DayStartedEventArgs>
+    public class BossFinalAggressionState : BaseEntity, IUnitState, IState<BossFinalStateCode>, IMissionEventConsumer<DayStartedEventArgs>
     {
         private readonly BossFinalContext _context;
 

@@ -13,7 +13,7 @@ namespace Orx.Core.Domain.Units.BossFinal.States
     /// A stealth buff is applied and the unit leaves its squad. On the next wave spawn the buff is
     /// removed and the next walk step begins.
     /// </summary>
-    public class BossFinalCalmState : IUnitState
+    public class BossFinalCalmState : IUnitState, IState<BossFinalStateCode>
     {
         private readonly BossFinalContext _context;
 

@@ -13,7 +13,7 @@ namespace Orx.Core.Domain.Units.BossFinal.States
     /// Opens portals on each wave and casts curses on a timer, but only at night. After
     /// LengthCastlePhaseWaveCount waves it moves to aggression.
     /// </summary>
-    public class BossFinalCastleState : IUnitState
+    public class BossFinalCastleState : IUnitState, IState<BossFinalStateCode>
     {
         private readonly float _castTime;
         private readonly BossFinalContext _context;

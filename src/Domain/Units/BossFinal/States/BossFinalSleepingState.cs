@@ -11,7 +11,7 @@ namespace Orx.Core.Domain.Units.BossFinal.States
     /// <summary>
     /// First state. The first wave spawn wakes the boss and moves it into the castle.
     /// </summary>
-    public class BossFinalSleepingState : IUnitState
+    public class BossFinalSleepingState : IUnitState, IState<BossFinalStateCode>
     {
         private readonly BossFinalContext _context;
 

@@ -9,7 +9,7 @@ namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States
     /// Moves along the target's flow field while the target type is Follow; it leaves as soon as
     /// the target is gone or its type changes.
     /// </summary>
-    public class BorealDruidFollowingTargetState : BaseActiveState<BorealDruidUnit, IBorealDruidUnitState>
+    public class BorealDruidFollowingTargetState : BaseActiveState<BorealDruidUnit, IBorealDruidUnitState>, IBorealDruidUnitState
     {
         private readonly BorealDruidUnitStateFactory _factory;
         private readonly PathService _pathService;

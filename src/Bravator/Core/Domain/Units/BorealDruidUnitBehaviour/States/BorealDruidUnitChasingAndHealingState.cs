@@ -9,7 +9,7 @@ namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States
     /// Heals while moving along the target's flow field, for when the ally is in attack range but
     /// outside heal-follow range.
     /// </summary>
-    public class BorealDruidUnitChasingAndHealingState : BaseHealingState<BorealDruidUnit, IBorealDruidUnitState>
+    public class BorealDruidUnitChasingAndHealingState : BaseHealingState<BorealDruidUnit, IBorealDruidUnitState>, IBorealDruidUnitState
     {
         private readonly BorealDruidUnitStateFactory _factory;
         private readonly PathService _pathService;

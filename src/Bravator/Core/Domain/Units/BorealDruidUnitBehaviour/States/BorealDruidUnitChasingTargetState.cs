@@ -6,7 +6,7 @@ namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States
     /// <summary>
     /// Closes distance to a target and hands over once it is close enough to heal or to collect.
     /// </summary>
-    public class BorealDruidUnitChasingTargetState : BaseChasingTargetState<ICampUnit, IBorealDruidUnitState>
+    public class BorealDruidUnitChasingTargetState : BaseChasingTargetState<ICampUnit, IBorealDruidUnitState>, IBorealDruidUnitState
     {
         private readonly BorealDruidUnitStateFactory _factory;
 

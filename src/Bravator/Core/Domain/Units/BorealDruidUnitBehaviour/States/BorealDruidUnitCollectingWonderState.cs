@@ -9,7 +9,7 @@ namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States
     /// Stands on a collectable target, counts down its collection time, then collects it. Every
     /// exit path cancels the collection that the constructor started.
     /// </summary>
-    public class BorealDruidUnitCollectingWonderState : BaseActiveState<IBorealUnit, IBorealDruidUnitState>
+    public class BorealDruidUnitCollectingWonderState : BaseActiveState<IBorealUnit, IBorealDruidUnitState>, IBorealDruidUnitState
     {
         private readonly BorealDruidUnitStateFactory _factory;
 

@@ -7,7 +7,7 @@ namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States
     /// <summary>
     /// Dead state; all behaviour comes from the base, and the druid does not move.
     /// </summary>
-    public class BorealDruidUnitDeadState : BaseDeadState<ICampUnit, IBorealDruidUnitState>
+    public class BorealDruidUnitDeadState : BaseDeadState<ICampUnit, IBorealDruidUnitState>, IBorealDruidUnitState
     {
         public BorealDruidUnitStateCode Code => BorealDruidUnitStateCode.Dead;
         public bool HasPath => false;

@@ -7,7 +7,7 @@ namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States
     /// <summary>
     /// Attacks in place with no movement; transitions are handled by the base fighting state.
     /// </summary>
-    public class BorealDruidUnitFightingState : BaseFightingState<ICampUnit, IBorealDruidUnitState>
+    public class BorealDruidUnitFightingState : BaseFightingState<ICampUnit, IBorealDruidUnitState>, IBorealDruidUnitState
     {
         public BorealDruidUnitStateCode Code => BorealDruidUnitStateCode.Fighting;
         public bool HasPath => false;

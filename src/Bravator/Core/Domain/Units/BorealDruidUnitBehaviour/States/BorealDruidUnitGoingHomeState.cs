@@ -10,7 +10,7 @@ namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States
     /// Walks to the ordered cell and switches to idle once the unit stands on it. Shopping is still
     /// allowed on the way.
     /// </summary>
-    public class BorealDruidUnitGoingHomeState : BaseBorealUnitShoppingAllowedState<BorealDruidUnit, IBorealDruidUnitState>
+    public class BorealDruidUnitGoingHomeState : BaseBorealUnitShoppingAllowedState<BorealDruidUnit, IBorealDruidUnitState>, IBorealDruidUnitState
     {
         private readonly BorealDruidUnitStateFactory _factory;
         private readonly PathService _pathService;

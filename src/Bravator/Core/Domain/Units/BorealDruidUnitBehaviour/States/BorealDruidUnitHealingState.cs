@@ -8,7 +8,7 @@ namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States
     /// Heals in place while the ally stays within heal-follow range; otherwise it switches to
     /// moving while healing.
     /// </summary>
-    public class BorealDruidUnitHealingState : BaseHealingState<BorealDruidUnit, IBorealDruidUnitState>
+    public class BorealDruidUnitHealingState : BaseHealingState<BorealDruidUnit, IBorealDruidUnitState>, IBorealDruidUnitState
     {
         private readonly BorealDruidUnitStateFactory _factory;
 

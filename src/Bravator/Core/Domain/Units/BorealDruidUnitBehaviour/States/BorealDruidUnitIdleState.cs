@@ -7,7 +7,7 @@ namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States
     /// Waits on the ordered cell, may still shop, and walks back home if the ordered cell changes
     /// or the unit is moved off it.
     /// </summary>
-    public class BorealDruidUnitIdleState : BaseBorealUnitShoppingAllowedState<BorealDruidUnit, IBorealDruidUnitState>
+    public class BorealDruidUnitIdleState : BaseBorealUnitShoppingAllowedState<BorealDruidUnit, IBorealDruidUnitState>, IBorealDruidUnitState
     {
         private readonly BorealDruidUnitStateFactory _factory;
 

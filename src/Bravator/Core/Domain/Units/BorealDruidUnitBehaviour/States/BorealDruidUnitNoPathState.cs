@@ -10,7 +10,7 @@ namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States
     /// Used when no path exists; it relies on the base no-path state and takes the narrower context
     /// and factory interfaces.
     /// </summary>
-    public class BorealDruidUnitNoPathState : BaseWarriorNoPathState<ICampUnit, IBorealDruidUnitState>
+    public class BorealDruidUnitNoPathState : BaseWarriorNoPathState<ICampUnit, IBorealDruidUnitState>, IBorealDruidUnitState
     {
         public BorealDruidUnitStateCode Code => BorealDruidUnitStateCode.NoPath;
         public bool HasPath => false;

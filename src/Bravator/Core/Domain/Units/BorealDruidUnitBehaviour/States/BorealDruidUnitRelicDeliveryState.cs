@@ -9,7 +9,7 @@ namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States
     /// <summary>
     /// Walks the carried relic to its reserved slot and installs it on arrival.
     /// </summary>
-    public class BorealDruidUnitRelicDeliveryState : BaseBorealUnitNoTargetActiveState<BorealDruidUnit, IBorealDruidUnitState>
+    public class BorealDruidUnitRelicDeliveryState : BaseBorealUnitNoTargetActiveState<BorealDruidUnit, IBorealDruidUnitState>, IBorealDruidUnitState
     {
         private readonly BorealDruidUnitStateContext _context;
         private readonly BorealDruidUnitStateFactory _factory;

@@ -10,7 +10,7 @@ namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States
     /// Walks to a shop's trading post with a reserved product. Every exit either buys or cancels
     /// the reservation, so it never remains held.
     /// </summary>
-    public class BorealDruidUnitShoppingState : BaseBorealUnitNoTargetActiveState<BorealDruidUnit, IBorealDruidUnitState>
+    public class BorealDruidUnitShoppingState : BaseBorealUnitNoTargetActiveState<BorealDruidUnit, IBorealDruidUnitState>, IBorealDruidUnitState
     {
         private readonly BorealDruidUnitStateContext _context;
         private readonly BorealDruidUnitStateFactory _factory;

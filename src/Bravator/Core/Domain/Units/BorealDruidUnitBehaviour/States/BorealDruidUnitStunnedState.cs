@@ -7,7 +7,7 @@ namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States
     /// <summary>
     /// Stunned state; it does not move, and recovery is handled by the base state.
     /// </summary>
-    public class BorealDruidUnitStunnedState : BaseStunnedState<ICampUnit, IBorealDruidUnitState>
+    public class BorealDruidUnitStunnedState : BaseStunnedState<ICampUnit, IBorealDruidUnitState>, IBorealDruidUnitState
     {
         public BorealDruidUnitStateCode Code => BorealDruidUnitStateCode.Stunned;
         public bool HasPath => false;
