@@ -20,7 +20,7 @@ namespace Orx.Core.Domain
     /// Base for units that deal damage: a target scan block picks targets, Strike fires at the
     /// locked target, and destruction is reported to the mission messenger by side.
     /// </summary>
-    public abstract class BaseDamageSourceUnit : BaseUnit, IAgrRangeDamageSource
+    public abstract class BaseDamageSourceUnit : BaseUnit, IAgrRangeDamageSource, IDamager
     {
         private readonly MissionMessenger _missionMessenger;
         private readonly DamageService _damageService;

@@ -22,7 +22,7 @@ namespace Orx.Core.Domain
     /// Camp unit driven by a swappable state block. Its collider and invisibility follow whichever
     /// state is current.
     /// </summary>
-    public abstract class BaseWarrior : BaseCampUnit 
+    public abstract class BaseWarrior : BaseCampUnit, ICampUnit
     {
         private readonly MissionMessenger _missionMessenger;
         private readonly ITargetObserver _targetObserver;

@@ -25,7 +25,7 @@ namespace Orx.Core.Domain.Units.Monster
 	/// visibility from a fog block, and its obstacle collider from a collider block that keeps no
 	/// state of its own.
 	/// </summary>
-	public class MonsterUnit : BaseCampUnit, IAttackWonderTarget
+	public class MonsterUnit : BaseCampUnit, ICampUnit, IAttackWonderTarget
 	{
 		private readonly WonderTargetObserver _wonderTargetObserver;
 		private readonly IAttackWonder _wonder;
