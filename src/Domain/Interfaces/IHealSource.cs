@@ -1,6 +1,6 @@
 namespace Orx.Core.Domain.Interfaces
 {
-    public interface IHealSource
+    public interface IHealSource : IEntity, IEntityWithSide
     {
     }
 }

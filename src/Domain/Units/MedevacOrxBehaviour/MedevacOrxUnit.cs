@@ -20,7 +20,7 @@ namespace Orx.Core.Domain.Units.MedevacOrxBehaviour
 	/// events mediator.
 	/// </summary>
 	public sealed class MedevacOrxUnit : BaseOrxUnit,
-										 IHealer
+										 IHealer, IHealSource
 	{
 		private readonly IHealService _healService;
 
