@@ -1,6 +1,6 @@
 namespace Orx.Core.Domain.Interfaces
 {
-    public interface ICampWithBuffs
+    public interface ICampWithBuffs : IEntityWithBuffs
     {
     }
 }

@@ -83,7 +83,7 @@ namespace Orx.Core.Domain.Units.BaseBoss
       _obstacleObserver = obstacleObserver;
       // Initial obstacle cells come from the spawn position; later moves take them from
       // PreparingCorner instead.
-      _obstacleCells = position.ToCorner().GetBossCells();
+      _obstacleCells = ObstacleCellCalculator.GetBossCells(position.ToCorner());
 
       // Registered before any state runs, so a freshly built boss already blocks paths.
       _obstacleObserver.RegisterTarget(this);
@@ -137,7 +137,7 @@ namespace Orx.Core.Domain.Units.BaseBoss
 
       // Uses PreparingCorner rather than the current position, so the obstacle footprint depends
       // on the corner chosen for the next jump.
-      _obstacleCells = PreparingCorner.GetBossCells();
+      _obstacleCells = ObstacleCellCalculator.GetBossCells(PreparingCorner);
     }
   }
 }

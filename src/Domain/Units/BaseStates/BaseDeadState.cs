@@ -29,7 +29,7 @@ namespace Orx.Core.Domain.Units.BaseStates
             if (context.Entity.NeedRestore && context.Entity.TimeToRestore > 0 && (context.Entity.RestoreProvider == null ||
                                                                                          context.Entity.RestoreProvider.CanRestore()))
             {
-                _restoreTimer = new Timer(context.Entity.TimeToRestore, repeatable: false);
+                _restoreTimer = new Timer(context.Entity.TimeToRestore);
 		        // The cooldown counter event is sent only when a provider exists; the remove event
 		        // below follows the same rule.
 		        if(context.Entity.RestoreProvider != null)
@@ -41,7 +41,7 @@ namespace Orx.Core.Domain.Units.BaseStates
         {
             // If something else revived the entity, the counter is cleared and the state switches
             // right away. The code below still runs in this frame.
-            if (_context.Entity.AliveState == Biotype.State.Alive)
+            if (_context.Entity.AliveState == Enums.AliveState.Alive)
             {
                 TryInvokeRestoreCounterRemovedMessage();
                 _context.StateBlock.ChangeState(_factory.GetAliveState());

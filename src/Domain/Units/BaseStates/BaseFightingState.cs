@@ -124,10 +124,10 @@ namespace Orx.Core.Domain.Units.BaseStates
             var attackType = AttributeBlock.GetAttributeValue<DamageType>(AttributeEnum.DamageType);
             switch (attackType)
             {
-                case DamageType.Single:
-                case DamageType.Area:
-                case DamageType.SelfExplosion:
-                case DamageType.Accelerating:
+                case DamageType.Arrow:
+                case DamageType.Ray:
+                case DamageType.Line:
+                case DamageType.Melee:
                     // An AttackRpm of zero gives an infinite cooldown, so the unit would never
                     // strike.
                     _timeToNextStrike = 60f / AttributeBlock.GetAttributeValue<float>(AttributeEnum.AttackRpm);

@@ -108,8 +108,8 @@ namespace Orx.Core.Domain.Units.BaseStates
 
             switch (Entity.HealType)
             {
-                case HealType.Projectile:
-                case HealType.Melee:
+                case HealType.Arrow:
+                case HealType.Ray:
                     // The interval is seconds per strike from rounds per minute. Example:
                     // AttackRpm 30 gives 60/30 = 2 seconds.
                     _timeToNextStrike = 60f / AttributeBlock.GetAttributeValue<float>(AttributeEnum.AttackRpm);

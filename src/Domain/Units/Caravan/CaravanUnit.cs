@@ -97,7 +97,7 @@ namespace Orx.Core.Domain.Units.Caravan
             unitData,
             position,
             unitSquad,
-            isInWar: true,
+            canRestore: true,
             true,
             null,
             missionMessenger,

@@ -2,6 +2,7 @@ using Orx.Core.Domain.Enums;
 using Orx.Core.Domain.Interfaces.StateFactories;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Units.FortifiedWarriorBehaviour.States;
+using Orx.Core.GameData.Enums;
 
 namespace Orx.Core.Domain.Units.FortifiedWarriorBehaviour
 {

@@ -219,7 +219,7 @@ namespace Orx.Core.Domain.Units.GigaOrx
                 endLaserPos + endLaserPos.UnityForwardFromAngle(_rotateBlock.Angle - 90f) * laserWidth
             };
             
-            _damageService.PolygonHit(new ArrowDamageInfo<GigaOrxUnit>(this, BulletCode), laserPolygon);
+            _damageService.PolygonHit(new ArrowDamageInfo<GigaOrxUnit>(this, BulletCode, 0f), laserPolygon);
         }
         
         #endregion

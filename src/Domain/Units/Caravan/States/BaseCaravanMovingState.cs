@@ -85,7 +85,7 @@ namespace Orx.Core.Domain.Units.Caravan.States
         {
             // The subscription happens only once. Later calls reuse the cached field.
             if (_path == null)
-                _pathService.TradingPostFlowFieldObserver.TrySubscribe(_destination, out _path);
+                _pathService.TradingPostFlowFieldObserver.TrySubscribe(_destination, out _path, PathfindingMode.Boreal);
 
             return _path != null;
         }

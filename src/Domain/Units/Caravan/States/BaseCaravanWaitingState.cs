@@ -44,7 +44,7 @@ namespace Orx.Core.Domain.Units.Caravan.States
 
             // Only Active ends the wait. Dead, resurrecting or any other alive state keeps the
             // caravan waiting.
-            if (_destination.AliveState == AliveState.Active)
+            if (_destination.AliveState == AliveState.Alive)
             {
                 OnDestinationReached();
                 newState = GetDestinationReachedState();

@@ -35,7 +35,7 @@ namespace Orx.Core.Domain.Units.Caravan.States
             // The subscription only probes for a route. Once a flow field exists it is released at
             // once and the caravan returns to the active state.
             if (_destination != null
-                && _pathService.TradingPostFlowFieldObserver.TrySubscribe(_destination, out TradingPostFlowField _))
+                && _pathService.TradingPostFlowFieldObserver.TrySubscribe(_destination, out TradingPostFlowField _, PathfindingMode.Boreal))
             {
                 _pathService.TradingPostFlowFieldObserver.Unsubscribe(_destination);
                 newState = _factory.GetActiveState();

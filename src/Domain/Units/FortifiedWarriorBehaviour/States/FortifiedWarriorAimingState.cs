@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Units.BaseStates;
+using Orx.Core.GameData.Enums;
 
 namespace Orx.Core.Domain.Units.FortifiedWarriorBehaviour.States
 {

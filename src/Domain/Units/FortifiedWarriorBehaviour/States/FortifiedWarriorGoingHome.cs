@@ -69,7 +69,7 @@ namespace Orx.Core.Domain.Units.FortifiedWarriorBehaviour.States
             if (_path == null || _orderedPosition != Entity.OrderedPosition)
             {
                 _orderedPosition = Entity.OrderedPosition; 
-                _pathService.CellFlowFieldObserver.TrySubscribe(Entity.OrderedPosition, out _path);
+                _pathService.CellFlowFieldObserver.TrySubscribe(Entity.OrderedPosition, out _path, PathfindingMode.Default);
             }
         }
 

@@ -81,7 +81,7 @@ namespace Orx.Core.Domain.Units.IdleWarriorBehaviour.States
                 _orderedPosition = Entity.OrderedPosition;
                 // If the subscription fails the path stays null and is retried on the next
                 // targeting tick.
-                _pathService.CellFlowFieldObserver.TrySubscribe(_orderedPosition, out _path);
+                _pathService.CellFlowFieldObserver.TrySubscribe(_orderedPosition, out _path, PathfindingMode.Default);
             }
         }
 
