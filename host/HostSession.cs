@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Orx.Core.Domain.Environments;
+using Orx.Core.Environments;
+using Orx.Core.GameData;
+using Orx.Core.LocalizationData;
+using Orx.Core.Utils;
+
+namespace Orx.Host
+{
+    /// <summary>
+    /// Does the engine's part: creates the data loader and the storage, loads the game data and
+    /// the translations, starts the scopes and turns typed commands into the calls the game's
+    /// screens make.
+    /// </summary>
+    public class HostSession
+    {
+        private readonly string _dataDirectory;
+        private readonly string _storageDirectory;
+        private readonly TextWriter _output;
+        private readonly Dictionary<string, Action<string[]>> _commands;
+
+        public HostSession(string dataDirectory, string storageDirectory, TextWriter output)
+        {
+            _dataDirectory = dataDirectory;
+            _storageDirectory = storageDirectory;
+            _output = output;
+            _commands = new Dictionary<string, Action<string[]>>
+            {
+                ["help"] = _ => _output.WriteLine("commands: " + string.Join(", ", _commands.Keys.OrderBy(x => x))),
+                ["status"] = _ => PrintStatus(),
+                ["unlock"] = args => GlobalScope.FractionService.TryUnlockFaction(args[1]),
+                ["language"] = args => LocalizationDataManager.LoadLanguage(args[1]),
+                ["translate"] = args => _output.WriteLine(LocalizationDataManager.Translate(args[1])),
+                ["restart"] = _ => GlobalScope.Restart(false, false, false),
+            };
+        }
+
+        public IGameDataManager GameDataManager { get; private set; }
+
+        public void Start(string language)
+        {
+            var loader = new YamlDataLoader(_dataDirectory);
+            var storage = new FileLocalStorage(_storageDirectory);
+            GameDataManager = new GameDataManager(loader);
+            Orx.Core.GameData.GameDataManager.Instance = GameDataManager;
+            ApplicationEnvironment.Start(false, null);
+            LocalizationDataManager.Init(loader, language);
+            GlobalScope.TryInit(storage, GameDataManager);
+            _output.WriteLine($"version {ApplicationEnvironment.VersionString}");
+            _output.WriteLine($"loaded {GameDataManager.Cards.Values.Count()} cards, {GameDataManager.Fractions.Count} factions, " +
+                              $"{GameDataManager.Campaigns.Count} campaigns, {LocalizationDataManager.Languages.Count} languages");
+        }
+
+        /// <summary>
+        /// Runs one command line; false once the player quits.
+        /// </summary>
+        public bool Execute(string line)
+        {
+            var args = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (args.Length == 0)
+            {
+                return true;
+            }
+
+            if (args[0] == "quit")
+            {
+                return false;
+            }
+
+            if (!_commands.TryGetValue(args[0], out var command))
+            {
+                _output.WriteLine($"unknown command '{args[0]}'; try help");
+                return true;
+            }
+
+            try
+            {
+                command(args);
+            }
+            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
+            {
+                _output.WriteLine($"{args[0]}: missing or wrong arguments");
+            }
+
+            return true;
+        }
+
+        private void PrintStatus()
+        {
+            var fractionService = GlobalScope.FractionService;
+            _output.WriteLine($"progress points {GlobalScope.ProgressPointsService.ProgressPointsCount}");
+            foreach (var fraction in GameDataManager.Fractions.Values)
+            {
+                _output.WriteLine($"faction {fraction.Code}: available {fractionService.IsAvailableFaction(fraction.Code)}, " +
+                                  $"level {fractionService.GetCurrentFractionLevel(fraction.Code)}, " +
+                                  $"experience {fractionService.GetFractionExperienceCount(fraction.Code)}");
+            }
+        }
+    }
+}
