@@ -27,7 +27,7 @@ namespace Orx.Core.Domain
     /// Map building that stands alone. It can be a target, takes area effects and buffs, can be
     /// invisible, and provides an element.
     /// </summary>
-    public abstract class BaseStandaloneTileBuilding : BaseTileBuilding, IAreaEffectRecipient, IEntityWithSquad, ITargetSet, 
+    public abstract class BaseStandaloneTileBuilding : BaseTileBuilding, IAreaEffectRecipient, IEntityWithSquad, ITargetSet, IAttackTarget, ISquad, IInvisibleEntity,
         IEntityWithBuffs, IEntityToBuff, IElementProvider, ITickConsumer
     {
         private readonly IGameDataManager _gameDataManager;

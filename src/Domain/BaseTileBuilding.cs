@@ -25,7 +25,8 @@ namespace Orx.Core.Domain
     /// </summary>
     public abstract class BaseTileBuilding :
         BaseBuilding,
-        ITileBuilding
+        ITileBuilding,
+        IEntityToMove
     {
         private readonly IObstacleObserver _obstacleObserver;
         private readonly MissionMessenger _missionMessenger;

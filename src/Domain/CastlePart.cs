@@ -55,6 +55,9 @@ namespace Orx.Core.Domain
         public IRestoreProvider RestoreProvider => null;
 
         public bool IsInvisible => false;
+        public bool IsRevealed => throw new NotSupportedException();
+        public void Reveal() => throw new NotSupportedException();
+        public void CancelReveal() => throw new NotSupportedException();
         public event Action OnInvisibleChanged;
 
         public event EventHandler OnUpdated;

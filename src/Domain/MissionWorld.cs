@@ -21,7 +21,7 @@ namespace Orx.Core.Domain
     /// World-level entity that carries the perks and buffs for mission attributes such as gold,
     /// hand size, discounts, fatigue and spell damage to Orx.
     /// </summary>
-    public class MissionWorld : BaseEntityWithPerks, IAreaEffectRecipient
+    public class MissionWorld : BaseEntityWithPerks, IAreaEffectRecipient, IEntityToBuff
     {
         private readonly MissionMessenger _missionMessenger;
         private readonly IMissionDataManager _missionDataManager;

@@ -27,7 +27,7 @@ namespace Orx.Core.Domain
     /// single target set and registers itself with the obstacle, anti-decoration, target and fog
     /// observers on construction; Destroyed undoes each registration.
     /// </summary>
-    public class MonstersLairBuilding : BaseBuilding, ITileBuilding, ITileEntityWithObstacle, IEntityAntiDecor, IStaticAntiFog, IAttackWonderTarget, ISquad, IFoggedEntity, IDynamicAntiFog
+    public class MonstersLairBuilding : BaseBuilding, ITileBuilding, ITileEntityWithObstacle, IEntityAntiDecor, IStaticAntiFog, IAttackWonderTarget, ISquad, IFoggedEntity, IDynamicAntiFog, IAttackTarget
     {
         public Point Location => _staticPositionBlock.Location;
         public Vector2 Position => _staticPositionBlock.Position;

@@ -16,7 +16,7 @@ namespace Orx.Core.Domain
     /// the parts, and other attributes come from the first part. Perks and element cannot be
     /// changed on the road itself.
     /// </summary>
-    public class Road : BaseDomainEntity, IStructure
+    public class Road : BaseDomainEntity, IStructure, IAreaEffectRecipient
     {
         private readonly UnitedPerkBlock<RoadPart> _perkContainerBlock;
 

@@ -19,7 +19,7 @@ namespace Orx.Core.Domain
     /// Soil drawn on a tile. An obstacle is created and registered only when the soil part names
     /// one.
     /// </summary>
-    public class TileSoil : BaseDomainEntity, ITileEntityWithObstacle
+    public class TileSoil : BaseDomainEntity, ITileEntityWithObstacle, IEntityAntiDecor
     {
         private readonly ObstacleObserver _obstacleObserver;
         private readonly MissionMessenger _missionMessenger;

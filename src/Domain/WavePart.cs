@@ -16,7 +16,7 @@ namespace Orx.Core.Domain
     /// One group of enemies within a wave. It tracks the living units, reports fog and defeat, and
     /// keeps a head unit.
     /// </summary>
-    public class WavePart : BaseDomainEntity, IMissionEventConsumer<WaveEnteredBattleEventArgs>
+    public class WavePart : BaseDomainEntity, IMissionEventConsumer<WaveEnteredBattleEventArgs>, IMissionEventConsumer<RequestDisposeOnErrorEventArgs>
     {
         private readonly MissionMessenger _missionMessenger;
         /// <summary>

@@ -26,7 +26,7 @@ namespace Orx.Core.Domain.Camps
     /// Доступен создания лагеря с одним и множеством воинов
     /// </summary>
     public abstract class BaseWarriorCamp : BaseCamp, ISpellTarget, ICampWithBuffs, IEntityWithBuffs, IEntityWithPerks,
-        IEntityWithElement, IAreaEffectRecipient, IElementProvider, ITickConsumer
+        IEntityWithElement, IAreaEffectRecipient, IElementProvider, ITickConsumer, IEntityToBuff
     {
         #region FIELDS
 

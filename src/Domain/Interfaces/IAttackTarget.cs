@@ -9,7 +9,7 @@ namespace Orx.Core.Domain.Interfaces
     /// <summary>
     /// Target that can be attacked; taunt and objective flags steer target choice.
     /// </summary>
-    public interface IAttackTarget : ITarget
+    public interface IAttackTarget : ITarget, IAliveEntity, IInvisibleEntity, IEntityWithSquad, IEntityWithElement
     {
         string[] Tags { get; }
         bool IsTaunt { get; }

@@ -10,7 +10,7 @@ namespace Orx.Core.Domain.Pathfinding
     /// Cost grid over the mission map, kept in step with obstacle add and remove events; OnUpdated
     /// passes the whole array after each change.
     /// </summary>
-    public class CostField : BaseField, ICostField
+    public class CostField : BaseField, ICostField, IConsumer<ObstacleCellAddedEventArgs>, IConsumer<ObstacleCellRemovedEventArgs>
     {
         private readonly MissionMessenger _missionMessenger;
         

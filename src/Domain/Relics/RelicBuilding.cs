@@ -20,7 +20,7 @@ namespace Orx.Core.Domain.Relics
     /// Map building for a relic, with three states: standing in the field (blocks its tile and can
     /// be targeted), hidden, or installed in a slot.
     /// </summary>
-    public class RelicBuilding : BaseStandaloneTileBuilding, IWonderTarget
+    public class RelicBuilding : BaseStandaloneTileBuilding, IWonderTarget, ICollectableWonderTarget, IDynamicAntiFog
     {
         private readonly ReserveLocationService _reserveLocationService;
         private readonly FogService _fogService;

@@ -29,7 +29,7 @@ namespace Orx.Core.Domain.Buildings.TowerBuilding
     /// its state block and sends buffs and vampire healing on to its castle.
     /// </summary>
     public class Tower : BaseBuilding, IDamageSource, IEntityWithObstacle, IEntityWithTarget, IEntityAntiDecor,
-        IConsumer<DamagingTickEventArgs, MissionEvent>, ITargetingTickConsumer, IDamager, ICastlePart
+        IConsumer<DamagingTickEventArgs, MissionEvent>, ITargetingTickConsumer, IDamager, ICastlePart, IRevealEntity, ITickConsumer, IEntityToBuff
     {
         #region Fields
 
@@ -106,6 +106,9 @@ namespace Orx.Core.Domain.Buildings.TowerBuilding
 
         public int RevealRange => _revealRange;
         public bool IsInvisible => false;
+        public bool IsRevealed => throw new NotSupportedException();
+        public void Reveal() => throw new NotSupportedException();
+        public void CancelReveal() => throw new NotSupportedException();
 
         public int DamageValue => _damage;
         public int DamageBonusPerTile => _damageBonusPerTile;
@@ -228,7 +231,7 @@ namespace Orx.Core.Domain.Buildings.TowerBuilding
             missionMessenger.TowerAdded(this);
             _tickObserver.RegisterTargetingTickConsumer(this);
             _tickObserver.RegisterTickConsumer(this);
-            missionMessenger.Register(MissionEvent.DamagingTick, this);
+            missionMessenger.Register<DamagingTickEventArgs>(MissionEvent.DamagingTick, this);
 
             // The state block is built after the tick registrations, yet ticks forward to
             // _stateBlock; nothing may tick between these lines.

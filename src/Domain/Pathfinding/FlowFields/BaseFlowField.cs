@@ -8,7 +8,7 @@ namespace Orx.Core.Domain.Pathfinding.FlowFields
     /// Lazily rebuilds the integration field when costs change or it is empty, and caches per-cell
     /// directions until the next rebuild.
     /// </summary>
-    public abstract class BaseFlowField : BaseField, IFlowField
+    public abstract class BaseFlowField : BaseField, IFlowField, IRecalculatePathTickConsumer
     {
         private readonly Dictionary<Cell, FlowFieldDirection> _bestDirectionsCache = new Dictionary<Cell, FlowFieldDirection>();
 
