@@ -1,4 +1,5 @@
 using Orx.Core.Common;
+using Orx.Core.Common.Extensions;
 using Orx.Core.Domain.Interfaces;
 using UnityEngine;
 using System;
@@ -12,6 +13,12 @@ namespace Orx.Core.Domain
     public class LightSource : BaseEntity, IDynamicAntiFog
     {
         public Point Location { get; }
+
+        /// <summary>Position of the light source's point.</summary>
+        public Vector2 Position => Location.ToV2();
+
+        /// <summary>Centre cell of the light source's point.</summary>
+        public Cell CenterCell => Location.ToCell();
 
         public int AntiFogRange { get; }
 

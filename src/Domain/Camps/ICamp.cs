@@ -5,7 +5,7 @@ namespace Orx.Core.Domain.Camps
     /// <summary>
     /// A camp on the map that holds units.
     /// </summary>
-    public interface ICamp : IEntity
+    public interface ICamp : IEntity, IEntityWithLocation, System.IDisposable
     {
     }
 }

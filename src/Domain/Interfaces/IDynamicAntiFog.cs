@@ -1,6 +1,6 @@
 namespace Orx.Core.Domain.Interfaces
 {
-    public interface IDynamicAntiFog
+    public interface IDynamicAntiFog : IAntiFog
     {
     }
 }
