@@ -78,7 +78,7 @@ namespace Orx.Core.Domain
             IBuffService buffService, IBuffFactory buffFactory, IAntiDecorationObserver antiDecorationObserver,
             IBuildingModel buildingModel, RevealObserver revealObserver, ITickObserver tickObserver, IDeathObserver deathObserver) :
             base(buildingModel.Type.GetEntityType(), location, tileBuilding, true, false, !isNeutral,
-                buildingModel.IsMissionObjective, isHidden, buildingModel.Type == BuildingType.BuildingCastle ? PerkTarget.Castle : PerkTarget.Local,
+                buildingModel.IsMissionObjective, isHidden, buildingModel.Type == BuildingType.BuildingCastle ? PerkTarget.Castle : PerkTarget.Building,
                 element,
                 gameDataManager, obstacleObserver, missionStatisticService, missionMessenger, perkService,
                 damageForwardService, chainHitService, antiDecorationObserver, buildingModel, deathObserver)
@@ -208,11 +208,11 @@ namespace Orx.Core.Domain
             // A change from none to some element counts as an addition, and a change from some
             // element to none counts as a removal; any other change is reported as a change. A
             // change from none to none would be reported as an addition.
-            if (oldCode == ElementCode.ElementNone)
+            if (oldCode == ElementCode.Neutral)
             {
                 _missionMessenger.Invoke(new ElementProviderAddedEventArgs(this, newValue));
             }
-            else if (newCode == ElementCode.ElementNone)
+            else if (newCode == ElementCode.Neutral)
             {
                 _missionMessenger.Invoke(new ElementProviderRemovedEventArgs(this, newCode));
             }

@@ -17,7 +17,7 @@ namespace Orx.Core.Domain
 	/// A castle that holds runes. The number of slots is read once when it is built, so later
 	/// changes to RuneSlots do not resize the block.
 	/// </summary>
-	public class BuildingCastle : BaseStandaloneTileBuilding, IEntityWithRunes
+	public class BuildingCastle : BaseStandaloneTileBuilding, IEntityWithRunes, IEntityToCombine
 	{
 		private readonly RuneBlock _runeBlock;
 

@@ -23,7 +23,7 @@ namespace Orx.Core.Domain
     /// A castle tile that takes damage, draws attackers and projects an area effect. Until it joins
     /// a castle it acts as its own squad with its own target set.
     /// </summary>
-    public class CastlePart : StructurePart<Castle>, ICastlePart
+    public class CastlePart : StructurePart<Castle>, ICastlePart, IStructurePart, ISquad, IAreaEffectProvider
     {
         private SingleTargetSetBlock _targetSetBlock;
 

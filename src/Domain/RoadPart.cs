@@ -13,7 +13,7 @@ namespace Orx.Core.Domain
     /// <summary>
     /// A road tile. Its open sides are the model's sides turned by the building's rotation.
     /// </summary>
-    public class RoadPart : StructurePart<Road>, IRoadPart
+    public class RoadPart : StructurePart<Road>, IRoadPart, IStructurePart
     {
         private readonly Direction[] _sides;
         /// <summary>

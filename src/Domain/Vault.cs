@@ -67,7 +67,7 @@ namespace Orx.Core.Domain
                 _questBlock.StartNewQuest();
                 // An Undefined element means the vault provides none, so no provider event is sent
                 // for it.
-                if (Element.Code != ElementCode.Undefined)
+                if (Element.Code != ElementCode.Neutral)
                 {
                     _missionMessenger.Invoke(new ElementProviderAddedEventArgs(this, Element));
                 }

@@ -1,6 +1,6 @@
 namespace Orx.Core.Domain.Interfaces
 {
-    public interface IArrowDamageInfo
+    public interface IArrowDamageInfo : IDamageInfo
     {
     }
 }

@@ -5,7 +5,7 @@ using Orx.Core.Domain.Messengers;
 
 namespace Orx.Core.Domain.Buildings.TowerBuilding
 {
-    public class TowerStateContext : IBaseTargetActionStateContext<Tower>
+    public class TowerStateContext : IBaseTargetActionStateContext<Tower>, IBaseDeadStateContext<Tower>
     {
         public Tower Entity { get; }
         

@@ -7,7 +7,7 @@ using Orx.Core.GameData.Enums;
 
 namespace Orx.Core.Domain.Buildings.TowerBuilding
 {
-    public class TowerStateFactory : IBaseTargetActionStateFactory<ITowerState>
+    public class TowerStateFactory : IBaseTargetActionStateFactory<ITowerState>, IBaseDeadStateFactory<ITowerState>
     {
         private readonly TowerStateContext _context;
 

@@ -44,7 +44,7 @@ namespace Orx.Core.Domain.Transactions.Decorations
                 // covered raises no second event.
                 if (antiDecorationCell.AddObstacle())
                 {
-                    context.MissionMessenger.AntiDecorationAddedEventHandler(new AntiDecorationAddedEventArgs(cell));
+                    context.MissionMessenger.AntiDecorationAddedEventHandler.Invoke(new AntiDecorationAddedEventArgs(cell));
                 }
             }
             return true;
