@@ -94,7 +94,7 @@ namespace Orx.Core.Domain
             this.ImageDark = soilPartModel.DarkImages[rotation][rnd];
             this.ImageLight = soilPartModel.LightImages?[rotation][rnd];
 
-            if (soilPartModel.ObstacleCode != ObstacleCode.none)
+            if (soilPartModel.ObstacleCode != ObstacleCode.Undefined)
             {
                 if (gameDataManager.Obstacles.TryGetItem(soilPartModel.ObstacleCode, out ObstacleModel obstacleModel))
                 {

@@ -133,8 +133,8 @@ namespace Orx.Core.Domain.Extensions
                     // Sides two apart are opposite, such as 0 and 2, which makes a straight road;
                     // any other pair is a bend. This assumes four side indices.
                     summonPosition = Math.Abs(connections[1] - connections[0]) == 2
-                        ? SummonPosition.TwoSidesUp
-                        : SummonPosition.TwoSidesRight;
+                        ? SummonPosition.TwoSides
+                        : SummonPosition.Curved;
                     break;
                 case 3:
                     summonPosition = SummonPosition.OneSide;

@@ -181,7 +181,7 @@ namespace Orx.Core.Domain.Services
             CreateGoldGenerator(eventArgs.GoldAmount, eventArgs.Location);
         }
 
-        public void UpdateSilverGenerator(Guid id, int silver, Point location, Point[] alternativeLocations)
+        public void UpdateSilverGenerator(Guid id, int silver, Point location, Point[] alternativeLocations = null)
         {
             // Each entity has a single silver generator. Later calls add silver to the existing
             // one instead of creating another.
@@ -192,6 +192,28 @@ namespace Orx.Core.Domain.Services
             }
 
             _silverGeneratorsByEntityId[id].AddSilver(silver);
+        }
+
+        /// <summary>
+        /// Joins the silver generators of the given entities into one generator kept under newId.
+        /// </summary>
+        public void UnionGenerator(Guid[] ids, Guid newId)
+        {
+            foreach (var id in ids)
+            {
+                if (!_silverGeneratorsByEntityId.TryGetValue(id, out var generator))
+                    continue;
+
+                _silverGeneratorsByEntityId.Remove(id);
+                if (!_silverGeneratorsByEntityId.TryGetValue(newId, out var unitedGenerator))
+                {
+                    _silverGeneratorsByEntityId.Add(newId, generator);
+                    continue;
+                }
+
+                generator.GetRemainderAndDestroy(out var silver);
+                unitedGenerator.AddSilver(silver);
+            }
         }
 
         private void OnGoldPerTickChanged(object sender, EventArgs e)

@@ -158,7 +158,8 @@ namespace Orx.Core.GameData.Enums
         OrxCardRewardCountIncrement = 70,
         DamagePercentOnCastSpell = 71,
         Fatigue = 72,
-        FatiguePerShuffle = 73
+        FatiguePerShuffle = 73,
+        CastleRange = 74
     }
 
     //Don't reorder codes

@@ -85,7 +85,7 @@ namespace Orx.Core.Domain.Plugins.BuildingPlugins
 
             foreach (var productCell in ProductCells)
             {
-                if (productCell.State == ShopCellState.Free)
+                if (productCell.State == ShopCellState.Empty)
                 {
                     productCell.StartProduce();
                     break;

@@ -55,7 +55,7 @@ namespace Orx.Core.Domain.Transactions.Alarms
             if (postponeAlarmForDruids)
             {
                 var postponedUnits = borealUnits.Values
-                    .Where(x => x.AliveState == AliveState.NeedCreating && x.Data.UnitType == UnitType.BorealDruid);
+                    .Where(x => x.AliveState == AliveState.Alive && x.Data.UnitType == UnitType.BorealDruid);
                 
                 foreach (var borealUnit in postponedUnits)
                 {
