@@ -20,7 +20,7 @@ namespace Orx.Core.Domain
         /// A fresh card gets a new Guid and no enchant; the boreal unit data is optional.
         /// </summary>
         public CampaignCard(string code, IGameDataManager gameDataManager, CampaignBorealUnitData borealUnitData = null)
-            : base(Guid.NewGuid(), gameDataManager.Cards.GetItem(code), borealUnitData) { }
+            : base(Guid.NewGuid(), gameDataManager.Cards.GetItem(code), borealUnitData, EnchantCode.Undefined) { }
 
         /// <summary>
         /// Copies data and enchant from another card but never its id or boreal unit data, so the

@@ -51,7 +51,7 @@ namespace Orx.Core.Domain
             OrxSpawnPoint = orxSpawnPoint;
             Wave = wave;
             Location = location;
-            missionMessenger.Register(MissionEvent.WaveEnteredBattle, this);
+            missionMessenger.Register<WaveEnteredBattleEventArgs>(MissionEvent.WaveEnteredBattle, this);
             _missionMessenger.Register<RequestDisposeOnErrorEventArgs>(MissionEvent.DisposeOnError, this);
         }
 

@@ -141,7 +141,7 @@ namespace Orx.Core.Domain.Camps
 			_positionBlock.OnLocationsChanged += PositionBlockOnLocationsChanged;
 
 			// The tile is cleared and reserved before any unit spawns on it.
-			soilService.ClearTile(location, clearMilestones: false);
+			soilService.ClearTile(location, hasStructure: false);
 			reserveLocationService.ReserveLocation(location, CanMove);
 
 			missionMessenger.Register<DisposeTickEventArgs>(MissionEvent.DestroyTick, this);
@@ -379,7 +379,7 @@ namespace Orx.Core.Domain.Camps
 			// Location already refers to the new point.
 			_reserveLocationService.ReleaseLocation(Location);
 			_positionBlock.UpdatePosition(newLocation.ToV2());
-			_soilService.ClearTile(Location, clearMilestones: false);
+			_soilService.ClearTile(Location, hasStructure: false);
 			_reserveLocationService.ReserveLocation(Location, CanMove);
 		}
 

@@ -12,7 +12,7 @@ namespace Orx.Core.GameData.Models
     /// This is Model file to Read all BaseUnit data from Json file
     /// </summary>
     [Serializable]
-    public class BaseUnitModel : IUnitModel
+    public class BaseUnitModel : IUnitModel, IUnitData
     {
         public string Code { get; set; }
 

@@ -29,14 +29,14 @@ namespace Orx.Core.Domain.Plugins.WorldPlugins
             _goldPerSacred = int.Parse(pluginModel.Settings["GoldPerSacred"]);
             _goldPerDarkness = int.Parse(pluginModel.Settings["GoldPerDarkness"]);
 
-            _missionMessenger.Register(MissionEvent.DayStarted, this);
-            _missionMessenger.Register(MissionEvent.NightStarted, this);
+            _missionMessenger.Register<DayStartedEventArgs>(MissionEvent.DayStarted, this);
+            _missionMessenger.Register<NightStartedEventArgs>(MissionEvent.NightStarted, this);
         }
 
         public void Consume(DayStartedEventArgs eventArgs)
         {
             // A zero element level still creates a generator, holding zero gold.
-            int goldAmountPerCoreTile = _goldPerSacred * _elementObserver.ElementLevels[ElementType.Sacred];
+            int goldAmountPerCoreTile = _goldPerSacred * _elementObserver.ElementLevels[(int)ElementCode.Sacred];
             _goldService.CreateGoldGenerator(goldAmountPerCoreTile, Point.Center);
         }
 
@@ -44,7 +44,7 @@ namespace Orx.Core.Domain.Plugins.WorldPlugins
         {
             // The setting is named for darkness but is read against the Shadow element level; e.g.
             // 5 gold per level at level 3 gives 15.
-            int goldAmountPerCoreTile = _goldPerDarkness * _elementObserver.ElementLevels[ElementType.Shadow];
+            int goldAmountPerCoreTile = _goldPerDarkness * _elementObserver.ElementLevels[(int)ElementCode.Darkness];
             _goldService.CreateGoldGenerator(goldAmountPerCoreTile, Point.Center);
         }
 
