@@ -37,6 +37,11 @@ namespace Orx.Core.Domain.Blocks
         private readonly IBuffFactory              _buffFactory;
         public string[]? AreaBuffCodes => _allAreaBuffs?.Select(x => x.Code).ToArray();
 
+        /// <summary>Raised after a buff is added to the entity.</summary>
+        public event BuffEventHandler OnBuffAdded;
+        /// <summary>Raised after a buff is removed from the entity.</summary>
+        public event BuffEventHandler OnBuffRemoved;
+
 
         public BuffBlock(IEntityToBuff          entity, MissionMessenger missionMessenger, ItemService itemService, IGameDataManager gameDataManager, IBuffFactory buffFactory,
                          IBuffService           buffService,
@@ -273,6 +278,7 @@ namespace Orx.Core.Domain.Blocks
             }
 
             _entity.BuffAdded(buff);
+            OnBuffAdded?.Invoke(buff);
         }
         
         private IBuff CreateBuff(IBuffData newBuffData)
@@ -302,6 +308,7 @@ namespace Orx.Core.Domain.Blocks
 
             _buffs!.Remove(buff);
             _entity.BuffRemoved(buff);
+            OnBuffRemoved?.Invoke(buff);
             _buffs!.Remove(buff);
         }
         
@@ -332,7 +339,9 @@ namespace Orx.Core.Domain.Blocks
             // Listeners hear removal before addition so the entity never sees two buffs of one
             // group at once.
             _entity.BuffRemoved(existingBuff);
+            OnBuffRemoved?.Invoke(existingBuff);
             _entity.BuffAdded(newBuff);
+            OnBuffAdded?.Invoke(newBuff);
         }
 
         public void Consume(MissionBuffAddedEventArgs eventArgs) { AddBuff(eventArgs.BuffData, true); }

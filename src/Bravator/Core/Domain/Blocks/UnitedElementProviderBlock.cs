@@ -22,6 +22,11 @@ namespace Orx.Core.Domain.Blocks
 
         public Element Element => _element;
 
+        /// <summary>
+        /// Raised each time the united element is read again from the first dependent entity.
+        /// </summary>
+        public event Action OnElementChanged;
+
         public UnitedElementProviderBlock([NotNull] IElementProvider provider,
                                           [NotNull] MissionMessenger missionMessenger,
                                           [NotNull] IEnumerable<IEntityWithElement> dependentEntities) : this(provider, missionMessenger)
@@ -64,10 +69,10 @@ namespace Orx.Core.Domain.Blocks
 
             // Only the first entity is watched, so a change on any other dependent entity goes
             // unnoticed.
-            _dependentEntities[0].OnElementChanged += OnElementChanged;
+            _dependentEntities[0].OnElementChanged += DependentEntityElementChanged;
         }
 
-        private void OnElementChanged()
+        private void DependentEntityElementChanged()
         {
             var oldElement = _element;
 
@@ -93,13 +98,14 @@ namespace Orx.Core.Domain.Blocks
         private void SetElementCode()
         {
             _element = _dependentEntities[0].Element;
+            OnElementChanged?.Invoke();
         }
 
         public void Dispose()
         {
             // Throws if no dependent entity was ever added. A removal is sent even when the
             // element is neutral, with no add before it.
-            _dependentEntities[0].OnElementChanged -= OnElementChanged;
+            _dependentEntities[0].OnElementChanged -= DependentEntityElementChanged;
             _missionMessenger.Invoke(new ElementProviderRemovedEventArgs(_provider, _element.Code));
         }
     }
