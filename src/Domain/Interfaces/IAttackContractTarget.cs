@@ -1,6 +1,6 @@
 namespace Orx.Core.Domain.Interfaces
 {
-    public interface IAttackContractTarget
+    public interface IAttackContractTarget : IAttackTarget, IContractTarget
     {
     }
 }
