@@ -24,7 +24,7 @@ namespace Orx.Core.Domain
     /// plugins are attached after construction.
     /// </summary>
     public class Building : BaseStandaloneTileBuilding, 
-                            IEntityCanTradeCard, IEntityCanStashCards, IHouseBuilding, IAreaEffectProvider, IEntityWithZoneRange
+                            IEntityCanTradeCard, IEntityCanStashCards, IHouseBuilding, IAreaEffectProvider, IEntityWithZoneRange, ITradingPost
     {
         public event EventHandler OnZoneRangeChanged;
 

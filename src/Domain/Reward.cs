@@ -215,9 +215,9 @@ namespace Orx.Core.Domain
         {
             switch (_rewardModel.RewardTypeCode)
             {
-                case RewardTypeCode.DrawCard:
-                case RewardTypeCode.DrawCardCurse:
-                case RewardTypeCode.DrawPack:
+                case RewardTypeCode.AddCard:
+                case RewardTypeCode.AddRandomOrxCard:
+                case RewardTypeCode.AddRandomCard:
                     {
                         // Rejects codes that are not in the offer, so a caller cannot grant any
                         // card by its code.
@@ -226,7 +226,7 @@ namespace Orx.Core.Domain
 
                         if (_playerDeckService != null)
                         {
-                            _playerDeckService.AddCardToDrawDeck(cardCode);
+                            _playerDeckService.AddCardToDrawDeck(cardCode, true);
                         }
                         else
                         {

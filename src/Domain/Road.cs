@@ -62,7 +62,9 @@ namespace Orx.Core.Domain
                 PerkTarget.Road,
                 categoryCodes,
                 RoadParts,
-                perkService);
+                perkService,
+                null,
+                Element);
 
             // Observers
             areaEffectObserver.RegisterRecipient(this);

@@ -6,6 +6,7 @@ using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Services;
 using Orx.Core.GameData;
 using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Models;
 
 namespace Orx.Core.Domain
 {

@@ -35,7 +35,7 @@ namespace Orx.Core.Domain.Question
             // choices.
             var rewardCode = model.Settings["RewardCode"];
             var reward = gameDataManager.Rewards.GetItem(rewardCode);
-            var cardsToSelect = RewardHelper.GetCardsToSelect(reward, campaignService: campaignService,
+            var cardsToSelect = RewardHelper.GetCardsToSelect(reward, missionDataManager: null, campaignService: campaignService,
                 gameDataManager: gameDataManager, usedCardCodes: usedCardCodes);
 
             // One answer per offered card; zero cards gives a question with no answers.

@@ -149,7 +149,7 @@ namespace Orx.Core.Domain.Plugins.BuildingPlugins
             _timeTillAddBuff = _cooldownSeconds;
             // Every reset recreates the cooldown counter with the full duration, including after a
             // rune card.
-            _missionMessenger.Invoke(new BuildingCooldownCounterCreatedEventArgs(_building.Id, _building.Location, _cooldownSeconds));
+            _missionMessenger.Invoke(new BuildingCooldownCounterCreatedEventArgs(_building.Id, _building.Location, _cooldownSeconds, null));
         }
 
         private void AddMissionStatus()

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Orx.Core.Common;
 using Orx.Core.Common.Extensions;
+using Orx.Core.Domain.Enums;
 using Orx.Core.Domain.EventArguments;
 using Orx.Core.Domain.Blocks;
 using Orx.Core.Domain.Environments;

@@ -1,3 +1,4 @@
+using Orx.Core.Domain.Enums;
 using Orx.Core.Domain.EventArguments;
 using Orx.Core.Domain.Messengers;
 using Orx.Core.Domain.Services;

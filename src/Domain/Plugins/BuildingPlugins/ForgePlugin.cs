@@ -79,7 +79,7 @@ namespace Orx.Core.Domain.Plugins.BuildingPlugins
             // product yields at least one card.
             var cardsToSelect = (int)Math.Ceiling(roadPartsCount * _cardMultiplier);
             var cardsToOfferTo = RewardHelper.GetCardsToSelect(_rewardModel, _missionDataManager, _campaignService, _gameDataManager,
-                selectedCount: cardsToSelect,
+                cardCount: cardsToSelect,
                 onlyPermanentCards: true);
             foreach (var card in cardsToOfferTo)
             {

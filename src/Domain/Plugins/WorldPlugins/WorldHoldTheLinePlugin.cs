@@ -41,7 +41,7 @@ namespace Orx.Core.Domain.Plugins.WorldPlugins
 			var numberOfWaves = waveService.WavesToSpawn.Count();
 			_decreaseDefencePerWaveDefeated = _defenceBonus / numberOfWaves;
 			_perkTemplateModel = gameDataManager.PerkTemplates.GetItem(pluginModel.Settings["PerkTemplate"]);
-			_currentPerk = new Perk(_perkTemplateModel, AttributeEnum.Defence, _defenceBonus);
+			_currentPerk = new Perk(_perkTemplateModel, AttributeEnum.Defence, _defenceBonus, null);
 			_perkService.AddMissionPerk(_currentPerk);
 		}
 
@@ -66,7 +66,7 @@ namespace Orx.Core.Domain.Plugins.WorldPlugins
 				return;
 			}
 
-			var newPerk = new Perk(_perkTemplateModel, AttributeEnum.Defence, newDefenceBonus);
+			var newPerk = new Perk(_perkTemplateModel, AttributeEnum.Defence, newDefenceBonus, null);
 			// A new perk replaces the old one instead of being edited, so the service always holds
 			// exactly one perk from this plugin.
 			_perkService.ReplaceMissionPerk(_currentPerk, newPerk);

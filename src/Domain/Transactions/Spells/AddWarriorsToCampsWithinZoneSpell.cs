@@ -38,7 +38,7 @@ namespace Orx.Core.Domain.Transactions.Spells
                 // With a summon count of zero or less the inner loop never runs.
                 if (zone.Contains(camp.Value.Location))
                     for (var index = 0; index < summonCount; index++)
-                        camp.Value.AddWarrior();
+                        camp.Value.AddWarrior(null);
             }
 
             return true;

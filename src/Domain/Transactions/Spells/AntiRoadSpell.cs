@@ -87,7 +87,7 @@ namespace Orx.Core.Domain.Transactions.Spells
         private void AddWorldPerk(IContext context, int goldCapacityToAdd)
         {
             var perkTemplateModel = context.GameDataManager.PerkTemplates.GetItem("AddGoldCapacity");
-            var perk = new Perk(perkTemplateModel, AttributeEnum.BankCapacity, goldCapacityToAdd);
+            var perk = new Perk(perkTemplateModel, AttributeEnum.BankCapacity, goldCapacityToAdd, null);
             context.MissionDataManager.World.AddPerk(perk);
         }
     }

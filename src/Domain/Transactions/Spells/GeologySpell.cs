@@ -35,7 +35,7 @@ namespace Orx.Core.Domain.Transactions.Spells
             var balanceCapacityBonus = (int)Math.Ceiling(distanceFromCenter * capacityPerDistanceMultiplier);
             var addGoldCapacityPerkTemplateModel = GameDataManager.Instance.PerkTemplates.GetItem("AddGoldCapacity");
             var perk = new Perk(addGoldCapacityPerkTemplateModel, AttributeEnum.BankCapacity,
-                balanceCapacityBonus);
+                balanceCapacityBonus, null);
             context.MissionDataManager.World.AddPerk(perk);
             return true;
         }

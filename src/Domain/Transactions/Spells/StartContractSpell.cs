@@ -77,7 +77,7 @@ namespace Orx.Core.Domain.Transactions.Spells
                 case IBaseOrxUnit _:
                 case AgroTotemUnit _:
                     // Cast is safe only if both matched types are orx units with a squad.
-                    var orxUnitSquad = ((IOrxUnit)_contractTarget).Squad;
+                    var orxUnitSquad = (IUnitSquad)((IOrxUnit)_contractTarget).Squad;
                     var bounty = GetOrxSquadBounty(orxUnitSquad);
                     contract = new OrxAttackContract(contractModel, new HashSet<IAttackContractTarget>(orxUnitSquad.Units), participantPerk, bounty, contractService);
                     break;
