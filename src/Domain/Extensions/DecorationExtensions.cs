@@ -8,7 +8,7 @@ namespace Orx.Core.Domain.Extensions
         /// Maps a date event to its decoration set. Empty and unknown events return null, so
         /// callers must treat null as no decorations.
         /// </summary>
-        public static string GetDecorationCollectionCode(DateEvent dateEvent)
+        public static string GetDecorationCollectionCode(this DateEvent dateEvent)
         {
             switch (dateEvent)
             {
@@ -25,7 +25,7 @@ namespace Orx.Core.Domain.Extensions
         /// <summary>
         /// Same sets as the DateEvent overload. Keep both in step when adding a holiday.
         /// </summary>
-        public static string GetDecorationCollectionCode(CampaignMode campaignMode)
+        public static string GetDecorationCollectionCode(this CampaignMode campaignMode)
         {
             switch (campaignMode)
             {

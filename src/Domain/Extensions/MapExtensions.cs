@@ -23,7 +23,7 @@ namespace Orx.Core.Domain.Extensions
         /// 2 and offset 1, xTotalSize is 7 and X runs from -3 to 3. A negative offset shrinks the
         /// rectangle.
         /// </summary>
-        public static HashSet<Point> GetTilePointsInside(MapModel mapModel, int offset = 0)
+        public static HashSet<Point> GetTilePointsInside(this MapModel mapModel, int offset = 0)
         {
             var xTotalSize = (mapModel.XLength + offset) * 2 + 1;
             var yTotalSize = (mapModel.YLength + offset) * 2 + 1;
@@ -48,7 +48,7 @@ namespace Orx.Core.Domain.Extensions
             return tiles;
         }
 
-        public static int GetShortestSideLength(MapModel map)
+        public static int GetShortestSideLength(this MapModel map)
         {
             // On a tie, XLength is returned.
             return map.XLength <= map.YLength ? map.XLength : map.YLength;

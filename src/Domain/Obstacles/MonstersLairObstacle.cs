@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Orx.Core.Common;
+using Orx.Core.Common.Extensions;
 using Orx.Core.GameData.Enums;
 using Orx.Core.GameData.Models;
 
@@ -31,7 +32,7 @@ namespace Orx.Core.Domain.Obstacles
             _obstaclePrefabCode = obstacleModel.PrefabCode;
             Rotation = rotation;
             // Cells are the 7×7 square built from the given corner.
-            Cells = corner.GetSquareObstacleCells(ObstacleCellsSquareLength);
+            Cells = CellExtensions.GetSquareObstacleCells(corner, ObstacleCellsSquareLength);
             // Path cell is three cells back on both axes from the corner, the middle of a 7-cell
             // side.
             PathCell = corner.ToCell(-3, -3);
