@@ -19,7 +19,7 @@ namespace Orx.Core.Domain
     /// Soil drawn on a tile. An obstacle is created and registered only when the soil part names
     /// one.
     /// </summary>
-    public class TileSoil : BaseDomainEntity, ITileEntityWithObstacle
+    public class TileSoil : BaseDomainEntity, ITileEntityWithObstacle, IEntityAntiDecor
     {
         private readonly ObstacleObserver _obstacleObserver;
         private readonly MissionMessenger _missionMessenger;
@@ -94,7 +94,7 @@ namespace Orx.Core.Domain
             this.ImageDark = soilPartModel.DarkImages[rotation][rnd];
             this.ImageLight = soilPartModel.LightImages?[rotation][rnd];
 
-            if (soilPartModel.ObstacleCode != ObstacleCode.none)
+            if (soilPartModel.ObstacleCode != ObstacleCode.Undefined)
             {
                 if (gameDataManager.Obstacles.TryGetItem(soilPartModel.ObstacleCode, out ObstacleModel obstacleModel))
                 {

@@ -16,7 +16,7 @@ namespace Orx.Core.Domain
     /// One group of enemies within a wave. It tracks the living units, reports fog and defeat, and
     /// keeps a head unit.
     /// </summary>
-    public class WavePart : BaseDomainEntity, IMissionEventConsumer<WaveEnteredBattleEventArgs>
+    public class WavePart : BaseDomainEntity, IMissionEventConsumer<WaveEnteredBattleEventArgs>, IMissionEventConsumer<RequestDisposeOnErrorEventArgs>
     {
         private readonly MissionMessenger _missionMessenger;
         /// <summary>
@@ -51,7 +51,7 @@ namespace Orx.Core.Domain
             OrxSpawnPoint = orxSpawnPoint;
             Wave = wave;
             Location = location;
-            missionMessenger.Register(MissionEvent.WaveEnteredBattle, this);
+            missionMessenger.Register<WaveEnteredBattleEventArgs>(MissionEvent.WaveEnteredBattle, this);
             _missionMessenger.Register<RequestDisposeOnErrorEventArgs>(MissionEvent.DisposeOnError, this);
         }
 

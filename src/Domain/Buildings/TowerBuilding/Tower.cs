@@ -29,7 +29,7 @@ namespace Orx.Core.Domain.Buildings.TowerBuilding
     /// its state block and sends buffs and vampire healing on to its castle.
     /// </summary>
     public class Tower : BaseBuilding, IDamageSource, IEntityWithObstacle, IEntityWithTarget, IEntityAntiDecor,
-        IConsumer<DamagingTickEventArgs, MissionEvent>, ITargetingTickConsumer, IDamager, ICastlePart, IDynamicAntiFog
+        IConsumer<DamagingTickEventArgs, MissionEvent>, ITargetingTickConsumer, IDamager, ICastlePart, IDynamicAntiFog, IRevealEntity, ITickConsumer, IEntityToBuff
     {
         #region Fields
 
@@ -229,7 +229,7 @@ namespace Orx.Core.Domain.Buildings.TowerBuilding
             missionMessenger.TowerAdded(this);
             _tickObserver.RegisterTargetingTickConsumer(this);
             _tickObserver.RegisterTickConsumer(this);
-            missionMessenger.Register(MissionEvent.DamagingTick, this);
+            missionMessenger.Register<DamagingTickEventArgs>(MissionEvent.DamagingTick, this);
 
             // The state block is built after the tick registrations, yet ticks forward to
             // _stateBlock; nothing may tick between these lines.
