@@ -28,6 +28,9 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Makes this vector one long, or zero when it is too short to have a direction.</summary>
+        public void Normalize() => this = normalized;
+
         public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
         public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);

@@ -80,9 +80,10 @@ namespace Orx.Core.Domain.Helpers
             List<string> usedCardCodes = null,
             int? cardCount = null,
             bool ignoreUpgradeListAndDuplicateFilter = false,
-            bool exceptUsedCards = false)
+            bool exceptUsedCards = false,
+            bool onlyPermanentCards = false)
         {
-            return GetCardsToSelect(
+            var cards = GetCardsToSelect(
                 rewardModel.RewardTypeCode,
                 rewardModel,
                 missionDataManager,
@@ -93,6 +94,8 @@ namespace Orx.Core.Domain.Helpers
                 ignoreUpgradeListAndDuplicateFilter,
                 exceptUsedCards,
                 rewardModel.AddCampaignRewardIncrements);
+            // A permanent card is one with no use limit.
+            return onlyPermanentCards ? cards.Where(x => gameDataManager.Cards.GetItem(x.CardCode).UseCount == null).ToArray() : cards;
         }
 
         /// <summary>
