@@ -129,6 +129,8 @@ namespace Orx.Core.GameData
             // Init has to run first. The Add loops below write into these dictionaries, and the
             // get-only factory properties can only be assigned here in the constructor.
             Init();
+            // The factories validate their items against Instance, so it is this manager from here.
+            Instance = this;
 
             // Every factory below shares this one model instance. Several factories receive it as
             // context, and ResetLocalizationCache later reuses it through _gameData.
