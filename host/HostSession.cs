@@ -15,7 +15,7 @@ namespace Orx.Host
     /// the translations, starts the scopes and turns typed commands into the calls the game's
     /// screens make.
     /// </summary>
-    public class HostSession
+    public partial class HostSession
     {
         private readonly string _dataDirectory;
         private readonly string _storageDirectory;
@@ -36,7 +36,19 @@ namespace Orx.Host
                 ["translate"] = args => _output.WriteLine(LocalizationDataManager.Translate(args[1])),
                 ["restart"] = _ => GlobalScope.Restart(false, false, false),
             };
+            RegisterCampaignCommands();
+            RegisterMissionCommands();
         }
+
+        /// <summary>
+        /// The commands of the campaign screens (HostSession.Campaign.cs).
+        /// </summary>
+        partial void RegisterCampaignCommands();
+
+        /// <summary>
+        /// The commands of the mission screen (HostSession.Mission.cs).
+        /// </summary>
+        partial void RegisterMissionCommands();
 
         public IGameDataManager GameDataManager { get; private set; }
 
