@@ -106,7 +106,7 @@ namespace Orx.Host
             _output.WriteLine($"progress points {GlobalScope.ProgressPointsService.ProgressPointsCount}");
             foreach (var fraction in GameDataManager.Fractions.Values)
             {
-                _output.WriteLine($"faction {fraction.Code}: available {fractionService.IsAvailableFaction(fraction.Code)}, " +
+                _output.WriteLine($"faction {fraction.Code}: playable {fractionService.CanPlayFraction(fraction.Code)}, " +
                                   $"level {fractionService.GetCurrentFractionLevel(fraction.Code)}, " +
                                   $"experience {fractionService.GetFractionExperienceCount(fraction.Code)}");
             }

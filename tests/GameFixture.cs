@@ -1,6 +1,10 @@
 using System;
 using System.IO;
 using Orx.Host;
+using Xunit;
+
+// The scopes are static: tests that start and end them must not run side by side.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Orx.Core.Tests
 {

@@ -1,0 +1,57 @@
+using System.Diagnostics;
+using System.IO;
+using Orx.Core.Domain.Environments;
+using Orx.Core.Domain.Services;
+using Xunit;
+
+namespace Orx.Core.Tests
+{
+    public class ProgressTests
+    {
+        private static string RunHost(string storageDirectory, string commands)
+        {
+            var host = Path.Combine(Path.GetDirectoryName(typeof(Orx.Host.HostSession).Assembly.Location), "Orx.Host.dll");
+            var start = new ProcessStartInfo("dotnet", $"\"{host}\" \"{GameFixture.DataDirectory}\" \"{storageDirectory}\"")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            using var process = Process.Start(start);
+            process.StandardInput.Write(commands);
+            process.StandardInput.Close();
+            var output = process.StandardOutput.ReadToEnd();
+            process.WaitForExit();
+            return output;
+        }
+
+        [Fact]
+        public void AnUnlockedFactionStaysUnlockedAfterTheHostStartsAgain()
+        {
+            var storage = GameFixture.NewStorageDirectory();
+
+            Assert.Contains("faction slav: playable False", RunHost(storage, "status\nquit\n"));
+            RunHost(storage, "unlock slav\nquit\n");
+
+            Assert.Contains("faction slav: playable True", RunHost(storage, "status\nquit\n"));
+        }
+
+        [Fact]
+        public void ProgressIsLoadedFromTheStorageAndRestartClearsTheSaves()
+        {
+            _ = GameFixture.Session;
+            var before = GlobalScope.ProgressPointsService.ProgressPointsCount;
+            GlobalScope.ProgressPointsService.TryAddProgressPoints(5, "medieval", 0, out _);
+            GlobalScope.TutorialEventsProgressService.Pass("first_castle");
+
+            var reloaded = new ProgressPointsService(GlobalScope.LocalStorage, GlobalScope.FractionCardsProgressService);
+            Assert.Equal(before + 5, reloaded.ProgressPointsCount);
+            Assert.True(new TutorialEventsProgressService(GlobalScope.LocalStorage).IsPassed("first_castle"));
+
+            GlobalScope.Restart(false, false, false);
+
+            Assert.Equal(0, GlobalScope.ProgressPointsService.ProgressPointsCount);
+            Assert.False(GlobalScope.TutorialEventsProgressService.IsPassed("first_castle"));
+        }
+    }
+}
