@@ -37,7 +37,7 @@ namespace Orx.Core.Domain.ChainHit
 
         protected override bool GetTarget(float range, Vector2 position, HashSet<Guid> blackList, out IAttackTarget target)
         {
-            // Aerial targets are never picked for a leap.
+            // Invisible targets are never picked for a leap.
             return _targetObserver.GetNearestTarget(_damageInfo, range, position, ignoreInvisible: false, out target, blackList);
         }
     }
