@@ -124,7 +124,7 @@ namespace Orx.Core.Domain.Helpers
                         // A non-artifact card requirement is met when any campaign card lists the
                         // code in its upgrade list; artifact cards are looked up by their artifact
                         // code instead.
-                        return cards.Any(x => x.CardData.UpgradeList.Contains(cardRequirement));
+                        return cards.Any(x => x.CardData.UpgradeList?.Contains(cardRequirement) == true);
                     }
                     else
                     {
