@@ -340,7 +340,7 @@ namespace Orx.Core.Domain.Services
             // Must run while Campaign is still set, because it reads encountered cards from it.
             var unsealedCards = GetCampaignUnsealedCards(unsealedFractionCards);
             var currentFractionExperienceCount = _fractionService.GetFractionExperienceCount(fraction);
-            var result = new CampaignResult(isWin, prevFractionExperienceCount, fraction, currentFractionExperienceCount, bossCode, Campaign.Statistic, unsealedCards);
+            var result = new CampaignResult(isWin, currentFractionExperienceCount, fraction, prevFractionExperienceCount, bossCode, Campaign.Statistic, unsealedCards);
 
             // Read before Campaign is cleared; the unlock is only applied on a win.
             var unlockedFraction = Campaign.ActiveAct.FactionToUnlock;
