@@ -25,6 +25,7 @@ namespace Orx.Host
             _commands["crownshop"] = args => Guarded(args, () => CrownShop(args.Length > 1 && args[1] == "close"));
             _commands["shop"] = args => Guarded(args, PrintShop);
             _commands["buy"] = args => Guarded(args, () => Buy(int.Parse(args[1])));
+            _commands["pick"] = args => Guarded(args, () => Pick(int.Parse(args[1]), args[2]));
             _commands["win"] = args => Guarded(args, TryWin);
             _commands["abandon"] = args => Guarded(args, () => PrintResult(CampaignService.AbandonRun()));
         }
@@ -290,6 +291,25 @@ namespace Orx.Host
             _output.WriteLine($"bought {products[index].Text}; cards {cards} -> {campaign.Cards.Count}, corruption {campaign.CorruptionValue}");
             var after = campaign.ActiveNode == node ? ShopProducts() : null;
             _output.WriteLine(after == null ? "shop node finished" : $"now: {after[index].Text}");
+        }
+
+        /// <summary>
+        /// Chooses the card an unlockable shop product works on; the node's finish applies it.
+        /// </summary>
+        private void Pick(int index, string cardCode)
+        {
+            if (Campaign.ActiveNode?.Type != ActNodeType.UnlockableShop)
+            {
+                _output.WriteLine("the active node is no unlockable shop");
+                return;
+            }
+
+            var product = UnlockableShopService.Instance.Shop.Products.Values.ElementAt(index);
+            var deckCard = product.Reward.RewardTypeCode == Orx.Core.GameData.Enums.RewardTypeCode.AddCard
+                ? null
+                : Campaign.Cards.Values.FirstOrDefault(x => x.Code == cardCode);
+            UnlockableShopService.Instance.CardOnProductSelected(product.Id, cardCode, deckCard?.Id);
+            _output.WriteLine($"picked {cardCode}{(deckCard == null ? "" : " " + deckCard.Id)} for {product.Reward.RewardTypeCode}");
         }
 
         private void TryWin()
