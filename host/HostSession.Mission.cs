@@ -125,6 +125,7 @@ namespace Orx.Host
                               $"night {mission.DayNightService.IsNight}, " +
                               $"waves spawned {mission.WaveService.SpawnedWaves.Count}, to spawn {mission.WaveService.WavesToSpawn.Count}, " +
                               $"orx {mission.OrxService.ToString()}, hand {data.HandCards.Count}");
+            _output.WriteLine($"DBG tiles {data.Tiles.Count} parts {data.CastleParts.Count} buildings {data.Buildings.Count} bcastles {data.BuildingCastles.Count} cards {data.MissionCards.Count} deck {data.DeckCards?.Count} world {mission.WorldService.World}");
             _output.WriteLine($"castles {string.Join(", ", mission.CastleService.Castles.Values.Select(x => x.ToString()))}; mission {MissionState}");
         }
     
