@@ -4,10 +4,13 @@ using System.Globalization;
 using System.Linq;
 using Orx.Core.Domain;
 using Orx.Core.Domain.Enums;
+using Orx.Core.Domain.Helpers;
+using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.EventArguments;
 using Orx.Core.Domain.Messengers;
 using Orx.Core.GameData.Enums;
+using UnityEngine;
 
 namespace Orx.Host
 {
@@ -18,6 +21,8 @@ namespace Orx.Host
         /// seconds.
         /// </summary>
         public const float TickStepSeconds = 0.1f;
+
+        private float _missionTime;
 
         public MissionEnvironmentVariables Mission { get; private set; }
 
@@ -94,6 +99,7 @@ namespace Orx.Host
 
             MissionScope.Start(out var mission);
             Mission = mission;
+            _missionTime = 0;
             MissionState = "running";
             var endObserver = new MissionEndObserver(this);
             mission.MissionMessenger.Register<WinEventArgs>(MissionEvent.Win, endObserver);
@@ -112,23 +118,45 @@ namespace Orx.Host
             for (var time = 0f; time < seconds && MissionState == "running"; time += TickStepSeconds)
             {
                 Mission.MonoService.Tick(1f, TickStepSeconds);
+                MoveUnits(1f, TickStepSeconds);
+                _missionTime += TickStepSeconds;
             }
 
             PrintMission();
+        }
+
+        /// <summary>
+        /// The engine's part of movement: the unit views walk their units along the direction the
+        /// unit's state gives, at the unit's speed, and hand the new position back.
+        /// </summary>
+        private void MoveUnits(float gameSpeed, float deltaTime)
+        {
+            var units = Mission.MissionDataManager.Orx.Values.OfType<BaseUnit>().ToList();
+            foreach (var unit in units)
+            {
+                if (unit.AliveState == AliveState.Alive && unit is IMovingEntity movingEntity &&
+                    movingEntity.TryGetMoveMapDirection(out var direction) && direction != Vector3.zero)
+                {
+                    var position = MapHelper.ConvertV2ToV3(unit.Position);
+                    unit.UpdatePosition(position + direction.normalized * (unit.Speed * gameSpeed * deltaTime));
+                }
+            }
         }
 
         private void PrintMission()
         {
             var mission = Mission;
             var data = mission.MissionDataManager;
-            _output.WriteLine($"gold {mission.GoldService.CurrentGold}/{mission.GoldService.CurrentMaxGold}, " +
-                              $"night {mission.DayNightService.IsNight}, " +
-                              $"waves spawned {mission.WaveService.SpawnedWaves.Count}, to spawn {mission.WaveService.WavesToSpawn.Count}, " +
-                              $"orx {mission.OrxService.ToString()}, hand {data.HandCards.Count}");
-            _output.WriteLine($"DBG tiles {data.Tiles.Count} parts {data.CastleParts.Count} buildings {data.Buildings.Count} bcastles {data.BuildingCastles.Count} cards {data.MissionCards.Count} deck {data.DeckCards?.Count} world {mission.WorldService.World}");
-            _output.WriteLine($"castles {string.Join(", ", mission.CastleService.Castles.Values.Select(x => x.ToString()))}; mission {MissionState}");
+            var waves = mission.WaveService;
+            _output.WriteLine($"time {_missionTime:0.0}s, {(mission.DayNightService.IsNight ? "night" : "day")}, " +
+                              $"gold {mission.GoldService.CurrentGold}/{mission.GoldService.CurrentMaxGold}, " +
+                              $"waves spawned {waves.SpawnedWaves.Count}/{waves.SpawnedWaves.Count + waves.WavesToSpawn.Count}, " +
+                              $"orx {data.Orx.Count}, hand {data.HandCards.Count}, deck {data.DeckCards.Count}");
+            var castleParts = data.CastleParts.Values.Select(x => $"{x.CurrentHealth}/{x.Health}");
+            foreach (var o in data.Orx.Values.Take(2)) _output.WriteLine($"DBG {o} {(o as Orx.Core.Domain.Units.BaseOrxUnit)?.CurrentState?.GetType().Name}");
+            _output.WriteLine($"castle health {string.Join(", ", castleParts)}; mission {MissionState}");
         }
-    
+
         /// <summary>
         /// Listens, as the mission screen does, for the messenger's win and lose events.
         /// </summary>

@@ -6,7 +6,7 @@ namespace Orx.Core.DemolisherOrxBehaviour
     /// <summary>
     /// A state of the demolisher orx state machine, named by its code.
     /// </summary>
-    public interface IDemolisherOrxUnitState : IState<DemolisherOrxUnitStateCode>
+    public interface IDemolisherOrxUnitState : IUnitState, IState<DemolisherOrxUnitStateCode>
     {
     }
 }

@@ -5,7 +5,7 @@ namespace Orx.Core.Domain.Units.BerserkGigaOrxBehavior
     /// <summary>
     /// A state of the berserk giga orx state machine, named by its code.
     /// </summary>
-    public interface IBerserkGigaOrxUnitState : IState<BerserkGigaOrxUnitStateCode>
+    public interface IBerserkGigaOrxUnitState : IUnitState, IState<BerserkGigaOrxUnitStateCode>
     {
     }
 }

@@ -5,7 +5,7 @@ namespace Orx.Core.Domain.Units.Caravan
     /// <summary>
     /// A state of the caravan state machine, named by its code.
     /// </summary>
-    public interface ICaravanUnitState : IState<CaravanUnitStateCode>
+    public interface ICaravanUnitState : IUnitState, IState<CaravanUnitStateCode>
     {
     }
 }

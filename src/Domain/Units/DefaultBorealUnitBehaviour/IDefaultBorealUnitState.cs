@@ -5,7 +5,7 @@ namespace Orx.Core.Domain.Units.DefaultBorealUnitBehaviour
     /// <summary>
     /// A state of the default boreal unit state machine, named by its code.
     /// </summary>
-    public interface IDefaultBorealUnitState : IState<DefaultBorealUnitStateCode>
+    public interface IDefaultBorealUnitState : IUnitState, IState<DefaultBorealUnitStateCode>
     {
     }
 }

@@ -5,7 +5,7 @@ namespace Orx.Core.Domain.Units.DefaultOrx
     /// <summary>
     /// A state of the default orx state machine, named by its code.
     /// </summary>
-    public interface IDefaultOrxUnitState : IState<DefaultOrxUnitStateCode>
+    public interface IDefaultOrxUnitState : IUnitState, IState<DefaultOrxUnitStateCode>
     {
     }
 }

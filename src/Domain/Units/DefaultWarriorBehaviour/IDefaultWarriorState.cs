@@ -5,7 +5,7 @@ namespace Orx.Core.Domain.Units.DefaultWarriorBehaviour
     /// <summary>
     /// A state of the default warrior state machine, named by its code.
     /// </summary>
-    public interface IDefaultWarriorState : IState<DefaultWarriorStateCode>
+    public interface IDefaultWarriorState : IUnitState, IState<DefaultWarriorStateCode>
     {
     }
 }

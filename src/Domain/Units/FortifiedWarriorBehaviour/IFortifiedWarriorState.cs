@@ -5,7 +5,7 @@ namespace Orx.Core.Domain.Units.FortifiedWarriorBehaviour
     /// <summary>
     /// A state of the fortified warrior state machine, named by its code.
     /// </summary>
-    public interface IFortifiedWarriorState : IState<FortifiedWarriorStateCode>
+    public interface IFortifiedWarriorState : IUnitState, IState<FortifiedWarriorStateCode>
     {
     }
 }

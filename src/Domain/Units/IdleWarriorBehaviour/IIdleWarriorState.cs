@@ -5,7 +5,7 @@ namespace Orx.Core.Domain.Units.IdleWarriorBehaviour
     /// <summary>
     /// A state of the idle warrior state machine, named by its code.
     /// </summary>
-    public interface IIdleWarriorState : IState<IdleWarriorStateCode>
+    public interface IIdleWarriorState : IUnitState, IState<IdleWarriorStateCode>
     {
     }
 }

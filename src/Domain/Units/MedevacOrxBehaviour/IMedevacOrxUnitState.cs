@@ -5,7 +5,7 @@ namespace Orx.Core.Domain.Units.MedevacOrxBehaviour
     /// <summary>
     /// A state of the medevac orx state machine, named by its code.
     /// </summary>
-    public interface IMedevacOrxUnitState : IState<MedevacOrxUnitStateCode>
+    public interface IMedevacOrxUnitState : IUnitState, IState<MedevacOrxUnitStateCode>
     {
     }
 }

@@ -6,7 +6,7 @@ namespace Orx.Core.Domain.Units.TrojanOrxBehaviour
     /// <summary>
     /// A state of the trojan orx state machine, named by its code.
     /// </summary>
-    public interface ITrojanOrxUnitState : IState<TrojanOrxUnitStateCode>
+    public interface ITrojanOrxUnitState : IUnitState, IState<TrojanOrxUnitStateCode>
     {
     }
 }
