@@ -6,6 +6,8 @@ using Orx.Core.Domain;
 using Orx.Core.Domain.Enums;
 using Orx.Core.Domain.Helpers;
 using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Interfaces.Mediators;
+using Orx.Core.Domain.Services;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.EventArguments;
 using Orx.Core.Domain.Messengers;
@@ -38,22 +40,71 @@ namespace Orx.Host
                 switch (args[1])
                 {
                     case "start":
+                        if (IsMissionRunning)
+                        {
+                            _output.WriteLine("mission: a mission is running; lose or end it first");
+                            return;
+                        }
+
                         StartMission();
                         break;
                     case "end":
-                        MissionScope.End();
-                        _output.WriteLine($"mission ended ({MissionState})");
+                        EndMission();
+                        break;
+                    case "status":
+                        if (Mission != null)
+                        {
+                            PrintMission();
+                        }
+
                         break;
                     default:
                         throw new FormatException();
                 }
             };
-            _commands["tick"] = args => Tick(float.Parse(args[1], CultureInfo.InvariantCulture));
+            _commands["tick"] = args =>
+            {
+                var seconds = float.Parse(args[1], CultureInfo.InvariantCulture);
+                if (RequireRunningMission())
+                {
+                    Tick(seconds);
+                }
+            };
             _commands["lose"] = _ =>
             {
-                Mission.MissionService.ForceLose();
-                PrintMission();
+                if (RequireRunningMission())
+                {
+                    Mission.MissionService.ForceLose();
+                    PrintMission();
+                }
             };
+        }
+
+        public bool IsMissionRunning => MissionState == "running";
+
+        private bool RequireRunningMission()
+        {
+            if (!IsMissionRunning)
+            {
+                _output.WriteLine("no running mission; try mission start");
+            }
+
+            return IsMissionRunning;
+        }
+
+        /// <summary>
+        /// Leaves the mission screen: the scope disposes its services (and does nothing if the
+        /// mission already ended by a win or a loss).
+        /// </summary>
+        public void EndMission()
+        {
+            MissionScope.End();
+            if (IsMissionRunning)
+            {
+                MissionState = "ended";
+            }
+
+            _output.WriteLine($"mission ended ({MissionState ?? "none started"})");
         }
 
         /// <summary>
@@ -104,6 +155,13 @@ namespace Orx.Host
             var endObserver = new MissionEndObserver(this);
             mission.MissionMessenger.Register<WinEventArgs>(MissionEvent.Win, endObserver);
             mission.MissionMessenger.Register<LoseEventArgs>(MissionEvent.Lose, endObserver);
+            mission.MissionMessenger.Register<UnitArrowStrikeEventArgs>(MissionEvent.UnitArrowStrike, endObserver);
+            foreach (var tower in mission.CastleService.Towers)
+            {
+                tower.SetEventsMediator(new TowerView(mission.DamageService));
+            }
+
+            mission.MissionMessenger.OnTowerAdded += tower => tower.SetEventsMediator(new TowerView(mission.DamageService));
             var data = mission.MissionDataManager;
             _output.WriteLine($"mission {data.Mission.Code} started on node {campaign.ActiveNode.Id}");
             PrintMission();
@@ -153,15 +211,15 @@ namespace Orx.Host
                               $"waves spawned {waves.SpawnedWaves.Count}/{waves.SpawnedWaves.Count + waves.WavesToSpawn.Count}, " +
                               $"orx {data.Orx.Count}, hand {data.HandCards.Count}, deck {data.DeckCards.Count}");
             var castleParts = data.CastleParts.Values.Select(x => $"{x.CurrentHealth}/{x.Health}");
-            foreach (var o in data.Orx.Values.Take(2)) _output.WriteLine($"DBG {o} {(o as Orx.Core.Domain.Units.BaseOrxUnit)?.CurrentState?.GetType().Name}");
             _output.WriteLine($"castle health {string.Join(", ", castleParts)}; mission {MissionState}");
         }
 
         /// <summary>
-        /// Listens, as the mission screen does, for the messenger's win and lose events.
+        /// Listens, as the mission screen does, for the messenger's win and lose events, and, as
+        /// the unit views do, lands the arrows units shoot at once.
         /// </summary>
         private sealed class MissionEndObserver : BaseEntity,
-            IMissionEventConsumer<WinEventArgs>, IMissionEventConsumer<LoseEventArgs>
+            IMissionEventConsumer<WinEventArgs>, IMissionEventConsumer<LoseEventArgs>, IMissionEventConsumer<UnitArrowStrikeEventArgs>
         {
             private readonly HostSession _session;
 
@@ -170,6 +228,41 @@ namespace Orx.Host
             public void Consume(WinEventArgs eventArgs) => _session.MissionState = "won";
 
             public void Consume(LoseEventArgs eventArgs) => _session.MissionState = "lost";
+
+            public void Consume(UnitArrowStrikeEventArgs eventArgs) =>
+                _session.Mission.DamageService.Hit(eventArgs.Target.AimPosition, eventArgs.DamageInfo, eventArgs.Target);
+        }
+
+        /// <summary>
+        /// The engine's tower view: its arrow lands at once on the struck target.
+        /// </summary>
+        private sealed class TowerView : ITowerEventMediator
+        {
+            private readonly DamageService _damageService;
+
+            public TowerView(DamageService damageService) => _damageService = damageService;
+
+            public void OnStrike(IAttackTarget attackTarget, IArrowDamageInfo damageInfo)
+            {
+                if (damageInfo.DamageType != DamageType.Ray)
+                {
+                    _damageService.Hit(attackTarget.AimPosition, damageInfo, attackTarget);
+                }
+            }
+
+            public void OnAttackBlocked() { }
+            public void ElementChanged(ElementCode elementCode) { }
+            public void OnModelChanged() { }
+            public void OnBuildingStateChanged(BuildingState oldState) { }
+            public void BecomeContractFlagCarrier() { }
+            public void TradePluginActivated() { }
+            public void OnRevealed() { }
+            public void OnRestored() { }
+            public void OnResurrected() { }
+            public void OnDestroyed() { }
+            public void OnForceDestroyed() { }
+            public void OnHealed() { }
+            public void OnDisposed() { }
         }
     }
 }
