@@ -162,6 +162,9 @@ namespace Orx.Host
             }
 
             mission.MissionMessenger.OnTowerAdded += tower => tower.SetEventsMediator(new TowerView(mission.DamageService));
+            // Registrations reach the messenger's consumers on its next cache reset, which the
+            // first tick would do; reset now so a loss before any tick is heard too.
+            mission.MissionMessenger.ResetCache();
             var data = mission.MissionDataManager;
             _output.WriteLine($"mission {data.Mission.Code} started on node {campaign.ActiveNode.Id}");
             PrintMission();
