@@ -1,0 +1,271 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Orx.Core.Domain;
+using Orx.Core.Domain.Enums;
+using Orx.Core.Domain.Helpers;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Interfaces.Mediators;
+using Orx.Core.Domain.Services;
+using Orx.Core.Domain.Environments;
+using Orx.Core.Domain.EventArguments;
+using Orx.Core.Domain.Messengers;
+using Orx.Core.GameData.Enums;
+using UnityEngine;
+
+namespace Orx.Host
+{
+    public partial class HostSession
+    {
+        /// <summary>
+        /// The step the engine's frame would be: tick runs MonoService.Tick in steps of this many
+        /// seconds.
+        /// </summary>
+        public const float TickStepSeconds = 0.1f;
+
+        private float _missionTime;
+
+        public MissionEnvironmentVariables Mission { get; private set; }
+
+        /// <summary>
+        /// won or lost once the mission's messenger said so, running while it goes on.
+        /// </summary>
+        public string MissionState { get; private set; }
+
+        partial void RegisterMissionCommands()
+        {
+            _commands["mission"] = args =>
+            {
+                switch (args[1])
+                {
+                    case "start":
+                        if (IsMissionRunning)
+                        {
+                            _output.WriteLine("mission: a mission is running; lose or end it first");
+                            return;
+                        }
+
+                        StartMission();
+                        break;
+                    case "end":
+                        EndMission();
+                        break;
+                    case "status":
+                        if (Mission != null)
+                        {
+                            PrintMission();
+                        }
+
+                        break;
+                    default:
+                        throw new FormatException();
+                }
+            };
+            _commands["tick"] = args =>
+            {
+                var seconds = float.Parse(args[1], CultureInfo.InvariantCulture);
+                if (RequireRunningMission())
+                {
+                    Tick(seconds);
+                }
+            };
+            _commands["lose"] = _ =>
+            {
+                if (RequireRunningMission())
+                {
+                    Mission.MissionService.ForceLose();
+                    PrintMission();
+                }
+            };
+        }
+
+        public bool IsMissionRunning => MissionState == "running";
+
+        private bool RequireRunningMission()
+        {
+            if (!IsMissionRunning)
+            {
+                _output.WriteLine("no running mission; try mission start");
+            }
+
+            return IsMissionRunning;
+        }
+
+        /// <summary>
+        /// Leaves the mission screen: the scope disposes its services (and does nothing if the
+        /// mission already ended by a win or a loss).
+        /// </summary>
+        public void EndMission()
+        {
+            MissionScope.End();
+            if (IsMissionRunning)
+            {
+                MissionState = "ended";
+            }
+
+            _output.WriteLine($"mission ended ({MissionState ?? "none started"})");
+        }
+
+        /// <summary>
+        /// Starts a campaign if none runs, activates the first mission node of the active act
+        /// that can be activated, answering the questions the campaign asks before it, and starts
+        /// the mission scope on it.
+        /// </summary>
+        public void StartMission()
+        {
+            CampaignScope.Start();
+            var campaignService = CampaignScope.CampaignService;
+            if (campaignService.Campaign == null)
+            {
+                var subFraction = GameDataManager.Fractions["medieval"].SubFractions[0].Code;
+                campaignService.StartCampaign("campaign_main", "medieval", subFraction, new List<string>());
+            }
+
+            var campaign = campaignService.Campaign;
+            if (campaign.ActiveNode?.Type != ActNodeType.Mission)
+            {
+                var node = campaign.ActiveAct.Nodes.SelectMany(x => x)
+                    .FirstOrDefault(x => x.Type == ActNodeType.Mission && campaign.CanActivateNode(x));
+                if (node == null)
+                {
+                    _output.WriteLine("mission: no mission node can be activated");
+                    return;
+                }
+
+                while (!campaignService.TryActivateNode(node.Id))
+                {
+                    var question = campaign.CurrentQuestion;
+                    if (question == null || question.IsPassed)
+                    {
+                        _output.WriteLine($"mission: node {node.NodeCode} was not activated");
+                        return;
+                    }
+
+                    _output.WriteLine($"question {question.Code}: answer 0");
+                    question.FinishQuestion(0);
+                    campaignService.QuestionPassed(question.Code);
+                }
+            }
+
+            MissionScope.Start(out var mission);
+            Mission = mission;
+            _missionTime = 0;
+            MissionState = "running";
+            var endObserver = new MissionEndObserver(this);
+            mission.MissionMessenger.Register<WinEventArgs>(MissionEvent.Win, endObserver);
+            mission.MissionMessenger.Register<LoseEventArgs>(MissionEvent.Lose, endObserver);
+            mission.MissionMessenger.Register<UnitArrowStrikeEventArgs>(MissionEvent.UnitArrowStrike, endObserver);
+            foreach (var tower in mission.CastleService.Towers)
+            {
+                tower.SetEventsMediator(new TowerView(mission.DamageService));
+            }
+
+            mission.MissionMessenger.OnTowerAdded += tower => tower.SetEventsMediator(new TowerView(mission.DamageService));
+            // Registrations reach the messenger's consumers on its next cache reset, which the
+            // first tick would do; reset now so a loss before any tick is heard too.
+            mission.MissionMessenger.ResetCache();
+            var data = mission.MissionDataManager;
+            _output.WriteLine($"mission {data.Mission.Code} started on node {campaign.ActiveNode.Id}");
+            PrintMission();
+        }
+
+        /// <summary>
+        /// Runs the mission's time in fixed steps as the engine's frames would, and stops early
+        /// once the mission is over.
+        /// </summary>
+        public void Tick(float seconds)
+        {
+            for (var time = 0f; time < seconds && MissionState == "running"; time += TickStepSeconds)
+            {
+                Mission.MonoService.Tick(1f, TickStepSeconds);
+                MoveUnits(1f, TickStepSeconds);
+                _missionTime += TickStepSeconds;
+            }
+
+            PrintMission();
+        }
+
+        /// <summary>
+        /// The engine's part of movement: the unit views walk their units along the direction the
+        /// unit's state gives, at the unit's speed, and hand the new position back.
+        /// </summary>
+        private void MoveUnits(float gameSpeed, float deltaTime)
+        {
+            var units = Mission.MissionDataManager.Orx.Values.OfType<BaseUnit>().ToList();
+            foreach (var unit in units)
+            {
+                if (unit.AliveState == AliveState.Alive && unit is IMovingEntity movingEntity &&
+                    movingEntity.TryGetMoveMapDirection(out var direction) && direction != Vector3.zero)
+                {
+                    var position = MapHelper.ConvertV2ToV3(unit.Position);
+                    unit.UpdatePosition(position + direction.normalized * (unit.Speed * gameSpeed * deltaTime));
+                }
+            }
+        }
+
+        private void PrintMission()
+        {
+            var mission = Mission;
+            var data = mission.MissionDataManager;
+            var waves = mission.WaveService;
+            _output.WriteLine($"time {_missionTime:0.0}s, {(mission.DayNightService.IsNight ? "night" : "day")}, " +
+                              $"gold {mission.GoldService.CurrentGold}/{mission.GoldService.CurrentMaxGold}, " +
+                              $"waves spawned {waves.SpawnedWaves.Count}/{waves.SpawnedWaves.Count + waves.WavesToSpawn.Count}, " +
+                              $"orx {data.Orx.Count}, hand {data.HandCards.Count}, deck {data.DeckCards.Count}");
+            var castleParts = data.CastleParts.Values.Select(x => $"{x.CurrentHealth}/{x.Health}");
+            _output.WriteLine($"castle health {string.Join(", ", castleParts)}; mission {MissionState}");
+        }
+
+        /// <summary>
+        /// Listens, as the mission screen does, for the messenger's win and lose events, and, as
+        /// the unit views do, lands the arrows units shoot at once.
+        /// </summary>
+        private sealed class MissionEndObserver : BaseEntity,
+            IMissionEventConsumer<WinEventArgs>, IMissionEventConsumer<LoseEventArgs>, IMissionEventConsumer<UnitArrowStrikeEventArgs>
+        {
+            private readonly HostSession _session;
+
+            public MissionEndObserver(HostSession session) => _session = session;
+
+            public void Consume(WinEventArgs eventArgs) => _session.MissionState = "won";
+
+            public void Consume(LoseEventArgs eventArgs) => _session.MissionState = "lost";
+
+            public void Consume(UnitArrowStrikeEventArgs eventArgs) =>
+                _session.Mission.DamageService.Hit(eventArgs.Target.AimPosition, eventArgs.DamageInfo, eventArgs.Target);
+        }
+
+        /// <summary>
+        /// The engine's tower view: its arrow lands at once on the struck target.
+        /// </summary>
+        private sealed class TowerView : ITowerEventMediator
+        {
+            private readonly DamageService _damageService;
+
+            public TowerView(DamageService damageService) => _damageService = damageService;
+
+            public void OnStrike(IAttackTarget attackTarget, IArrowDamageInfo damageInfo)
+            {
+                if (damageInfo.DamageType != DamageType.Ray)
+                {
+                    _damageService.Hit(attackTarget.AimPosition, damageInfo, attackTarget);
+                }
+            }
+
+            public void OnAttackBlocked() { }
+            public void ElementChanged(ElementCode elementCode) { }
+            public void OnModelChanged() { }
+            public void OnBuildingStateChanged(BuildingState oldState) { }
+            public void BecomeContractFlagCarrier() { }
+            public void TradePluginActivated() { }
+            public void OnRevealed() { }
+            public void OnRestored() { }
+            public void OnResurrected() { }
+            public void OnDestroyed() { }
+            public void OnForceDestroyed() { }
+            public void OnHealed() { }
+            public void OnDisposed() { }
+        }
+    }
+}
