@@ -38,6 +38,10 @@ namespace Orx.Host
             };
             RegisterCampaignCommands();
             RegisterMissionCommands();
+            RegisterCardCommands();
+            RegisterUnitCommands();
+            RegisterBorealCommands();
+            RegisterViewCommands();
         }
 
         /// <summary>
@@ -49,6 +53,26 @@ namespace Orx.Host
         /// The commands of the mission screen (HostSession.Mission.cs).
         /// </summary>
         partial void RegisterMissionCommands();
+
+        /// <summary>
+        /// The commands of the hand in a mission (HostSession.Cards.cs).
+        /// </summary>
+        partial void RegisterCardCommands();
+
+        /// <summary>
+        /// The commands that show the units and towers of a mission (HostSession.Units.cs).
+        /// </summary>
+        partial void RegisterUnitCommands();
+
+        /// <summary>
+        /// The commands of the boreal camps, units and shops (HostSession.Boreal.cs).
+        /// </summary>
+        partial void RegisterBorealCommands();
+
+        /// <summary>
+        /// The commands of descriptions, quests and tutorial events (HostSession.Views.cs).
+        /// </summary>
+        partial void RegisterViewCommands();
 
         public IGameDataManager GameDataManager { get; private set; }
 
