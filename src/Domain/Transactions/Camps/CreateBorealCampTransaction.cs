@@ -34,7 +34,7 @@ namespace Orx.Core.Domain.Transactions.Camps
             IContext context, ITransactionContext transactionContext, Queue<ITransaction> transactionsQueue, List<IMissionEventArgs> messageOutbox)
         {
             var borealUnitModel = context.GameDataManager.Warriors.GetItem(_borealCampPlugin.UnitCode);
-            var borealUnitData = new BorealUnitData(borealUnitModel, transactionContext.MissionCardPlayed);
+            var borealUnitData = new BorealUnitData(borealUnitModel, transactionContext?.MissionCardPlayed);
 
             var borealCamp = new BorealCamp(_building, new BorealCampData(borealUnitData), context.UnitFactory, context.AreaEffectObserver);
 

@@ -1,0 +1,183 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Orx.Core.Common;
+using Orx.Core.Domain;
+using Orx.Core.Domain.Camps;
+using Orx.Core.Domain.Enums;
+using Orx.Core.Domain.Environments;
+using Orx.Core.Domain.EventArguments;
+using Orx.Core.Domain.Helpers;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Interfaces.Mediators;
+using Orx.Core.Domain.Messengers;
+using Orx.Core.Domain.Transactions.Buildings;
+using Orx.Core.Domain.Units;
+using Orx.Core.GameData.Enums;
+using UnityEngine;
+
+namespace Orx.Host
+{
+    public partial class HostSession
+    {
+        private MissionEnvironmentVariables _borealViewsMission;
+
+        partial void RegisterBorealCommands()
+        {
+            _commands["boreal"] = args =>
+            {
+                if (!RequireRunningMission())
+                {
+                    return;
+                }
+
+                AttachBorealViews();
+                if (args.Length == 1)
+                {
+                    PrintBorealUnits();
+                    return;
+                }
+
+                switch (args[1])
+                {
+                    case "build":
+                        var location = args.Length >= 5
+                            ? new Point(int.Parse(args[3]), int.Parse(args[4]))
+                            : FindFreeLocation();
+                        var building = AddBorealBuilding(args[2], location);
+                        _output.WriteLine($"built {args[2]} at {building.Location.X},{building.Location.Y}");
+                        break;
+                    case "shops":
+                        foreach (var shop in Mission.BorealShopService.Shops.Values)
+                        {
+                            var cells = shop.ProductCells.Select(x => $"{x.Product.Type} {x.State}");
+                            _output.WriteLine($"shop {shop.TradingPost.Location.X},{shop.TradingPost.Location.Y}: {string.Join(", ", cells)}");
+                        }
+
+                        break;
+                    default:
+                        throw new FormatException();
+                }
+            };
+        }
+
+        /// <summary>
+        /// Builds a building as a played tile would: AddBuildingTransaction adds it and its plugins,
+        /// and a boreal camp plugin brings its camp and unit (CreateBorealCampTransaction).
+        /// </summary>
+        public ITileBuilding AddBorealBuilding(string buildingCode, Point location)
+        {
+            AttachBorealViews();
+            var prefabCode = GameDataManager.Buildings.GetItem(buildingCode).BuildingPrefabs[0].Code;
+            var transaction = new AddBuildingTransaction(new TileBuilding(buildingCode, prefabCode, Rotation.Rotation0), location);
+            Mission.TransactionService.Process(transaction);
+            return transaction.Building;
+        }
+
+        /// <summary>
+        /// The player's tile nearest the castle that holds no building, castle or road.
+        /// </summary>
+        public Point FindFreeLocation()
+        {
+            var data = Mission.MissionDataManager;
+            var taken = new HashSet<Point>(data.Buildings.Values.Select(x => x.Location)
+                .Concat(data.BuildingCastles.Values.Select(x => x.Location))
+                .Concat(data.Roads.Values.SelectMany(x => x.Locations))
+                .Concat(data.CastleParts.Values.Select(x => x.Location))
+                .Concat(Mission.WarriorService.BorealCamps.Keys));
+            var castle = data.CastleParts.Values.First().Location;
+            return data.Tiles.Values.Where(x => !taken.Contains(x.Location))
+                .OrderBy(x => Math.Abs(x.Location.X - castle.X) + Math.Abs(x.Location.Y - castle.Y))
+                .First().Location;
+        }
+
+        /// <summary>
+        /// The engine's unit views for boreal units: each new boreal camp's unit gets a view, and on
+        /// every tick the views walk their units along the direction the unit's state gives.
+        /// </summary>
+        public void AttachBorealViews()
+        {
+            if (Mission == null || _borealViewsMission == Mission)
+            {
+                return;
+            }
+
+            var mission = Mission;
+            _borealViewsMission = mission;
+            foreach (var unit in mission.WarriorService.BorealUnits.Values)
+            {
+                unit.SetEventsMediator(new BorealUnitView());
+            }
+
+            mission.MissionMessenger.OnCampAdded += (_, e) =>
+            {
+                if (e.Camp is IBorealCamp borealCamp)
+                {
+                    borealCamp.Unit.SetEventsMediator(new BorealUnitView());
+                }
+            };
+            mission.MissionMessenger.Register<TickEventArgs>(MissionEvent.Tick, new BorealUnitMover(mission));
+        }
+
+        private void PrintBorealUnits()
+        {
+            foreach (var unit in Mission.WarriorService.BorealUnits.Values.OfType<BaseBorealUnit>())
+            {
+                var level = BorealHelper.GetLevel(unit.Experience, GameDataManager, out _);
+                var target = unit.AliveState == AliveState.Alive ? unit.TargetType.ToString() : "-";
+                _output.WriteLine($"{unit.Data.Code} '{unit.UnitName}' {unit.AliveState} state {unit.CurrentState?.GetType().Name}, " +
+                                  $"health {unit.CurrentHealth}/{unit.Health}, at {unit.Position.x:0.0},{unit.Position.y:0.0}, " +
+                                  $"souls {unit.CollectedSouls}, experience {unit.Experience}, level {level}, " +
+                                  $"weapon {unit.WeaponCode ?? "-"}, potions {unit.EquippedHealPotions.Count}, target {target}");
+            }
+        }
+
+        private sealed class BorealUnitMover : BaseEntity, IMissionEventConsumer<TickEventArgs>
+        {
+            private readonly MissionEnvironmentVariables _mission;
+
+            public BorealUnitMover(MissionEnvironmentVariables mission) => _mission = mission;
+
+            public void Consume(TickEventArgs eventArgs)
+            {
+                foreach (var unit in _mission.WarriorService.BorealUnits.Values.OfType<BaseBorealUnit>().ToList())
+                {
+                    if (unit.AliveState == AliveState.Alive && unit.TryGetMoveMapDirection(out var direction) &&
+                        direction != Vector3.zero)
+                    {
+                        var position = MapHelper.ConvertV2ToV3(unit.Position);
+                        unit.UpdatePosition(position + direction.normalized *
+                            (unit.Speed * eventArgs.GameSpeed * eventArgs.DeltaTime));
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// The engine's view of a boreal unit: it only has to be there.
+        /// </summary>
+        private sealed class BorealUnitView : IBorealUnitEventsMediator
+        {
+            public void OnTargetChanged() { }
+            public void SoulsCountAdded(int count) { }
+            public void LevelUp() { }
+            public void OnDynamicColliderStatusChanged(bool colliderIsActive) { }
+            public void OnLocationChanged(Point location) { }
+            public void OnDoctor(IHealInfo healInfo, IHealTarget target) { }
+            public void RemovePrefab() { }
+            public void RemovePrefab2D() { }
+            public void TryDrawEffect(string effectPrefab) { }
+            public void HideEffect(string effectPrefab) { }
+            public void BecomeContractFlagCarrier() { }
+            public void RemoveContractFlag() { }
+            public void OnObstacleColliderStatusChanged(bool colliderIsActive) { }
+            public void OnRevealed() { }
+            public void OnDisposed() { }
+            public void OnDestroyed() { }
+            public void OnForceDestroyed() { }
+            public void OnHealed() { }
+            public void OnRestored() { }
+            public void OnResurrected() { }
+        }
+    }
+}
