@@ -11,6 +11,8 @@ using Orx.Core.Domain.Services;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.EventArguments;
 using Orx.Core.Domain.Messengers;
+using Orx.Core.Domain.Units.BaseBoss;
+using Orx.Core.Domain.Units.BossFinal;
 using Orx.Core.GameData.Enums;
 using UnityEngine;
 
@@ -188,20 +190,49 @@ namespace Orx.Host
 
         /// <summary>
         /// The engine's part of movement: the unit views walk their units along the direction the
-        /// unit's state gives, at the unit's speed, and hand the new position back.
+        /// unit's state gives, at the unit's speed, and hand the new position back. Bosses that
+        /// jump or teleport move themselves; the final boss walks by its own steps.
         /// </summary>
         private void MoveUnits(float gameSpeed, float deltaTime)
         {
-            var units = Mission.MissionDataManager.Orx.Values.OfType<BaseUnit>().ToList();
-            foreach (var unit in units)
+            foreach (var unit in MapUnits().ToList())
             {
-                if (unit.AliveState == AliveState.Alive && unit is IMovingEntity movingEntity &&
+                if (unit.AliveState == AliveState.Alive && unit is IMovingEntity movingEntity && !(unit is BossFinalUnit) &&
                     movingEntity.TryGetMoveMapDirection(out var direction) && direction != Vector3.zero)
                 {
-                    var position = MapHelper.ConvertV2ToV3(unit.Position);
-                    unit.UpdatePosition(position + direction.normalized * (unit.Speed * gameSpeed * deltaTime));
+                    var position = MapHelper.ConvertV2ToV3(movingEntity.Position);
+                    unit.UpdatePosition(position + direction.normalized * (movingEntity.Speed * gameSpeed * deltaTime));
                 }
             }
+        }
+
+        /// <summary>
+        /// The units on the map that have views: orx and bosses, the warriors of the camps, boreal
+        /// units and caravans.
+        /// </summary>
+        public IEnumerable<IUnit> MapUnits()
+        {
+            var data = Mission.MissionDataManager;
+            return data.Orx.Values.Cast<IUnit>()
+                .Concat(data.Camps.Values.SelectMany(x => x.Units))
+                .Concat(Mission.WarriorService.BorealUnits.Values)
+                .Concat(data.CaravanUnits)
+                .Concat(Mission.BossService.BossUnit != null ? new IUnit[] { Mission.BossService.BossUnit } : Array.Empty<IUnit>())
+                .Distinct();
+        }
+
+        /// <summary>
+        /// The unit's kind (its data code) and the name of its current state.
+        /// </summary>
+        private static string StateName(IUnit unit)
+        {
+            var state = (unit as IEntityWithStates)?.CurrentState ?? (unit as BaseRegularBoss)?.CurrentState;
+            if (state == null)
+            {
+                return unit.AliveState.ToString();
+            }
+
+            return state.GetType().GetProperty("Code")?.GetValue(state)?.ToString() ?? state.GetType().Name;
         }
 
         private void PrintMission()
@@ -215,6 +246,12 @@ namespace Orx.Host
                               $"orx {data.Orx.Count}, hand {data.HandCards.Count}, deck {data.DeckCards.Count}");
             var castleParts = data.CastleParts.Values.Select(x => $"{x.CurrentHealth}/{x.Health}");
             _output.WriteLine($"castle health {string.Join(", ", castleParts)}; mission {MissionState}");
+            var units = MapUnits().GroupBy(x => (x as BaseUnit)?.Data.Code ?? x.GetType().Name)
+                .Select(kind => $"{kind.Key} {kind.Count()} (" +
+                                string.Join(", ", kind.GroupBy(StateName).Select(x => $"{x.Key} {x.Count()}")) + ")")
+                .ToList();
+            _output.WriteLine($"units: {(units.Count > 0 ? string.Join("; ", units) : "none")}; " +
+                              $"towers alive {mission.CastleService.Towers.Count(x => x.AliveState == AliveState.Alive)}/{mission.CastleService.Towers.Count()}");
         }
 
         /// <summary>
