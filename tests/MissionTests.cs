@@ -16,14 +16,14 @@ namespace Orx.Core.Tests
     [Collection("GameScopes")]
     public class MissionTests
     {
-        private static HostSession StartFreshMission()
+        private static HostSession StartFreshMission(string campaignCode = "campaign_main", HostSession session = null)
         {
-            var session = GameFixture.Session;
-            session.EndMission();
+            session ??= GameFixture.Session;
+            GameFixture.Session.EndMission();
             CampaignScope.Start();
             var campaignService = CampaignScope.CampaignService;
-            var subFraction = session.GameDataManager.Fractions["medieval"].SubFractions[0].Code;
-            campaignService.StartCampaign("campaign_main", "medieval", subFraction, new List<string>(), withForce: true);
+            var subFraction = GameFixture.Session.GameDataManager.Fractions["medieval"].SubFractions[0].Code;
+            campaignService.StartCampaign(campaignCode, "medieval", subFraction, new List<string>(), withForce: true);
             if (campaignService.CrownShop != null)
             {
                 campaignService.CrownShopClosedByUser();
@@ -58,7 +58,9 @@ namespace Orx.Core.Tests
         {
             var session = StartFreshMission();
             var mission = session.Mission;
-            var node = CampaignScope.CampaignService.Campaign.ActiveNode;
+            var campaign = CampaignScope.CampaignService.Campaign;
+            var node = campaign.ActiveNode;
+            var crowns = campaign.CrownsCount;
 
             session.Tick(31);
             Assert.True(mission.DayNightService.IsNight);
@@ -72,6 +74,64 @@ namespace Orx.Core.Tests
             session.Tick(300);
             Assert.Equal("won", session.MissionState);
             Assert.Equal(ActNodeState.Passed, node.State);
+            // The mission's statistic and rewards went back to the campaign.
+            var statistic = mission.MissionStatisticService.GetMissionStatistic();
+            Assert.True(statistic.OrxKilled > 0);
+            Assert.Equal(statistic.OrxKilled, campaign.Statistic.OrxKilled);
+            Assert.Equal(statistic.NightsEncountered, campaign.Statistic.NightsEncountered);
+            Assert.Single(campaign.Statistic.MissionRanks);
+            Assert.Equal(crowns + 1, campaign.CrownsCount);
+            Assert.NotEmpty(campaign.Rewards);
+        }
+
+        [Fact]
+        public void IronOrxBreakTheCastleSoTheMissionIsLost()
+        {
+            var session = StartFreshMission("campaign_siege");
+            var mission = session.Mission;
+            var node = CampaignScope.CampaignService.Campaign.ActiveNode;
+            Assert.Equal("mission_siege", mission.MissionDataManager.Mission.Code);
+
+            session.Tick(120);
+
+            // No ForceLose: the mission service heard the castle fall, with its towers.
+            Assert.Equal("lost", session.MissionState);
+            Assert.All(mission.MissionDataManager.CastleParts.Values, x => Assert.Equal(0, x.CurrentHealth));
+            Assert.All(mission.CastleService.Towers, x => Assert.Equal(AliveState.Dead, x.AliveState));
+            Assert.Equal(ActNodeState.Active, node.State);
+        }
+
+        [Fact]
+        public void MissionEndDisposesTheServicesItKeepsAndTheirUnits()
+        {
+            var session = StartFreshMission();
+            var mission = session.Mission;
+            session.Tick(40);
+            var orx = mission.MissionDataManager.Orx.Values.Cast<BaseEntity>().ToList();
+            Assert.NotEmpty(orx);
+
+            session.Execute("mission end");
+
+            Assert.Equal("ended", session.MissionState);
+            Assert.All(new BaseEntity[] { mission.WarriorService, mission.OrxService, (BaseEntity)mission.VillageService,
+                mission.FogService, mission.DayNightService, (BaseEntity)mission.BorealShopService }, x => Assert.True(x.IsDisposing));
+            Assert.All(orx, x => Assert.True(x.IsDisposing));
+            Assert.Empty(mission.MissionDataManager.Orx);
+        }
+
+        [Fact]
+        public void MissionStatusListsTheUnitsOnTheMapByKindAndState()
+        {
+            var output = new StringWriter();
+            var session = StartFreshMission(session: new HostSession(GameFixture.DataDirectory, GameFixture.NewStorageDirectory(), output));
+
+            session.Execute("tick 35");
+            session.Execute("mission status");
+
+            var lines = output.ToString().Split('\n');
+            Assert.Contains(lines, x => x.StartsWith("units: none; towers alive 4/4"));
+            Assert.Matches(@"^units: orx_grunt_\w+ \d+ \((Approaching|Fighting|ChasingTarget) \d+.*\); towers alive 4/4", lines[^2]);
+            session.EndMission();
         }
 
         [Fact]
