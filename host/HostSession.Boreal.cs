@@ -92,8 +92,8 @@ namespace Orx.Host
         }
 
         /// <summary>
-        /// The engine's unit views for boreal units: each new boreal camp's unit gets a view, and on
-        /// every tick the views walk their units along the direction the unit's state gives.
+        /// The engine's unit views for boreal units: each new boreal camp's unit gets a view (the
+        /// mission's MoveUnits walks them).
         /// </summary>
         public void AttachBorealViews()
         {
@@ -116,7 +116,6 @@ namespace Orx.Host
                     borealCamp.Unit.SetEventsMediator(new BorealUnitView());
                 }
             };
-            mission.MissionMessenger.Register<TickEventArgs>(MissionEvent.Tick, new BorealUnitMover(mission));
         }
 
         private void PrintBorealUnits()
@@ -129,27 +128,6 @@ namespace Orx.Host
                                   $"health {unit.CurrentHealth}/{unit.Health}, at {unit.Position.x:0.0},{unit.Position.y:0.0}, " +
                                   $"souls {unit.CollectedSouls}, experience {unit.Experience}, level {level}, " +
                                   $"weapon {unit.WeaponCode ?? "-"}, potions {unit.EquippedHealPotions.Count}, target {target}");
-            }
-        }
-
-        private sealed class BorealUnitMover : BaseEntity, IMissionEventConsumer<TickEventArgs>
-        {
-            private readonly MissionEnvironmentVariables _mission;
-
-            public BorealUnitMover(MissionEnvironmentVariables mission) => _mission = mission;
-
-            public void Consume(TickEventArgs eventArgs)
-            {
-                foreach (var unit in _mission.WarriorService.BorealUnits.Values.OfType<BaseBorealUnit>().ToList())
-                {
-                    if (unit.AliveState == AliveState.Alive && unit.TryGetMoveMapDirection(out var direction) &&
-                        direction != Vector3.zero)
-                    {
-                        var position = MapHelper.ConvertV2ToV3(unit.Position);
-                        unit.UpdatePosition(position + direction.normalized *
-                            (unit.Speed * eventArgs.GameSpeed * eventArgs.DeltaTime));
-                    }
-                }
             }
         }
 

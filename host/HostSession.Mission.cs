@@ -167,6 +167,7 @@ namespace Orx.Host
             // Registrations reach the messenger's consumers on its next cache reset, which the
             // first tick would do; reset now so a loss before any tick is heard too.
             mission.MissionMessenger.ResetCache();
+            AttachBorealViews();
             var data = mission.MissionDataManager;
             _output.WriteLine($"mission {data.Mission.Code} started on node {campaign.ActiveNode.Id}");
             PrintMission();

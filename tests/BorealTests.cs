@@ -89,7 +89,7 @@ namespace Orx.Core.Tests
             var waves = session.Mission.WaveService;
             while (session.IsMissionRunning && unit.AliveState != AliveState.Alive)
             {
-                session.Tick(5);
+                session.Tick(HostSession.TickStepSeconds);
             }
 
             Assert.Equal(AliveState.Alive, unit.AliveState);

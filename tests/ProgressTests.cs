@@ -48,6 +48,9 @@ namespace Orx.Core.Tests
             Assert.Equal(before + 5, reloaded.ProgressPointsCount);
             Assert.True(new TutorialEventsProgressService(GlobalScope.LocalStorage).IsPassed("first_castle"));
 
+            // The player restarts from the main menu, where no run is open.
+            GameFixture.Session.EndMission();
+            CampaignScope.End();
             GlobalScope.Restart(false, false, false);
 
             Assert.Equal(0, GlobalScope.ProgressPointsService.ProgressPointsCount);
