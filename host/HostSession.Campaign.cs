@@ -4,7 +4,9 @@ using System.Linq;
 using Orx.Core.Domain;
 using Orx.Core.Domain.Enums;
 using Orx.Core.Domain.Environments;
+using Orx.Core.Domain.Helpers;
 using Orx.Core.Domain.Services;
+using Orx.Core.GameData.Enums;
 
 namespace Orx.Host
 {
@@ -22,12 +24,13 @@ namespace Orx.Host
             _commands["finish"] = args => Guarded(args, () => Finish(args.Length > 1 && args[1] == "act"));
             _commands["question"] = args => Guarded(args, PrintQuestion);
             _commands["answer"] = args => Guarded(args, () => Answer(int.Parse(args[1])));
-            _commands["crownshop"] = args => Guarded(args, () => CrownShop(args.Length > 1 && args[1] == "close"));
+            _commands["crownshop"] = args => Guarded(args, () => CrownShop(args));
             _commands["shop"] = args => Guarded(args, PrintShop);
             _commands["buy"] = args => Guarded(args, () => Buy(int.Parse(args[1])));
             _commands["pick"] = args => Guarded(args, () => Pick(int.Parse(args[1]), args[2]));
             _commands["win"] = args => Guarded(args, TryWin);
             _commands["abandon"] = args => Guarded(args, () => PrintResult(CampaignService.AbandonRun()));
+            RegisterDeckCommands();
         }
 
         private static CampaignService CampaignService => CampaignScope.CampaignService;
@@ -209,24 +212,6 @@ namespace Orx.Host
                               $"next mission perks [{string.Join(", ", campaign.NextMissionPerks)}], weather {campaign.NextOneMissionWeather ?? "-"}");
         }
 
-        private void CrownShop(bool close)
-        {
-            if (CampaignService.CrownShop == null)
-            {
-                _output.WriteLine("no crown shop");
-                return;
-            }
-
-            if (close)
-            {
-                CampaignService.CrownShopClosedByUser();
-                _output.WriteLine("crown shop closed");
-                return;
-            }
-
-            _output.WriteLine("crown shop open");
-        }
-
         /// <summary>
         /// The products of the active shop node, in the order buy counts them.
         /// </summary>
@@ -329,6 +314,311 @@ namespace Orx.Host
             _output.WriteLine($"run over: win {result.IsWin}, faction {result.FractionCode}, experience " +
                               $"{result.StartExp} -> {result.EndExp}, boss {result.CampaignResultBossCode ?? "-"}, score {result.Score}, " +
                               $"unsealed [{string.Join(", ", result.UnsealedCardsDuringCampaign)}]");
+        }
+
+        // The deck between missions: the deck screen, the reward screen, the reward, upgrade and
+        // enchant nodes and the crown shop.
+
+        private void RegisterDeckCommands()
+        {
+            _commands["deck"] = args => Guarded(args, PrintDeck);
+            _commands["reward"] = args => Guarded(args, () => RewardCommand(args));
+            _commands["node"] = args => Guarded(args, PrintNodeChoice);
+            _commands["take"] = args => Guarded(args, () => Take(args));
+        }
+
+        private void PrintDeck()
+        {
+            var cards = Campaign.Cards.Values.ToList();
+            _output.WriteLine($"deck of {cards.Count} cards:");
+            for (var i = 0; i < cards.Count; i++)
+            {
+                _output.WriteLine($"  {i}: {CardText(cards[i])}");
+            }
+        }
+
+        private static string CardText(CampaignCard card) =>
+            $"{card.Code} {card.Id.ToString().Substring(0, 8)}" +
+            $"{(card.EnchantCode == EnchantCode.Undefined ? "" : " enchant " + card.EnchantCode)}" +
+            $"{(card.UseCountLeft.HasValue ? " uses " + card.UseCountLeft : "")}";
+
+        /// <summary>
+        /// A deck card as deck prints it: its index, the start of its id or its code (the first
+        /// card with that code).
+        /// </summary>
+        private static CampaignCard DeckCard(string text)
+        {
+            var cards = Campaign.Cards.Values.ToList();
+            if (int.TryParse(text, out var index))
+            {
+                return index >= 0 && index < cards.Count ? cards[index] : null;
+            }
+
+            return cards.FirstOrDefault(x => x.Id.ToString().StartsWith(text, StringComparison.OrdinalIgnoreCase))
+                   ?? cards.FirstOrDefault(x => x.Code == text);
+        }
+
+        private static string Choices(IEnumerable<SelectableCard> cards) =>
+            string.Join(", ", cards.Select(x => x.CampaignCardId.HasValue
+                ? $"{x.CardCode} {x.CampaignCardId.Value.ToString().Substring(0, 8)}"
+                : x.CardCode));
+
+        private static bool IsDeckReward(RewardTypeCode type) =>
+            type == RewardTypeCode.DuplicateCard || type == RewardTypeCode.RemoveCard ||
+            type == RewardTypeCode.UpgradeCard || type == RewardTypeCode.EnchantCard;
+
+        private void RewardCommand(string[] args)
+        {
+            var rewards = Campaign.Rewards;
+            if (args.Length == 1)
+            {
+                _output.WriteLine($"{rewards.Count} rewards:");
+                for (var i = 0; i < rewards.Count; i++)
+                {
+                    var reward = rewards[i];
+                    _output.WriteLine($"  {i}: {reward.RewardCode} {reward.RewardTypeCode}" +
+                                      $"{(reward.IsReceived ? ", received" : $", choose from [{Choices(reward.CardsToSelect)}]")}" +
+                                      $"{(reward.SkipCorruptionPrice > 0 ? $", skip for {reward.SkipCorruptionPrice} corruption" : "")}");
+                }
+
+                return;
+            }
+
+            if (args[1] == "add")
+            {
+                // The debug console's way to the reward screen: the reward is stored with the
+                // campaign, as the answer actions' rewards are.
+                CampaignService.AddReward(args[2]);
+                CampaignService.Save(Campaign);
+                _output.WriteLine($"added reward {args[2]}; rewards {rewards.Count}");
+                return;
+            }
+
+            var index = int.Parse(args[1]);
+            if (index < 0 || index >= rewards.Count)
+            {
+                _output.WriteLine($"no reward {index}");
+                return;
+            }
+
+            var taken = rewards[index];
+            if (taken.IsReceived)
+            {
+                _output.WriteLine($"reward {index} already received");
+                return;
+            }
+
+            var before = DeckSnapshot();
+            var corruption = Campaign.CorruptionValue;
+            if (args[2] == "skip")
+            {
+                taken.Skip();
+            }
+            else if (IsDeckReward(taken.RewardTypeCode))
+            {
+                var card = DeckCard(args[2]);
+                if (card == null)
+                {
+                    _output.WriteLine($"no deck card {args[2]}");
+                    return;
+                }
+
+                if (taken.RewardTypeCode == RewardTypeCode.EnchantCard)
+                {
+                    taken.EnchantCard(card.Id, Enum.Parse<EnchantCode>(args[3]));
+                }
+                else
+                {
+                    taken.GetReward(card.Code, card.Id);
+                }
+            }
+            else
+            {
+                var offered = taken.CardsToSelect;
+                var code = int.TryParse(args[2], out var offer) && offer >= 0 && offer < offered.Length ? offered[offer].CardCode : args[2];
+                taken.GetReward(code);
+            }
+
+            _output.WriteLine($"reward {index} {taken.RewardTypeCode} {(taken.IsReceived ? "received" : "not received")}; " +
+                              $"{DeckChange(before)}, corruption {corruption} -> {Campaign.CorruptionValue}");
+            if (rewards.All(x => x.IsReceived))
+            {
+                // The reward screen closes once every reward is taken or skipped.
+                CampaignService.RewardFinish();
+                _output.WriteLine("all rewards taken");
+                if (Campaign.CurrentQuestion is { IsPassed: false })
+                {
+                    PrintQuestion();
+                }
+            }
+        }
+
+        private Dictionary<Guid, string> DeckSnapshot() => Campaign.Cards.Values.ToDictionary(x => x.Id, CardText);
+
+        /// <summary>
+        /// What changed in the deck since the snapshot: cards added, removed and changed.
+        /// </summary>
+        private string DeckChange(Dictionary<Guid, string> before)
+        {
+            var after = DeckSnapshot();
+            var added = after.Where(x => !before.ContainsKey(x.Key)).Select(x => "+" + x.Value);
+            var removed = before.Where(x => !after.ContainsKey(x.Key)).Select(x => "-" + x.Value);
+            var changed = after.Where(x => before.TryGetValue(x.Key, out var text) && text != x.Value)
+                .Select(x => $"{before[x.Key]} => {x.Value}");
+            var changes = added.Concat(removed).Concat(changed).ToList();
+            return $"deck {before.Count} -> {after.Count}" + (changes.Count == 0 ? "" : $" [{string.Join("; ", changes)}]");
+        }
+
+        private void PrintNodeChoice()
+        {
+            var node = Campaign.ActiveNode;
+            switch (node?.Type)
+            {
+                case ActNodeType.Reward:
+                    var rewardNode = RewardNodeService.Instance.RewardNode;
+                    _output.WriteLine($"reward node {node.Id}: choose one of [{Choices(rewardNode.CardsToSelect)}] or skip");
+                    break;
+                case ActNodeType.Upgrade:
+                    _output.WriteLine($"upgrade node {node.Id}: upgrade one of [{Choices(CampaignService.UpgradeNode.CardsToSelect)}] or skip");
+                    break;
+                case ActNodeType.Enchant:
+                    var cards = RewardHelper.GetCardsToSelect(RewardTypeCode.EnchantCard, null, null, CampaignService, GameDataManager);
+                    var enchants = GameDataManager.Enchants.Values.Where(x => !x.ExcludeFromRewards).Select(x => x.Code);
+                    _output.WriteLine($"enchant node {node.Id}: enchant one of [{Choices(cards)}] with one of [{string.Join(", ", enchants)}]");
+                    break;
+                default:
+                    _output.WriteLine("the active node offers no card choice");
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Takes the active reward, upgrade or enchant node's offer: take card|skip, or take card
+        /// enchant on the enchant node.
+        /// </summary>
+        private void Take(string[] args)
+        {
+            var node = Campaign.ActiveNode;
+            var before = DeckSnapshot();
+            var skip = args[1] == "skip";
+            switch (node?.Type)
+            {
+                case ActNodeType.Reward:
+                    var rewardNode = RewardNodeService.Instance.RewardNode;
+                    if (skip)
+                    {
+                        rewardNode.Skip();
+                    }
+                    else
+                    {
+                        var offered = rewardNode.CardsToSelect;
+                        rewardNode.GetReward(int.TryParse(args[1], out var offer) && offer >= 0 && offer < offered.Length ? offered[offer].CardCode : args[1]);
+                    }
+
+                    break;
+                case ActNodeType.Upgrade:
+                case ActNodeType.Enchant:
+                    if (skip && node.Type == ActNodeType.Upgrade)
+                    {
+                        CampaignService.UpgradeNode.Skip();
+                        break;
+                    }
+
+                    var card = DeckCard(args[1]);
+                    if (card == null)
+                    {
+                        _output.WriteLine($"no deck card {args[1]}");
+                        return;
+                    }
+
+                    if (node.Type == ActNodeType.Upgrade)
+                    {
+                        CampaignService.UpgradeNode.GetReward(card.Code, card.Id);
+                    }
+                    else
+                    {
+                        CampaignService.EnchantNode.EnchantCard(card.Id, Enum.Parse<EnchantCode>(args[2]));
+                    }
+
+                    break;
+                default:
+                    _output.WriteLine("the active node offers no card choice");
+                    return;
+            }
+
+            _output.WriteLine($"{(skip ? "skipped" : "took")} {node.Type} node {node.Id} ({node.State}); {DeckChange(before)}");
+            if (Campaign.CurrentQuestion is { IsPassed: false })
+            {
+                PrintQuestion();
+            }
+        }
+
+        private void CrownShop(string[] args)
+        {
+            var shop = CampaignService.CrownShop;
+            if (shop == null)
+            {
+                _output.WriteLine("no crown shop");
+                return;
+            }
+
+            var offers = shop.OfferedCards.ToList();
+            var settings = GameDataManager.Settings;
+            var crowns = Campaign.CrownsCount;
+            switch (args.Length > 1 ? args[1] : "")
+            {
+                case "close":
+                    CampaignService.CrownShopClosedByUser();
+                    _output.WriteLine("crown shop closed");
+                    return;
+                case "buy":
+                    var offer = offers[int.Parse(args[2])];
+                    var cards = Campaign.Cards.Count;
+                    var bought = CampaignService.TryBuyCardFromCrownShop(offer);
+                    _output.WriteLine($"{(bought ? "bought" : "not bought")} {offer.CardModel.Code} for {offer.CrownPrice} crowns; " +
+                                      $"crowns {crowns} -> {Campaign.CrownsCount}, cards {cards} -> {Campaign.Cards.Count}");
+                    return;
+                case "remove":
+                case "corruption":
+                    // The shop screen offers these only while the crowns cover the cost.
+                    var cost = args[1] == "remove" ? settings.RemoveCardFromDeckCrownsCost
+                        : shop.ChangeCorruptionIsFree ? 0 : settings.DefaultChangeCorruptionCrownsCost;
+                    if (crowns < cost)
+                    {
+                        _output.WriteLine($"not enough crowns: {args[1]} costs {cost}, crowns {crowns}");
+                        return;
+                    }
+
+                    break;
+            }
+
+            switch (args.Length > 1 ? args[1] : "")
+            {
+                case "remove":
+                    var card = DeckCard(args[2]);
+                    if (card == null)
+                    {
+                        _output.WriteLine($"no deck card {args[2]}");
+                        return;
+                    }
+
+                    var before = DeckSnapshot();
+                    CampaignService.RemoveCardFromDeckByCrownShop(card.Id);
+                    _output.WriteLine($"removed {card.Code}; crowns {crowns} -> {Campaign.CrownsCount}, {DeckChange(before)}");
+                    return;
+                case "corruption":
+                    var corruption = Campaign.CorruptionValue;
+                    CampaignService.ChangeCorruptionByCrownShop(int.Parse(args[2]));
+                    _output.WriteLine($"corruption {corruption} -> {Campaign.CorruptionValue}, crowns {crowns} -> {Campaign.CrownsCount}");
+                    return;
+            }
+
+            _output.WriteLine($"crown shop, crowns {crowns}: remove a card for {settings.RemoveCardFromDeckCrownsCost}, change corruption " +
+                              $"for {(shop.ChangeCorruptionIsFree ? "free" : settings.DefaultChangeCorruptionCrownsCost + " crowns")}");
+            for (var i = 0; i < offers.Count; i++)
+            {
+                _output.WriteLine($"  {i}: {offers[i].CardModel.Code} for {offers[i].CrownPrice} crowns{(offers[i].IsSold ? ", sold" : "")}");
+            }
         }
     }
 }
