@@ -1,8 +1,16 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using Orx.Core.Domain;
 using Orx.Core.Domain.Enums;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Services;
+using Orx.Core.GameData.Enums;
+using Orx.Core.SaveData;
+using Orx.Core.SaveData.Models;
+using Orx.Core.SaveData.Models.ContentVersion1;
+using Orx.Core.SaveData.Models.ContentVersion5;
+using Orx.Core.SaveData.Models.ContentVersion6;
 using Xunit;
 
 namespace Orx.Core.Tests
@@ -19,6 +27,9 @@ namespace Orx.Core.Tests
 
         private static void StartRun(params string[] ascensions)
         {
+            // A scope left by an earlier test may hold the services of a global scope that a
+            // later test restarted; a new scope takes today's.
+            CampaignScope.End();
             Run("campaign");
             if (Campaign != null)
             {
@@ -71,7 +82,9 @@ namespace Orx.Core.Tests
             var seed = Campaign.Seed;
             var cards = Campaign.Cards.Count;
 
+            var err = new System.IO.StringWriter(); Console.SetError(err);
             Run("campaign load");
+            Assert.True(Campaign != null, err.ToString());
 
             Assert.True(CampaignScope.ValidationSuccess);
             Assert.Equal(seed, Campaign.Seed);
@@ -241,6 +254,187 @@ namespace Orx.Core.Tests
             Assert.True(result.IsWin);
             Assert.NotNull(result.CampaignResultBossCode);
             Assert.Null(Campaign);
+        }
+
+        private static CampaignCard Card(string code) => Campaign.Cards.Values.First(x => x.Code == code);
+
+        [Fact]
+        public void RewardsBetweenMissionsDuplicateRemoveUpgradeAndEnchantDeckCards()
+        {
+            StartRun();
+            Run("answer 0");
+            var barracks = Card("card_barracks");
+            var plain = Card("tile_field_plain");
+            var gold = Card("card_spell_gold");
+            var tower = Card("card_tower_archer");
+            var cards = Campaign.Cards.Count;
+            foreach (var kind in new[] { "duplicate", "remove", "upgrade", "enchant" })
+            {
+                Run($"reward add reward_{kind}_card");
+            }
+
+            Run($"reward 0 {barracks.Id}");
+            Run($"reward 1 {plain.Id}");
+            Run($"reward 2 {gold.Id}");
+            Run($"reward 3 {tower.Id} MakeFavourite");
+
+            Assert.Equal(cards, Campaign.Cards.Count);
+            Assert.Equal(2, Campaign.Cards.Values.Count(x => x.Code == "card_barracks"));
+            Assert.DoesNotContain(plain.Id, Campaign.Cards.Keys);
+            Assert.Equal("card_spell_gold_tier_2", Campaign.Cards[gold.Id].Code);
+            Assert.Equal(EnchantCode.MakeFavourite, Campaign.Cards[tower.Id].EnchantCode);
+            // The reward screen closed once all were taken; the save holds the changed deck.
+            Assert.Empty(Campaign.Rewards);
+            Run("campaign load");
+            Assert.Equal("card_spell_gold_tier_2", Campaign.Cards[gold.Id].Code);
+            Assert.Equal(EnchantCode.MakeFavourite, Campaign.Cards[tower.Id].EnchantCode);
+        }
+
+        [Fact]
+        public void TheRewardUpgradeAndEnchantNodesChangeThePickedCard()
+        {
+            StartRun();
+            Enter(0);
+            Run("finish");
+            AnswerOpenQuestion();
+            Enter(1);
+            Run("finish");
+            Enter(2);
+            var offered = RewardNodeService.Instance.RewardNode.CardsToSelect.Select(x => x.CardCode);
+            Assert.Contains("card_spell_gold", offered);
+            Run("take card_spell_gold");
+            var gold = Card("card_spell_gold");
+            Enter(3);
+            Assert.Contains(CampaignScope.CampaignService.UpgradeNode.CardsToSelect, x => x.CampaignCardId == gold.Id);
+            Run($"take {gold.Id}");
+            Assert.Equal("card_spell_gold_tier_2", Campaign.Cards[gold.Id].Code);
+            Assert.Equal(ActNodeState.Passed, Campaign.ActiveAct.Nodes[3][0].State);
+
+            Enter(4);
+            Run("finish");
+            AnswerOpenQuestion();
+            Run("finish act");
+            Run("crownshop close");
+            for (var stage = 0; stage < 2; stage++)
+            {
+                Enter(stage);
+                Run("finish");
+                AnswerOpenQuestion();
+            }
+
+            Enter(2);
+            Assert.Equal(ActNodeType.Enchant, Campaign.ActiveNode.Type);
+            Run($"take {gold.Id} AddUsages");
+
+            Assert.Equal(EnchantCode.AddUsages, Campaign.Cards[gold.Id].EnchantCode);
+            Assert.Equal(ActNodeState.Passed, Campaign.ActiveAct.Nodes[2][0].State);
+        }
+
+        [Fact]
+        public void TheCrownShopOfANewActSellsRemovesAndChangesCorruptionForCrowns()
+        {
+            StartRun();
+            PassActiveAct();
+            Run("finish act");
+            var shop = CampaignScope.CampaignService.CrownShop;
+            var offer = shop.OfferedCards.First(x => x.CrownPrice == 1);
+            var index = shop.OfferedCards.ToList().IndexOf(offer);
+            var crowns = Campaign.CrownsCount;
+            var cards = Campaign.Cards.Count;
+            Assert.Equal(2, crowns);
+
+            Run($"crownshop buy {index}");
+            Assert.True(offer.IsSold);
+            Assert.Equal(crowns - offer.CrownPrice, Campaign.CrownsCount);
+            Assert.Equal(cards + 1, Campaign.Cards.Count);
+            var corruption = Campaign.CorruptionValue;
+            Run("crownshop corruption 5");
+            Assert.Equal(corruption + 5, Campaign.CorruptionValue);
+            Assert.Equal(crowns - offer.CrownPrice, Campaign.CrownsCount);
+            Assert.False(shop.ChangeCorruptionIsFree);
+            var road = Card("tile_field_road");
+            Run($"crownshop remove {road.Id}");
+            Assert.DoesNotContain(road.Id, Campaign.Cards.Keys);
+            Assert.Equal(crowns - offer.CrownPrice - 1, Campaign.CrownsCount);
+
+            Run("activate 0.0");
+            Assert.Null(Campaign.ActiveNode);
+            Run("crownshop close");
+            Assert.Null(CampaignScope.CampaignService.CrownShop);
+            Run("activate 0.0");
+            Assert.NotNull(Campaign.ActiveNode ?? (object)Campaign.CurrentQuestion);
+        }
+
+        /// <summary>
+        /// A save model of an older content version, filled as that version's game wrote it from
+        /// the running campaign: the fields it shares with today's layout carry the same names.
+        /// </summary>
+        private static ISaveModel OldSave(Type type, Array acts)
+        {
+            var save = (ISaveModel)Activator.CreateInstance(type);
+            var values = new Dictionary<string, object>
+            {
+                ["CampaignCode"] = Campaign.CampaignCode,
+                ["FractionCode"] = Campaign.FractionCode,
+                ["Seed"] = Campaign.Seed,
+                ["Artifacts"] = Campaign.Artifacts.ToArray(),
+                ["Ascensions"] = Campaign.Ascensions,
+                ["Cards"] = Campaign.Cards.Values.Select(x => new CardSaveModel(x)).ToArray(),
+                ["AvailableCampaignCards"] = Campaign.AvailableCampaignCards.ToList(),
+                ["SavedRewardIds"] = new HashSet<Guid>(),
+                ["RewardUsedCardCodes"] = new List<string>(),
+                ["RewardSelectedCardCodes"] = new List<string>(),
+                ["CorruptionValue"] = 7,
+                ["Acts"] = acts,
+                ["CorruptionPerks"] = new Dictionary<int, string[]>(),
+                ["EarnedExperience"] = 10,
+                ["Statistic"] = new CampaignStatisticSaveModel(Campaign.Statistic),
+                ["PassedQuestionCodes"] = new HashSet<string>(),
+                ["LastPassedNodePotsQuestionCodes"] = new string[0],
+                ["NextOneMissionPerks"] = new List<string>(),
+                ["EncounteredNewArtifactCards"] = new HashSet<string>(),
+                ["EncounteredNewOrxCards"] = new HashSet<string>(),
+            };
+            foreach (var value in values)
+            {
+                type.GetProperty(value.Key)?.SetValue(save, value.Value);
+            }
+
+            return save;
+        }
+
+        [Theory]
+        [InlineData(1)]
+        [InlineData(5)]
+        [InlineData(6)]
+        public void ASaveOfAnOlderContentVersionIsReadAsTheCurrentLayoutButNeedsASubFaction(int version)
+        {
+            StartRun("ascension_1");
+            var seed = Campaign.Seed;
+            var cards = Campaign.Cards.Keys.OrderBy(x => x).ToList();
+            var save = version == 6
+                ? OldSave(typeof(CampaignSaveModelv6), Campaign.Acts.Select(x => new ActSaveModelv6(x)).ToArray())
+                : OldSave(version == 1 ? typeof(CampaignSaveModelv1) : typeof(CampaignSaveModelv5), Campaign.Acts.Select(x => new ActSaveModelv1(x)).ToArray());
+            GlobalScope.LocalStorage.Save(SaveModelCode.CampaignSaveModel, save);
+
+            // The code's upgrade path: the older layout is read as the current one, fields it
+            // dropped are passed over and fields it did not have yet keep their defaults.
+            var upgraded = GlobalScope.LocalStorage.Load<Orx.Core.SaveData.Models.ContentVersion10.CampaignSaveModelv10>(SaveModelCode.CampaignSaveModel);
+            Assert.Equal(seed, upgraded.Seed);
+            Assert.Equal(new[] { "ascension_1" }, upgraded.Ascensions);
+            Assert.Equal(cards, upgraded.Cards.Select(x => x.Id).OrderBy(x => x));
+            Assert.Equal(7, upgraded.CorruptionValue);
+            Assert.Equal(0, upgraded.CrownsCount);
+            Assert.Null(upgraded.EncounteredNewAdviserCards);
+            Assert.Null(upgraded.SubFractionCode);
+
+            Run("campaign load");
+
+            // It passes validation, but the campaign cannot be rebuilt without the sub-faction
+            // that version 10 added: the service discards the save and starts with no run.
+            Assert.True(CampaignScope.ValidationSuccess);
+            Assert.Null(Campaign);
+            Assert.Null(GlobalScope.LocalStorage.Load<Orx.Core.SaveData.Models.ContentVersion10.CampaignSaveModelv10>(SaveModelCode.CampaignSaveModel));
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Orx.Core.Utils {
         private const string SaveModelExtension = ".save.yaml";
         private readonly string _directory;
         private readonly ISerializer _serializer = new SerializerBuilder().Build();
-        private readonly IDeserializer _deserializer = new DeserializerBuilder().Build();
+        private readonly IDeserializer _deserializer = new DeserializerBuilder().IgnoreUnmatchedProperties().Build();
         private readonly KeyValues _keyValues;
 
         /// <summary>
