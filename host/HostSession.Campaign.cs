@@ -358,6 +358,9 @@ namespace Orx.Host
                    ?? cards.FirstOrDefault(x => x.Code == text);
         }
 
+        private static EnchantCode Enchant(string text) =>
+            Enum.TryParse<EnchantCode>(text, out var code) ? code : throw new FormatException();
+
         private static string Choices(IEnumerable<SelectableCard> cards) =>
             string.Join(", ", cards.Select(x => x.CampaignCardId.HasValue
                 ? $"{x.CardCode} {x.CampaignCardId.Value.ToString().Substring(0, 8)}"
@@ -425,7 +428,7 @@ namespace Orx.Host
 
                 if (taken.RewardTypeCode == RewardTypeCode.EnchantCard)
                 {
-                    taken.EnchantCard(card.Id, Enum.Parse<EnchantCode>(args[3]));
+                    taken.EnchantCard(card.Id, Enchant(args[3]));
                 }
                 else
                 {
@@ -537,7 +540,7 @@ namespace Orx.Host
                     }
                     else
                     {
-                        CampaignService.EnchantNode.EnchantCard(card.Id, Enum.Parse<EnchantCode>(args[2]));
+                        CampaignService.EnchantNode.EnchantCard(card.Id, Enchant(args[2]));
                     }
 
                     break;
@@ -572,7 +575,13 @@ namespace Orx.Host
                     _output.WriteLine("crown shop closed");
                     return;
                 case "buy":
-                    var offer = offers[int.Parse(args[2])];
+                    var offer = offers.ElementAtOrDefault(int.Parse(args[2]));
+                    if (offer == null)
+                    {
+                        _output.WriteLine($"no offer {args[2]}");
+                        return;
+                    }
+
                     var cards = Campaign.Cards.Count;
                     var bought = CampaignService.TryBuyCardFromCrownShop(offer);
                     _output.WriteLine($"{(bought ? "bought" : "not bought")} {offer.CardModel.Code} for {offer.CrownPrice} crowns; " +

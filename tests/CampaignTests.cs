@@ -365,6 +365,61 @@ namespace Orx.Core.Tests
             Assert.NotNull(Campaign.ActiveNode ?? (object)Campaign.CurrentQuestion);
         }
 
+        [Fact]
+        public void ADeckRewardRefusesACardOutsideTheDeckAndAnEnchantedCardTakesNoSecondEnchant()
+        {
+            StartRun();
+            var tower = Card("card_tower_archer");
+            Run("reward add reward_remove_card");
+            Run("reward add reward_enchant_card");
+            Run("reward add reward_enchant_card");
+            var remove = Campaign.Rewards[0];
+
+            Assert.Throws<ApplicationException>(() => remove.GetReward("card_tower_archer", Guid.NewGuid()));
+            Run($"reward 1 {tower.Id} MakeFavourite");
+            Run($"reward 2 {tower.Id} AddUsages");
+
+            Assert.False(remove.IsReceived);
+            Assert.False(Campaign.Rewards[2].IsReceived);
+            Assert.Equal(EnchantCode.MakeFavourite, tower.EnchantCode);
+            Assert.Equal(3, Campaign.Rewards.Count);
+        }
+
+        [Fact]
+        public void SkippingARewardCostsItsCorruptionPrice()
+        {
+            StartRun();
+            Run("reward add reward_mission");
+            var corruption = Campaign.CorruptionValue;
+            var cards = Campaign.Cards.Count;
+
+            Run("reward 0 skip");
+
+            Assert.Equal(corruption + 5, Campaign.CorruptionValue);
+            Assert.Equal(cards, Campaign.Cards.Count);
+            Assert.Empty(Campaign.Rewards);
+        }
+
+        [Fact]
+        public void TheCrownShopSellsEachCardOnceAndOnlyForCrownsInHand()
+        {
+            StartRun();
+            PassActiveAct();
+            Run("finish act");
+            var offers = CampaignScope.CampaignService.CrownShop.OfferedCards.ToList();
+            Run("crownshop buy 0");
+            var crowns = Campaign.CrownsCount;
+            var cards = Campaign.Cards.Count;
+
+            Assert.False(CampaignScope.CampaignService.TryBuyCardFromCrownShop(offers[0]));
+            CampaignScope.CampaignService.Campaign.SpendCrowns(crowns);
+            Assert.False(CampaignScope.CampaignService.TryBuyCardFromCrownShop(offers[1]));
+
+            Assert.False(offers[1].IsSold);
+            Assert.Equal(0, Campaign.CrownsCount);
+            Assert.Equal(cards, Campaign.Cards.Count);
+        }
+
         /// <summary>
         /// A save model of an older content version, filled as that version's game wrote it from
         /// the running campaign: the fields it shares with today's layout carry the same names.
