@@ -1,0 +1,261 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Orx.Core.Common;
+using Orx.Core.Domain;
+using Orx.Core.Domain.Helpers;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Transactions;
+using Orx.Core.Domain.Transactions.Cards;
+using Orx.Core.Extensions;
+using Orx.Core.GameData.Enums;
+
+namespace Orx.Host
+{
+    public partial class HostSession
+    {
+        partial void RegisterCardCommands()
+        {
+            _commands["hand"] = _ =>
+            {
+                if (RequireRunningMission())
+                {
+                    PrintHand();
+                }
+            };
+            _commands["play"] = args =>
+            {
+                if (RequireRunningMission())
+                {
+                    var card = HandCard(args[1]);
+                    Point? location = args.Length > 3 ? new Point(int.Parse(args[2]), int.Parse(args[3])) : (Point?)null;
+                    if (card != null && PlayCard(card, location))
+                    {
+                        PrintMission();
+                    }
+                }
+            };
+            _commands["give"] = args =>
+            {
+                if (RequireRunningMission())
+                {
+                    Mission.PlayerDeckService.AddCardToHand(GameDataManager.Cards.GetItem(args[1]));
+                    PrintHand();
+                }
+            };
+            _commands["places"] = args =>
+            {
+                if (RequireRunningMission() && HandCard(args[1]) is MissionCard card)
+                {
+                    var places = PlacesFor(card).Select(x => $"{x.X} {x.Y}");
+                    _output.WriteLine($"{card.CardData.Code} fits at: {string.Join(", ", places)}");
+                }
+            };
+            _commands["trade"] = args =>
+            {
+                if (RequireRunningMission() && HandCard(args[1]) is MissionCard card)
+                {
+                    var trader = Mission.MissionDataManager.Buildings.Values.FirstOrDefault(x => x.CanTradeCard(card));
+                    if (trader == null)
+                    {
+                        _output.WriteLine($"trade: no building trades {card.CardData.Code}");
+                        return;
+                    }
+
+                    Mission.PlayerDeckService.TradeCard(card, trader);
+                    _output.WriteLine($"traded {card.CardData.Code} at {trader.Location.X} {trader.Location.Y}");
+                    PrintMission();
+                }
+            };
+            _commands["discard"] = args =>
+            {
+                if (RequireRunningMission() && HandCard(args[1]) is MissionCard card)
+                {
+                    Mission.PlayerDeckService.DiscardCard(card);
+                    _output.WriteLine($"discarded {card.CardData.Code}");
+                    PrintMission();
+                }
+            };
+            _commands["redraw"] = _ =>
+            {
+                if (!RequireRunningMission())
+                {
+                    return;
+                }
+
+                if (!Mission.RedrawService.CanResetHand())
+                {
+                    _output.WriteLine("redraw: the hand cannot be redrawn now");
+                    return;
+                }
+
+                Mission.TransactionService.Process(new RedrawTransaction());
+                _output.WriteLine($"redrawn; next redraw delays the next wave by {Mission.RedrawService.CurrentRedrawWaveSpawnPenalty}");
+                PrintHand();
+            };
+        }
+
+        private void PrintHand()
+        {
+            var data = Mission.MissionDataManager;
+            for (var i = 0; i < data.HandCards.Count; i++)
+            {
+                var card = data.MissionCards[data.HandCards[i]];
+                var cardData = card.CardData;
+                var price = card.PlayPrice.GoldPrice + (cardData.CorruptionPrice != 0 ? $" (+{cardData.CorruptionPrice} corruption)" : "");
+                var playable = card.CanPlay ? "playable" : $"not playable: {card.CanPlayErrorMessage}";
+                _output.WriteLine($"{i}: {cardData.Code} [{cardData.CardType}] cost {price}, {playable}");
+                if (!string.IsNullOrEmpty(cardData.Description))
+                {
+                    _output.WriteLine($"   {cardData.Description}");
+                }
+            }
+        }
+
+        private MissionCard HandCard(string index)
+        {
+            var hand = Mission.MissionDataManager.HandCards;
+            var i = int.Parse(index);
+            if (i < 0 || i >= hand.Count)
+            {
+                _output.WriteLine($"no card {i} in a hand of {hand.Count}");
+                return null;
+            }
+
+            return Mission.MissionDataManager.MissionCards[hand[i]];
+        }
+
+        /// <summary>
+        /// The places the card screen offers: map cells for tiles and spawn cards, the castle for
+        /// tower cards, the entities the spell's strategy accepts for spells with targets.
+        /// </summary>
+        private IEnumerable<Point> PlacesFor(MissionCard card)
+        {
+            var cardData = card.CardData;
+            var data = Mission.MissionDataManager;
+            switch (cardData.CardType)
+            {
+                case CardType.Tile:
+                case CardType.Spawn:
+                    return CardPlayHelper.GetSuitableLocations(cardData, data, Mission.NomadLandService)
+                        .OrderBy(x => x.X).ThenBy(x => x.Y);
+                default:
+                    return Targets(card).OfType<IEntityWithLocation>().Select(x => x.Location).Distinct();
+            }
+        }
+
+        /// <summary>
+        /// The entities a card can be played on, as the screen's drag targets are.
+        /// </summary>
+        private IEnumerable<IDomainEntity> Targets(MissionCard card)
+        {
+            var cardData = card.CardData;
+            var castles = Mission.CastleService.Castles.Values;
+            switch (cardData.CardType)
+            {
+                case CardType.AllTower:
+                    return CardPlayHelper.GetCastleForAllTowerCard(Mission.CastleService).SelectMany(x => x.CastleParts);
+                case CardType.Tower:
+                    return Mission.CastleService.Towers.Where(x => x.CanBeReplaced(cardData.SpawnObjectCode));
+            }
+
+            var strategy = card.SpellPlayStrategy;
+            if (strategy == null)
+            {
+                return Enumerable.Empty<IDomainEntity>();
+            }
+
+            var data = Mission.MissionDataManager;
+            var entities = castles.SelectMany(x => x.CastleParts).Cast<IDomainEntity>()
+                .Concat(castles)
+                .Concat(data.Camps.Values.OfType<IDomainEntity>())
+                .Concat(data.Buildings.Values)
+                .Concat(data.BuildingCastles.Values)
+                .Concat(data.Roads.Values)
+                .Concat(data.Orx.Values.OfType<IDomainEntity>());
+            return entities.Where(x => strategy.CanPlayOnTarget(cardData, x));
+        }
+
+        /// <summary>
+        /// Plays a hand card as the card screen does once the player drops it: a tile or spawn card
+        /// on a suitable cell (the first one if none is given), a tower card on its tower, a spell
+        /// on its target or on nothing.
+        /// </summary>
+        public bool PlayCard(MissionCard card, Point? location)
+        {
+            var cardData = card.CardData;
+            if (!card.CanPlay)
+            {
+                _output.WriteLine($"play: {cardData.Code} cannot be played: {card.CanPlayErrorMessage}");
+                return false;
+            }
+
+            var data = Mission.MissionDataManager;
+            ITransaction transaction;
+            if (cardData.CardType == CardType.Tile || cardData.CardType == CardType.Spawn)
+            {
+                var places = PlacesFor(card).ToList();
+                var place = location ?? places.FirstOrDefault();
+                if (!places.Contains(place))
+                {
+                    _output.WriteLine($"play: {cardData.Code} does not fit at {place.X} {place.Y}; try places");
+                    return false;
+                }
+
+                if (cardData.CardType == CardType.Tile)
+                {
+                    var rotation = CardPlayHelper.GetAvailableRotations(cardData.Code, place, data)[0];
+                    transaction = new PlayTileCardTransaction(card, rotation, place, null);
+                }
+                else if (cardData.CardSpawnObject == CardSpawnObject.Camp)
+                {
+                    transaction = new PlayCampCardTransaction(card, place);
+                }
+                else
+                {
+                    var building = cardData.SpawnObjectBuildingModel;
+                    var prefab = building.BuildingPrefabs[0].Code;
+                    transaction = new PlaySpawnBuildingCardTransaction(card, new TileBuilding(building.Code, prefab, Rotation.Rotation0), place);
+                }
+
+                location = place;
+            }
+            else
+            {
+                var needsTarget = cardData.CardType == CardType.Tower || cardData.CardType == CardType.AllTower ||
+                                  !(card.SpellPlayStrategy is Orx.Core.Domain.Helpers.SpellPlayStrategies.NoTargetSpellPlayStrategy);
+                IDomainEntity target = null;
+                if (needsTarget)
+                {
+                    var targets = Targets(card).ToList();
+                    target = location == null
+                        ? targets.FirstOrDefault()
+                        : targets.FirstOrDefault(x => x is IEntityWithLocation withLocation && withLocation.Location == location.Value);
+                    if (target == null)
+                    {
+                        _output.WriteLine($"play: no target for {cardData.Code}{(location == null ? "" : $" at {location.Value.X} {location.Value.Y}")}; try places");
+                        return false;
+                    }
+
+                    location ??= (target as IEntityWithLocation)?.Location;
+                }
+
+                switch (cardData.CardType)
+                {
+                    case CardType.Tower:
+                        ((Orx.Core.Domain.Buildings.TowerBuilding.Tower)target).ChangeModel(GameDataManager.Towers.GetItem(cardData.SpawnObjectCode));
+                        break;
+                    case CardType.AllTower:
+                        Mission.CastleService.Castles.Values.First(x => x.CastleParts.Contains(target)).ReplaceAllTowers(cardData.SpawnObjectCode);
+                        break;
+                }
+
+                transaction = new PlayCardTransaction(card, location, target);
+            }
+
+            Mission.TransactionService.Process(transaction);
+            _output.WriteLine($"played {cardData.Code}{(location == null ? "" : $" at {location.Value.X} {location.Value.Y}")}");
+            return true;
+        }
+    }
+}
