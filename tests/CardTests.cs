@@ -1,20 +1,23 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Orx.Core.Common;
 using Orx.Core.Domain;
 using Orx.Core.Domain.Environments;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.GameData.Interfaces;
 using Orx.Host;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Orx.Core.Tests
 {
+    /// <summary>
+    /// Cards played from the hand in a fresh mission of the shipped campaign, through the host's
+    /// hand commands; each play must change the world.
+    /// </summary>
     [Collection("GameScopes")]
     public class CardTests
     {
-        private readonly ITestOutputHelper _log;
-        public CardTests(ITestOutputHelper log) => _log = log;
-
         private static HostSession StartFreshMission()
         {
             var session = GameFixture.Session;
@@ -33,15 +36,150 @@ namespace Orx.Core.Tests
             return session;
         }
 
-        [Fact]
-        public void Debug()
+        /// <summary>
+        /// Puts the card into the hand, as a spell that adds a card does, and returns its index.
+        /// </summary>
+        private static int Give(HostSession session, string cardCode)
         {
-            var s = StartFreshMission();
-            var d = s.Mission.MissionDataManager;
-            _log.WriteLine("tiles " + string.Join(";", d.Tiles.Keys.Select(x => $"{x.X},{x.Y}")));
-            _log.WriteLine("avail " + string.Join(";", d.AvailableLocations.Select(x => $"{x.X},{x.Y}")));
-            _log.WriteLine("reserved " + string.Join(";", d.ReservedLocations.Keys.Select(x => $"{x.X},{x.Y}")));
-            _log.WriteLine("borders " + string.Join(";", d.Borders.Select(x => $"{x.Key}={x.Value}")));
+            session.Execute("give " + cardCode);
+            var data = session.Mission.MissionDataManager;
+            return data.HandCards.Count - 1;
+        }
+
+        private static void PlayGate(HostSession session)
+        {
+            session.Execute($"play {Give(session, "tile_castle_gate")} 0 -1");
+            Assert.True(session.Mission.MissionDataManager.Tiles.ContainsKey(new Point(0, -1)));
+        }
+
+        [Fact]
+        public void TileCardsBuildACastleAndLayRoadsThatOtherTilesJoin()
+        {
+            var session = StartFreshMission();
+            var data = session.Mission.MissionDataManager;
+            Assert.False(data.MissionCards[data.HandCards[0]].CardData.Code == "tile_field_road" &&
+                         data.MissionCards[data.HandCards[0]].CanPlay);
+
+            session.Execute($"play {Give(session, "tile_castle_wall")} 1 0");
+            PlayGate(session);
+            session.Execute($"play {Give(session, "tile_field_road")} 0 -2");
+
+            // The castle building has no open sides: the wall tile closes a castle of its own,
+            // with its own towers.
+            var castle = Assert.Single(session.Mission.CastleService.Castles.Values, x => x.CastleParts[0].Location == new Point(1, 0));
+            Assert.Equal(4, castle.Towers.Count);
+            Assert.True(data.Tiles.ContainsKey(new Point(0, -2)));
+            Assert.True(data.RoadParts.HasRoadPartAtLocation(new Point(0, -2)));
+            Assert.Equal(10 - 3 - 2 - 2, session.Mission.GoldService.CurrentGold);
+        }
+
+        [Fact]
+        public void BarracksCardBuildsOnTheRoadWithItsPlugin()
+        {
+            var session = StartFreshMission();
+            PlayGate(session);
+
+            session.Execute($"play {Give(session, "card_barracks")} 0 -1");
+
+            var building = Assert.Single(session.Mission.MissionDataManager.Buildings.Values, x => x.Location == new Point(0, -1));
+            Assert.Equal("building_barracks", ((IBuildingModel<string>)building.BuildingModel).Code);
+            Assert.Equal(new Point(0, -1), building.Location);
+            Assert.Equal(10 - 2 - 5, session.Mission.GoldService.CurrentGold);
+        }
+
+        [Fact]
+        public void TowerCardTurnsACastleTowerIntoOneThatShootsOrx()
+        {
+            var session = StartFreshMission();
+            session.Execute($"play {Give(session, "card_tower_mage")}");
+
+            var tower = Assert.Single(session.Mission.CastleService.Towers, x => x.BuildingModel.Code == "tower_mage");
+            var strikes = 0;
+            tower.OnStrike += (_, _) => strikes++;
+            session.Tick(120);
+            Assert.True(strikes > 0);
+        }
+
+        [Fact]
+        public void CampCardSetsWarriorsOnTheRoadWhoFightTheOrx()
+        {
+            var session = StartFreshMission();
+            PlayGate(session);
+
+            session.Execute($"play {Give(session, "card_camp_swordsmen")} 0 -1");
+
+            var camp = Assert.Single(session.Mission.MissionDataManager.Camps.Values);
+            Assert.NotEmpty(camp.Units);
+            var fought = false;
+            for (var i = 0; i < 120 && !fought && session.IsMissionRunning; i++)
+            {
+                session.Tick(1);
+                fought = camp.Units.Any(x => x.Target is IOrxUnit);
+            }
+
+            Assert.True(fought);
+        }
+
+        [Fact]
+        public void SpellCardsCallAWaveHurtItsOrxAddCardsAndItems()
+        {
+            var session = StartFreshMission();
+            var mission = session.Mission;
+
+            session.Execute($"play {Give(session, "card_spell_call_wave")}");
+            Assert.Single(mission.WaveService.SpawnedWaves);
+            var orx = mission.MissionDataManager.Orx.Values.OfType<BaseUnit>().ToList();
+            Assert.NotEmpty(orx);
+            session.Execute($"play {Give(session, "card_spell_damage_all_orx")}");
+            Assert.All(orx, x => Assert.True(x.CurrentHealth < x.Health));
+
+            var deck = mission.MissionDataManager.DeckCards.Count;
+            session.Execute($"play {Give(session, "card_spell_add_gate_cards")}");
+            Assert.Equal(deck + 2, mission.MissionDataManager.DeckCards.Count);
+            session.Execute($"play {Give(session, "card_spell_add_gold_sack")}");
+            Assert.Contains("item_gold_sack", mission.ItemService.MissionItems);
+        }
+
+        [Fact]
+        public void RedrawDealsANewHandAndItsPenaltyGrows()
+        {
+            var session = StartFreshMission();
+            var data = session.Mission.MissionDataManager;
+            var hand = data.HandCards.ToList();
+            var penalty = session.Mission.RedrawService.CurrentRedrawWaveSpawnPenalty;
+
+            session.Execute("redraw");
+
+            Assert.NotEqual(hand, data.HandCards);
+            Assert.Equal(hand.Count, data.HandCards.Count);
+            Assert.True(session.Mission.RedrawService.CurrentRedrawWaveSpawnPenalty >= penalty);
+        }
+
+        [Fact]
+        public void DiscardMovesTheCardToTheDiscardPile()
+        {
+            var session = StartFreshMission();
+            var data = session.Mission.MissionDataManager;
+            var card = data.HandCards[0];
+
+            session.Execute("discard 0");
+
+            Assert.DoesNotContain(card, data.HandCards);
+            Assert.Contains(card, data.DiscardedCards);
+        }
+
+        [Fact]
+        public void CardsThatDoNotFitAreRefusedAndCostNothing()
+        {
+            var session = StartFreshMission();
+            var gold = session.Mission.GoldService.CurrentGold;
+
+            session.Execute($"play {Give(session, "tile_field_road")} 1 0");
+            session.Execute($"play {Give(session, "tile_castle_wall")} 5 5");
+            session.Execute("play 99");
+
+            Assert.Equal(gold, session.Mission.GoldService.CurrentGold);
+            Assert.False(session.Mission.MissionDataManager.Tiles.ContainsKey(new Point(1, 0)));
         }
     }
 }
