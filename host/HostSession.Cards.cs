@@ -4,7 +4,9 @@ using System.Linq;
 using Orx.Core.Common;
 using Orx.Core.Domain;
 using Orx.Core.Domain.Helpers;
+using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Interfaces.Mediators;
 using Orx.Core.Domain.Transactions;
 using Orx.Core.Domain.Transactions.Cards;
 using Orx.Core.Extensions;
@@ -18,14 +20,14 @@ namespace Orx.Host
         {
             _commands["hand"] = _ =>
             {
-                if (RequireRunningMission())
+                if (RequireCardMission())
                 {
                     PrintHand();
                 }
             };
             _commands["play"] = args =>
             {
-                if (RequireRunningMission())
+                if (RequireCardMission())
                 {
                     var card = HandCard(args[1]);
                     Point? location = args.Length > 3 ? new Point(int.Parse(args[2]), int.Parse(args[3])) : (Point?)null;
@@ -37,7 +39,7 @@ namespace Orx.Host
             };
             _commands["give"] = args =>
             {
-                if (RequireRunningMission())
+                if (RequireCardMission())
                 {
                     Mission.PlayerDeckService.AddCardToHand(GameDataManager.Cards.GetItem(args[1]));
                     PrintHand();
@@ -45,7 +47,7 @@ namespace Orx.Host
             };
             _commands["places"] = args =>
             {
-                if (RequireRunningMission() && HandCard(args[1]) is MissionCard card)
+                if (RequireCardMission() && HandCard(args[1]) is MissionCard card)
                 {
                     var places = PlacesFor(card).Select(x => $"{x.X} {x.Y}");
                     _output.WriteLine($"{card.CardData.Code} fits at: {string.Join(", ", places)}");
@@ -53,7 +55,7 @@ namespace Orx.Host
             };
             _commands["trade"] = args =>
             {
-                if (RequireRunningMission() && HandCard(args[1]) is MissionCard card)
+                if (RequireCardMission() && HandCard(args[1]) is MissionCard card)
                 {
                     var trader = Mission.MissionDataManager.Buildings.Values.FirstOrDefault(x => x.CanTradeCard(card));
                     if (trader == null)
@@ -69,7 +71,7 @@ namespace Orx.Host
             };
             _commands["discard"] = args =>
             {
-                if (RequireRunningMission() && HandCard(args[1]) is MissionCard card)
+                if (RequireCardMission() && HandCard(args[1]) is MissionCard card)
                 {
                     Mission.PlayerDeckService.DiscardCard(card);
                     _output.WriteLine($"discarded {card.CardData.Code}");
@@ -78,7 +80,7 @@ namespace Orx.Host
             };
             _commands["redraw"] = _ =>
             {
-                if (!RequireRunningMission())
+                if (!RequireCardMission())
                 {
                     return;
                 }
@@ -93,6 +95,59 @@ namespace Orx.Host
                 _output.WriteLine($"redrawn; next redraw delays the next wave by {Mission.RedrawService.CurrentRedrawWaveSpawnPenalty}");
                 PrintHand();
             };
+        }
+
+        private MissionEnvironmentVariables _buildingViewsMission;
+
+        private bool RequireCardMission()
+        {
+            if (!RequireRunningMission())
+            {
+                return false;
+            }
+
+            EnsureBuildingViews();
+            return true;
+        }
+
+        /// <summary>
+        /// The engine's building views: each building added to the mission gets its view as its
+        /// mediator before its plugins are set (a trade plugin tells its view it is active).
+        /// Set up by the first card command of a mission.
+        /// </summary>
+        private void EnsureBuildingViews()
+        {
+            if (_buildingViewsMission == Mission)
+            {
+                return;
+            }
+
+            _buildingViewsMission = Mission;
+            Mission.MissionMessenger.OnBuildingAdded += (_, e) =>
+            {
+                if (e.Building is IBaseEntityWithMediator building)
+                {
+                    building.SetEventsMediator(new BuildingView());
+                }
+            };
+            // The mission screen sends the map notices held back while the scope was built once
+            // its views exist; later notices are then sent as they happen.
+            Mission.MissionMessenger.SendInitialMessages();
+        }
+
+        private sealed class BuildingView : IBaseBuildingMediator
+        {
+            public void OnModelChanged() { }
+            public void OnBuildingStateChanged(Orx.Core.Domain.Enums.BuildingState oldState) { }
+            public void BecomeContractFlagCarrier() { }
+            public void TradePluginActivated() { }
+            public void OnRevealed() { }
+            public void OnRestored() { }
+            public void OnResurrected() { }
+            public void OnDestroyed() { }
+            public void OnForceDestroyed() { }
+            public void OnHealed() { }
+            public void OnDisposed() { }
         }
 
         private void PrintHand()
@@ -253,6 +308,7 @@ namespace Orx.Host
                 transaction = new PlayCardTransaction(card, location, target);
             }
 
+            EnsureBuildingViews();
             Mission.TransactionService.Process(transaction);
             _output.WriteLine($"played {cardData.Code}{(location == null ? "" : $" at {location.Value.X} {location.Value.Y}")}");
             return true;
