@@ -18,7 +18,7 @@ namespace Orx.Core.Tests
     [Collection("GameScopes")]
     public class CardTests
     {
-        private static HostSession StartFreshMission()
+        private static HostSession StartFreshMission(string campaignCard = null)
         {
             var session = GameFixture.Session;
             session.EndMission();
@@ -29,6 +29,11 @@ namespace Orx.Core.Tests
             if (campaignService.CrownShop != null)
             {
                 campaignService.CrownShopClosedByUser();
+            }
+
+            if (campaignCard != null)
+            {
+                campaignService.AddCard(campaignCard);
             }
 
             session.Execute("mission start");
@@ -153,6 +158,51 @@ namespace Orx.Core.Tests
             Assert.NotEqual(hand, data.HandCards);
             Assert.Equal(hand.Count, data.HandCards.Count);
             Assert.True(session.Mission.RedrawService.CurrentRedrawWaveSpawnPenalty >= penalty);
+        }
+
+        [Fact]
+        public void AMarketTradesACardForGold()
+        {
+            var session = StartFreshMission();
+            PlayGate(session);
+            session.Execute($"play {Give(session, "card_market")} 0 -1");
+            var data = session.Mission.MissionDataManager;
+            var index = Give(session, "tile_castle_wall");
+            var card = data.HandCards[index];
+            var gold = session.Mission.GoldService.CurrentGold;
+
+            session.Execute($"trade {index}");
+            session.Tick(5);
+
+            Assert.DoesNotContain(card, data.HandCards);
+            Assert.True(session.Mission.GoldService.CurrentGold > gold + 5);
+        }
+
+        [Fact]
+        public void TheOrxPlayTheirCardWhenTheFirstWaveComes()
+        {
+            var session = StartFreshMission("card_orx_horde");
+            var mission = session.Mission;
+            Assert.Single(mission.MissionDataManager.OrxHandCards);
+
+            session.Execute($"play {Give(session, "card_spell_call_wave")}");
+
+            Assert.Empty(mission.MissionDataManager.OrxHandCards);
+            Assert.Equal(1f, mission.WaveService.NextWaveCountMultiplierToAdd);
+        }
+
+        [Fact]
+        public void ResetHandSpellDealsANewHand()
+        {
+            var session = StartFreshMission();
+            var data = session.Mission.MissionDataManager;
+            var index = Give(session, "card_spell_reset_hand");
+            var hand = data.HandCards.Where((_, i) => i != index).ToList();
+
+            session.Execute($"play {index}");
+
+            Assert.NotEqual(hand, data.HandCards);
+            Assert.Equal(hand.Count, data.HandCards.Count);
         }
 
         [Fact]
