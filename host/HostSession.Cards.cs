@@ -11,6 +11,7 @@ using Orx.Core.Domain.Transactions;
 using Orx.Core.Domain.Transactions.Cards;
 using Orx.Core.Extensions;
 using Orx.Core.GameData.Enums;
+using Orx.Core.LocalizationData;
 
 namespace Orx.Host
 {
@@ -92,7 +93,7 @@ namespace Orx.Host
                 }
 
                 Mission.TransactionService.Process(new RedrawTransaction());
-                _output.WriteLine($"redrawn; next redraw delays the next wave by {Mission.RedrawService.CurrentRedrawWaveSpawnPenalty}");
+                _output.WriteLine($"redrawn; the next redraw brings the waves {Mission.RedrawService.CurrentRedrawWaveSpawnPenalty}s nearer");
                 PrintHand();
             };
         }
@@ -160,9 +161,11 @@ namespace Orx.Host
                 var price = card.PlayPrice.GoldPrice + (cardData.CorruptionPrice != 0 ? $" (+{cardData.CorruptionPrice} corruption)" : "");
                 var playable = card.CanPlay ? "playable" : $"not playable: {card.CanPlayErrorMessage}";
                 _output.WriteLine($"{i}: {cardData.Code} [{cardData.CardType}] cost {price}, {playable}");
-                if (!string.IsNullOrEmpty(cardData.Description))
+                // A built description where DescriptionBuilderFactory has one, else the plain text.
+                var description = cardData.Description ?? LocalizationDataManager.Translate(cardData.DescriptionTranslation);
+                if (!string.IsNullOrEmpty(description))
                 {
-                    _output.WriteLine($"   {cardData.Description}");
+                    _output.WriteLine($"   {description}");
                 }
             }
         }
