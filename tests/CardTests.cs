@@ -146,18 +146,29 @@ namespace Orx.Core.Tests
         }
 
         [Fact]
-        public void RedrawDealsANewHandAndItsPenaltyGrows()
+        public void RedrawDealsANewHandAndOnceTheFreeOnesAreUsedBringsTheWavesNearer()
         {
             var session = StartFreshMission();
             var data = session.Mission.MissionDataManager;
+            var redraws = session.Mission.RedrawService;
+            var waves = session.Mission.WaveService;
             var hand = data.HandCards.ToList();
-            var penalty = session.Mission.RedrawService.CurrentRedrawWaveSpawnPenalty;
 
             session.Execute("redraw");
-
             Assert.NotEqual(hand, data.HandCards);
             Assert.Equal(hand.Count, data.HandCards.Count);
-            Assert.True(session.Mission.RedrawService.CurrentRedrawWaveSpawnPenalty >= penalty);
+
+            while (redraws.RedrawsLeft > 0)
+            {
+                session.Execute("redraw");
+            }
+
+            session.Execute("redraw");
+            var penalty = redraws.CurrentRedrawWaveSpawnPenalty;
+            Assert.True(penalty > 0);
+            var clock = waves.WaveSpawnTimeFromStartSec;
+            session.Execute("redraw");
+            Assert.Equal(clock + penalty, waves.WaveSpawnTimeFromStartSec);
         }
 
         [Fact]
