@@ -136,6 +136,13 @@ namespace Orx.Host
             Mission.MissionMessenger.SendInitialMessages();
         }
 
+        private sealed class TileView : ITileMediator
+        {
+            public static readonly TileView Instance = new TileView();
+
+            public void IsNeutralChanged(bool isNeutral) { }
+        }
+
         private sealed class BuildingView : IBaseBuildingMediator
         {
             public void OnModelChanged() { }
@@ -312,6 +319,13 @@ namespace Orx.Host
             }
 
             EnsureBuildingViews();
+            // The map view gives every tile on the map its view; a neutral tile tells it when it
+            // becomes the player's.
+            foreach (var tile in data.Tiles.Values)
+            {
+                tile.SetMediator(TileView.Instance);
+            }
+
             Mission.TransactionService.Process(transaction);
             _output.WriteLine($"played {cardData.Code}{(location == null ? "" : $" at {location.Value.X} {location.Value.Y}")}");
             return true;

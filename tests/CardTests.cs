@@ -2,8 +2,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Orx.Core.Common;
+using Orx.Core.Common.Extensions;
 using Orx.Core.Domain;
 using Orx.Core.Domain.Environments;
+using Orx.Core.Domain.Helpers;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.GameData.Interfaces;
 using Orx.Host;
@@ -51,10 +53,18 @@ namespace Orx.Core.Tests
             return data.HandCards.Count - 1;
         }
 
-        private static void PlayGate(HostSession session)
+        /// <summary>
+        /// Lays the castle gate on a side of the castle whose road can run on over free ground (the
+        /// map is random) and returns where the gate lies.
+        /// </summary>
+        private static Point PlayGate(HostSession session)
         {
-            session.Execute($"play {Give(session, "tile_castle_gate")} 0 -1");
-            Assert.True(session.Mission.MissionDataManager.Tiles.ContainsKey(new Point(0, -1)));
+            var data = session.Mission.MissionDataManager;
+            var gate = new[] { new Point(0, -1), new Point(0, 1), new Point(1, 0), new Point(-1, 0) }
+                .First(x => new Point(2 * x.X, 2 * x.Y).GetBorders().All(b => !data.Borders.ContainsKey(b)));
+            session.Execute($"play {Give(session, "tile_castle_gate")} {gate.X} {gate.Y}");
+            Assert.True(data.Tiles.ContainsKey(gate));
+            return gate;
         }
 
         [Fact]
@@ -62,33 +72,61 @@ namespace Orx.Core.Tests
         {
             var session = StartFreshMission();
             var data = session.Mission.MissionDataManager;
-            Assert.False(data.MissionCards[data.HandCards[0]].CardData.Code == "tile_field_road" &&
-                         data.MissionCards[data.HandCards[0]].CanPlay);
+            var roadCard = session.GameDataManager.Cards.GetItem("tile_field_road");
+            Assert.Empty(CardPlayHelper.GetSuitableLocations(roadCard, data, session.Mission.NomadLandService));
 
-            session.Execute($"play {Give(session, "tile_castle_wall")} 1 0");
-            PlayGate(session);
-            session.Execute($"play {Give(session, "tile_field_road")} 0 -2");
+            var gate = PlayGate(session);
+            var road = new Point(2 * gate.X, 2 * gate.Y);
+            session.Execute($"play {Give(session, "tile_field_road")} {road.X} {road.Y}");
+            session.Execute($"play {Give(session, "tile_castle_wall")} {-gate.X} {-gate.Y}");
 
             // The castle building has no open sides: the wall tile closes a castle of its own,
             // with its own towers.
-            var castle = Assert.Single(session.Mission.CastleService.Castles.Values, x => x.CastleParts[0].Location == new Point(1, 0));
+            var castle = Assert.Single(session.Mission.CastleService.Castles.Values, x => x.CastleParts[0].Location == new Point(-gate.X, -gate.Y));
             Assert.Equal(4, castle.Towers.Count);
-            Assert.True(data.Tiles.ContainsKey(new Point(0, -2)));
-            Assert.True(data.RoadParts.HasRoadPartAtLocation(new Point(0, -2)));
+            Assert.True(data.RoadParts.HasRoadPartAtLocation(road));
             Assert.Equal(10 - 3 - 2 - 2, session.Mission.GoldService.CurrentGold);
         }
+
+        [Fact]
+        public void TilesLaidUpToAVillageWinItOver()
+        {
+            var session = StartFreshMission();
+            var mission = session.Mission;
+            var data = mission.MissionDataManager;
+            var village = mission.VillageService.Villages.OrderBy(x => Distance(x.Location, Point.Center)).First();
+            Assert.True(village.IsNeutral);
+
+            session.Execute($"play {Give(session, "tile_castle_wall")}");
+            for (var i = 0; i < 30 && village.IsNeutral; i++)
+            {
+                var index = Give(session, "tile_field_plain");
+                var cardData = data.MissionCards[data.HandCards[index]].CardData;
+                var place = CardPlayHelper.GetSuitableLocations(cardData, data, mission.NomadLandService)
+                    .OrderBy(x => Distance(x, village.Location)).First();
+                if (mission.GoldService.CurrentGold < 1)
+                {
+                    session.Tick(1);
+                }
+
+                session.Execute($"play {index} {place.X} {place.Y}");
+            }
+
+            Assert.False(village.IsNeutral);
+        }
+
+        private static int Distance(Point a, Point b) => System.Math.Abs(a.X - b.X) + System.Math.Abs(a.Y - b.Y);
 
         [Fact]
         public void BarracksCardBuildsOnTheRoadWithItsPlugin()
         {
             var session = StartFreshMission();
-            PlayGate(session);
+            var gate = PlayGate(session);
 
-            session.Execute($"play {Give(session, "card_barracks")} 0 -1");
+            session.Execute($"play {Give(session, "card_barracks")} {gate.X} {gate.Y}");
 
-            var building = Assert.Single(session.Mission.MissionDataManager.Buildings.Values, x => x.Location == new Point(0, -1));
+            var building = Assert.Single(session.Mission.MissionDataManager.Buildings.Values, x => x.Location == gate);
             Assert.Equal("building_barracks", ((IBuildingModel<string>)building.BuildingModel).Code);
-            Assert.Equal(new Point(0, -1), building.Location);
             Assert.Equal(10 - 2 - 5, session.Mission.GoldService.CurrentGold);
         }
 
@@ -109,9 +147,9 @@ namespace Orx.Core.Tests
         public void CampCardSetsWarriorsOnTheRoadWhoFightTheOrx()
         {
             var session = StartFreshMission();
-            PlayGate(session);
+            var gate = PlayGate(session);
 
-            session.Execute($"play {Give(session, "card_camp_swordsmen")} 0 -1");
+            session.Execute($"play {Give(session, "card_camp_swordsmen")} {gate.X} {gate.Y}");
 
             var camp = Assert.Single(session.Mission.MissionDataManager.Camps.Values);
             Assert.NotEmpty(camp.Units);
@@ -175,8 +213,8 @@ namespace Orx.Core.Tests
         public void AMarketTradesACardForGold()
         {
             var session = StartFreshMission();
-            PlayGate(session);
-            session.Execute($"play {Give(session, "card_market")} 0 -1");
+            var gate = PlayGate(session);
+            session.Execute($"play {Give(session, "card_market")} {gate.X} {gate.Y}");
             var data = session.Mission.MissionDataManager;
             var index = Give(session, "tile_castle_wall");
             var card = data.HandCards[index];
