@@ -7,6 +7,7 @@ using Orx.Core.Domain;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Helpers;
 using Orx.Core.Domain.Interfaces;
+using Orx.Core.GameData.Enums;
 using Orx.Core.GameData.Interfaces;
 using Orx.Host;
 using Xunit;
@@ -54,15 +55,15 @@ namespace Orx.Core.Tests
         }
 
         /// <summary>
-        /// Lays the castle gate on a side of the castle whose road can run on over free ground (the
-        /// map is random) and returns where the gate lies.
+        /// Lays the castle gate (or another castle tile) on a side of the castle with free ground
+        /// beyond it (the map is random) and returns where it lies.
         /// </summary>
-        private static Point PlayGate(HostSession session)
+        private static Point PlayGate(HostSession session, string tileCard = "tile_castle_gate")
         {
             var data = session.Mission.MissionDataManager;
             var gate = new[] { new Point(0, -1), new Point(0, 1), new Point(1, 0), new Point(-1, 0) }
                 .First(x => new Point(2 * x.X, 2 * x.Y).GetBorders().All(b => !data.Borders.ContainsKey(b)));
-            session.Execute($"play {Give(session, "tile_castle_gate")} {gate.X} {gate.Y}");
+            session.Execute($"play {Give(session, tileCard)} {gate.X} {gate.Y}");
             Assert.True(data.Tiles.ContainsKey(gate));
             return gate;
         }
@@ -113,6 +114,26 @@ namespace Orx.Core.Tests
             }
 
             Assert.False(village.IsNeutral);
+        }
+
+        [Fact]
+        public void TwoNomadTilesFacingEachOtherCloseANomadLand()
+        {
+            var session = StartFreshMission();
+            var mission = session.Mission;
+            var data = mission.MissionDataManager;
+            var wall = PlayGate(session, "tile_castle_wall");
+            var first = new Point(2 * wall.X, 2 * wall.Y);
+
+            session.Execute($"play {Give(session, "tile_nomad_camp")} {first.X} {first.Y}");
+            Assert.Single(mission.NomadLandService.NomadLandParts);
+            Assert.Empty(mission.NomadLandService.NomadLands);
+            var open = first.GetNeighbours().First(x =>
+                data.Borders.TryGetValue(new Border(first, x), out var ground) && (GroundType)ground == GroundType.NomadLand);
+            session.Execute($"play {Give(session, "tile_nomad_camp")} {open.X} {open.Y}");
+
+            Assert.Single(mission.NomadLandService.NomadLands);
+            Assert.Contains(open, mission.NomadLandService.NomadLandTiles);
         }
 
         private static int Distance(Point a, Point b) => System.Math.Abs(a.X - b.X) + System.Math.Abs(a.Y - b.Y);
