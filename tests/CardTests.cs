@@ -1,0 +1,305 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Orx.Core.Common;
+using Orx.Core.Common.Extensions;
+using Orx.Core.Domain;
+using Orx.Core.Domain.Environments;
+using Orx.Core.Domain.Helpers;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Interfaces;
+using Orx.Host;
+using Xunit;
+
+namespace Orx.Core.Tests
+{
+    /// <summary>
+    /// Cards played from the hand in a fresh mission of the shipped campaign, through the host's
+    /// hand commands; each play must change the world.
+    /// </summary>
+    [Collection("GameScopes")]
+    public class CardTests
+    {
+        private static HostSession StartFreshMission(string campaignCard = null)
+        {
+            var session = GameFixture.Session;
+            session.EndMission();
+            CampaignScope.Start();
+            var campaignService = CampaignScope.CampaignService;
+            var subFraction = session.GameDataManager.Fractions["medieval"].SubFractions[0].Code;
+            campaignService.StartCampaign("campaign_main", "medieval", subFraction, new List<string>(), withForce: true);
+            if (campaignService.CrownShop != null)
+            {
+                campaignService.CrownShopClosedByUser();
+            }
+
+            if (campaignCard != null)
+            {
+                campaignService.AddCard(campaignCard);
+            }
+
+            session.Execute("mission start");
+            Assert.True(session.IsMissionRunning);
+            return session;
+        }
+
+        /// <summary>
+        /// Puts the card into the hand, as a spell that adds a card does, and returns its index.
+        /// </summary>
+        private static int Give(HostSession session, string cardCode)
+        {
+            session.Execute("give " + cardCode);
+            var data = session.Mission.MissionDataManager;
+            return data.HandCards.Count - 1;
+        }
+
+        /// <summary>
+        /// Lays the castle gate (or another castle tile) on a side of the castle with free ground
+        /// beyond it (the map is random) and returns where it lies.
+        /// </summary>
+        private static Point PlayGate(HostSession session, string tileCard = "tile_castle_gate")
+        {
+            var data = session.Mission.MissionDataManager;
+            var gate = new[] { new Point(0, -1), new Point(0, 1), new Point(1, 0), new Point(-1, 0) }
+                .First(x => new Point(2 * x.X, 2 * x.Y).GetBorders().All(b => !data.Borders.ContainsKey(b)));
+            session.Execute($"play {Give(session, tileCard)} {gate.X} {gate.Y}");
+            Assert.True(data.Tiles.ContainsKey(gate));
+            return gate;
+        }
+
+        [Fact]
+        public void TileCardsBuildACastleAndLayRoadsThatOtherTilesJoin()
+        {
+            var session = StartFreshMission();
+            var data = session.Mission.MissionDataManager;
+            var roadCard = session.GameDataManager.Cards.GetItem("tile_field_road");
+            Assert.Empty(CardPlayHelper.GetSuitableLocations(roadCard, data, session.Mission.NomadLandService));
+
+            var gate = PlayGate(session);
+            var road = new Point(2 * gate.X, 2 * gate.Y);
+            session.Execute($"play {Give(session, "tile_field_road")} {road.X} {road.Y}");
+            session.Execute($"play {Give(session, "tile_castle_wall")} {-gate.X} {-gate.Y}");
+
+            // The castle building has no open sides: the wall tile closes a castle of its own,
+            // with its own towers.
+            var castle = Assert.Single(session.Mission.CastleService.Castles.Values, x => x.CastleParts[0].Location == new Point(-gate.X, -gate.Y));
+            Assert.Equal(4, castle.Towers.Count);
+            Assert.True(data.RoadParts.HasRoadPartAtLocation(road));
+            Assert.Equal(10 - 3 - 2 - 2, session.Mission.GoldService.CurrentGold);
+        }
+
+        [Fact]
+        public void TilesLaidUpToAVillageWinItOver()
+        {
+            var session = StartFreshMission();
+            var mission = session.Mission;
+            var data = mission.MissionDataManager;
+            var village = mission.VillageService.Villages.OrderBy(x => Distance(x.Location, Point.Center)).First();
+            Assert.True(village.IsNeutral);
+
+            session.Execute($"play {Give(session, "tile_castle_wall")}");
+            for (var i = 0; i < 30 && village.IsNeutral; i++)
+            {
+                var index = Give(session, "tile_field_plain");
+                var cardData = data.MissionCards[data.HandCards[index]].CardData;
+                var place = CardPlayHelper.GetSuitableLocations(cardData, data, mission.NomadLandService)
+                    .OrderBy(x => Distance(x, village.Location)).First();
+                if (mission.GoldService.CurrentGold < 1)
+                {
+                    session.Tick(1);
+                }
+
+                session.Execute($"play {index} {place.X} {place.Y}");
+            }
+
+            Assert.False(village.IsNeutral);
+        }
+
+        [Fact]
+        public void TwoNomadTilesFacingEachOtherCloseANomadLand()
+        {
+            var session = StartFreshMission();
+            var mission = session.Mission;
+            var data = mission.MissionDataManager;
+            var wall = PlayGate(session, "tile_castle_wall");
+            var first = new Point(2 * wall.X, 2 * wall.Y);
+
+            session.Execute($"play {Give(session, "tile_nomad_camp")} {first.X} {first.Y}");
+            Assert.Single(mission.NomadLandService.NomadLandParts);
+            Assert.Empty(mission.NomadLandService.NomadLands);
+            var open = first.GetNeighbours().First(x =>
+                data.Borders.TryGetValue(new Border(first, x), out var ground) && (GroundType)ground == GroundType.NomadLand);
+            session.Execute($"play {Give(session, "tile_nomad_camp")} {open.X} {open.Y}");
+
+            Assert.Single(mission.NomadLandService.NomadLands);
+            Assert.Contains(open, mission.NomadLandService.NomadLandTiles);
+        }
+
+        private static int Distance(Point a, Point b) => System.Math.Abs(a.X - b.X) + System.Math.Abs(a.Y - b.Y);
+
+        [Fact]
+        public void BarracksCardBuildsOnTheRoadWithItsPlugin()
+        {
+            var session = StartFreshMission();
+            var gate = PlayGate(session);
+
+            session.Execute($"play {Give(session, "card_barracks")} {gate.X} {gate.Y}");
+
+            var building = Assert.Single(session.Mission.MissionDataManager.Buildings.Values, x => x.Location == gate);
+            Assert.Equal("building_barracks", ((IBuildingModel<string>)building.BuildingModel).Code);
+            Assert.Equal(10 - 2 - 5, session.Mission.GoldService.CurrentGold);
+        }
+
+        [Fact]
+        public void TowerCardTurnsACastleTowerIntoOneThatShootsOrx()
+        {
+            var session = StartFreshMission();
+            session.Execute($"play {Give(session, "card_tower_mage")}");
+
+            var tower = Assert.Single(session.Mission.CastleService.Towers, x => x.BuildingModel.Code == "tower_mage");
+            var strikes = 0;
+            tower.OnStrike += (_, _) => strikes++;
+            session.Tick(120);
+            Assert.True(strikes > 0);
+        }
+
+        [Fact]
+        public void CampCardSetsWarriorsOnTheRoadWhoFightTheOrx()
+        {
+            var session = StartFreshMission();
+            var gate = PlayGate(session);
+
+            session.Execute($"play {Give(session, "card_camp_swordsmen")} {gate.X} {gate.Y}");
+
+            var camp = Assert.Single(session.Mission.MissionDataManager.Camps.Values);
+            Assert.NotEmpty(camp.Units);
+            var fought = false;
+            for (var i = 0; i < 120 && !fought && session.IsMissionRunning; i++)
+            {
+                session.Tick(1);
+                fought = camp.Units.Any(x => x.Target is IOrxUnit);
+            }
+
+            Assert.True(fought);
+        }
+
+        [Fact]
+        public void SpellCardsCallAWaveHurtItsOrxAddCardsAndItems()
+        {
+            var session = StartFreshMission();
+            var mission = session.Mission;
+
+            session.Execute($"play {Give(session, "card_spell_call_wave")}");
+            Assert.Single(mission.WaveService.SpawnedWaves);
+            var orx = mission.MissionDataManager.Orx.Values.OfType<BaseUnit>().ToList();
+            Assert.NotEmpty(orx);
+            session.Execute($"play {Give(session, "card_spell_damage_all_orx")}");
+            Assert.All(orx, x => Assert.True(x.CurrentHealth < x.Health));
+
+            var deck = mission.MissionDataManager.DeckCards.Count;
+            session.Execute($"play {Give(session, "card_spell_add_gate_cards")}");
+            Assert.Equal(deck + 2, mission.MissionDataManager.DeckCards.Count);
+            session.Execute($"play {Give(session, "card_spell_add_gold_sack")}");
+            Assert.Contains("item_gold_sack", mission.ItemService.MissionItems);
+        }
+
+        [Fact]
+        public void RedrawDealsANewHandAndOnceTheFreeOnesAreUsedBringsTheWavesNearer()
+        {
+            var session = StartFreshMission();
+            var data = session.Mission.MissionDataManager;
+            var redraws = session.Mission.RedrawService;
+            var waves = session.Mission.WaveService;
+            var hand = data.HandCards.ToList();
+
+            session.Execute("redraw");
+            Assert.NotEqual(hand, data.HandCards);
+            Assert.Equal(hand.Count, data.HandCards.Count);
+
+            while (redraws.RedrawsLeft > 0)
+            {
+                session.Execute("redraw");
+            }
+
+            session.Execute("redraw");
+            var penalty = redraws.CurrentRedrawWaveSpawnPenalty;
+            Assert.True(penalty > 0);
+            var clock = waves.WaveSpawnTimeFromStartSec;
+            session.Execute("redraw");
+            Assert.Equal(clock + penalty, waves.WaveSpawnTimeFromStartSec);
+        }
+
+        [Fact]
+        public void AMarketTradesACardForGold()
+        {
+            var session = StartFreshMission();
+            var gate = PlayGate(session);
+            session.Execute($"play {Give(session, "card_market")} {gate.X} {gate.Y}");
+            var data = session.Mission.MissionDataManager;
+            var index = Give(session, "tile_castle_wall");
+            var card = data.HandCards[index];
+            var gold = session.Mission.GoldService.CurrentGold;
+
+            session.Execute($"trade {index}");
+            session.Tick(5);
+
+            Assert.DoesNotContain(card, data.HandCards);
+            Assert.True(session.Mission.GoldService.CurrentGold > gold + 5);
+        }
+
+        [Fact]
+        public void TheOrxPlayTheirCardWhenTheFirstWaveComes()
+        {
+            var session = StartFreshMission("card_orx_horde");
+            var mission = session.Mission;
+            Assert.Single(mission.MissionDataManager.OrxHandCards);
+
+            session.Execute($"play {Give(session, "card_spell_call_wave")}");
+
+            Assert.Empty(mission.MissionDataManager.OrxHandCards);
+            Assert.Equal(1f, mission.WaveService.NextWaveCountMultiplierToAdd);
+        }
+
+        [Fact]
+        public void ResetHandSpellDealsANewHand()
+        {
+            var session = StartFreshMission();
+            var data = session.Mission.MissionDataManager;
+            var index = Give(session, "card_spell_reset_hand");
+            var hand = data.HandCards.Where((_, i) => i != index).ToList();
+
+            session.Execute($"play {index}");
+
+            Assert.NotEqual(hand, data.HandCards);
+            Assert.Equal(hand.Count, data.HandCards.Count);
+        }
+
+        [Fact]
+        public void DiscardMovesTheCardToTheDiscardPile()
+        {
+            var session = StartFreshMission();
+            var data = session.Mission.MissionDataManager;
+            var card = data.HandCards[0];
+
+            session.Execute("discard 0");
+
+            Assert.DoesNotContain(card, data.HandCards);
+            Assert.Contains(card, data.DiscardedCards);
+        }
+
+        [Fact]
+        public void CardsThatDoNotFitAreRefusedAndCostNothing()
+        {
+            var session = StartFreshMission();
+            var gold = session.Mission.GoldService.CurrentGold;
+
+            session.Execute($"play {Give(session, "tile_field_road")} 1 0");
+            session.Execute($"play {Give(session, "tile_castle_wall")} 5 5");
+            session.Execute("play 99");
+
+            Assert.Equal(gold, session.Mission.GoldService.CurrentGold);
+            Assert.False(session.Mission.MissionDataManager.Tiles.ContainsKey(new Point(1, 0)));
+        }
+    }
+}
