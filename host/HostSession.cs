@@ -80,10 +80,13 @@ namespace Orx.Host
         {
             var loader = new YamlDataLoader(_dataDirectory);
             var storage = new FileLocalStorage(_storageDirectory);
+            // The translations come first: the data factories build artifact descriptions as they
+            // load; card and building descriptions are built once the data is in.
+            LocalizationDataManager.Init(loader, language);
             GameDataManager = new GameDataManager(loader);
             Orx.Core.GameData.GameDataManager.Instance = GameDataManager;
+            GameDataManager.ResetLocalizationCache();
             ApplicationEnvironment.Start(false, null);
-            LocalizationDataManager.Init(loader, language);
             GlobalScope.TryInit(storage, GameDataManager);
             _output.WriteLine($"version {ApplicationEnvironment.VersionString}");
             _output.WriteLine($"loaded {GameDataManager.Cards.Values.Count()} cards, {GameDataManager.Fractions.Count} factions, " +

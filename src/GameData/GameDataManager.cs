@@ -412,13 +412,14 @@ namespace Orx.Core.GameData
         }
 
         /// <summary>
-        /// Only the card and building factories are told to rebuild their localized text. Both are
-        /// handed the model loaded in the constructor.
+        /// The card, building and artifact factories are told to rebuild their localized text. All
+        /// are handed the model loaded in the constructor.
         /// </summary>
         public void ResetLocalizationCache()
         {
             Cards.ResetLocalizationCache(_gameData);
             Buildings.ResetLocalizationCache(_gameData);
+            Artifacts.ResetLocalizationCache(_gameData);
         }
 
         /// <summary>
