@@ -114,7 +114,7 @@ namespace Orx.Host
         /// <summary>
         /// The engine's building views: each building added to the mission gets its view as its
         /// mediator before its plugins are set (a trade plugin tells its view it is active).
-        /// Set up by the first card command of a mission.
+        /// Set up when a mission starts.
         /// </summary>
         private void EnsureBuildingViews()
         {

@@ -168,6 +168,7 @@ namespace Orx.Host
             // first tick would do; reset now so a loss before any tick is heard too.
             mission.MissionMessenger.ResetCache();
             AttachBorealViews();
+            EnsureBuildingViews();
             var data = mission.MissionDataManager;
             _output.WriteLine($"mission {data.Mission.Code} started on node {campaign.ActiveNode.Id}");
             PrintMission();
