@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Orx.Core.Domain;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Interfaces.Mediators;
+
+namespace Orx.Host
+{
+    public partial class HostSession
+    {
+        partial void RegisterUnitCommands()
+        {
+            // The engine makes a view for each unit it shows, when the mission screen opens and
+            // on each spawn after; so does the host, after the mission command.
+            var missionCommand = _commands["mission"];
+            _commands["mission"] = args =>
+            {
+                missionCommand(args);
+                if (IsMissionRunning && args[1] == "start")
+                {
+                    ShowUnitViews();
+                }
+            };
+            _commands["units"] = _ =>
+            {
+                if (Mission == null)
+                {
+                    _output.WriteLine("no mission; try mission start");
+                    return;
+                }
+
+                foreach (var line in DescribeUnits())
+                {
+                    _output.WriteLine(line);
+                }
+            };
+        }
+
+        private void ShowUnitViews()
+        {
+            foreach (var unit in Mission.MissionDataManager.Orx.Values.OfType<IUnit>()
+                         .Concat(Mission.MissionDataManager.Camps.Values.SelectMany(x => x.Units)))
+            {
+                unit.SetEventsMediator(new UnitView());
+            }
+
+            Mission.MissionMessenger.OnUnitSpawned += unit => unit.SetEventsMediator(new UnitView());
+        }
+
+        /// <summary>
+        /// One line per orx, camp unit and tower of the mission: its kind, code, state code, alive
+        /// state and health, as the unit views would show them.
+        /// </summary>
+        public IEnumerable<string> DescribeUnits()
+        {
+            var data = Mission.MissionDataManager;
+            foreach (var orx in data.Orx.Values)
+            {
+                yield return Describe("orx", orx);
+            }
+
+            foreach (var unit in data.Camps.Values.SelectMany(x => x.Units))
+            {
+                yield return Describe("warrior", unit);
+            }
+
+            foreach (var tower in Mission.CastleService.Towers)
+            {
+                yield return Describe("tower", tower);
+            }
+        }
+
+        private static string Describe(string kind, object entity)
+        {
+            var code = entity is IUnit unit ? unit.Data.Code : (entity as Orx.Core.Domain.Buildings.TowerBuilding.Tower)?.BuildingModel.Code;
+            var health = entity is IAliveEntity alive ? $"{alive.AliveState} {alive.CurrentHealth}/{alive.Health}" : "";
+            return $"{kind} {entity.GetType().Name} {code}: {StateCode(entity)} {health}";
+        }
+
+        /// <summary>
+        /// The code of the entity's current state (the State&lt;TCode&gt;.Code the views switch on).
+        /// </summary>
+        public static string StateCode(object entity)
+        {
+            var state = entity.GetType().GetProperty("CurrentState")?.GetValue(entity);
+            return state?.GetType().GetProperty("Code")?.GetValue(state)?.ToString() ?? "-";
+        }
+    
+        /// <summary>
+        /// The engine's unit view: it only shows what the unit tells it.
+        /// </summary>
+        private sealed class UnitView : IUnitEventsMediator
+        {
+            public void OnDynamicColliderStatusChanged(bool colliderIsActive) { }
+            public void OnLocationChanged(Orx.Core.Common.Point location) { }
+            public void OnDoctor(IHealInfo healInfo, IHealTarget target) { }
+            public void RemovePrefab() { }
+            public void RemovePrefab2D() { }
+            public void TryDrawEffect(string effectPrefab) { }
+            public void HideEffect(string effectPrefab) { }
+            public void BecomeContractFlagCarrier() { }
+            public void RemoveContractFlag() { }
+            public void OnObstacleColliderStatusChanged(bool colliderIsActive) { }
+            public void OnRevealed() { }
+            public void OnRestored() { }
+            public void OnResurrected() { }
+            public void OnDestroyed() { }
+            public void OnForceDestroyed() { }
+            public void OnHealed() { }
+            public void OnDisposed() { }
+        }
+    }
+}
