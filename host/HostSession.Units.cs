@@ -4,6 +4,9 @@ using System.Linq;
 using Orx.Core.Domain;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Interfaces.Mediators;
+using Orx.Core.Domain.Messengers;
+using Orx.Core.Domain.Units.BerserkGigaOrxBehavior;
+using Orx.Core.Domain.Units.GigaOrx;
 
 namespace Orx.Host
 {
@@ -42,10 +45,40 @@ namespace Orx.Host
             foreach (var unit in Mission.MissionDataManager.Orx.Values.OfType<IUnit>()
                          .Concat(Mission.MissionDataManager.Camps.Values.SelectMany(x => x.Units)))
             {
-                unit.SetEventsMediator(new UnitView());
+                ShowUnitView(unit);
             }
 
-            Mission.MissionMessenger.OnUnitSpawned += unit => unit.SetEventsMediator(new UnitView());
+            Mission.MissionMessenger.OnUnitSpawned += ShowUnitView;
+        }
+
+        private void ShowUnitView(IUnit unit)
+        {
+            unit.SetEventsMediator(new UnitView());
+            if (unit is GigaOrxUnit giga)
+            {
+                PlayTransformations(giga, Mission.MissionMessenger);
+            }
+        }
+
+        /// <summary>
+        /// The giga orx view plays the transformation when the unit turns berserk and, once it
+        /// has played (here: at the end of the next frame's damage tick), tells the unit.
+        /// </summary>
+        private static void PlayTransformations(GigaOrxUnit giga, MissionMessenger messenger)
+        {
+            giga.OnStateChanged += (_, eventArgs) =>
+            {
+                if (eventArgs.State is IState<BerserkGigaOrxUnitStateCode> { Code: BerserkGigaOrxUnitStateCode.Transformation })
+                {
+                    EventHandler played = null;
+                    played = (_, _) =>
+                    {
+                        messenger.OnDamageTickEnded -= played;
+                        giga.ActivateBerserk();
+                    };
+                    messenger.OnDamageTickEnded += played;
+                }
+            };
         }
 
         /// <summary>

@@ -193,6 +193,24 @@ namespace Orx.Core.Domain
             }
         }
 
+        public override void AttributeEnumValueChanged<T>(AttributeEnum attributeCode, T newValue, T oldValue)
+        {
+            base.AttributeEnumValueChanged(attributeCode, newValue, oldValue);
+
+            switch (attributeCode)
+            {
+                case AttributeEnum.BehaviourMode:
+                    StateSet = CalculateStateSet((BehaviourMode)(object)newValue);
+                    break;
+                case AttributeEnum.DamageType:
+                    _damageType = (DamageType)(object)newValue;
+                    break;
+                case AttributeEnum.HealType:
+                    _healType = (HealType)(object)newValue;
+                    break;
+            }
+        }
+
         protected void SpeedUpScan()
         {
             // Null-conditional because this can be reached before InitTargetScanBlock has assigned

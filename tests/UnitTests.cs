@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Orx.Core.Domain.Enums;
+using Orx.Core.Domain.Environments;
+using Orx.Core.Domain.Interfaces;
+using Orx.Host;
+using Xunit;
+
+namespace Orx.Core.Tests
+{
+    /// <summary>
+    /// Each orx kind, boss, warrior and tower runs its state machine in a ticking mission: it
+    /// reaches its fighting state and, in the end, its dead state.
+    /// </summary>
+    [Collection("GameScopes")]
+    public class UnitTests
+    {
+        private static HostSession StartCampaignMission(string campaignCode)
+        {
+            var session = GameFixture.Session;
+            session.EndMission();
+            CampaignScope.Start();
+            var campaignService = CampaignScope.CampaignService;
+            var subFraction = session.GameDataManager.Fractions["medieval"].SubFractions[0].Code;
+            campaignService.StartCampaign(campaignCode, "medieval", subFraction, new List<string>(), withForce: true);
+            if (campaignService.CrownShop != null)
+            {
+                campaignService.CrownShopClosedByUser();
+            }
+
+            session.Execute("mission start");
+            Assert.True(session.IsMissionRunning);
+            return session;
+        }
+
+        /// <summary>
+        /// Ticks the mission and gathers, per unit code, every state code and alive state its
+        /// units went through.
+        /// </summary>
+        private static Dictionary<string, HashSet<string>> Watch(HostSession session, float seconds)
+        {
+            var units = new HashSet<IUnit>();
+            var seen = new Dictionary<string, HashSet<string>>();
+            for (var time = 0f; time < seconds && session.IsMissionRunning; time += HostSession.TickStepSeconds)
+            {
+                session.Tick(HostSession.TickStepSeconds);
+                var data = session.Mission.MissionDataManager;
+                units.UnionWith(data.Orx.Values.OfType<IUnit>());
+                units.UnionWith(data.Camps.Values.SelectMany(x => x.Units));
+                foreach (var unit in units)
+                {
+                    if (!seen.TryGetValue(unit.Data.Code, out var states))
+                    {
+                        seen[unit.Data.Code] = states = new HashSet<string>();
+                    }
+
+                    states.Add(HostSession.StateCode(unit));
+                    states.Add(unit.AliveState.ToString());
+                }
+            }
+
+            return seen;
+        }
+
+        [Theory]
+        [InlineData("orx_kind_default", "Fighting")]
+        [InlineData("orx_kind_demolisher", "ChasingTarget")]
+        [InlineData("orx_kind_medevac", "Healing")]
+        [InlineData("orx_kind_trojan", "SpawningSquad")]
+        [InlineData("orx_kind_giga", "Fighting")]
+        [InlineData("orx_kind_berserk_giga", "AttackTarget")]
+        public void EachOrxKindComesWithTheWavesFightsAndDies(string unitCode, string fightingState)
+        {
+            var session = StartCampaignMission("campaign_orx_kinds");
+
+            var seen = Watch(session, 400);
+
+            Assert.Contains(fightingState, seen[unitCode]);
+            Assert.Contains(nameof(AliveState.Dead), seen[unitCode]);
+        }
+
+        [Fact]
+        public void UnitsNeedAMission()
+        {
+            var output = new StringWriter();
+            var session = new HostSession(GameFixture.DataDirectory, GameFixture.NewStorageDirectory(), output);
+
+            session.Execute("units");
+
+            Assert.StartsWith("no mission", output.ToString());
+        }
+    }
+}
