@@ -23,6 +23,8 @@ namespace Orx.Host
                 if (IsMissionRunning && args[1] == "start")
                 {
                     ShowUnitViews();
+                    // The mission screen says when its world is set up; the boss then spawns.
+                    Mission.MissionMessenger.MissionInitialised();
                 }
             };
             _commands["units"] = _ =>
