@@ -7,6 +7,7 @@ using Orx.Core.Domain.Interfaces.Mediators;
 using Orx.Core.Domain.Messengers;
 using Orx.Core.Domain.Units.BerserkGigaOrxBehavior;
 using Orx.Core.Domain.Units.GigaOrx;
+using Orx.Core.Domain.Units.BossTrixturgh;
 
 namespace Orx.Host
 {
@@ -23,7 +24,10 @@ namespace Orx.Host
                 if (IsMissionRunning && args[1] == "start")
                 {
                     ShowUnitViews();
-                    // The mission screen says when its world is set up; the boss then spawns.
+                    // Once its views are set up the mission screen has the messenger replay what
+                    // the start put on the map (castle, towers, roads) and says the mission is
+                    // initialised; the boss spawns then.
+                    Mission.MissionMessenger.SendInitialMessages();
                     Mission.MissionMessenger.MissionInitialised();
                 }
             };
@@ -59,6 +63,12 @@ namespace Orx.Host
             if (unit is GigaOrxUnit giga)
             {
                 PlayTransformations(giga, Mission.MissionMessenger);
+            }
+
+            if (unit is BossTrixturghUnit trixturgh)
+            {
+                // The boss view shows the card it steals.
+                trixturgh.OnCardStolen += (_, eventArgs) => _output.WriteLine($"boss stole card {eventArgs.CardGuid}");
             }
         }
 

@@ -80,6 +80,21 @@ namespace Orx.Core.Tests
             Assert.Contains(nameof(AliveState.Dead), seen[unitCode]);
         }
 
+        [Theory]
+        [InlineData("brutalkh")]
+        [InlineData("trixturgh")]
+        [InlineData("wizdomiac")]
+        public void EachRegularBossWakesWithTheBossWaveCastsAndDies(string boss)
+        {
+            var session = StartCampaignMission("campaign_boss_" + boss);
+            Assert.Equal("boss_kind_" + boss, session.Mission.BossService.BossModel.Code);
+
+            var seen = Watch(session, 600);
+
+            Assert.Superset(new HashSet<string> { "Sleeping", "Preparing", "Casting", nameof(AliveState.Dead) }, seen["orx_kind_boss_" + boss]);
+            Assert.Equal("won", session.MissionState);
+        }
+
         [Fact]
         public void UnitsNeedAMission()
         {
