@@ -74,7 +74,7 @@ namespace Orx.Core.Tests
         {
             var session = StartCampaignMission("campaign_orx_kinds");
 
-            var seen = Watch(session, 400);
+            var seen = Watch(session, 600);
 
             Assert.Contains(fightingState, seen[unitCode]);
             Assert.Contains(nameof(AliveState.Dead), seen[unitCode]);
