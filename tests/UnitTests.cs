@@ -14,8 +14,20 @@ namespace Orx.Core.Tests
     /// reaches its fighting state and, in the end, its dead state.
     /// </summary>
     [Collection("GameScopes")]
-    public class UnitTests
+    public class UnitTests : System.IDisposable
     {
+        /// <summary>
+        /// Leaves no run of the small campaigns behind for the tests that walk campaign_main.
+        /// </summary>
+        public void Dispose()
+        {
+            GameFixture.Session.EndMission();
+            if (CampaignScope.CampaignService?.Campaign != null)
+            {
+                CampaignScope.CampaignService.AbandonRun();
+            }
+        }
+
         private static HostSession StartCampaignMission(string campaignCode)
         {
             var session = GameFixture.Session;
