@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using Orx.Core.Domain.Blocks;
 using Orx.Core.Domain;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Interfaces.Mediators;
@@ -128,7 +130,11 @@ namespace Orx.Host
         /// </summary>
         public static string StateCode(object entity)
         {
-            var state = entity.GetType().GetProperty("CurrentState")?.GetValue(entity);
+            // A tower keeps its state block to itself (its view hears only strikes); the host
+            // reads it as a debugger would.
+            var state = entity.GetType().GetProperty("CurrentState")?.GetValue(entity) ??
+                        (entity.GetType().GetField("_stateBlock", BindingFlags.NonPublic | BindingFlags.Instance)
+                            ?.GetValue(entity) as IStateBlock)?.CurrentState;
             return state?.GetType().GetProperty("Code")?.GetValue(state)?.ToString() ?? "-";
         }
     

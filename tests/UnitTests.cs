@@ -108,6 +108,24 @@ namespace Orx.Core.Tests
         }
 
         [Fact]
+        public void TowersWaitThenShootAtTheOrxThatCome()
+        {
+            var session = StartCampaignMission("campaign_orx_kinds");
+            var towers = session.Mission.CastleService.Towers.ToList();
+            Assert.All(towers, x => Assert.Equal("Idle", HostSession.StateCode(x)));
+
+            var seen = new HashSet<string>();
+            for (var time = 0f; time < 600 && session.IsMissionRunning; time += HostSession.TickStepSeconds)
+            {
+                session.Tick(HostSession.TickStepSeconds);
+                seen.UnionWith(towers.Select(HostSession.StateCode));
+            }
+
+            Assert.Equal("won", session.MissionState);
+            Assert.Contains("Shooting", seen);
+        }
+
+        [Fact]
         public void UnitsNeedAMission()
         {
             var output = new StringWriter();
