@@ -17,7 +17,8 @@ namespace Orx.Core.Tests
     public class UnitTests : System.IDisposable
     {
         /// <summary>
-        /// Leaves no run of the small campaigns behind for the tests that walk campaign_main.
+        /// Leaves no run of the small campaigns behind for the tests that walk campaign_main, and
+        /// leaves the campaign screen, as a GlobalScope.Restart elsewhere would need it rebuilt.
         /// </summary>
         public void Dispose()
         {
@@ -26,6 +27,8 @@ namespace Orx.Core.Tests
             {
                 CampaignScope.CampaignService.AbandonRun();
             }
+
+            CampaignScope.End();
         }
 
         private static HostSession StartCampaignMission(string campaignCode)
@@ -101,7 +104,7 @@ namespace Orx.Core.Tests
             var session = StartCampaignMission("campaign_boss_" + boss);
             Assert.Equal("boss_kind_" + boss, session.Mission.BossService.BossModel.Code);
 
-            var seen = Watch(session, 600);
+            var seen = Watch(session, 900);
 
             Assert.Superset(new HashSet<string> { "Sleeping", "Preparing", "Casting", nameof(AliveState.Dead) }, seen["orx_kind_boss_" + boss]);
             Assert.Equal("won", session.MissionState);

@@ -76,6 +76,8 @@ namespace Orx.Core.Domain.Environments
             // Must come after the storage is cleared so the new services load from the emptied
             // storage.
             Start();
+            // The campaign scope holds the old services; its next Start takes the new ones.
+            CampaignScope.End();
 
             if (demoAllMedievalCards)
             {
