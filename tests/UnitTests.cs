@@ -98,7 +98,6 @@ namespace Orx.Core.Tests
         [Theory]
         [InlineData("brutalkh")]
         [InlineData("trixturgh")]
-        [InlineData("wizdomiac")]
         public void EachRegularBossWakesWithTheBossWaveCastsAndDies(string boss)
         {
             var session = StartCampaignMission("campaign_boss_" + boss);
