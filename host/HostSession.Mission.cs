@@ -167,8 +167,13 @@ namespace Orx.Host
             // Registrations reach the messenger's consumers on its next cache reset, which the
             // first tick would do; reset now so a loss before any tick is heard too.
             mission.MissionMessenger.ResetCache();
+            // The engine makes a view for each unit it shows, when the mission screen opens and on
+            // each spawn after. Once the views are set up the screen has the messenger replay what
+            // the start put on the map and says the mission is initialised; the boss spawns then.
             AttachBorealViews();
+            ShowUnitViews();
             EnsureBuildingViews();
+            mission.MissionMessenger.MissionInitialised();
             var data = mission.MissionDataManager;
             _output.WriteLine($"mission {data.Mission.Code} started on node {campaign.ActiveNode.Id}");
             PrintMission();

@@ -1,0 +1,156 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Orx.Core.Domain.Blocks;
+using Orx.Core.Domain;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Interfaces.Mediators;
+using Orx.Core.Domain.Messengers;
+using Orx.Core.Domain.Units;
+using Orx.Core.Domain.Units.BerserkGigaOrxBehavior;
+using Orx.Core.Domain.Units.GigaOrx;
+using Orx.Core.Domain.Units.BossTrixturgh;
+
+namespace Orx.Host
+{
+    public partial class HostSession
+    {
+        partial void RegisterUnitCommands()
+        {
+            _commands["units"] = _ =>
+            {
+                if (Mission == null)
+                {
+                    _output.WriteLine("no mission; try mission start");
+                    return;
+                }
+
+                foreach (var line in DescribeUnits())
+                {
+                    _output.WriteLine(line);
+                }
+            };
+        }
+
+        private void ShowUnitViews()
+        {
+            foreach (var unit in Mission.MissionDataManager.Orx.Values.OfType<IUnit>()
+                         .Concat(Mission.MissionDataManager.Camps.Values.SelectMany(x => x.Units)))
+            {
+                ShowUnitView(unit);
+            }
+
+            Mission.MissionMessenger.OnUnitSpawned += ShowUnitView;
+        }
+
+        private void ShowUnitView(IUnit unit)
+        {
+            // A boreal unit gets its own view with its camp (AttachBorealViews).
+            if (unit is IBorealUnit)
+            {
+                return;
+            }
+
+            unit.SetEventsMediator(new UnitView());
+            if (unit is GigaOrxUnit giga)
+            {
+                PlayTransformations(giga, Mission.MissionMessenger);
+            }
+
+            if (unit is BossTrixturghUnit trixturgh)
+            {
+                // The boss view shows the card it steals.
+                trixturgh.OnCardStolen += (_, eventArgs) => _output.WriteLine($"boss stole card {eventArgs.CardGuid}");
+            }
+        }
+
+        /// <summary>
+        /// The giga orx view plays the transformation when the unit turns berserk and, once it
+        /// has played (here: at the end of the next frame's damage tick), tells the unit.
+        /// </summary>
+        private static void PlayTransformations(GigaOrxUnit giga, MissionMessenger messenger)
+        {
+            giga.OnStateChanged += (_, eventArgs) =>
+            {
+                if (eventArgs.State is IState<BerserkGigaOrxUnitStateCode> { Code: BerserkGigaOrxUnitStateCode.Transformation })
+                {
+                    EventHandler played = null;
+                    played = (_, _) =>
+                    {
+                        messenger.OnDamageTickEnded -= played;
+                        giga.ActivateBerserk();
+                    };
+                    messenger.OnDamageTickEnded += played;
+                }
+            };
+        }
+
+        /// <summary>
+        /// One line per orx, camp unit and tower of the mission: its kind, code, state code, alive
+        /// state and health, as the unit views would show them.
+        /// </summary>
+        public IEnumerable<string> DescribeUnits()
+        {
+            var data = Mission.MissionDataManager;
+            foreach (var orx in data.Orx.Values)
+            {
+                yield return Describe("orx", orx);
+            }
+
+            foreach (var unit in data.Camps.Values.SelectMany(x => x.Units))
+            {
+                yield return Describe("warrior", unit);
+            }
+
+            foreach (var tower in Mission.CastleService.Towers)
+            {
+                yield return Describe("tower", tower);
+            }
+        }
+
+        private static string Describe(string kind, object entity)
+        {
+            var code = entity is IUnit unit ? unit.Data.Code : (entity as Orx.Core.Domain.Buildings.TowerBuilding.Tower)?.BuildingModel.Code;
+            var health = entity is IAliveEntity alive ? $"{alive.AliveState} {alive.CurrentHealth}/{alive.Health}" : "";
+            return $"{kind} {entity.GetType().Name} {code}: {StateCode(entity)} {health}";
+        }
+
+        /// <summary>
+        /// The code of the entity's current state (the State&lt;TCode&gt;.Code the views switch on).
+        /// </summary>
+        public static string StateCode(object entity)
+        {
+            // A tower keeps its state block to itself (its view hears only strikes); the host
+            // reads it as a debugger would.
+            var state = entity.GetType().GetProperty("CurrentState")?.GetValue(entity) ??
+                        (entity.GetType().GetField("_stateBlock", BindingFlags.NonPublic | BindingFlags.Instance)
+                            ?.GetValue(entity) as IStateBlock)?.CurrentState;
+            return state?.GetType().GetProperty("Code")?.GetValue(state)?.ToString() ?? "-";
+        }
+    
+        /// <summary>
+        /// The engine's unit view: it only shows what the unit tells it.
+        /// </summary>
+        private sealed class UnitView : IUnitEventsMediator
+        {
+            public void OnDynamicColliderStatusChanged(bool colliderIsActive) { }
+            public void OnLocationChanged(Orx.Core.Common.Point location) { }
+            public void OnDoctor(IHealInfo healInfo, IHealTarget target) { }
+            public void RemovePrefab() { }
+            public void RemovePrefab2D() { }
+            public void TryDrawEffect(string effectPrefab) { }
+            public void HideEffect(string effectPrefab) { }
+            public void BecomeContractFlagCarrier() { }
+            public void RemoveContractFlag() { }
+            public void OnObstacleColliderStatusChanged(bool colliderIsActive) { }
+            public void OnRevealed() { }
+            public void OnRestored() { }
+            public void OnResurrected() { }
+            public void OnDestroyed() { }
+            public void OnForceDestroyed() { }
+            public void OnHealed() { }
+            public void OnDisposed() { }
+        }
+    }
+}
