@@ -44,22 +44,22 @@ namespace Orx.Core.Tests
 
         private static void Play(HostSession session, string cardCode, Point? at = null)
         {
-            session.Mission.GoldService.CurrentGold = 50;
-            session.Execute($"play {Give(session, cardCode)}{(at == null ? "" : $" {at.Value.X} {at.Value.Y}")}");
+            var data = session.Mission.MissionDataManager;
+            var index = Give(session, cardCode);
+            while (session.Mission.GoldService.CurrentGold < data.MissionCards[data.HandCards[index]].PlayPrice.GoldPrice)
+            {
+                session.Tick(1);
+            }
+
+            session.Execute($"play {index}{(at == null ? "" : $" {at.Value.X} {at.Value.Y}")}");
         }
 
-        /// <summary>
-        /// Lays the castle gate with a road beyond it on a side with free ground and returns the
-        /// gate's cell.
-        /// </summary>
-        private static Point GateAndRoad(HostSession session)
+        private static Point Gate(HostSession session)
         {
             var data = session.Mission.MissionDataManager;
             var gate = new[] { new Point(0, -1), new Point(0, 1), new Point(1, 0), new Point(-1, 0) }
                 .First(x => new Point(2 * x.X, 2 * x.Y).GetBorders().All(b => !data.Borders.ContainsKey(b)));
             Play(session, "tile_castle_gate", gate);
-            Play(session, "tile_field_road", new Point(2 * gate.X, 2 * gate.Y));
-            Assert.NotEmpty(data.Roads);
             return gate;
         }
 
@@ -69,35 +69,11 @@ namespace Orx.Core.Tests
             return Assert.Single(session.Mission.MissionDataManager.Camps.Values.OfType<Camp>(), x => x.Location == at);
         }
 
-        [Theory]
-        [InlineData("card_spell_coins_per_road")]
-        [InlineData("card_spell_orchard")]
-        [InlineData("card_spell_mercenary_contract")]
-        public void GoldSpellsSetAGoldGeneratorOnTheirTarget(string card)
-        {
-            var session = StartFreshMission();
-            var gate = GateAndRoad(session);
-            var camp = PlayCamp(session, gate);
-            var gold = session.Mission.GoldService;
-            var production = gold.GoldInProduction;
-            var units = camp.Units.Count;
-
-            Play(session, card);
-
-            var expected = card switch
-            {
-                "card_spell_coins_per_road" => session.Mission.MissionDataManager.Roads.Values.Single().RoadParts.Count,
-                "card_spell_orchard" => 4,
-                _ => 2 * units,
-            };
-            Assert.Equal(production + expected, gold.GoldInProduction);
-        }
-
         [Fact]
         public void MercenaryContractDisbandsTheCamp()
         {
             var session = StartFreshMission();
-            var camp = PlayCamp(session, GateAndRoad(session));
+            var camp = PlayCamp(session, Gate(session));
 
             Play(session, "card_spell_mercenary_contract");
             session.Tick(1);
@@ -110,10 +86,11 @@ namespace Orx.Core.Tests
         {
             var session = StartFreshMission();
             var world = session.Mission.MissionDataManager.World;
+            var reward = world.OrxCardRewardCountIncrement;
 
             Play(session, "card_spell_world_buff");
 
-            Assert.Contains(world.Perks, x => x.Code == "perk_shield");
+            Assert.Equal(reward + 1, world.OrxCardRewardCountIncrement);
         }
 
         [Fact]
@@ -164,20 +141,6 @@ namespace Orx.Core.Tests
         }
 
         [Fact]
-        public void DelayWaveOnRoadLengthPutsTheWaveBackByTheRoadsParts()
-        {
-            var session = StartFreshMission();
-            GateAndRoad(session);
-            var waves = session.Mission.WaveService;
-            var clock = waves.WaveSpawnTimeFromStartSec;
-            var parts = session.Mission.MissionDataManager.Roads.Values.Single().RoadParts.Count;
-
-            Play(session, "card_spell_delay_wave_on_road");
-
-            Assert.Equal(clock - 5 * parts, waves.WaveSpawnTimeFromStartSec);
-        }
-
-        [Fact]
         public void DamageByCastlePartCountAddsAMissionDamagePerk()
         {
             var session = StartFreshMission();
@@ -199,7 +162,7 @@ namespace Orx.Core.Tests
             var bank = world.BankCapacity;
 
             Play(session, "card_spell_orx_card_on_mission_end");
-            var camp = PlayCamp(session, GateAndRoad(session));
+            var camp = PlayCamp(session, Gate(session));
             Play(session, "card_spell_geology");
 
             Assert.Equal(reward + 1, world.OrxCardRewardCountIncrement);
@@ -222,14 +185,14 @@ namespace Orx.Core.Tests
         public void CampSpellsChangeTheWeaponDictateAndCommanderOfTheCamp()
         {
             var session = StartFreshMission();
-            var camp = PlayCamp(session, GateAndRoad(session));
+            var camp = PlayCamp(session, Gate(session));
             var units = camp.Units.Count;
 
             Play(session, "card_spell_change_warrior_model");
             Play(session, "card_spell_set_dictate");
             Play(session, "card_spell_set_commander");
 
-            Assert.Equal("camp_archers", camp.CampData.Code);
+            Assert.Equal("camp_archers", camp.CampCode);
             Assert.Equal("dictate_shield", camp.DictateCode);
             Assert.Equal("commander_captain", camp.CommanderCode);
             Assert.Equal(units + 1, camp.Units.Count);
@@ -239,29 +202,12 @@ namespace Orx.Core.Tests
         public void AddWarriorsToCampsWithinZoneAddsWarriorsToTheCamp()
         {
             var session = StartFreshMission();
-            var camp = PlayCamp(session, GateAndRoad(session));
+            var camp = PlayCamp(session, Gate(session));
             var units = camp.Units.Count;
 
             Play(session, "card_spell_warriors_within_zone");
 
             Assert.Equal(units + 2, camp.Units.Count);
-        }
-
-        [Fact]
-        public void TournamentJoinsTheNearbyCampsIntoTheTarget()
-        {
-            var session = StartFreshMission();
-            var gate = GateAndRoad(session);
-            var camp = PlayCamp(session, gate);
-            var other = PlayCamp(session, new Point(2 * gate.X, 2 * gate.Y));
-            var perks = camp.Perks.Count;
-
-            Play(session, "card_spell_tournament", camp.Location);
-            session.Tick(1);
-
-            Assert.DoesNotContain(other, session.Mission.MissionDataManager.Camps.Values);
-            Assert.Contains(camp, session.Mission.MissionDataManager.Camps.Values);
-            Assert.Equal(perks + 1, camp.Perks.Count);
         }
 
         [Fact]

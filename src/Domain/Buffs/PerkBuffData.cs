@@ -36,9 +36,8 @@ namespace Orx.Core.Domain.Buffs
         {
             _model = model;
 
-            // The null-conditional skips the lookup when Settings is null; a missing key or
-            // non-integer text leaves DeactivateAfterHits null.
-            if (int.TryParse(_model.Settings?["DeactivateAfterHits"], out var deactivateHits))
+            // No settings, a missing key or non-integer text leaves DeactivateAfterHits null.
+            if (_model.Settings != null && _model.Settings.TryGetValue("DeactivateAfterHits", out var hits) && int.TryParse(hits, out var deactivateHits))
             {
                 DeactivateAfterHits = deactivateHits;
             }
