@@ -1,0 +1,244 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Orx.Core.Common;
+using Orx.Core.Common.Extensions;
+using Orx.Core.Domain;
+using Orx.Core.Domain.Camps;
+using Orx.Core.Domain.Environments;
+using Orx.Core.Domain.Helpers;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Messengers.MissionConsumers;
+using Orx.Core.Domain.Transactions.Cards;
+using Orx.Core.Domain.Units;
+using Orx.Core.GameData.Enums;
+using Orx.Host;
+using Xunit;
+
+namespace Orx.Core.Tests
+{
+    /// <summary>
+    /// Spell cards played from the hand in a fresh mission, each through the play strategy the
+    /// mission's SpellPlayStrategyFactory gives it; each test checks the spell's own effect.
+    /// </summary>
+    [Collection("GameScopes")]
+    public class SpellTests2
+    {
+        private static HostSession StartFreshMission(string fraction = "medieval", string subFraction = null)
+        {
+            var session = GameFixture.Session;
+            session.EndMission();
+            GlobalScope.FractionService.TryUnlockFaction(fraction);
+            CampaignScope.Start();
+            var campaignService = CampaignScope.CampaignService;
+            subFraction ??= session.GameDataManager.Fractions[fraction].SubFractions[0].Code;
+            campaignService.StartCampaign("campaign_main", fraction, subFraction, new List<string>(), withForce: true);
+            if (campaignService.CrownShop != null)
+            {
+                campaignService.CrownShopClosedByUser();
+            }
+
+            session.Execute("mission start");
+            Assert.True(session.IsMissionRunning);
+            return session;
+        }
+
+        private static int Give(HostSession session, string cardCode)
+        {
+            session.Execute("give " + cardCode);
+            return session.Mission.MissionDataManager.HandCards.Count - 1;
+        }
+
+        private static MissionCard HandCard(HostSession session, int index)
+        {
+            var data = session.Mission.MissionDataManager;
+            return data.MissionCards[data.HandCards[index]];
+        }
+
+        /// <summary>
+        /// Lays the castle gate on a side with free ground beyond it and sets a camp on its road.
+        /// </summary>
+        private static IWarriorCamp PlayCamp(HostSession session, string campCard = "card_camp_swordsmen")
+        {
+            var data = session.Mission.MissionDataManager;
+            var gate = new[] { new Point(0, -1), new Point(0, 1), new Point(1, 0), new Point(-1, 0) }
+                .First(x => new Point(2 * x.X, 2 * x.Y).GetBorders().All(b => !data.Borders.ContainsKey(b)));
+            session.Execute($"play {Give(session, "tile_castle_gate")} {gate.X} {gate.Y}");
+            session.Tick(1);
+            session.Execute($"play {Give(session, campCard)} {gate.X} {gate.Y}");
+            return Assert.Single(data.Camps.Values);
+        }
+
+        /// <summary>
+        /// Plays a card as the card screen does for strategies the host's play command takes for
+        /// targeted ones: on the given target, or on nothing when the strategy accepts no target.
+        /// </summary>
+        private static void Cast(HostSession session, int index, IEntity target = null, HashSet<Guid> picked = null)
+        {
+            var card = HandCard(session, index);
+            Assert.True(card.CanPlay);
+            Assert.True(target == null || card.SpellPlayStrategy.CanPlayOnTarget(card.CardData, (IDomainEntity)target));
+            session.Mission.TransactionService.Process(new PlayCardTransaction(card, null, target, picked));
+        }
+
+        /// <summary>
+        /// Plays a card that first needs cards picked from the hand, as the card screen does after
+        /// the pick: the first cards it offers.
+        /// </summary>
+        private static HashSet<Guid> PlayWithPick(HostSession session, int index)
+        {
+            var data = session.Mission.MissionDataManager;
+            Assert.True(CardPlayHelper.CardNeedPreselectedCards(HandCard(session, index), data, out _, out var min, out var offered));
+            var picked = offered.Take(min).ToHashSet();
+            Cast(session, index, null, picked);
+            return picked;
+        }
+
+        /// <summary>
+        /// The gold generators the mission adds, as the map view sees them.
+        /// </summary>
+        private sealed class GoldGenerators : IOnMissionGoldGeneratorAddedConsumer
+        {
+            public Guid Id { get; } = Guid.NewGuid();
+            public readonly List<(int Gold, Point Location)> Added = new List<(int, Point)>();
+
+            public GoldGenerators(HostSession session) => session.Mission.MissionMessenger.Register(this);
+
+            public void OnGoldGeneratorAdded(IGoldGeneratorWithLocation goldGenerator, Point location, Point[] alternativeLocations) =>
+                Added.Add((((GoldGenerator)goldGenerator).GetGoldLeft(), location));
+
+            public bool Equals(IEntity other) => ReferenceEquals(this, other);
+        }
+
+        [Fact]
+        public void RestoreBringsBackTheFallenWarriorsOfACamp()
+        {
+            var session = StartFreshMission();
+            var camp = PlayCamp(session);
+            foreach (var unit in camp.Units.Cast<BaseUnit>())
+            {
+                unit.Kill();
+            }
+
+            session.Tick(1);
+            Assert.True(((IRestorable)camp).NeedRestore);
+
+            session.Execute($"play {Give(session, "card_spell_restore")}");
+
+            Assert.False(((IRestorable)camp).NeedRestore);
+            Assert.All(camp.Units.Cast<BaseUnit>(), x => Assert.Equal(Domain.Enums.AliveState.Alive, x.AliveState));
+        }
+
+        [Fact]
+        public void PoolingPaysGoldAtEachCampForItsWarriors()
+        {
+            var session = StartFreshMission();
+            var camp = PlayCamp(session);
+            var generators = new GoldGenerators(session);
+
+            session.Execute($"play {Give(session, "card_spell_pooling")}");
+
+            Assert.Contains((2 * camp.Units.Count, camp.Location), generators.Added);
+        }
+
+        [Fact]
+        public void PasturePaysGoldForEachFreeCellAroundThePlace()
+        {
+            var session = StartFreshMission();
+            var generators = new GoldGenerators(session);
+
+            var tiles = session.Mission.MissionDataManager.Tiles;
+            var place = new Point(1, 1);
+            var free = place.GetSquareRange(1, true).Count(x => !tiles.ContainsKey(x));
+            Assert.InRange(free, 1, 7);
+
+            session.Execute($"play {Give(session, "card_spell_pasture")} {place.X} {place.Y}");
+
+            Assert.Equal((free, place), Assert.Single(generators.Added));
+        }
+
+        [Theory]
+        [InlineData("card_spell_karmic_donation", 6)]
+        [InlineData("card_spell_above_the_law", 3)]
+        public void DonationSpellsTakeAPickedCardForGoldAtTheCentre(string spellCard, int goldBeforeRoads)
+        {
+            var session = StartFreshMission();
+            var data = session.Mission.MissionDataManager;
+            Give(session, "tile_field_road");
+            var generators = new GoldGenerators(session);
+            var roads = data.RoadParts.LocationsWithRoadPart.Count;
+
+            var picked = Assert.Single(PlayWithPick(session, Give(session, spellCard)));
+
+            Assert.DoesNotContain(picked, data.HandCards);
+            Assert.DoesNotContain(picked, data.DeckCards);
+            var gold = spellCard == "card_spell_above_the_law" ? goldBeforeRoads + roads : goldBeforeRoads;
+            Assert.Equal((gold, Point.Center), Assert.Single(generators.Added));
+        }
+
+        [Fact]
+        public void AddArtifactSpellBringsTheArtifactIntoTheMission()
+        {
+            var session = StartFreshMission();
+
+            session.Execute($"play {Give(session, "card_spell_add_artifact")}");
+
+            Assert.Contains("artifact_lucky_coin", session.Mission.MissionDataManager.MissionArtifactSettings.MissionArtifactCodes);
+        }
+
+        [Fact]
+        public void ElementSwitchTurnsAFireCampToWater()
+        {
+            var session = StartFreshMission();
+            var camp = (IEntityWithElement)PlayCamp(session, "card_camp_fire_swordsmen");
+            Assert.Equal(ElementCode.Fire, camp.Element.Code);
+
+            session.Execute($"play {Give(session, "card_spell_element_switch")}");
+
+            Assert.Equal(ElementCode.Water, camp.Element.Code);
+        }
+
+        [Fact]
+        public void RandomTowersChangesTowersOfTheCastle()
+        {
+            var session = StartFreshMission();
+            var towers = session.Mission.CastleService.Towers.ToList();
+            var before = towers.Select(x => x.BuildingModel.Code).ToList();
+
+            session.Execute($"play {Give(session, "card_spell_random_towers")}");
+
+            var after = towers.Select(x => x.BuildingModel.Code).ToList();
+            Assert.NotEqual(before, after);
+            Assert.All(after.Where((x, i) => x != before[i]), x => Assert.Contains(x, new[] { "tower_archer", "tower_mage" }));
+        }
+
+        [Fact]
+        public void AntiRoadExhaustsTheRoadCardsInHandAndGrowsTheBank()
+        {
+            var session = StartFreshMission();
+            var data = session.Mission.MissionDataManager;
+            var roads = new[] { Give(session, "tile_field_road"), Give(session, "tile_field_road") }.Select(x => data.HandCards[x]).ToList();
+            // The last hand card after the play is spared: the one drawn for it, or this one.
+            Give(session, "tile_field_plain");
+            var capacity = session.Mission.GoldService.CurrentMaxGold;
+
+            Cast(session, Give(session, "card_spell_anti_road"));
+
+            Assert.DoesNotContain(data.HandCards, x => roads.Contains(x));
+            Assert.Contains(data.World.Perks, x => x.Code == "AddGoldCapacity");
+            Assert.True(session.Mission.GoldService.CurrentMaxGold >= capacity + 2 * 5);
+        }
+
+        [Fact]
+        public void SoulHealerAscensionAddsAResurrectionPerkGrowingWithTheAct()
+        {
+            var session = StartFreshMission();
+
+            session.Execute($"play {Give(session, "card_spell_soul_healer_ascension")}");
+
+            var perk = Assert.Single(session.Mission.PerkService.MissionPerks, x => x.Code == "perk_template_soul_healer");
+            var act = CampaignScope.CampaignService.Campaign.ActiveAct.ActCode;
+            Assert.Equal(10 + 5 * (act + 1), perk.Upgrades.Single(x => x.AttributeCode == AttributeEnum.ResurrectionChance).AddFlat);
+        }
+    }
+}
