@@ -226,7 +226,7 @@ namespace Orx.Core.Tests
 
             Assert.DoesNotContain(data.HandCards, x => roads.Contains(x));
             Assert.Contains(data.World.Perks, x => x.Code == "AddGoldCapacity");
-            Assert.True(session.Mission.GoldService.CurrentMaxGold >= capacity + 2 * 5);
+            Assert.True(data.World.BankCapacity >= capacity + 2 * 5);
         }
 
         [Fact]
