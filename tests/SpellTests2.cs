@@ -12,6 +12,7 @@ using Orx.Core.Domain.Messengers.MissionConsumers;
 using Orx.Core.Domain.Transactions.Cards;
 using Orx.Core.Domain.Units;
 using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Interfaces;
 using Orx.Host;
 using Xunit;
 
@@ -239,6 +240,96 @@ namespace Orx.Core.Tests
             var perk = Assert.Single(session.Mission.PerkService.MissionPerks, x => x.Code == "perk_template_soul_healer");
             var act = CampaignScope.CampaignService.Campaign.ActiveAct.ActCode;
             Assert.Equal(10 + 5 * (act + 1), perk.Upgrades.Single(x => x.AttributeCode == AttributeEnum.ResurrectionChance).AddFlat);
+        }
+
+        private static Point PlaySmallHouse(HostSession session)
+        {
+            var data = session.Mission.MissionDataManager;
+            var gate = new[] { new Point(0, -1), new Point(0, 1), new Point(1, 0), new Point(-1, 0) }
+                .First(x => new Point(2 * x.X, 2 * x.Y).GetBorders().All(b => !data.Borders.ContainsKey(b)));
+            session.Execute($"play {Give(session, "tile_castle_gate")} {gate.X} {gate.Y}");
+            session.Tick(2);
+            session.Execute($"play {Give(session, "card_small_house")} {gate.X} {gate.Y}");
+            Assert.Contains(data.Buildings.Values, x => x.Location == gate && x.Tags.Contains("Smallhouse"));
+            return gate;
+        }
+
+        [Fact]
+        public void CheeseDairyPaysGoldForEachSmallHouse()
+        {
+            var session = StartFreshMission();
+            PlaySmallHouse(session);
+            var generators = new GoldGenerators(session);
+
+            session.Execute($"play {Give(session, "card_spell_cheese_dairy")} 2 2");
+
+            Assert.Equal((3, new Point(2, 2)), Assert.Single(generators.Added));
+        }
+
+        [Fact]
+        public void FortificationWallsInASmallHouseOnlyOnce()
+        {
+            var session = StartFreshMission();
+            var house = PlaySmallHouse(session);
+            var data = session.Mission.MissionDataManager;
+
+            session.Execute($"play {Give(session, "card_spell_fortification")}");
+
+            Assert.Single(data.Buildings.Values, x => x.Location == house && ((IBuildingModel<string>)x.BuildingModel).Code == "building_fortification");
+            var again = HandCard(session, Give(session, "card_spell_fortification"));
+            Assert.False(again.CanPlay);
+        }
+
+        private static IBorealUnit StartBorealMission(HostSession session = null)
+        {
+            session = StartFreshMission("slav", "slav_druids");
+            var building = session.AddBorealBuilding("building_boreal_camp_warrior", session.FindFreeLocation());
+            session.Tick(1);
+            return session.Mission.WarriorService.BorealUnits[building.Location];
+        }
+
+        [Fact]
+        public void HolidaySunRestoresTheFallenBorealUnits()
+        {
+            var unit = (BaseBorealUnit)StartBorealMission();
+            var session = GameFixture.Session;
+            unit.Kill();
+            session.Tick(1);
+            Assert.NotEqual(Domain.Enums.AliveState.Alive, unit.AliveState);
+
+            session.Execute($"play {Give(session, "card_spell_holiday_sun")}");
+
+            Assert.Equal(Domain.Enums.AliveState.Alive, unit.AliveState);
+        }
+
+        [Fact]
+        public void HolidayMoonGivesEachBorealUnitSouls()
+        {
+            var unit = (BaseBorealUnit)StartBorealMission();
+            var session = GameFixture.Session;
+            var souls = unit.CollectedSouls;
+
+            session.Execute($"play {Give(session, "card_spell_holiday_moon")}");
+
+            Assert.Equal(souls + 3, unit.CollectedSouls);
+        }
+
+        [Fact]
+        public void CreateCircleBuildsACircleWithRelicSlotsOnAPlatformOnce()
+        {
+            StartBorealMission();
+            var session = GameFixture.Session;
+            var platforms = session.Mission.CircleService.CirclePlatforms.Values;
+            Assert.Equal(4, platforms.Count);
+            var platform = platforms.First();
+
+            Cast(session, Give(session, "card_spell_create_circle"), platform);
+
+            Assert.True(platform.CircleCreated);
+            Assert.Single(platform.RelicSlots);
+            Assert.Equal("Circle_stone_title", platform.TitleTranslation);
+            var again = HandCard(session, Give(session, "card_spell_create_circle"));
+            Assert.False(again.SpellPlayStrategy.CanPlayOnTarget(again.CardData, platform));
         }
     }
 }

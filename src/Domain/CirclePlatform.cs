@@ -20,7 +20,7 @@ namespace Orx.Core.Domain
 	/// installed relic is active. While active, the boreal unit carries all relic perks plus the
 	/// circle perk.
 	/// </summary>
-	public class CirclePlatform : BaseEntity, ISpellTarget
+	public class CirclePlatform : BaseEntity, IDomainEntity, ISpellTarget
 	{
 		private readonly List<Perk> _allCirclePerks = new List<Perk>();
 		private readonly IRelicSlotObserver _relicSlotObserver;
