@@ -331,5 +331,63 @@ namespace Orx.Core.Tests
             var again = HandCard(session, Give(session, "card_spell_create_circle"));
             Assert.False(again.SpellPlayStrategy.CanPlayOnTarget(again.CardData, platform));
         }
+
+        [Fact]
+        public void SpawnWonderPutsARelicInTheFieldThatHolidaySageCarriesIntoACircle()
+        {
+            StartBorealMission();
+            var session = GameFixture.Session;
+            var wonders = session.Mission.WonderService.Wonders;
+            var platform = session.Mission.CircleService.CirclePlatforms.Values.First();
+            Cast(session, Give(session, "card_spell_create_circle"), platform);
+
+            session.Execute($"play {Give(session, "card_spell_spawn_wonder")}");
+            var relic = Assert.IsType<Domain.Wonders.RelicWonder>(Assert.Single(wonders));
+            Assert.Equal(Domain.Relics.RelicBuildingState.StandingInField, relic.RelicBuilding.State);
+
+            session.Execute($"play {Give(session, "card_spell_holiday_sage")}");
+
+            Assert.Empty(wonders);
+            Assert.Equal(1, platform.InstalledRelicsCount);
+        }
+
+        [Fact]
+        public void StartContractPutsABountyOnAnOrxSquad()
+        {
+            var session = StartFreshMission();
+            session.Execute($"play {Give(session, "card_spell_call_wave")}");
+            var orx = session.Mission.MissionDataManager.Orx.Values.OfType<IContractTarget>().First();
+            // The engine's orx views; the host gives views to towers and boreal units only.
+            foreach (var unit in session.Mission.MissionDataManager.Orx.Values.OfType<BaseUnit>())
+            {
+                unit.SetEventsMediator(new OrxView());
+            }
+
+            session.Execute($"play {Give(session, "card_spell_start_contract")} {orx.Location.X} {orx.Location.Y}");
+
+            var contract = session.Mission.MissionDataManager.Orx.Values.OfType<IContractTarget>().Select(x => x.GetContract()).First(x => x != null);
+            Assert.Equal(2, contract.FreeParticipantSlots);
+        }
+
+        private sealed class OrxView : Domain.Interfaces.Mediators.IUnitEventsMediator
+        {
+            public void OnDynamicColliderStatusChanged(bool colliderIsActive) { }
+            public void OnLocationChanged(Point location) { }
+            public void OnDoctor(IHealInfo healInfo, IHealTarget target) { }
+            public void RemovePrefab() { }
+            public void RemovePrefab2D() { }
+            public void TryDrawEffect(string effectPrefab) { }
+            public void HideEffect(string effectPrefab) { }
+            public void BecomeContractFlagCarrier() { }
+            public void RemoveContractFlag() { }
+            public void OnObstacleColliderStatusChanged(bool colliderIsActive) { }
+            public void OnRevealed() { }
+            public void OnDisposed() { }
+            public void OnDestroyed() { }
+            public void OnForceDestroyed() { }
+            public void OnHealed() { }
+            public void OnRestored() { }
+            public void OnResurrected() { }
+        }
     }
 }
