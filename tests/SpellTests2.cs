@@ -369,6 +369,29 @@ namespace Orx.Core.Tests
             Assert.Equal(2, contract.FreeParticipantSlots);
         }
 
+        [Fact]
+        public void HallucinationGivesACardThatSetsAnIllusoryCopyOfTheCamp()
+        {
+            var session = StartFreshMission();
+            var camp = PlayCamp(session);
+            var data = session.Mission.MissionDataManager;
+
+            session.Execute($"play {Give(session, "card_spell_hallucination")}");
+            var index = data.HandCards.FindIndex(x => data.MissionCards[x].CardData is Domain.Cards.HallucinationCardData);
+            var card = (Domain.Cards.HallucinationCardData)HandCard(session, index).CardData;
+            Assert.Equal(camp.Units.Count, card.SpawnObjectCount);
+            Assert.Equal(CampType.Illusionary, card.SpawnObjectCampData.CampType);
+            var road = new Point(2 * camp.Location.X, 2 * camp.Location.Y);
+            session.Execute($"play {Give(session, "tile_field_road")} {road.X} {road.Y}");
+            session.Tick(2);
+
+            session.Execute($"play {index} {road.X} {road.Y}");
+
+            var illusion = Assert.Single(data.Camps.Values, x => x != camp);
+            Assert.Equal(camp.Units.Count, illusion.Units.Count);
+            Assert.Equal(camp.Units[0].Health, illusion.Units[0].Health);
+        }
+
         private sealed class OrxView : Domain.Interfaces.Mediators.IUnitEventsMediator
         {
             public void OnDynamicColliderStatusChanged(bool colliderIsActive) { }
