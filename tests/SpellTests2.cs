@@ -392,6 +392,43 @@ namespace Orx.Core.Tests
             Assert.Equal(camp.Units[0].Health, illusion.Units[0].Health);
         }
 
+        [Fact]
+        public void CampToTileTurnsAnIllusoryBorealCampOffTheLandIntoAField()
+        {
+            var unit = StartBorealMission();
+            var session = GameFixture.Session;
+            var data = session.Mission.MissionDataManager;
+            Cast(session, Give(session, "card_spell_hallucination"), unit);
+            var index = data.HandCards.FindIndex(x => data.MissionCards[x].CardData is Domain.Cards.HallucinationCardData);
+            session.Execute($"play {index}");
+            var illusion = Assert.Single(data.Camps.Values);
+            Assert.False(data.Tiles.ContainsKey(illusion.Location));
+
+            session.Execute($"play {Give(session, "card_spell_camp_to_tile")}");
+            session.Tick(1);
+
+            Assert.Empty(data.Camps.Values);
+            Assert.All(data.Tiles[illusion.Location].Sides, x => Assert.Equal(GroundType.Field, x));
+        }
+
+        [Theory]
+        [InlineData("card_spell_restore")]
+        [InlineData("card_spell_element_switch")]
+        [InlineData("card_spell_fortification")]
+        [InlineData("card_spell_camp_to_tile")]
+        [InlineData("card_spell_create_circle")]
+        [InlineData("card_spell_start_contract")]
+        public void TargetedSpellsCannotBePlayedWhileNothingOnTheMapFits(string spellCard)
+        {
+            var session = StartFreshMission();
+            var gold = session.Mission.GoldService.CurrentGold;
+
+            session.Execute($"play {Give(session, spellCard)}");
+
+            Assert.Contains(session.Mission.MissionDataManager.HandCards, x => session.Mission.MissionDataManager.MissionCards[x].CardData.Code == spellCard);
+            Assert.Equal(gold, session.Mission.GoldService.CurrentGold);
+        }
+
         private sealed class OrxView : Domain.Interfaces.Mediators.IUnitEventsMediator
         {
             public void OnDynamicColliderStatusChanged(bool colliderIsActive) { }
