@@ -57,15 +57,25 @@ namespace Orx.Core.Tests
         }
 
         /// <summary>
-        /// Lays the castle gate on a side with free ground beyond it and sets a camp on its road.
+        /// Lays the castle gate on a side of the castle with free ground beyond it.
         /// </summary>
-        private static IWarriorCamp PlayCamp(HostSession session, string campCard = "card_camp_swordsmen")
+        private static Point PlayGate(HostSession session)
         {
             var data = session.Mission.MissionDataManager;
             var gate = new[] { new Point(0, -1), new Point(0, 1), new Point(1, 0), new Point(-1, 0) }
                 .First(x => new Point(2 * x.X, 2 * x.Y).GetBorders().All(b => !data.Borders.ContainsKey(b)));
             session.Execute($"play {Give(session, "tile_castle_gate")} {gate.X} {gate.Y}");
-            session.Tick(1);
+            session.Tick(2);
+            return gate;
+        }
+
+        /// <summary>
+        /// Sets a camp on the road of a new castle gate.
+        /// </summary>
+        private static IWarriorCamp PlayCamp(HostSession session, string campCard = "card_camp_swordsmen")
+        {
+            var data = session.Mission.MissionDataManager;
+            var gate = PlayGate(session);
             session.Execute($"play {Give(session, campCard)} {gate.X} {gate.Y}");
             return Assert.Single(data.Camps.Values);
         }
@@ -159,22 +169,23 @@ namespace Orx.Core.Tests
         }
 
         [Theory]
-        [InlineData("card_spell_karmic_donation", 6)]
-        [InlineData("card_spell_above_the_law", 3)]
-        public void DonationSpellsTakeAPickedCardForGoldAtTheCentre(string spellCard, int goldBeforeRoads)
+        [InlineData("card_spell_karmic_donation", 6, 0)]
+        [InlineData("card_spell_above_the_law", 3, 1)]
+        public void DonationSpellsTakeAPickedCardForGoldAtTheCentre(string spellCard, int gold, int goldPerRoad)
         {
             var session = StartFreshMission();
             var data = session.Mission.MissionDataManager;
+            PlayGate(session);
             Give(session, "tile_field_road");
             var generators = new GoldGenerators(session);
             var roads = data.RoadParts.LocationsWithRoadPart.Count;
+            Assert.True(roads > 0);
 
             var picked = Assert.Single(PlayWithPick(session, Give(session, spellCard)));
 
             Assert.DoesNotContain(picked, data.HandCards);
             Assert.DoesNotContain(picked, data.DeckCards);
-            var gold = spellCard == "card_spell_above_the_law" ? goldBeforeRoads + roads : goldBeforeRoads;
-            Assert.Equal((gold, Point.Center), Assert.Single(generators.Added));
+            Assert.Equal((gold + goldPerRoad * roads, Point.Center), Assert.Single(generators.Added));
         }
 
         [Fact]
@@ -245,10 +256,7 @@ namespace Orx.Core.Tests
         private static Point PlaySmallHouse(HostSession session)
         {
             var data = session.Mission.MissionDataManager;
-            var gate = new[] { new Point(0, -1), new Point(0, 1), new Point(1, 0), new Point(-1, 0) }
-                .First(x => new Point(2 * x.X, 2 * x.Y).GetBorders().All(b => !data.Borders.ContainsKey(b)));
-            session.Execute($"play {Give(session, "tile_castle_gate")} {gate.X} {gate.Y}");
-            session.Tick(2);
+            var gate = PlayGate(session);
             session.Execute($"play {Give(session, "card_small_house")} {gate.X} {gate.Y}");
             Assert.Contains(data.Buildings.Values, x => x.Location == gate && x.Tags.Contains("Smallhouse"));
             return gate;
@@ -280,9 +288,9 @@ namespace Orx.Core.Tests
             Assert.False(again.CanPlay);
         }
 
-        private static IBorealUnit StartBorealMission(HostSession session = null)
+        private static IBorealUnit StartBorealMission()
         {
-            session = StartFreshMission("slav", "slav_druids");
+            var session = StartFreshMission("slav", "slav_druids");
             var building = session.AddBorealBuilding("building_boreal_camp_warrior", session.FindFreeLocation());
             session.Tick(1);
             return session.Mission.WarriorService.BorealUnits[building.Location];
