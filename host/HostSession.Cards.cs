@@ -4,6 +4,7 @@ using System.Linq;
 using Orx.Core.Common;
 using Orx.Core.Domain;
 using Orx.Core.Domain.Helpers;
+using Orx.Core.Domain.Helpers.SpellPlayStrategies;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Interfaces.Mediators;
@@ -31,8 +32,11 @@ namespace Orx.Host
                 if (RequireCardMission())
                 {
                     var card = HandCard(args[1]);
-                    Point? location = args.Length > 3 ? new Point(int.Parse(args[2]), int.Parse(args[3])) : (Point?)null;
-                    if (card != null && PlayCard(card, location))
+                    var pick = Array.IndexOf(args, "pick");
+                    var placeArgs = pick < 0 ? args.Length : pick;
+                    Point? location = placeArgs > 3 ? new Point(int.Parse(args[2]), int.Parse(args[3])) : (Point?)null;
+                    var picked = pick < 0 ? null : args.Skip(pick + 1).Select(HandCard).ToList();
+                    if (card != null && (picked == null || !picked.Contains(null)) && PlayCard(card, location, picked))
                     {
                         PrintMission();
                     }
@@ -237,7 +241,9 @@ namespace Orx.Host
                 .Concat(data.Buildings.Values)
                 .Concat(data.BuildingCastles.Values)
                 .Concat(data.Roads.Values)
-                .Concat(data.Orx.Values.OfType<IDomainEntity>());
+                .Concat(data.Orx.Values.OfType<IDomainEntity>())
+                .Concat(Mission.WarriorService.BorealUnits.Values.OfType<IDomainEntity>())
+                .Concat(Mission.CircleService.CirclePlatforms.Values);
             return entities.Where(x => strategy.CanPlayOnTarget(cardData, x));
         }
 
@@ -246,13 +252,27 @@ namespace Orx.Host
         /// on a suitable cell (the first one if none is given), a tower card on its tower, a spell
         /// on its target or on nothing.
         /// </summary>
-        public bool PlayCard(MissionCard card, Point? location)
+        public bool PlayCard(MissionCard card, Point? location, List<MissionCard> picked = null)
         {
             var cardData = card.CardData;
             if (!card.CanPlay)
             {
                 _output.WriteLine($"play: {cardData.Code} cannot be played: {card.CanPlayErrorMessage}");
                 return false;
+            }
+
+            // Some cards first have the player pick other cards of the hand, as the card screen asks.
+            HashSet<Guid> preselectedCards = null;
+            if (CardPlayHelper.CardNeedPreselectedCards(card, Mission.MissionDataManager, out var maxPicked, out var minPicked, out var cardsToShow))
+            {
+                preselectedCards = new HashSet<Guid>((picked ?? new List<MissionCard>()).Select(x => x.Id));
+                if (preselectedCards.Count < minPicked || preselectedCards.Count > maxPicked || !preselectedCards.IsSubsetOf(cardsToShow))
+                {
+                    var hand = Mission.MissionDataManager.HandCards;
+                    _output.WriteLine($"play: {cardData.Code} needs {minPicked} to {maxPicked} picked cards of " +
+                                      string.Join(", ", cardsToShow.Select(x => hand.IndexOf(x))) + $"; try play {hand.IndexOf(card.Id)} pick <i>...");
+                    return false;
+                }
             }
 
             var data = Mission.MissionDataManager;
@@ -287,8 +307,10 @@ namespace Orx.Host
             }
             else
             {
+                // These strategies take no target: the spell is cast on nothing.
+                var strategy = card.SpellPlayStrategy;
                 var needsTarget = cardData.CardType == CardType.Tower || cardData.CardType == CardType.AllTower ||
-                                  !(card.SpellPlayStrategy is Orx.Core.Domain.Helpers.SpellPlayStrategies.NoTargetSpellPlayStrategy);
+                                  !(strategy is NoTargetSpellPlayStrategy || strategy is AboveTheLawSpellPlayStrategy || strategy is AntiRoadSpellPlayStrategy);
                 IDomainEntity target = null;
                 if (needsTarget)
                 {
@@ -315,7 +337,7 @@ namespace Orx.Host
                         break;
                 }
 
-                transaction = new PlayCardTransaction(card, location, target);
+                transaction = new PlayCardTransaction(card, location, target, preselectedCards);
             }
 
             EnsureBuildingViews();
