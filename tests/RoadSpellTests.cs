@@ -66,7 +66,7 @@ namespace Orx.Core.Tests
         {
             var data = session.Mission.MissionDataManager;
             return new[] { new Point(0, -1), new Point(0, 1), new Point(1, 0), new Point(-1, 0) }
-                .First(x => Enumerable.Range(2, 3).All(i => new Point(i * x.X, i * x.Y).GetBorders().All(b => !data.Borders.ContainsKey(b))));
+                .First(x => Enumerable.Range(2, 2).All(i => new Point(i * x.X, i * x.Y).GetBorders().All(b => !data.Borders.ContainsKey(b))));
         }
 
         /// <summary>
