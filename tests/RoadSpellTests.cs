@@ -4,6 +4,7 @@ using Orx.Core.Common;
 using Orx.Core.Common.Extensions;
 using Orx.Core.Domain;
 using Orx.Core.Domain.Camps;
+using Orx.Core.Domain.Enums;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Messengers.MissionConsumers;
@@ -203,6 +204,27 @@ namespace Orx.Core.Tests
             Play(session, "card_spell_orchard", side);
 
             Assert.Equal(4 + 2, Assert.Single(gold.Generators.OfType<GoldGenerator>()).GetGoldLeft());
+        }
+
+        [Fact]
+        public void RestoreCaravansBringsBackTheKilledCaravan()
+        {
+            var session = StartFreshMission();
+            var data = session.Mission.MissionDataManager;
+            var side = FreeSide(session);
+            Play(session, "tile_castle_gate", side);
+            Play(session, "tile_field_road", new Point(2 * side.X, 2 * side.Y));
+            Play(session, "card_trading_post", side);
+            Play(session, "card_bazaar", new Point(2 * side.X, 2 * side.Y));
+            Assert.Equal(2, data.TradingPosts.Count);
+            var caravan = Assert.Single(data.CaravanUnits);
+            caravan.Kill();
+            session.Tick(1);
+            Assert.NotEqual(AliveState.Alive, caravan.AliveState);
+
+            Play(session, "card_spell_restore_caravans");
+
+            Assert.Equal(AliveState.Alive, caravan.AliveState);
         }
     }
 }
