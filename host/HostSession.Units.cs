@@ -11,6 +11,9 @@ using Orx.Core.Domain.Units;
 using Orx.Core.Domain.Units.BerserkGigaOrxBehavior;
 using Orx.Core.Domain.Units.GigaOrx;
 using Orx.Core.Domain.Units.BossTrixturgh;
+using Orx.Core.Domain.Units.BossFinal;
+using Orx.Core.Common.Extensions;
+using Orx.Core.Domain.Helpers;
 
 namespace Orx.Host
 {
@@ -63,6 +66,50 @@ namespace Orx.Host
                 // The boss view shows the card it steals.
                 trixturgh.OnCardStolen += (_, eventArgs) => _output.WriteLine($"boss stole card {eventArgs.CardGuid}");
             }
+
+            if (unit is BossFinalUnit final)
+            {
+                PlayFinalBossMoves(final, Mission.MissionMessenger);
+            }
+        }
+
+        /// <summary>
+        /// The final boss view: once the boss leaves its castle it plays the phase change (here:
+        /// until the next frame's damage tick) and tells the unit; each walk step it carries the
+        /// boss along the step's tiles for PathStepTime and then tells the unit the walk ended.
+        /// </summary>
+        private static void PlayFinalBossMoves(BossFinalUnit final, MissionMessenger messenger)
+        {
+            void After(float seconds, Action action)
+            {
+                EventHandler played = null;
+                played = (_, _) =>
+                {
+                    seconds -= TickStepSeconds;
+                    if (seconds <= 0)
+                    {
+                        messenger.OnDamageTickEnded -= played;
+                        action();
+                    }
+                };
+                messenger.OnDamageTickEnded += played;
+            }
+
+            final.OnStateChanged += (_, eventArgs) =>
+            {
+                if (eventArgs.OldState is IState<BossFinalStateCode> { Code: BossFinalStateCode.SittingInCastle } &&
+                    eventArgs.State is IState<BossFinalStateCode> { Code: BossFinalStateCode.Aggression })
+                {
+                    After(0, final.FinishChangePhase);
+                }
+            };
+            final.OnStartWalking += (_, eventArgs) => After(final.PathStepTime, () =>
+            {
+                var start = final.Position.ToPoint();
+                var end = eventArgs.Path.OrderBy(x => System.Math.Abs(x.X - start.X) + System.Math.Abs(x.Y - start.Y)).Last();
+                final.UpdatePosition(MapHelper.ConvertV2ToV3(end.ToV2()));
+                final.EndWalk();
+            });
         }
 
         /// <summary>

@@ -1,0 +1,108 @@
+using System.Collections.Generic;
+using System.Linq;
+using Orx.Core.Domain.Enums;
+using Orx.Core.Domain.Environments;
+using Orx.Core.Domain.Interfaces;
+using Orx.Host;
+using Xunit;
+
+namespace Orx.Core.Tests
+{
+    /// <summary>
+    /// The rest of the orx kinds run their state machines in a ticking mission: the bosses
+    /// Wizdomiac and Final, the agro totem, monsters and their lair, and caravans.
+    /// </summary>
+    [Collection("GameScopes")]
+    public class UnitTests2 : System.IDisposable
+    {
+        public void Dispose()
+        {
+            GameFixture.Session.EndMission();
+            if (CampaignScope.CampaignService?.Campaign != null)
+            {
+                CampaignScope.CampaignService.AbandonRun();
+            }
+
+            CampaignScope.End();
+        }
+
+        private static HostSession StartCampaignMission(string campaignCode)
+        {
+            var session = GameFixture.Session;
+            session.EndMission();
+            CampaignScope.Start();
+            var campaignService = CampaignScope.CampaignService;
+            var subFraction = session.GameDataManager.Fractions["medieval"].SubFractions[0].Code;
+            campaignService.StartCampaign(campaignCode, "medieval", subFraction, new List<string>(), withForce: true);
+            if (campaignService.CrownShop != null)
+            {
+                campaignService.CrownShopClosedByUser();
+            }
+
+            session.Execute("mission start");
+            Assert.True(session.IsMissionRunning);
+            return session;
+        }
+
+        /// <summary>
+        /// Ticks the mission and gathers, per unit code, every state code and alive state its
+        /// units (orx, bosses and caravans) went through.
+        /// </summary>
+        private static Dictionary<string, HashSet<string>> Watch(HostSession session, float seconds)
+        {
+            var units = new HashSet<IUnit>();
+            var seen = new Dictionary<string, HashSet<string>>();
+            for (var time = 0f; time < seconds && session.IsMissionRunning; time += HostSession.TickStepSeconds)
+            {
+                session.Tick(HostSession.TickStepSeconds);
+                units.UnionWith(session.MapUnits());
+                foreach (var unit in units)
+                {
+                    if (!seen.TryGetValue(unit.Data.Code, out var states))
+                    {
+                        seen[unit.Data.Code] = states = new HashSet<string>();
+                    }
+
+                    states.Add(HostSession.StateCode(unit));
+                    states.Add(unit.AliveState.ToString());
+                }
+            }
+
+            return seen;
+        }
+
+        /// <summary>
+        /// The final boss wakes with the first wave into its castle (cursing at night), leaves it
+        /// with the next wave and, once the view has played the phase change, can be hit.
+        /// </summary>
+        [Fact]
+        public void TheFinalBossLeavesItsCastleAndIsBeaten()
+        {
+            var session = StartCampaignMission("campaign_boss_final");
+            var cards = session.Mission.MissionDataManager.MissionCards.Count;
+
+            var seen = Watch(session, 600);
+
+            Assert.Superset(new HashSet<string> { "Sleeping", "SittingInCastle", "Aggression", nameof(AliveState.Dead) }, seen["orx_kind_boss_final"]);
+            // Its curse put gate cards into the deck.
+            Assert.True(session.Mission.MissionDataManager.MissionCards.Count > cards);
+            Assert.Equal("won", session.MissionState);
+        }
+
+        /// <summary>
+        /// Wizdomiac casts (each cast summons a mini trojan), jumps after each cast and, as it
+        /// loses half its health per stage, dies in its second stage.
+        /// </summary>
+        [Fact]
+        public void WizdomiacSummonsJumpsAndIsBeaten()
+        {
+            var session = StartCampaignMission("campaign_boss_wizdomiac");
+
+            var seen = Watch(session, 900);
+
+            Assert.Superset(new HashSet<string> { "Sleeping", "Preparing", "Casting", "Jumping", nameof(AliveState.Dead) }, seen["orx_kind_boss_wizdomiac"]);
+            Assert.Contains("orx_kind_trojan_mini", seen.Keys);
+            Assert.Equal("won", session.MissionState);
+        }
+    }
+}
