@@ -209,9 +209,17 @@ namespace Orx.Host
                     return CardPlayHelper.GetSuitableLocations(cardData, data, Mission.NomadLandService)
                         .OrderBy(x => x.X).ThenBy(x => x.Y);
                 default:
-                    return Targets(card).OfType<IEntityWithLocation>().Select(x => x.Location).Distinct();
+                    return Targets(card).SelectMany(Locations).Distinct();
             }
         }
+
+        /// <summary>
+        /// Where an entity can be dropped on: its location, or every tile of a road.
+        /// </summary>
+        private static IEnumerable<Point> Locations(IDomainEntity entity) =>
+            entity is Road road ? road.Locations
+            : entity is IEntityWithLocation withLocation ? new[] { withLocation.Location }
+            : Enumerable.Empty<Point>();
 
         /// <summary>
         /// The entities a card can be played on, as the screen's drag targets are.
@@ -317,14 +325,15 @@ namespace Orx.Host
                     var targets = Targets(card).ToList();
                     target = location == null
                         ? targets.FirstOrDefault()
-                        : targets.FirstOrDefault(x => x is IEntityWithLocation withLocation && withLocation.Location == location.Value);
+                        : targets.FirstOrDefault(x => Locations(x).Contains(location.Value));
                     if (target == null)
                     {
                         _output.WriteLine($"play: no target for {cardData.Code}{(location == null ? "" : $" at {location.Value.X} {location.Value.Y}")}; try places");
                         return false;
                     }
 
-                    location ??= (target as IEntityWithLocation)?.Location;
+                    // A road is dropped on one of its tiles.
+                    location ??= Locations(target).Select(x => (Point?)x).FirstOrDefault();
                 }
 
                 switch (cardData.CardType)
