@@ -17,23 +17,7 @@ namespace Orx.Core.Tests
     [Collection("GameScopes")]
     public class BorealTests
     {
-        private static HostSession StartSlavMission()
-        {
-            var session = GameFixture.Session;
-            session.EndMission();
-            GlobalScope.FractionService.TryUnlockFaction("slav");
-            CampaignScope.Start();
-            var campaignService = CampaignScope.CampaignService;
-            campaignService.StartCampaign("campaign_main", "slav", "slav_druids", new List<string>(), withForce: true);
-            if (campaignService.CrownShop != null)
-            {
-                campaignService.CrownShopClosedByUser();
-            }
-
-            session.Execute("mission start");
-            Assert.True(session.IsMissionRunning);
-            return session;
-        }
+        private static HostSession StartSlavMission() => GameFixture.StartMission(fraction: "slav", subFraction: "slav_druids");
 
         private static BaseBorealUnit BuildCamp(HostSession session, string buildingCode)
         {

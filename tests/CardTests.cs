@@ -21,38 +21,9 @@ namespace Orx.Core.Tests
     [Collection("GameScopes")]
     public class CardTests
     {
-        private static HostSession StartFreshMission(string campaignCard = null)
-        {
-            var session = GameFixture.Session;
-            session.EndMission();
-            CampaignScope.Start();
-            var campaignService = CampaignScope.CampaignService;
-            var subFraction = session.GameDataManager.Fractions["medieval"].SubFractions[0].Code;
-            campaignService.StartCampaign("campaign_main", "medieval", subFraction, new List<string>(), withForce: true);
-            if (campaignService.CrownShop != null)
-            {
-                campaignService.CrownShopClosedByUser();
-            }
+        private static HostSession StartFreshMission(string campaignCard = null) => GameFixture.StartMission(campaignCard: campaignCard);
 
-            if (campaignCard != null)
-            {
-                campaignService.AddCard(campaignCard);
-            }
-
-            session.Execute("mission start");
-            Assert.True(session.IsMissionRunning);
-            return session;
-        }
-
-        /// <summary>
-        /// Puts the card into the hand, as a spell that adds a card does, and returns its index.
-        /// </summary>
-        private static int Give(HostSession session, string cardCode)
-        {
-            session.Execute("give " + cardCode);
-            var data = session.Mission.MissionDataManager;
-            return data.HandCards.Count - 1;
-        }
+        private static int Give(HostSession session, string cardCode) => GameFixture.Give(session, cardCode);
 
         /// <summary>
         /// Lays the castle gate (or another castle tile) on a side of the castle with free ground

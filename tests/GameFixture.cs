@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using Orx.Core.Domain.Environments;
+using Orx.Core.Domain.Interfaces;
 using Orx.Host;
 using Xunit;
 
@@ -35,6 +38,75 @@ namespace Orx.Core.Tests
 
                 return Path.Combine(directory, "data");
             }
+        }
+
+        /// <summary>
+        /// Starts a new run of the campaign with the faction (unlocked first when it is not the
+        /// one every player has) and starts its first mission node as a mission.
+        /// </summary>
+        public static HostSession StartMission(string campaignCode = "campaign_main", string fraction = "medieval",
+            string subFraction = null, string campaignCard = null, HostSession session = null)
+        {
+            session ??= Session;
+            Session.EndMission();
+            if (fraction != "medieval")
+            {
+                GlobalScope.FractionService.TryUnlockFaction(fraction);
+            }
+
+            CampaignScope.Start();
+            var campaignService = CampaignScope.CampaignService;
+            subFraction ??= Session.GameDataManager.Fractions[fraction].SubFractions[0].Code;
+            campaignService.StartCampaign(campaignCode, fraction, subFraction, new List<string>(), withForce: true);
+            if (campaignService.CrownShop != null)
+            {
+                campaignService.CrownShopClosedByUser();
+            }
+
+            if (campaignCard != null)
+            {
+                campaignService.AddCard(campaignCard);
+            }
+
+            session.Execute("mission start");
+            Assert.True(session.IsMissionRunning);
+            return session;
+        }
+
+        /// <summary>
+        /// Puts the card into the hand, as a spell that adds a card does, and returns its index.
+        /// </summary>
+        public static int Give(HostSession session, string cardCode)
+        {
+            session.Execute("give " + cardCode);
+            return session.Mission.MissionDataManager.HandCards.Count - 1;
+        }
+
+        /// <summary>
+        /// Ticks the mission and gathers, per unit code, every state code and alive state its
+        /// units (orx, bosses, caravans and camp units) went through.
+        /// </summary>
+        public static Dictionary<string, HashSet<string>> Watch(HostSession session, float seconds)
+        {
+            var units = new HashSet<IUnit>();
+            var seen = new Dictionary<string, HashSet<string>>();
+            for (var time = 0f; time < seconds && session.IsMissionRunning; time += HostSession.TickStepSeconds)
+            {
+                session.Tick(HostSession.TickStepSeconds);
+                units.UnionWith(session.MapUnits());
+                foreach (var unit in units)
+                {
+                    if (!seen.TryGetValue(unit.Data.Code, out var states))
+                    {
+                        seen[unit.Data.Code] = states = new HashSet<string>();
+                    }
+
+                    states.Add(HostSession.StateCode(unit));
+                    states.Add(unit.AliveState.ToString());
+                }
+            }
+
+            return seen;
         }
 
         public static string NewStorageDirectory() =>

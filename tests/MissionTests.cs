@@ -16,23 +16,8 @@ namespace Orx.Core.Tests
     [Collection("GameScopes")]
     public class MissionTests
     {
-        private static HostSession StartFreshMission(string campaignCode = "campaign_main", HostSession session = null)
-        {
-            session ??= GameFixture.Session;
-            GameFixture.Session.EndMission();
-            CampaignScope.Start();
-            var campaignService = CampaignScope.CampaignService;
-            var subFraction = GameFixture.Session.GameDataManager.Fractions["medieval"].SubFractions[0].Code;
-            campaignService.StartCampaign(campaignCode, "medieval", subFraction, new List<string>(), withForce: true);
-            if (campaignService.CrownShop != null)
-            {
-                campaignService.CrownShopClosedByUser();
-            }
-
-            session.Execute("mission start");
-            Assert.True(session.IsMissionRunning);
-            return session;
-        }
+        private static HostSession StartFreshMission(string campaignCode = "campaign_main", HostSession session = null) =>
+            GameFixture.StartMission(campaignCode, session: session);
 
         [Fact]
         public void MissionStartBuildsTheWorldFromTheMapAndDealsTheHand()

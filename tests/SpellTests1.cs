@@ -18,29 +18,9 @@ namespace Orx.Core.Tests
     [Collection("GameScopes")]
     public class SpellTests1
     {
-        private static HostSession StartFreshMission()
-        {
-            var session = GameFixture.Session;
-            session.EndMission();
-            CampaignScope.Start();
-            var campaignService = CampaignScope.CampaignService;
-            var subFraction = session.GameDataManager.Fractions["medieval"].SubFractions[0].Code;
-            campaignService.StartCampaign("campaign_main", "medieval", subFraction, new List<string>(), withForce: true);
-            if (campaignService.CrownShop != null)
-            {
-                campaignService.CrownShopClosedByUser();
-            }
+        private static HostSession StartFreshMission() => GameFixture.StartMission();
 
-            session.Execute("mission start");
-            Assert.True(session.IsMissionRunning);
-            return session;
-        }
-
-        private static int Give(HostSession session, string cardCode)
-        {
-            session.Execute("give " + cardCode);
-            return session.Mission.MissionDataManager.HandCards.Count - 1;
-        }
+        private static int Give(HostSession session, string cardCode) => GameFixture.Give(session, cardCode);
 
         private static void Play(HostSession session, string cardCode, Point? at = null)
         {

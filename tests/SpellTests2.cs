@@ -25,30 +25,10 @@ namespace Orx.Core.Tests
     [Collection("GameScopes")]
     public class SpellTests2
     {
-        private static HostSession StartFreshMission(string fraction = "medieval", string subFraction = null)
-        {
-            var session = GameFixture.Session;
-            session.EndMission();
-            GlobalScope.FractionService.TryUnlockFaction(fraction);
-            CampaignScope.Start();
-            var campaignService = CampaignScope.CampaignService;
-            subFraction ??= session.GameDataManager.Fractions[fraction].SubFractions[0].Code;
-            campaignService.StartCampaign("campaign_main", fraction, subFraction, new List<string>(), withForce: true);
-            if (campaignService.CrownShop != null)
-            {
-                campaignService.CrownShopClosedByUser();
-            }
+        private static HostSession StartFreshMission(string fraction = "medieval", string subFraction = null) =>
+            GameFixture.StartMission(fraction: fraction, subFraction: subFraction);
 
-            session.Execute("mission start");
-            Assert.True(session.IsMissionRunning);
-            return session;
-        }
-
-        private static int Give(HostSession session, string cardCode)
-        {
-            session.Execute("give " + cardCode);
-            return session.Mission.MissionDataManager.HandCards.Count - 1;
-        }
+        private static int Give(HostSession session, string cardCode) => GameFixture.Give(session, cardCode);
 
         private static MissionCard HandCard(HostSession session, int index)
         {

@@ -16,23 +16,7 @@ namespace Orx.Core.Tests
     [Collection("GameScopes")]
     public class ViewTests
     {
-        private static HostSession StartFreshMission()
-        {
-            var session = GameFixture.Session;
-            session.EndMission();
-            CampaignScope.Start();
-            var campaignService = CampaignScope.CampaignService;
-            var subFraction = session.GameDataManager.Fractions["medieval"].SubFractions[0].Code;
-            campaignService.StartCampaign("campaign_main", "medieval", subFraction, new List<string>(), withForce: true);
-            if (campaignService.CrownShop != null)
-            {
-                campaignService.CrownShopClosedByUser();
-            }
-
-            session.Execute("mission start");
-            Assert.True(session.IsMissionRunning);
-            return session;
-        }
+        private static HostSession StartFreshMission() => GameFixture.StartMission();
 
         /// <summary>
         /// Leaves no run behind, as the player leaving the mission and giving up the run would,
