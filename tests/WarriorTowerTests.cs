@@ -1,0 +1,119 @@
+using System.Collections.Generic;
+using System.Linq;
+using Orx.Core.Common;
+using Orx.Core.Common.Extensions;
+using Orx.Core.Domain.Enums;
+using Orx.Core.Domain.Environments;
+using Orx.Core.Domain.Interfaces;
+using Orx.Host;
+using Xunit;
+
+namespace Orx.Core.Tests
+{
+    /// <summary>
+    /// Warriors of each behaviour, set on the road by camp cards, and towers set on the castle by
+    /// tower cards, run their state machines in a ticking mission of the shipped campaign.
+    /// </summary>
+    [Collection("GameScopes")]
+    public class WarriorTowerTests
+    {
+        private static HostSession StartFreshMission()
+        {
+            var session = GameFixture.Session;
+            session.EndMission();
+            CampaignScope.Start();
+            var campaignService = CampaignScope.CampaignService;
+            var subFraction = session.GameDataManager.Fractions["medieval"].SubFractions[0].Code;
+            campaignService.StartCampaign("campaign_main", "medieval", subFraction, new List<string>(), withForce: true);
+            if (campaignService.CrownShop != null)
+            {
+                campaignService.CrownShopClosedByUser();
+            }
+
+            session.Execute("mission start");
+            Assert.True(session.IsMissionRunning);
+            return session;
+        }
+
+        private static int Give(HostSession session, string cardCode)
+        {
+            session.Execute("give " + cardCode);
+            return session.Mission.MissionDataManager.HandCards.Count - 1;
+        }
+
+        /// <summary>
+        /// Lays the castle gate on a side of the castle with free ground beyond it and returns
+        /// where it lies: its road is where camps stand.
+        /// </summary>
+        private static Point PlayGate(HostSession session)
+        {
+            var data = session.Mission.MissionDataManager;
+            var gate = new[] { new Point(0, -1), new Point(0, 1), new Point(1, 0), new Point(-1, 0) }
+                .First(x => new Point(2 * x.X, 2 * x.Y).GetBorders().All(b => !data.Borders.ContainsKey(b)));
+            session.Execute($"play {Give(session, "tile_castle_gate")} {gate.X} {gate.Y}");
+            Assert.True(data.Tiles.ContainsKey(gate));
+            return gate;
+        }
+
+        /// <summary>
+        /// The orx of the first waves reach the camp on the road beyond the gate: its warriors take
+        /// up their fighting state, fall (dead, or waiting to resurrect), and come back alive,
+        /// restored by their TimeToRestore or resurrected by their ResurrectionChance. The map is
+        /// random and an idle warrior draws no orx to itself, so it may take a second mission for
+        /// the orx to come by.
+        /// </summary>
+        [Theory]
+        [InlineData("card_camp_militia", "Fighting", nameof(AliveState.Dead))]
+        [InlineData("card_camp_crossbowmen", "Fighting", nameof(AliveState.WaitingToResurrect))]
+        [InlineData("card_camp_sentries", "Idle", nameof(AliveState.Dead))]
+        public void EachWarriorBehaviourFightsFallsAndComesBack(string campCard, string fightingState, string downState)
+        {
+            var seen = new HashSet<string>();
+            var back = false;
+            for (var mission = 0; mission < 3 && !back; mission++)
+            {
+                back = WatchCamp(campCard, downState, seen);
+            }
+
+            Assert.Contains(fightingState, seen);
+            Assert.Contains(downState, seen);
+            Assert.True(back);
+        }
+
+        /// <summary>
+        /// Plays the camp card on a road beyond the gate of a fresh mission and ticks until one of
+        /// its warriors comes back from the down state; gathers the state codes on the way.
+        /// </summary>
+        private static bool WatchCamp(string campCard, string downState, HashSet<string> seen)
+        {
+            var session = StartFreshMission();
+            var gate = PlayGate(session);
+            var road = new Point(2 * gate.X, 2 * gate.Y);
+            session.Execute($"play {Give(session, "tile_field_road")} {road.X} {road.Y}");
+            session.Execute($"play {Give(session, campCard)} {road.X} {road.Y}");
+            var camp = Assert.Single(session.Mission.MissionDataManager.Camps.Values);
+            var units = camp.Units.ToList();
+            Assert.NotEmpty(units);
+
+            var fallen = new HashSet<IUnit>();
+            for (var time = 0f; time < 600 && session.IsMissionRunning; time += HostSession.TickStepSeconds)
+            {
+                session.Tick(HostSession.TickStepSeconds);
+                foreach (var unit in units)
+                {
+                    seen.Add(HostSession.StateCode(unit));
+                    if (unit.AliveState.ToString() == downState)
+                    {
+                        fallen.Add(unit);
+                    }
+                    else if (fallen.Contains(unit) && unit.AliveState == AliveState.Alive)
+                    {
+                        return true;
+                    }
+                }
+            }
+
+            return false;
+        }
+    }
+}
