@@ -115,5 +115,35 @@ namespace Orx.Core.Tests
 
             return false;
         }
+
+        /// <summary>
+        /// A ray tower set on the castle by its card idles till the orx come, emits its ray at
+        /// them with damage growing per strike up to its RayDamageGrowFlatMax (6), and cools down,
+        /// its damage back to the base, once they are gone.
+        /// </summary>
+        [Fact]
+        public void ARayTowerEmitsItsRayAtTheOrxAndCoolsDown()
+        {
+            var session = StartFreshMission();
+            session.Execute($"play {Give(session, "card_tower_ray")}");
+            var tower = Assert.Single(session.Mission.CastleService.Towers, x => x.BuildingModel.Code == "tower_ray");
+
+            var seen = new List<string>();
+            var maxIncrease = 0;
+            for (var time = 0f; time < 600 && !seen.Contains("Idle after CoolingRay") && session.IsMissionRunning; time += HostSession.TickStepSeconds)
+            {
+                var before = HostSession.StateCode(tower);
+                session.Tick(HostSession.TickStepSeconds);
+                maxIncrease = System.Math.Max(maxIncrease, tower.GetIncreasedDamageAmount());
+                if (HostSession.StateCode(tower) != before)
+                {
+                    seen.Add(HostSession.StateCode(tower) + " after " + before);
+                }
+            }
+
+            Assert.Equal(new[] { "EmittingRay after Idle", "CoolingRay after EmittingRay", "Idle after CoolingRay" }, seen);
+            Assert.Equal(6, maxIncrease);
+            Assert.Equal(0, tower.GetIncreasedDamageAmount());
+        }
     }
 }

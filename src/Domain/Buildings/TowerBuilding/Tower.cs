@@ -456,6 +456,13 @@ namespace Orx.Core.Domain.Buildings.TowerBuilding
             _mediator.ElementChanged(newValue.Code);
         }
 
+        public override void AttributeEnumValueChanged<T>(AttributeEnum attributeCode, T newValue, T oldValue)
+        {
+            base.AttributeEnumValueChanged(attributeCode, newValue, oldValue);
+            if (attributeCode == AttributeEnum.DamageType)
+                _damageType = (DamageType)(object)newValue;
+        }
+
         protected override void OnConvertToMissionObjective()
         {
             base.OnConvertToMissionObjective();
