@@ -45,12 +45,12 @@ namespace Orx.Core.Tests
         /// Lays the castle gate on a side of the castle with free ground beyond it and returns
         /// where it lies: its road is where camps stand.
         /// </summary>
-        private static Point PlayGate(HostSession session)
+        private static Point PlayGate(HostSession session, string tileCard = "tile_castle_gate")
         {
             var data = session.Mission.MissionDataManager;
             var gate = new[] { new Point(0, -1), new Point(0, 1), new Point(1, 0), new Point(-1, 0) }
                 .First(x => new Point(2 * x.X, 2 * x.Y).GetBorders().All(b => !data.Borders.ContainsKey(b)));
-            session.Execute($"play {Give(session, "tile_castle_gate")} {gate.X} {gate.Y}");
+            session.Execute($"play {Give(session, tileCard)} {gate.X} {gate.Y}");
             Assert.True(data.Tiles.ContainsKey(gate));
             return gate;
         }
@@ -58,9 +58,9 @@ namespace Orx.Core.Tests
         /// <summary>
         /// The orx of the first waves reach the camp on the road beyond the gate: its warriors take
         /// up their fighting state, fall (dead, or waiting to resurrect), and come back alive,
-        /// restored by their TimeToRestore or resurrected by their ResurrectionChance. The map is
-        /// random and an idle warrior draws no orx to itself, so it may take a second mission for
-        /// the orx to come by.
+        /// restored by their TimeToRestore or resurrected by their ResurrectionChance. The warriors
+        /// that do not chase taunt the orx; the map is random, so now and then it takes a second
+        /// mission for the orx to come by.
         /// </summary>
         [Theory]
         [InlineData("card_camp_militia", "Fighting", nameof(AliveState.Dead))]
@@ -144,6 +144,47 @@ namespace Orx.Core.Tests
             Assert.Equal(new[] { "EmittingRay after Idle", "CoolingRay after EmittingRay", "Idle after CoolingRay" }, seen);
             Assert.Equal(6, maxIncrease);
             Assert.Equal(0, tower.GetIncreasedDamageAmount());
+        }
+
+        /// <summary>
+        /// A voidwalker bastion laid beside the start castle closes a castle of its own and blocks
+        /// the attack of that castle's towers: they turn deactivated, the start castle's stay idle.
+        /// </summary>
+        [Fact]
+        public void AVoidwalkerBastionDeactivatesItsCastlesTowers()
+        {
+            var session = StartFreshMission();
+            var start = session.Mission.CastleService.Towers.ToList();
+
+            var side = PlayGate(session, "tile_castle_voidwalker");
+            session.Tick(1);
+
+            var castle = session.Mission.CastleService.Castles.Values.Single(x => x.Locations.Contains(side));
+            Assert.All(castle.Towers, x => Assert.Equal("Deactivated", HostSession.StateCode(x)));
+            Assert.All(start, x => Assert.Equal("Idle", HostSession.StateCode(x)));
+        }
+
+        /// <summary>
+        /// A frail tower on the castle falls to the orx that reach it (its state turns dead), and
+        /// the castle restores it when the wave is beaten.
+        /// </summary>
+        [Fact]
+        public void AFrailTowerFallsToTheOrxAndIsRestored()
+        {
+            var session = StartFreshMission();
+            session.Execute($"play {Give(session, "card_tower_palisade")}");
+            var tower = Assert.Single(session.Mission.CastleService.Towers, x => x.BuildingModel.Code == "tower_palisade");
+
+            var fell = false;
+            for (var time = 0f; time < 600 && !(fell && tower.AliveState == AliveState.Alive) && session.IsMissionRunning; time += HostSession.TickStepSeconds)
+            {
+                session.Tick(HostSession.TickStepSeconds);
+                fell |= HostSession.StateCode(tower) == "Dead";
+            }
+
+            Assert.True(fell);
+            Assert.Equal(AliveState.Alive, tower.AliveState);
+            Assert.Equal(tower.Health, tower.CurrentHealth);
         }
     }
 }
