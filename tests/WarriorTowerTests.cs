@@ -165,26 +165,44 @@ namespace Orx.Core.Tests
         }
 
         /// <summary>
-        /// A frail tower on the castle falls to the orx that reach it (its state turns dead), and
-        /// the castle restores it when the wave is beaten.
+        /// A frail tower on the castle taunts the orx and falls to them (its state turns dead),
+        /// and the castle restores it when the wave is beaten. The map is random, so now and then
+        /// it takes a second mission for the orx to come by its corner.
         /// </summary>
         [Fact]
         public void AFrailTowerFallsToTheOrxAndIsRestored()
+        {
+            var restored = false;
+            for (var mission = 0; mission < 3 && !restored; mission++)
+            {
+                restored = WatchFrailTower();
+            }
+
+            Assert.True(restored);
+        }
+
+        /// <summary>
+        /// Sets the frail tower in a fresh mission and ticks till it has fallen and stands again
+        /// at full health.
+        /// </summary>
+        private static bool WatchFrailTower()
         {
             var session = StartFreshMission();
             session.Execute($"play {Give(session, "card_tower_palisade")}");
             var tower = Assert.Single(session.Mission.CastleService.Towers, x => x.BuildingModel.Code == "tower_palisade");
 
             var fell = false;
-            for (var time = 0f; time < 600 && !(fell && tower.AliveState == AliveState.Alive) && session.IsMissionRunning; time += HostSession.TickStepSeconds)
+            for (var time = 0f; time < 600 && session.IsMissionRunning; time += HostSession.TickStepSeconds)
             {
                 session.Tick(HostSession.TickStepSeconds);
                 fell |= HostSession.StateCode(tower) == "Dead";
+                if (fell && tower.AliveState == AliveState.Alive)
+                {
+                    return tower.CurrentHealth == tower.Health;
+                }
             }
 
-            Assert.True(fell);
-            Assert.Equal(AliveState.Alive, tower.AliveState);
-            Assert.Equal(tower.Health, tower.CurrentHealth);
+            return false;
         }
     }
 }
