@@ -123,6 +123,10 @@ namespace Orx.Host
             {
                 _output.WriteLine($"{args[0]}: missing or wrong arguments");
             }
+            catch (Orx.Core.CodeNotFoundException e)
+            {
+                _output.WriteLine($"{args[0]}: {e.Message}");
+            }
 
             return true;
         }
