@@ -430,12 +430,13 @@ namespace Orx.Core.Domain.Helpers
         private static HashSet<Point> GetCampSuitableLocations(ICampData campData, IMissionDataManager missionDataManager)
         {
             // Illusionary Boreal camps may go on any available cell, and other camps only on road
-            // cells. After that, every occupied or reserved cell is removed.
+            // cells. After that, every occupied or reserved cell is removed; a camp's own reserved
+            // cell is left to the camp loop below.
             var result = campData.CampType == CampType.IllusionaryBoreal
                 ? new HashSet<Point>(missionDataManager.AvailableLocations)
                 : GetAllRoadLocations(missionDataManager);
 
-            result.ExceptWith(missionDataManager.ReservedLocations.Keys);
+            result.ExceptWith(missionDataManager.ReservedLocations.Keys.Where(x => missionDataManager.Camps.Values.All(camp => camp.Location != x)));
 
             foreach (var castlePart in missionDataManager.CastleParts.Values)
             {
