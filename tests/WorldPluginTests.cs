@@ -1,8 +1,10 @@
+using System.Collections.Generic;
 using System.Linq;
 using Orx.Core.Common;
 using Orx.Core.Common.Extensions;
 using Orx.Core.Domain;
 using Orx.Core.Domain.Camps;
+using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Helpers;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Transactions.Cards;
@@ -127,6 +129,77 @@ namespace Orx.Core.Tests
 
             var added = Assert.Single(data.DeckCards.Except(deck));
             Assert.Equal("card_rune_plain", data.MissionCards[added].CardData.Code);
+        }
+
+        /// <summary>
+        /// Starts a fresh mission of a new run whose campaign holds the artifact, so the mission
+        /// sets up the artifact's world plugin.
+        /// </summary>
+        private static HostSession StartWithArtifact(string artifactCode)
+        {
+            var session = GameFixture.Session;
+            session.EndMission();
+            CampaignScope.Start();
+            var campaignService = CampaignScope.CampaignService;
+            campaignService.StartCampaign("campaign_main", "medieval", session.GameDataManager.Fractions["medieval"].SubFractions[0].Code, new List<string>(), withForce: true);
+            if (campaignService.CrownShop != null)
+            {
+                campaignService.CrownShopClosedByUser();
+            }
+
+            campaignService.Campaign.Artifacts.Add(artifactCode);
+            session.Execute("mission start");
+            Assert.True(session.IsMissionRunning);
+            return session;
+        }
+
+        [Fact]
+        public void WarDrumsAddCardsToTheDeckWhenAWaveSpawns()
+        {
+            var session = StartWithArtifact("artifact_war_drums");
+            var data = session.Mission.MissionDataManager;
+            var deck = data.DeckCards.ToList();
+
+            Play(session, "card_spell_call_wave");
+
+            var added = data.DeckCards.Except(deck).Select(x => data.MissionCards[x].CardData.Code);
+            Assert.Equal(new[] { "card_spell_gold", "card_spell_gold" }, added);
+        }
+
+        [Fact]
+        public void OrxShieldsBuffTheOrxThatSpawn()
+        {
+            var session = StartWithArtifact("artifact_orx_shields");
+
+            Play(session, "card_spell_call_wave");
+
+            var orx = session.Mission.MissionDataManager.Orx.Values.OfType<BaseUnit>().Where(x => x.Tags.Contains("defaultorx")).ToList();
+            Assert.NotEmpty(orx);
+            Assert.All(orx, x => Assert.Contains(x.Perks, perk => perk.Code == "perk_shield"));
+        }
+
+        [Fact]
+        public void SpareTilesGiveAnItemAtTheStartAndOnEveryRedraw()
+        {
+            var session = StartWithArtifact("artifact_spare_tiles");
+            var items = session.Mission.ItemService.MissionItems;
+            var count = items.Count(x => x == "item_free_tile");
+
+            session.Execute("redraw");
+
+            Assert.Equal(count + 1, items.Count(x => x == "item_free_tile"));
+        }
+
+        [Fact]
+        public void WitchbaneBuffsTheCastleWhenACardIsExhausted()
+        {
+            var session = StartWithArtifact("artifact_witchbane");
+            var castle = session.Mission.CastleService.Castles.Values.First();
+            Assert.DoesNotContain(castle.Perks, x => x.Code == "perk_castle_health");
+
+            Play(session, "card_spell_gold_once");
+
+            Assert.Contains(castle.Perks, x => x.Code == "perk_castle_health");
         }
     }
 }
