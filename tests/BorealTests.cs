@@ -1,10 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
+using Orx.Core.Common;
+using Orx.Core.Common.Extensions;
 using Orx.Core.Domain;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Enums;
 using Orx.Core.Domain.Units;
 using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Interfaces;
 using Orx.Host;
 using Xunit;
 
@@ -95,6 +98,60 @@ namespace Orx.Core.Tests
             Assert.Equal(AliveState.Alive, unit.AliveState);
             Assert.NotEmpty(waves.SpawnedWaves);
             Assert.Equal(unit.Health, unit.CurrentHealth);
+        }
+            /// <summary>
+        /// Lays two nomad camp tiles facing each other beside the castle, which closes a nomad
+        /// land of two tiles, and returns the land.
+        /// </summary>
+        private static NomadLand MakeNomadLand(HostSession session)
+        {
+            var data = session.Mission.MissionDataManager;
+            var side = FreeCastleSide(session);
+            session.Execute($"play {Give(session, "tile_castle_wall")} {side.X} {side.Y}");
+            var first = new Point(2 * side.X, 2 * side.Y);
+            session.Execute($"play {Give(session, "tile_nomad_camp")} {first.X} {first.Y}");
+            var open = first.GetNeighbours().First(x =>
+                data.Borders.TryGetValue(new Border(first, x), out var ground) && (GroundType)ground == GroundType.NomadLand);
+            session.Execute($"play {Give(session, "tile_nomad_camp")} {open.X} {open.Y}");
+            return Assert.Single(session.Mission.NomadLandService.NomadLands);
+        }
+
+        /// <summary>
+        /// A side of the castle with free ground two tiles beyond it (the map is random).
+        /// </summary>
+        private static Point FreeCastleSide(HostSession session)
+        {
+            var data = session.Mission.MissionDataManager;
+            return new[] { new Point(0, -1), new Point(0, 1), new Point(1, 0), new Point(-1, 0) }
+                .First(x => new Point(2 * x.X, 2 * x.Y).GetBorders().All(b => !data.Borders.ContainsKey(b)));
+        }
+
+        private static int Give(HostSession session, string cardCode)
+        {
+            session.Execute("give " + cardCode);
+            return session.Mission.MissionDataManager.HandCards.Count - 1;
+        }
+
+        [Theory]
+        [InlineData("building_holiday_sun", "perk_holiday_sun")]
+        [InlineData("building_holiday_moon", "perk_holiday_moon")]
+        public void AHolidayBuildingOnANomadLandGivesItsPerkScaledByTheHolidayPower(string buildingCode, string perkCode)
+        {
+            var session = StartSlavMission();
+            var land = MakeNomadLand(session);
+            var locations = land.Locations.ToList();
+
+            session.AddBorealBuilding(buildingCode, locations[0]);
+            session.AddBorealBuilding("building_holiday_empower", locations[1]);
+            session.Tick(1);
+
+            Assert.Equal(buildingCode, ((IBuildingModel<string>)land.HolidayBuilding.BuildingModel).Code);
+            Assert.Equal(2 + 2, land.HolidayPower);
+            var template = session.GameDataManager.PerkTemplates.Values.Single(x => x.PerkCode == perkCode);
+            var perk = Assert.Single(session.Mission.PerkService.MissionPerks, x => x.Code == perkCode);
+            var upgrade = Assert.Single(perk.Upgrades);
+            Assert.Equal((template.Upgrades[0].AddFlat ?? template.Upgrades[0].AddPercent) * 4,
+                upgrade.AddFlat ?? upgrade.AddPercent);
         }
     }
 }
