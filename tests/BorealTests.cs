@@ -5,6 +5,7 @@ using Orx.Core.Common.Extensions;
 using Orx.Core.Domain;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Enums;
+using Orx.Core.Domain.Transactions.Wonders;
 using Orx.Core.Domain.Units;
 using Orx.Core.GameData.Enums;
 using Orx.Core.GameData.Interfaces;
@@ -152,6 +153,26 @@ namespace Orx.Core.Tests
             var upgrade = Assert.Single(perk.Upgrades);
             Assert.Equal((template.Upgrades[0].AddFlat ?? template.Upgrades[0].AddPercent) * 4,
                 upgrade.AddFlat ?? upgrade.AddPercent);
+        }
+            [Fact]
+        public void ABorealUnitCollectsATreasureWonderAndItsBounty()
+        {
+            var session = StartSlavMission();
+            var unit = BuildCamp(session, "building_boreal_camp_warrior");
+            session.Tick(1);
+
+            session.Mission.TransactionService.Process(new SpawnWonderTransaction("wonder_treasure_chest"));
+            var wonder = Assert.Single(session.Mission.WonderService.Wonders);
+            var states = new List<string>();
+            for (var i = 0; i < 600 && session.Mission.WonderService.WondersCount > 0; i++)
+            {
+                session.Tick(HostSession.TickStepSeconds);
+                states.Add(unit.CurrentState.GetType().Name);
+            }
+
+            Assert.Empty(session.Mission.WonderService.Wonders);
+            Assert.Contains("DefaultBorealUnitCollectingWonderState", states);
+            Assert.Equal(wonder.Bounty, unit.CollectedSouls);
         }
     }
 }
