@@ -7,6 +7,8 @@ using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Enums;
 using Orx.Core.Domain.Transactions.Wonders;
 using Orx.Core.Domain.Units;
+using Orx.Core.Domain.EventArguments;
+using Orx.Core.Domain.Messengers;
 using Orx.Core.GameData.Enums;
 using Orx.Core.GameData.Interfaces;
 using Orx.Host;
@@ -173,6 +175,61 @@ namespace Orx.Core.Tests
             Assert.Empty(session.Mission.WonderService.Wonders);
             Assert.Contains("DefaultBorealUnitCollectingWonderState", states);
             Assert.Equal(wonder.Bounty, unit.CollectedSouls);
+        }
+            /// <summary>
+        /// Lays a bastion castle tile beside the castle, as the played card does, and returns
+        /// the castle that holds it.
+        /// </summary>
+        private static Castle PlayBastion(HostSession session, string tileCode)
+        {
+            var side = FreeCastleSide(session);
+            session.Execute($"play {Give(session, tileCode)} {side.X} {side.Y}");
+            return Assert.Single(session.Mission.CastleService.Castles.Values, x => x.Locations.Contains(side));
+        }
+
+        [Theory]
+        [InlineData("tile_castle_brander", AttackBlockerType.Brander)]
+        [InlineData("tile_castle_voidwalker", AttackBlockerType.Voidwalker)]
+        public void ABastionTileBlocksItsAttackOnTheCastleThatHoldsIt(string tileCode, AttackBlockerType blocker)
+        {
+            var session = StartSlavMission();
+
+            var castle = PlayBastion(session, tileCode);
+            session.Tick(1);
+
+            Assert.Equal(blocker, castle.AttackBlockerType);
+        }
+
+        [Fact]
+        public void ARevengeBastionStrikesBackWithAShareOfItsTowersDamageWhenTheCastleIsHit()
+        {
+            var session = StartSlavMission();
+            var castle = PlayBastion(session, "tile_castle_revenge");
+            var explosions = new ExplosionListener();
+            session.Mission.MissionMessenger.Register<ExplodeEventArgs>(MissionEvent.Explode, explosions);
+            var strikes = 0;
+            castle.Towers.ForEach(x => x.OnStrike += (_, _) => strikes++);
+            var part = castle.CastleParts[0];
+
+            while (session.IsMissionRunning && explosions.Sources.Count == 0)
+            {
+                if (strikes > 0)
+                {
+                    // An orx's blow on the castle, as the wave's melee orx would deal it.
+                    session.Mission.DamageService.Hit(part.AimPosition, new ExplodeDamageInfo(1, 0.1f, castle), part);
+                }
+
+                session.Tick(HostSession.TickStepSeconds);
+            }
+
+            Assert.Same(castle, Assert.Single(explosions.Sources, x => x == castle));
+        }
+
+        private sealed class ExplosionListener : BaseEntity, IMissionEventConsumer<ExplodeEventArgs>
+        {
+            public List<object> Sources { get; } = new List<object>();
+
+            public void Consume(ExplodeEventArgs eventArgs) => Sources.Add(eventArgs.DamageInfo.DamageSource);
         }
     }
 }

@@ -33,6 +33,10 @@ namespace Orx.Core.Domain.Plugins.BuildingPlugins
 			_percentOfDamage = float.Parse(pluginModel.Settings["PercentOfDamage"], CultureInfo.InvariantCulture);
 			var buffCode = pluginModel.Settings["BuffCode"];
 			_buffModel = _buffModel ?? gameDataManager.Buffs.GetItem(buffCode);
+			// A part already inside a castle gets the buff now, as the castle's CastleAdded was sent
+			// before this registration takes effect.
+			if (((CastlePart)building).Structure != null)
+				AddBuff(((CastlePart)building).Structure);
 			// Stays subscribed to castle additions for its whole lifetime, so every added castle
 			// that contains this building gets a buff.
 			missionMessenger.Register(MissionEvent.CastleAdded, this);
