@@ -7,6 +7,7 @@ using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Enums;
 using Orx.Core.Domain.Transactions.Wonders;
 using Orx.Core.Domain.Units;
+using Orx.Core.Domain.Transactions.Spells;
 using Orx.Core.Domain.EventArguments;
 using Orx.Core.Domain.Messengers;
 using Orx.Core.GameData.Enums;
@@ -230,6 +231,36 @@ namespace Orx.Core.Tests
             public List<object> Sources { get; } = new List<object>();
 
             public void Consume(ExplodeEventArgs eventArgs) => Sources.Add(eventArgs.DamageInfo.DamageSource);
+        }
+            [Fact]
+        public void ABorealUnitDeliversARelicToItsCircleWhoseSageHolidayRaisesThePerk()
+        {
+            var session = StartSlavMission();
+            var mission = session.Mission;
+            var land = MakeNomadLand(session);
+            session.AddBorealBuilding("building_holiday_sage", land.Locations.First());
+            session.AddBorealBuilding("building_holiday_empower", land.Locations.Last());
+            var unit = BuildCamp(session, "building_boreal_camp_warrior");
+            var platform = mission.CircleService.CirclePlatforms.Values.First();
+            var circleSpell = session.GameDataManager.Spells.GetItem("spell_circle_stone");
+            mission.TransactionService.Process(new CircleSpell(circleSpell, platform));
+            session.Tick(1);
+
+            mission.TransactionService.Process(new SpawnWonderTransaction("wonder_relic_stone"));
+            var states = new List<string>();
+            for (var i = 0; i < 2000 && mission.WonderService.WondersCount > 0; i++)
+            {
+                session.Tick(HostSession.TickStepSeconds);
+                states.Add(unit.CurrentState.GetType().Name);
+            }
+
+            Assert.Contains("DefaultBorealUnitRelicDeliveryState", states);
+            Assert.Equal(1, platform.InstalledRelicsCount);
+            Assert.True(platform.IsActive);
+            // Damage 4 times the relic's 1.5, times the sage's 1 + 4 power * 5% (applied twice
+            // by the circle).
+            var perk = Assert.Single(unit.Perks, x => x.Code == "perk_template_circle_stone");
+            Assert.Equal(4 * 1.5f * 1.2f * 1.2f, perk.Upgrades[0].AddFlat!.Value, 3);
         }
     }
 }
