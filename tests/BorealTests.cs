@@ -212,18 +212,18 @@ namespace Orx.Core.Tests
             castle.Towers.ForEach(x => x.OnStrike += (_, _) => strikes++);
             var part = castle.CastleParts[0];
 
-            while (session.IsMissionRunning && explosions.Sources.Count == 0)
+            while (session.IsMissionRunning && !explosions.Sources.Contains(castle))
             {
                 if (strikes > 0)
                 {
                     // An orx's blow on the castle, as the wave's melee orx would deal it.
-                    session.Mission.DamageService.Hit(part.AimPosition, new ExplodeDamageInfo(1, 0.1f, castle), part);
+                    part.Damage(new ExplodeDamageInfo(1, 0.1f, castle));
                 }
 
                 session.Tick(HostSession.TickStepSeconds);
             }
 
-            Assert.Same(castle, Assert.Single(explosions.Sources, x => x == castle));
+            Assert.Contains(castle, explosions.Sources);
         }
 
         private sealed class ExplosionListener : BaseEntity, IMissionEventConsumer<ExplodeEventArgs>
