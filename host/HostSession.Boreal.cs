@@ -11,6 +11,7 @@ using Orx.Core.Domain.Helpers;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Interfaces.Mediators;
 using Orx.Core.Domain.Messengers;
+using Orx.Core.Domain.Services;
 using Orx.Core.Domain.Transactions.Buildings;
 using Orx.Core.Domain.Units;
 using Orx.Core.GameData.Enums;
@@ -106,14 +107,14 @@ namespace Orx.Host
             _borealViewsMission = mission;
             foreach (var unit in mission.WarriorService.BorealUnits.Values)
             {
-                unit.SetEventsMediator(new BorealUnitView());
+                unit.SetEventsMediator(new BorealUnitView(mission.HealService));
             }
 
             mission.MissionMessenger.OnCampAdded += (_, e) =>
             {
                 if (e.Camp is IBorealCamp borealCamp)
                 {
-                    borealCamp.Unit.SetEventsMediator(new BorealUnitView());
+                    borealCamp.Unit.SetEventsMediator(new BorealUnitView(mission.HealService));
                 }
             };
         }
@@ -132,16 +133,20 @@ namespace Orx.Host
         }
 
         /// <summary>
-        /// The engine's view of a boreal unit: it only has to be there.
+        /// The engine's view of a boreal unit: a druid's heal arrow lands on its target at once.
         /// </summary>
         private sealed class BorealUnitView : IBorealUnitEventsMediator
         {
+            private readonly IHealService _healService;
+
+            public BorealUnitView(IHealService healService) => _healService = healService;
+
             public void OnTargetChanged() { }
             public void SoulsCountAdded(int count) { }
             public void LevelUp() { }
             public void OnDynamicColliderStatusChanged(bool colliderIsActive) { }
             public void OnLocationChanged(Point location) { }
-            public void OnDoctor(IHealInfo healInfo, IHealTarget target) { }
+            public void OnDoctor(IHealInfo healInfo, IHealTarget target) => _healService.HealTarget(target, healInfo);
             public void RemovePrefab() { }
             public void RemovePrefab2D() { }
             public void TryDrawEffect(string effectPrefab) { }

@@ -262,5 +262,28 @@ namespace Orx.Core.Tests
             var perk = Assert.Single(unit.Perks, x => x.Code == "perk_template_circle_stone");
             Assert.Equal(4 * 1.5f * 1.2f * 1.2f, perk.Upgrades[0].AddFlat!.Value, 3);
         }
+            [Fact]
+        public void TheDruidHealsAWoundedBorealUnit()
+        {
+            var session = StartSlavMission();
+            var warrior = BuildCamp(session, "building_boreal_camp_warrior");
+            // The druid's camp stands beside the warrior's, clear of both camps' circle tiles.
+            var home = warrior.Camp.Location;
+            var druidCamp = session.AddBorealBuilding("building_boreal_camp_druid", new Point(home.X + 2, home.Y + 1));
+            var druid = (BaseBorealUnit)session.Mission.WarriorService.BorealUnits[druidCamp.Location];
+            session.Tick(1);
+
+            warrior.Damage(new ExplodeDamageInfo(30, 0.1f, session.Mission.CastleService.Castles.Values.First()));
+            var wounded = warrior.CurrentHealth;
+            var states = new List<string>();
+            for (var i = 0; i < 200 && warrior.CurrentHealth == wounded; i++)
+            {
+                session.Tick(HostSession.TickStepSeconds);
+                states.Add(druid.CurrentState.GetType().Name);
+            }
+
+            Assert.True(warrior.CurrentHealth > wounded);
+            Assert.Contains(states, x => x.Contains("Healing"));
+        }
     }
 }
