@@ -1,10 +1,17 @@
 using System.Collections.Generic;
 using System.Linq;
+using Orx.Core.Common;
+using Orx.Core.Common.Extensions;
 using Orx.Core.Domain;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Enums;
+using Orx.Core.Domain.Transactions.Wonders;
 using Orx.Core.Domain.Units;
+using Orx.Core.Domain.Transactions.Spells;
+using Orx.Core.Domain.EventArguments;
+using Orx.Core.Domain.Messengers;
 using Orx.Core.GameData.Enums;
+using Orx.Core.GameData.Interfaces;
 using Orx.Host;
 using Xunit;
 
@@ -79,6 +86,188 @@ namespace Orx.Core.Tests
             Assert.Equal(AliveState.Alive, unit.AliveState);
             Assert.NotEmpty(waves.SpawnedWaves);
             Assert.Equal(unit.Health, unit.CurrentHealth);
+        }
+            /// <summary>
+        /// Lays two nomad camp tiles facing each other beside the castle, which closes a nomad
+        /// land of two tiles, and returns the land.
+        /// </summary>
+        private static NomadLand MakeNomadLand(HostSession session)
+        {
+            var data = session.Mission.MissionDataManager;
+            var side = FreeCastleSide(session);
+            session.Execute($"play {Give(session, "tile_castle_wall")} {side.X} {side.Y}");
+            var first = new Point(2 * side.X, 2 * side.Y);
+            session.Execute($"play {Give(session, "tile_nomad_camp")} {first.X} {first.Y}");
+            var open = first.GetNeighbours().First(x =>
+                data.Borders.TryGetValue(new Border(first, x), out var ground) && (GroundType)ground == GroundType.NomadLand);
+            session.Execute($"play {Give(session, "tile_nomad_camp")} {open.X} {open.Y}");
+            return Assert.Single(session.Mission.NomadLandService.NomadLands);
+        }
+
+        /// <summary>
+        /// A side of the castle with free ground two tiles beyond it (the map is random).
+        /// </summary>
+        private static Point FreeCastleSide(HostSession session)
+        {
+            var data = session.Mission.MissionDataManager;
+            return new[] { new Point(0, -1), new Point(0, 1), new Point(1, 0), new Point(-1, 0) }
+                .First(x => new Point(2 * x.X, 2 * x.Y).GetBorders().All(b => !data.Borders.ContainsKey(b)));
+        }
+
+        private static int Give(HostSession session, string cardCode)
+        {
+            session.Execute("give " + cardCode);
+            return session.Mission.MissionDataManager.HandCards.Count - 1;
+        }
+
+        [Theory]
+        [InlineData("building_holiday_sun", "perk_holiday_sun")]
+        [InlineData("building_holiday_moon", "perk_holiday_moon")]
+        public void AHolidayBuildingOnANomadLandGivesItsPerkScaledByTheHolidayPower(string buildingCode, string perkCode)
+        {
+            var session = StartSlavMission();
+            var land = MakeNomadLand(session);
+            var locations = land.Locations.ToList();
+
+            session.AddBorealBuilding(buildingCode, locations[0]);
+            session.AddBorealBuilding("building_holiday_empower", locations[1]);
+            session.Tick(1);
+
+            Assert.Equal(buildingCode, ((IBuildingModel<string>)land.HolidayBuilding.BuildingModel).Code);
+            Assert.Equal(2 + 2, land.HolidayPower);
+            var template = session.GameDataManager.PerkTemplates.Values.Single(x => x.PerkCode == perkCode);
+            var perk = Assert.Single(session.Mission.PerkService.MissionPerks, x => x.Code == perkCode);
+            var upgrade = Assert.Single(perk.Upgrades);
+            Assert.Equal((template.Upgrades[0].AddFlat ?? template.Upgrades[0].AddPercent) * 4,
+                upgrade.AddFlat ?? upgrade.AddPercent);
+        }
+            [Fact]
+        public void ABorealUnitCollectsATreasureWonderAndItsBounty()
+        {
+            var session = StartSlavMission();
+            var unit = BuildCamp(session, "building_boreal_camp_warrior");
+            session.Tick(1);
+
+            session.Mission.TransactionService.Process(new SpawnWonderTransaction("wonder_treasure_chest"));
+            var wonder = Assert.Single(session.Mission.WonderService.Wonders);
+            var states = new List<string>();
+            for (var i = 0; i < 600 && session.Mission.WonderService.WondersCount > 0; i++)
+            {
+                session.Tick(HostSession.TickStepSeconds);
+                states.Add(unit.CurrentState.GetType().Name);
+            }
+
+            Assert.Empty(session.Mission.WonderService.Wonders);
+            Assert.Contains("DefaultBorealUnitCollectingWonderState", states);
+            Assert.Equal(wonder.Bounty, unit.CollectedSouls);
+        }
+            /// <summary>
+        /// Lays a bastion castle tile beside the castle, as the played card does, and returns
+        /// the castle that holds it.
+        /// </summary>
+        private static Castle PlayBastion(HostSession session, string tileCode)
+        {
+            var side = FreeCastleSide(session);
+            session.Execute($"play {Give(session, tileCode)} {side.X} {side.Y}");
+            return Assert.Single(session.Mission.CastleService.Castles.Values, x => x.Locations.Contains(side));
+        }
+
+        [Theory]
+        [InlineData("tile_castle_brander", AttackBlockerType.Brander)]
+        [InlineData("tile_castle_voidwalker", AttackBlockerType.Voidwalker)]
+        public void ABastionTileBlocksItsAttackOnTheCastleThatHoldsIt(string tileCode, AttackBlockerType blocker)
+        {
+            var session = StartSlavMission();
+
+            var castle = PlayBastion(session, tileCode);
+            session.Tick(1);
+
+            Assert.Equal(blocker, castle.AttackBlockerType);
+        }
+
+        [Fact]
+        public void ARevengeBastionStrikesBackWithAShareOfItsTowersDamageWhenTheCastleIsHit()
+        {
+            var session = StartSlavMission();
+            var castle = PlayBastion(session, "tile_castle_revenge");
+            var explosions = new ExplosionListener();
+            session.Mission.MissionMessenger.Register<ExplodeEventArgs>(MissionEvent.Explode, explosions);
+            var strikes = 0;
+            castle.Towers.ForEach(x => x.OnStrike += (_, _) => strikes++);
+            var part = castle.CastleParts[0];
+
+            while (session.IsMissionRunning && !explosions.Sources.Contains(castle))
+            {
+                if (strikes > 0)
+                {
+                    // An orx's blow on the castle, as the wave's melee orx would deal it.
+                    part.Damage(new ExplodeDamageInfo(1, 0.1f, castle));
+                }
+
+                session.Tick(HostSession.TickStepSeconds);
+            }
+
+            Assert.Contains(castle, explosions.Sources);
+        }
+
+        private sealed class ExplosionListener : BaseEntity, IMissionEventConsumer<ExplodeEventArgs>
+        {
+            public List<object> Sources { get; } = new List<object>();
+
+            public void Consume(ExplodeEventArgs eventArgs) => Sources.Add(eventArgs.DamageInfo.DamageSource);
+        }
+            [Fact]
+        public void ABorealUnitDeliversARelicToItsCircleWhoseSageHolidayRaisesThePerk()
+        {
+            var session = StartSlavMission();
+            var mission = session.Mission;
+            var land = MakeNomadLand(session);
+            session.AddBorealBuilding("building_holiday_sage", land.Locations.First());
+            session.AddBorealBuilding("building_holiday_empower", land.Locations.Last());
+            var unit = BuildCamp(session, "building_boreal_camp_warrior");
+            var platform = mission.CircleService.CirclePlatforms.Values.First();
+            var circleSpell = session.GameDataManager.Spells.GetItem("spell_circle_stone");
+            mission.TransactionService.Process(new CircleSpell(circleSpell, platform));
+            session.Tick(1);
+
+            mission.TransactionService.Process(new SpawnWonderTransaction("wonder_relic_stone"));
+            var states = new List<string>();
+            for (var i = 0; i < 2000 && mission.WonderService.WondersCount > 0; i++)
+            {
+                session.Tick(HostSession.TickStepSeconds);
+                states.Add(unit.CurrentState.GetType().Name);
+            }
+
+            Assert.Contains("DefaultBorealUnitRelicDeliveryState", states);
+            Assert.Equal(1, platform.InstalledRelicsCount);
+            Assert.True(platform.IsActive);
+            // Damage 4 times the relic's 1.5, times the sage's 1 + 4 power * 5% (applied twice
+            // by the circle).
+            var perk = Assert.Single(unit.Perks, x => x.Code == "perk_template_circle_stone");
+            Assert.Equal(4 * 1.5f * 1.2f * 1.2f, perk.Upgrades[0].AddFlat!.Value, 3);
+        }
+            [Fact]
+        public void TheDruidHealsAWoundedBorealUnit()
+        {
+            var session = StartSlavMission();
+            var warrior = BuildCamp(session, "building_boreal_camp_warrior");
+            // The druid's camp stands beside the warrior's, clear of both camps' circle tiles.
+            var home = warrior.Camp.Location;
+            var druidCamp = session.AddBorealBuilding("building_boreal_camp_druid", new Point(home.X + 2, home.Y + 1));
+            var druid = (BaseBorealUnit)session.Mission.WarriorService.BorealUnits[druidCamp.Location];
+            session.Tick(1);
+
+            warrior.Damage(new ExplodeDamageInfo(30, 0.1f, session.Mission.CastleService.Castles.Values.First()));
+            var wounded = warrior.CurrentHealth;
+            var states = new List<string>();
+            for (var i = 0; i < 200 && warrior.CurrentHealth == wounded; i++)
+            {
+                session.Tick(HostSession.TickStepSeconds);
+                states.Add(druid.CurrentState.GetType().Name);
+            }
+
+            Assert.True(warrior.CurrentHealth > wounded);
+            Assert.Contains(states, x => x.Contains("Healing"));
         }
     }
 }
