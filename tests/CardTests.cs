@@ -15,19 +15,19 @@ using Xunit;
 namespace Orx.Core.Tests
 {
     /// <summary>
-    /// Cards played from the hand in a fresh mission of the shipped campaign, through the host's
+    /// Cards played from the hand in a fresh mission of the board campaign, through the host's
     /// hand commands; each play must change the world.
     /// </summary>
     [Collection("GameScopes")]
     public class CardTests
     {
-        private static HostSession StartFreshMission(string campaignCard = null) => GameFixture.StartMission(campaignCard: campaignCard);
+        private static HostSession StartFreshMission(string campaignCard = null) => GameFixture.StartMission(GameFixture.BoardCampaign, campaignCard: campaignCard);
 
         private static int Give(HostSession session, string cardCode) => GameFixture.Give(session, cardCode);
 
         /// <summary>
         /// Lays the castle gate (or another castle tile) on a side of the castle with free ground
-        /// beyond it (the map is random) and returns where it lies.
+        /// beyond it (a start tile may take one side) and returns where it lies.
         /// </summary>
         private static Point PlayGate(HostSession session, string tileCard = "tile_castle_gate")
         {

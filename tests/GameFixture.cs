@@ -26,6 +26,13 @@ namespace Orx.Core.Tests
 
         public static HostSession Session => _session.Value;
 
+        /// <summary>
+        /// A campaign of one mission whose board has no soils, vaults, side buildings or
+        /// decorations and keeps its villages away from the castle: the castle's four sides are
+        /// free ground and nothing but what a test lays pays gold, whatever the run's seed.
+        /// </summary>
+        public const string BoardCampaign = "campaign_board";
+
         public static string DataDirectory
         {
             get

@@ -16,12 +16,12 @@ namespace Orx.Core.Tests
 {
     /// <summary>
     /// Roads and castles that close from several tiles, and the spells played on closed roads,
-    /// on camps and on caravans, in a fresh mission of the shipped campaign through the host.
+    /// on camps and on caravans, in a fresh mission of the board campaign through the host.
     /// </summary>
     [Collection("GameScopes")]
     public class RoadSpellTests
     {
-        private static HostSession StartFreshMission() => GameFixture.StartMission();
+        private static HostSession StartFreshMission() => GameFixture.StartMission(GameFixture.BoardCampaign);
 
         private static int Give(HostSession session, string cardCode) => GameFixture.Give(session, cardCode);
 
@@ -40,8 +40,8 @@ namespace Orx.Core.Tests
         }
 
         /// <summary>
-        /// A side of the start castle with free ground for three tiles beyond it (the map is
-        /// random).
+        /// A side of the start castle with free ground for three tiles beyond it (a start tile
+        /// may take one side).
         /// </summary>
         private static Point FreeSide(HostSession session)
         {

@@ -18,7 +18,7 @@ namespace Orx.Core.Tests
     [Collection("GameScopes")]
     public class SpellTests1
     {
-        private static HostSession StartFreshMission() => GameFixture.StartMission();
+        private static HostSession StartFreshMission() => GameFixture.StartMission(GameFixture.BoardCampaign);
 
         private static int Give(HostSession session, string cardCode) => GameFixture.Give(session, cardCode);
 

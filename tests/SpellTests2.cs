@@ -26,7 +26,7 @@ namespace Orx.Core.Tests
     public class SpellTests2
     {
         private static HostSession StartFreshMission(string fraction = "medieval", string subFraction = null) =>
-            GameFixture.StartMission(fraction: fraction, subFraction: subFraction);
+            GameFixture.StartMission(GameFixture.BoardCampaign, fraction, subFraction);
 
         private static int Give(HostSession session, string cardCode) => GameFixture.Give(session, cardCode);
 
