@@ -337,11 +337,14 @@ namespace Orx.Core.Tests
             PassActiveAct();
             Run("finish act");
             var shop = CampaignScope.CampaignService.CrownShop;
-            var offer = shop.OfferedCards.First(x => x.CrownPrice == 1);
+            Assert.Equal(2, Campaign.CrownsCount);
+            // The offers are drawn at random and a rare one costs 2: one crown more leaves one for
+            // the removal whichever offer is the cheapest.
+            Campaign.AddCrowns(1);
+            var offer = shop.OfferedCards.OrderBy(x => x.CrownPrice).First();
             var index = shop.OfferedCards.ToList().IndexOf(offer);
             var crowns = Campaign.CrownsCount;
             var cards = Campaign.Cards.Count;
-            Assert.Equal(2, crowns);
 
             Run($"crownshop buy {index}");
             Assert.True(offer.IsSold);
