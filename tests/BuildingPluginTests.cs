@@ -1,0 +1,201 @@
+using System.Collections.Generic;
+using System.Linq;
+using Orx.Core.Common;
+using Orx.Core.Common.Extensions;
+using Orx.Core.Domain;
+using Orx.Core.Domain.Camps;
+using Orx.Core.Domain.Helpers;
+using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Messengers.MissionConsumers;
+using Orx.Core.GameData.Interfaces;
+using Orx.Host;
+using Xunit;
+
+namespace Orx.Core.Tests
+{
+    /// <summary>
+    /// Building cards played next to the castle in a fresh mission of the shipped campaign, each
+    /// building carrying one building plugin whose own effect is checked.
+    /// </summary>
+    [Collection("GameScopes")]
+    public class BuildingPluginTests
+    {
+        private static readonly Point[] Sides = { new Point(0, -1), new Point(0, 1), new Point(1, 0), new Point(-1, 0) };
+
+        /// <summary>
+        /// Starts a fresh mission of the shipped campaign, again while the random map leaves no
+        /// side of the castle free for three tiles.
+        /// </summary>
+        private static HostSession StartMission()
+        {
+            for (var i = 0; ; i++)
+            {
+                var session = GameFixture.StartMission();
+                if (i == 4 || Sides.Any(x => IsFree(session, x)))
+                {
+                    return session;
+                }
+            }
+        }
+
+        private static int Give(HostSession session, string cardCode) => GameFixture.Give(session, cardCode);
+
+        private static MissionCard Play(HostSession session, string cardCode, Point? at = null)
+        {
+            var data = session.Mission.MissionDataManager;
+            var index = Give(session, cardCode);
+            var card = data.MissionCards[data.HandCards[index]];
+            while (session.Mission.GoldService.CurrentGold < card.PlayPrice.GoldPrice)
+            {
+                session.Tick(1);
+            }
+
+            session.Execute($"play {index}{(at == null ? "" : $" {at.Value.X} {at.Value.Y}")}");
+            return card;
+        }
+
+        /// <summary>
+        /// A side of the start castle with free ground for three tiles beyond it (the map is
+        /// random).
+        /// </summary>
+        private static Point FreeSide(HostSession session) => Sides.First(x => IsFree(session, x));
+
+        private static bool IsFree(HostSession session, Point side) =>
+            Enumerable.Range(2, 2).All(i => Times(side, i).GetBorders().All(b => !session.Mission.MissionDataManager.Borders.ContainsKey(b)));
+
+        private static Point Times(Point side, int i) => new Point(i * side.X, i * side.Y);
+
+        /// <summary>
+        /// Lays the castle gate on a free side and plays the building card on it.
+        /// </summary>
+        private static Building Build(HostSession session, string cardCode, out Point side)
+        {
+            side = FreeSide(session);
+            Play(session, "tile_castle_gate", side);
+            return Build(session, cardCode, side);
+        }
+
+        private static Building Build(HostSession session, string cardCode, Point at)
+        {
+            Play(session, cardCode, at);
+            var building = Assert.Single(session.Mission.MissionDataManager.Buildings.Values.OfType<Building>(), x => x.Location == at);
+            Assert.Equal(session.GameDataManager.Cards.GetItem(cardCode).SpawnObjectCode, ((IBuildingModel<string>)building.BuildingModel).Code);
+
+            // The messenger takes in new event consumers on the next frame.
+            session.Tick(HostSession.TickStepSeconds);
+            return building;
+        }
+
+        private sealed class GeneratorRecorder : IOnMissionGoldGeneratorAddedConsumer
+        {
+            public readonly List<(int Gold, Point Location)> Added = new List<(int, Point)>();
+            public System.Guid Id { get; } = System.Guid.NewGuid();
+            public bool Equals(IEntity other) => other?.Id == Id;
+
+            public GeneratorRecorder(HostSession session) => session.Mission.MissionMessenger.Register(this);
+
+            public void OnGoldGeneratorAdded(IGoldGeneratorWithLocation goldGenerator, Point location, Point[] alternativeLocations) =>
+                Added.Add((((GoldGenerator)goldGenerator).GetGoldLeft(), location));
+        }
+
+        private static void CallWaveAndKillIt(HostSession session)
+        {
+            Play(session, "card_spell_call_wave");
+            foreach (var orx in session.Mission.MissionDataManager.Orx.Values.OfType<BaseUnit>().ToList())
+            {
+                orx.Kill();
+            }
+
+            session.Tick(1);
+        }
+
+        [Fact]
+        public void CastlePerkBuildingAddsAMissionPerkForEachCastleAndForEachNewOne()
+        {
+            var session = StartMission();
+            var perks = session.Mission.PerkService.MissionPerks;
+            var before = perks.Count(x => x.Code == "perk_castle_health");
+
+            Build(session, "card_castle_perk", out var side);
+            var castles = session.Mission.CastleService.Castles.Count;
+            Assert.Equal(before + castles, perks.Count(x => x.Code == "perk_castle_health"));
+
+            var wall = session.GameDataManager.Cards.GetItem("tile_castle_wall");
+            var mission = session.Mission;
+            Play(session, "tile_castle_wall", CardPlayHelper.GetSuitableLocations(wall, mission.MissionDataManager, mission.NomadLandService).First());
+            Assert.Equal(castles + 1, session.Mission.CastleService.Castles.Count);
+            Assert.Equal(before + castles + 1, perks.Count(x => x.Code == "perk_castle_health"));
+        }
+
+        [Fact]
+        public void RageBuildingBuffsEveryOrxEachCooldownOfTheNight()
+        {
+            var session = StartMission();
+            Build(session, "card_orx_rage_at_night", out _);
+            Play(session, "card_spell_call_wave");
+            var orx = session.Mission.MissionDataManager.Orx.Values.ToList();
+            Assert.NotEmpty(orx);
+            Assert.All(orx, x => Assert.DoesNotContain(x.Perks, p => p.Code == "perk_orx_rage"));
+
+            session.Tick(3);
+
+            Assert.All(orx, x => Assert.Contains(x.Perks, p => p.Code == "perk_orx_rage"));
+        }
+
+        [Fact]
+        public void AHouseInTheZoneOfAGarrisonCallsASquadOutOfIt()
+        {
+            var session = StartMission();
+            var data = session.Mission.MissionDataManager;
+            Build(session, "card_garrison", out var side);
+            Play(session, "tile_field_road", Times(side, 2));
+            Assert.Empty(data.Camps);
+
+            Build(session, "card_house", Times(side, 2));
+            for (var i = 0; i < 60 && data.Camps.Count == 0; i++)
+            {
+                session.Tick(1);
+            }
+
+            var camp = Assert.Single(data.Camps.Values);
+            Assert.Equal("camp_militia", camp.CampCode);
+        }
+
+        [Fact]
+        public void DepositoryBanksSilverForCardsPlayedAndPaysGoldAtDawn()
+        {
+            var session = StartMission();
+            var gold = new GeneratorRecorder(session);
+            var depository = Build(session, "card_depository", out var side);
+
+            // The first card after the depository's own is skipped: the gate and the wave bank 2 x 50
+            // silver, a gold coin at dawn.
+            Play(session, "tile_field_road", Times(side, 2));
+            Play(session, "tile_castle_gate", Times(side, 3));
+            var before = gold.Added.Count;
+            CallWaveAndKillIt(session);
+
+            Assert.Contains(gold.Added.Skip(before), x => x == (1, depository.Location));
+        }
+
+        [Theory]
+        [InlineData("card_village_hall", 3)]
+        [InlineData("card_gold_for_zone", 0)]
+        public void GoldBuildingOnAClosedRoadPaysGoldWhereItStands(string cardCode, int roadGold)
+        {
+            var session = StartMission();
+            var gold = new GeneratorRecorder(session);
+            var side = FreeSide(session);
+            Play(session, "tile_castle_gate", side);
+            Play(session, "tile_field_road", Times(side, 2));
+            Play(session, "tile_castle_gate", Times(side, 3));
+            var before = gold.Added.Count;
+
+            var building = Build(session, cardCode, Times(side, 2));
+
+            // The village pays a coin per road part; the zone building a coin per zone tile.
+            var expected = roadGold > 0 ? roadGold : session.Mission.MissionDataManager.InfluenceZones.GetZoneByLocation(building.Location).Count;
+            Assert.Equal((expected, building.Location), Assert.Single(gold.Added.Skip(before)));
+        }
+    }
+}
