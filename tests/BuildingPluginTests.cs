@@ -197,5 +197,88 @@ namespace Orx.Core.Tests
             var expected = roadGold > 0 ? roadGold : session.Mission.MissionDataManager.InfluenceZones.GetZoneByLocation(building.Location).Count;
             Assert.Equal((expected, building.Location), Assert.Single(gold.Added.Skip(before)));
         }
+
+        [Fact]
+        public void ForgeOnARoadThatClosesAddsCardsToTheDrawDeck()
+        {
+            var session = StartMission();
+            var deck = session.Mission.MissionDataManager.DeckCards;
+            Build(session, "card_forge", out var side);
+            Play(session, "tile_field_road", Times(side, 2));
+            var before = deck.Count;
+
+            Play(session, "tile_castle_gate", Times(side, 3));
+
+            // Three road parts at half a card each, rounded up.
+            Assert.Equal(before + 2, deck.Count);
+        }
+
+        [Fact]
+        public void LibraryMakesACastleCardInTheHandCheaperWhenACastleIsAdded()
+        {
+            var session = StartMission();
+            var data = session.Mission.MissionDataManager;
+            Build(session, "card_library", out var side);
+            Give(session, "tile_castle_wall");
+            var castleCards = data.HandCards.Select(x => data.MissionCards[x]).Where(x => x.CardData.HasCastles).ToList();
+            var price = castleCards.Sum(x => x.PlayPrice.GoldPrice);
+
+            var wall = session.GameDataManager.Cards.GetItem("tile_castle_wall");
+            Play(session, "tile_castle_wall", CardPlayHelper.GetSuitableLocations(wall, data, session.Mission.NomadLandService).First());
+
+            Assert.Equal(price - 1, castleCards.Sum(x => x.PlayPrice.GoldPrice));
+        }
+
+        [Fact]
+        public void RoofGivesTheWorldItsPerkWhileACampIsInRange()
+        {
+            var session = StartMission();
+            var world = session.Mission.WorldService.World;
+            Build(session, "card_roof", out var side);
+            Play(session, "tile_field_road", Times(side, 2));
+            Assert.DoesNotContain(world.Perks, x => x.Code == "perk_gold_capacity");
+
+            Play(session, "card_camp_swordsmen", Times(side, 2));
+
+            Assert.Contains(world.Perks, x => x.Code == "perk_gold_capacity");
+        }
+
+        [Fact]
+        public void ACampSentToTheFightClubDisbandsForRedraws()
+        {
+            var session = StartMission();
+            var data = session.Mission.MissionDataManager;
+            var club = Build(session, "card_fight_club", out var side);
+            Play(session, "tile_field_road", Times(side, 2));
+            Play(session, "card_camp_swordsmen", Times(side, 2));
+            var camp = Assert.Single(data.Camps.Values);
+            var redraws = session.Mission.RedrawService.RedrawsLeft;
+            Assert.Equal(0, redraws);
+            Assert.Contains(camp.GetMoveLocations(), x => x.Location == club.Location);
+
+            Assert.True(camp.TryMove(club.Location));
+
+            Assert.Equal(2, session.Mission.RedrawService.RedrawsLeft);
+            session.Tick(10);
+            Assert.Empty(data.Camps);
+        }
+
+        [Fact]
+        public void WonderSpawnerRaisesWondersUpToItsLimit()
+        {
+            var session = StartMission();
+            var wonders = session.Mission.WonderService;
+            Assert.Equal(0, wonders.WondersCount);
+            Build(session, "card_wonder_spawner", out _);
+
+            session.Tick(30);
+            var count = wonders.WondersCount;
+            session.Tick(30);
+
+            // Reaching the limit of two stops the spawning (the wonder picked a cooldown ahead, while
+            // the one just spawned was not yet counted, still comes).
+            Assert.True(count >= 2);
+            Assert.Equal(count, wonders.WondersCount);
+        }
     }
 }
