@@ -12,6 +12,7 @@ using Orx.Core.Domain.Units.BerserkGigaOrxBehavior;
 using Orx.Core.Domain.Units.GigaOrx;
 using Orx.Core.Domain.Units.BossTrixturgh;
 using Orx.Core.Domain.Units.BossFinal;
+using Orx.Core.Domain.Units.Caravan;
 using Orx.Core.Common.Extensions;
 using Orx.Core.Domain.Helpers;
 
@@ -71,6 +72,28 @@ namespace Orx.Host
             {
                 PlayFinalBossMoves(final, Mission.MissionMessenger);
             }
+
+            if (unit is CaravanUnit caravan)
+            {
+                WalkCaravan(caravan, Mission.MissionMessenger);
+            }
+        }
+
+        /// <summary>
+        /// The caravan view walks the caravan each frame along the direction its state gives, at
+        /// its speed, as the host walks the orx and warriors.
+        /// </summary>
+        private static void WalkCaravan(CaravanUnit caravan, MissionMessenger messenger)
+        {
+            messenger.OnDamageTickEnded += (_, _) =>
+            {
+                if (caravan.AliveState == Orx.Core.Domain.Enums.AliveState.Alive &&
+                    caravan.TryGetMoveMapDirection(out var direction) && direction != UnityEngine.Vector3.zero)
+                {
+                    var position = MapHelper.ConvertV2ToV3(caravan.Position);
+                    caravan.UpdatePosition(position + direction.normalized * (caravan.Speed * TickStepSeconds));
+                }
+            };
         }
 
         /// <summary>
