@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Orx.Core.Common;
 using Orx.Core.Common.Extensions;
+using Orx.Core.Domain;
 using Orx.Core.Domain.Enums;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Interfaces;
@@ -92,21 +93,37 @@ namespace Orx.Core.Tests
         }
 
         [Fact]
-        public void Experiment()
+        public void Probe()
+        {
+            var session = StartCampaignMission("campaign_agro_totem");
+            session.Tick(20);
+            var totem = session.Mission.MissionDataManager.Orx.Values.OfType<BaseUnit>().Single();
+            var obs = (Orx.Core.Domain.Messengers.ITargetObserver)typeof(BaseUnit).GetField("_targetObserver", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).GetValue(totem);
+            _out.WriteLine($"totem pos {totem.Position} aim {totem.AimPosition} taunt {totem.IsTaunt} onPlayer {totem.IsOnPlayerSide} exists {obs.TargetExists(totem)} inv {totem.IsInvisible} tags {string.Join(",", totem.Tags ?? new string[0])}");
+            foreach (var t in session.Mission.CastleService.Towers)
+            {
+                var near = obs.GetBestNearestTarget(t, 100, t.Position, false, out var d);
+                _out.WriteLine($"tower pos {t.Position} range {t.AttackRange} near {near} d {d} tags {string.Join(",", t.TargetTags ?? new string[0])}");
+            }
+        }
+
+        /// <summary>
+        /// A bazaar built beside a trading post sends its caravan out: it walks to the post to
+        /// load, back to the bazaar to unload, and the passing orx kill it.
+        /// </summary>
+        [Fact]
+        public void TheCaravanShuttlesBetweenTheTradingPostAndTheBazaarAndIsKilled()
         {
             var session = StartCampaignMission("campaign_main");
-            var data = session.Mission.MissionDataManager;
             var side = FreeSide(session);
             Play(session, "tile_castle_gate", side);
             Play(session, "tile_field_road", new Point(2 * side.X, 2 * side.Y));
             Play(session, "card_trading_post", side);
             Play(session, "card_bazaar", new Point(2 * side.X, 2 * side.Y));
-            var caravan = Assert.Single(data.CaravanUnits);
-            for (int i = 0; i < 300 && session.IsMissionRunning; i++)
-            {
-                session.Tick(1);
-                _out.WriteLine($"{i} {HostSession.StateCode(caravan)} {caravan.AliveState} {caravan.Position} {caravan.CurrentHealth}");
-            }
+
+            var seen = Watch(session, 300);
+
+            Assert.Superset(new HashSet<string> { "MovingToLoad", "MovingToUnload", "Unloading", nameof(AliveState.Dead) }, seen["warrior_caravan"]);
         }
     }
 }
