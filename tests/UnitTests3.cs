@@ -6,19 +6,19 @@ using Orx.Core.Domain;
 using Orx.Core.Domain.Enums;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Interfaces;
-using Orx.Core.Domain.Transactions.Cards;
+using Orx.Core.Domain.Units.AgroTotem;
 using Orx.Host;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Orx.Core.Tests
 {
+    /// <summary>
+    /// The last orx kinds run in a ticking mission: the caravan, the agro totem, and monsters
+    /// with their lair.
+    /// </summary>
     [Collection("GameScopes")]
     public class UnitTests3 : System.IDisposable
     {
-        private readonly ITestOutputHelper _out;
-        public UnitTests3(ITestOutputHelper o) => _out = o;
-
         public void Dispose()
         {
             GameFixture.Session.EndMission();
@@ -92,38 +92,75 @@ namespace Orx.Core.Tests
                 .First(x => Enumerable.Range(2, 2).All(i => new Point(i * x.X, i * x.Y).GetBorders().All(b => !data.Borders.ContainsKey(b))));
         }
 
-        [Fact]
-        public void Probe()
-        {
-            var session = StartCampaignMission("campaign_agro_totem");
-            session.Tick(20);
-            var totem = session.Mission.MissionDataManager.Orx.Values.OfType<BaseUnit>().Single();
-            var obs = (Orx.Core.Domain.Messengers.ITargetObserver)typeof(BaseUnit).GetField("_targetObserver", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).GetValue(totem);
-            _out.WriteLine($"totem pos {totem.Position} aim {totem.AimPosition} taunt {totem.IsTaunt} onPlayer {totem.IsOnPlayerSide} exists {obs.TargetExists(totem)} inv {totem.IsInvisible} tags {string.Join(",", totem.Tags ?? new string[0])}");
-            foreach (var t in session.Mission.CastleService.Towers)
-            {
-                var near = obs.GetBestNearestTarget(t, 100, t.Position, false, out var d);
-                _out.WriteLine($"tower pos {t.Position} range {t.AttackRange} near {near} d {d} tags {string.Join(",", t.TargetTags ?? new string[0])}");
-            }
-        }
-
         /// <summary>
         /// A bazaar built beside a trading post sends its caravan out: it walks to the post to
-        /// load, back to the bazaar to unload, and the passing orx kill it.
+        /// load, back to the bazaar to unload, and the raiders that come for the castle kill it.
         /// </summary>
         [Fact]
         public void TheCaravanShuttlesBetweenTheTradingPostAndTheBazaarAndIsKilled()
         {
-            var session = StartCampaignMission("campaign_main");
-            var side = FreeSide(session);
+            var session = StartCampaignMission("campaign_caravan");
+            // The side the first raiders come from.
+            var spawn = session.Mission.WaveService.WavesToSpawn.Peek().Parts[0].Location;
+            var side = System.Math.Abs(spawn.X) > System.Math.Abs(spawn.Y) ? new Point(System.Math.Sign(spawn.X), 0) : new Point(0, System.Math.Sign(spawn.Y));
             Play(session, "tile_castle_gate", side);
             Play(session, "tile_field_road", new Point(2 * side.X, 2 * side.Y));
             Play(session, "card_trading_post", side);
             Play(session, "card_bazaar", new Point(2 * side.X, 2 * side.Y));
 
-            var seen = Watch(session, 300);
+            var seen = Watch(session, 900);
 
             Assert.Superset(new HashSet<string> { "MovingToLoad", "MovingToUnload", "Unloading", nameof(AliveState.Dead) }, seen["warrior_caravan"]);
+        }
+
+        /// <summary>
+        /// The agro totem has no state machine: it stands where its wave spawns, far out of the
+        /// towers' range, and keeps the night going until a warrior under a bounty contract on it
+        /// walks there and kills it; the mission is won then.
+        /// </summary>
+        [Fact]
+        public void TheAgroTotemStandsUntilAContractedWarriorKillsIt()
+        {
+            var session = StartCampaignMission("campaign_agro_totem");
+            var data = session.Mission.MissionDataManager;
+            var side = FreeSide(session);
+            Play(session, "tile_castle_gate", side);
+            Play(session, "tile_field_road", new Point(2 * side.X, 2 * side.Y));
+            Play(session, "card_camp_swordsmen", side);
+            while (data.Orx.Count == 0)
+            {
+                session.Tick(1);
+            }
+
+            var totem = Assert.IsType<AgroTotemUnit>(Assert.Single(data.Orx.Values));
+            Play(session, "card_spell_start_contract", totem.Location);
+
+            var seen = Watch(session, 120);
+
+            Assert.Superset(new HashSet<string> { nameof(AliveState.Alive), nameof(AliveState.Dead) }, seen["orx_kind_agro_totem"]);
+            Assert.Equal("won", session.MissionState);
+        }
+
+        /// <summary>
+        /// Towers take only targets within their attack range; the totem never comes there, so
+        /// left alone it holds the night and the mission.
+        /// </summary>
+        [Fact]
+        public void TheTowersNeverReachTheTotemAndItHoldsTheNight()
+        {
+            var session = StartCampaignMission("campaign_agro_totem");
+            var data = session.Mission.MissionDataManager;
+            while (data.Orx.Count == 0)
+            {
+                session.Tick(1);
+            }
+
+            session.Tick(120);
+
+            Assert.Equal(AliveState.Alive, Assert.IsType<AgroTotemUnit>(Assert.Single(data.Orx.Values)).AliveState);
+            Assert.All(session.Mission.CastleService.Towers, x => Assert.Equal("Idle", HostSession.StateCode(x)));
+            Assert.True(session.Mission.DayNightService.IsNight);
+            Assert.Equal("running", session.MissionState);
         }
     }
 }
