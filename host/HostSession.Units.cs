@@ -13,6 +13,7 @@ using Orx.Core.Domain.Units.GigaOrx;
 using Orx.Core.Domain.Units.BossTrixturgh;
 using Orx.Core.Domain.Units.BossFinal;
 using Orx.Core.Domain.Units.Caravan;
+using Orx.Core.Domain.Units.Monster;
 using Orx.Core.Common.Extensions;
 using Orx.Core.Domain.Helpers;
 
@@ -73,25 +74,33 @@ namespace Orx.Host
                 PlayFinalBossMoves(final, Mission.MissionMessenger);
             }
 
+            // Caravans and monsters are not among the map units the host walks; their views walk them.
             if (unit is CaravanUnit caravan)
             {
-                WalkCaravan(caravan, Mission.MissionMessenger);
+                Walk(caravan, caravan.TryGetMoveMapDirection, Mission.MissionMessenger);
+            }
+
+            if (unit is MonsterUnit monster)
+            {
+                Walk(monster, monster.TryGetMoveMapDirection, Mission.MissionMessenger);
             }
         }
 
+        private delegate bool TryGetDirection(out UnityEngine.Vector3 direction);
+
         /// <summary>
-        /// The caravan view walks the caravan each frame along the direction its state gives, at
-        /// its speed, as the host walks the orx and warriors.
+        /// The view walks its unit each frame along the direction its state gives, at its speed,
+        /// as the host walks the orx and warriors.
         /// </summary>
-        private static void WalkCaravan(CaravanUnit caravan, MissionMessenger messenger)
+        private static void Walk(BaseUnit unit, TryGetDirection tryGetDirection, MissionMessenger messenger)
         {
             messenger.OnDamageTickEnded += (_, _) =>
             {
-                if (caravan.AliveState == Orx.Core.Domain.Enums.AliveState.Alive &&
-                    caravan.TryGetMoveMapDirection(out var direction) && direction != UnityEngine.Vector3.zero)
+                if (unit.AliveState == Orx.Core.Domain.Enums.AliveState.Alive &&
+                    tryGetDirection(out var direction) && direction != UnityEngine.Vector3.zero)
                 {
-                    var position = MapHelper.ConvertV2ToV3(caravan.Position);
-                    caravan.UpdatePosition(position + direction.normalized * (caravan.Speed * TickStepSeconds));
+                    var position = MapHelper.ConvertV2ToV3(unit.Position);
+                    unit.UpdatePosition(position + direction.normalized * (unit.Speed * TickStepSeconds));
                 }
             };
         }

@@ -7,6 +7,7 @@ using Orx.Core.Domain.Enums;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Units.AgroTotem;
+using Orx.Core.Domain.Wonders;
 using Orx.Host;
 using Xunit;
 
@@ -161,6 +162,47 @@ namespace Orx.Core.Tests
             Assert.All(session.Mission.CastleService.Towers, x => Assert.Equal("Idle", HostSession.StateCode(x)));
             Assert.True(session.Mission.DayNightService.IsNight);
             Assert.Equal("running", session.MissionState);
+        }
+
+        /// <summary>
+        /// Watches the monsters of each monster wonder (their camps are the wonders', not the
+        /// mission's) as Watch does the map units.
+        /// </summary>
+        private static HashSet<string> WatchMonsters(HostSession session, float seconds)
+        {
+            var monsters = session.Mission.WonderService.Wonders.OfType<IWonderWithMonsterCamp>().SelectMany(x => x.Camp.Units).ToList();
+            var seen = new HashSet<string>();
+            for (var time = 0f; time < seconds && session.IsMissionRunning; time += HostSession.TickStepSeconds)
+            {
+                session.Tick(HostSession.TickStepSeconds);
+                seen.UnionWith(monsters.Select(HostSession.StateCode));
+                seen.UnionWith(monsters.Select(x => x.AliveState.ToString()));
+            }
+
+            return seen;
+        }
+
+        /// <summary>
+        /// A monster wonder spawned by a spell puts its monsters on the map; they chase the
+        /// castle's warriors within their aggro range, fight them and die.
+        /// </summary>
+        [Fact]
+        public void MonstersChaseTheWarriorsNearTheirWonderFightAndDie()
+        {
+            var session = StartCampaignMission("campaign_monsters");
+            var data = session.Mission.MissionDataManager;
+            var side = FreeSide(session);
+            Play(session, "tile_castle_gate", side);
+            Play(session, "tile_field_road", new Point(2 * side.X, 2 * side.Y));
+            Play(session, "card_camp_swordsmen", side);
+            session.Execute("give card_spell_spawn_monsters");
+            session.Execute($"play {data.HandCards.Count - 1}");
+            var wonder = Assert.IsType<MonsterWonder>(Assert.Single(session.Mission.WonderService.Wonders));
+            Assert.Equal(2, wonder.Camp.Units.Count);
+
+            var seen = WatchMonsters(session, 60);
+
+            Assert.Superset(new HashSet<string> { "ChasingTarget", "Fighting", nameof(AliveState.Dead) }, seen);
         }
     }
 }
