@@ -183,11 +183,14 @@ namespace Orx.Core.Tests
         }
 
         /// <summary>
-        /// A monster wonder spawned by a spell puts its monsters on the map; they chase the
-        /// castle's warriors within their aggro range, fight them and die.
+        /// A monster wonder, or a lair wonder with its lair building, spawned by a spell puts its
+        /// monsters on the map; they chase the castle's warriors within their aggro range, fight
+        /// them and die.
         /// </summary>
-        [Fact]
-        public void MonstersChaseTheWarriorsNearTheirWonderFightAndDie()
+        [Theory]
+        [InlineData("card_spell_spawn_monsters", typeof(MonsterWonder))]
+        [InlineData("card_spell_spawn_monsters_lair", typeof(MonstersLairWonder))]
+        public void MonstersChaseTheWarriorsNearTheirWonderFightAndDie(string cardCode, System.Type wonderType)
         {
             var session = StartCampaignMission("campaign_monsters");
             var data = session.Mission.MissionDataManager;
@@ -195,10 +198,11 @@ namespace Orx.Core.Tests
             Play(session, "tile_castle_gate", side);
             Play(session, "tile_field_road", new Point(2 * side.X, 2 * side.Y));
             Play(session, "card_camp_swordsmen", side);
-            session.Execute("give card_spell_spawn_monsters");
+            session.Execute("give " + cardCode);
             session.Execute($"play {data.HandCards.Count - 1}");
-            var wonder = Assert.IsType<MonsterWonder>(Assert.Single(session.Mission.WonderService.Wonders));
-            Assert.Equal(2, wonder.Camp.Units.Count);
+            var wonder = Assert.Single(session.Mission.WonderService.Wonders);
+            Assert.IsType(wonderType, wonder);
+            Assert.Equal(2, ((IWonderWithMonsterCamp)wonder).Camp.Units.Count);
 
             var seen = WatchMonsters(session, 60);
 
