@@ -166,7 +166,7 @@ namespace Orx.Host
         }
 
         /// <summary>
-        /// One line per orx, camp unit and tower of the mission: its kind, code, state code, alive
+        /// One line per orx, camp unit, wonder monster and tower of the mission: its kind, code, state code, alive
         /// state and health, as the unit views would show them.
         /// </summary>
         public IEnumerable<string> DescribeUnits()
@@ -180,6 +180,11 @@ namespace Orx.Host
             foreach (var unit in data.Camps.Values.SelectMany(x => x.Units))
             {
                 yield return Describe("warrior", unit);
+            }
+
+            foreach (var monster in Mission.WonderService.Wonders.OfType<Orx.Core.Domain.Wonders.IWonderWithMonsterCamp>().SelectMany(x => x.Camp.Units))
+            {
+                yield return Describe("monster", monster);
             }
 
             foreach (var tower in Mission.CastleService.Towers)
