@@ -12,6 +12,8 @@ using Orx.Core.Domain.Units.BerserkGigaOrxBehavior;
 using Orx.Core.Domain.Units.GigaOrx;
 using Orx.Core.Domain.Units.BossTrixturgh;
 using Orx.Core.Domain.Units.BossFinal;
+using Orx.Core.Domain.Units.Caravan;
+using Orx.Core.Domain.Units.Monster;
 using Orx.Core.Common.Extensions;
 using Orx.Core.Domain.Helpers;
 
@@ -71,6 +73,36 @@ namespace Orx.Host
             {
                 PlayFinalBossMoves(final, Mission.MissionMessenger);
             }
+
+            // Caravans and monsters are not among the map units the host walks; their views walk them.
+            if (unit is CaravanUnit caravan)
+            {
+                Walk(caravan, caravan.TryGetMoveMapDirection, Mission.MissionMessenger);
+            }
+
+            if (unit is MonsterUnit monster)
+            {
+                Walk(monster, monster.TryGetMoveMapDirection, Mission.MissionMessenger);
+            }
+        }
+
+        private delegate bool TryGetDirection(out UnityEngine.Vector3 direction);
+
+        /// <summary>
+        /// The view walks its unit each frame along the direction its state gives, at its speed,
+        /// as the host walks the orx and warriors.
+        /// </summary>
+        private static void Walk(BaseUnit unit, TryGetDirection tryGetDirection, MissionMessenger messenger)
+        {
+            messenger.OnDamageTickEnded += (_, _) =>
+            {
+                if (unit.AliveState == Orx.Core.Domain.Enums.AliveState.Alive &&
+                    tryGetDirection(out var direction) && direction != UnityEngine.Vector3.zero)
+                {
+                    var position = MapHelper.ConvertV2ToV3(unit.Position);
+                    unit.UpdatePosition(position + direction.normalized * (unit.Speed * TickStepSeconds));
+                }
+            };
         }
 
         /// <summary>
@@ -134,7 +166,7 @@ namespace Orx.Host
         }
 
         /// <summary>
-        /// One line per orx, camp unit and tower of the mission: its kind, code, state code, alive
+        /// One line per orx, camp unit, wonder monster and tower of the mission: its kind, code, state code, alive
         /// state and health, as the unit views would show them.
         /// </summary>
         public IEnumerable<string> DescribeUnits()
@@ -148,6 +180,11 @@ namespace Orx.Host
             foreach (var unit in data.Camps.Values.SelectMany(x => x.Units))
             {
                 yield return Describe("warrior", unit);
+            }
+
+            foreach (var monster in Mission.WonderService.Wonders.OfType<Orx.Core.Domain.Wonders.IWonderWithMonsterCamp>().SelectMany(x => x.Camp.Units))
+            {
+                yield return Describe("monster", monster);
             }
 
             foreach (var tower in Mission.CastleService.Towers)
