@@ -232,8 +232,11 @@ namespace Orx.Core.Tests
             Assert.False(result.IsWin);
             Assert.Equal(before, result.StartExp);
             Assert.Equal(GlobalScope.FractionService.GetFractionExperienceCount("medieval"), result.EndExp);
-            // One mission's 10 experience, up to the 30 of the one sealed card's level.
-            Assert.Equal(System.Math.Min(before + 10, 30), result.EndExp);
+            // One mission's 10 experience, up to the experience of the faction's top level (one
+            // level per sealed card); other tests' runs leave the faction's experience behind.
+            var fractions = GlobalScope.FractionService;
+            var top = fractions.GetExperienceCountForLevel(fractions.GetFractionMaxLevel("medieval"));
+            Assert.Equal(System.Math.Min(before + 10, top), result.EndExp);
             Assert.Null(Campaign);
             Run("campaign load");
             Assert.Null(Campaign);

@@ -56,11 +56,10 @@ namespace Orx.Core.Tests
         }
 
         /// <summary>
-        /// The orx of the first waves reach the camp on the road beyond the gate: its warriors take
-        /// up their fighting state, fall (dead, or waiting to resurrect), and come back alive,
-        /// restored by their TimeToRestore or resurrected by their ResurrectionChance. The warriors
-        /// that do not chase taunt the orx; the map is random, so now and then it takes a second
-        /// mission for the orx to come by.
+        /// The orx of the first waves reach the camp on the road beyond the gate on the side they
+        /// come from: its warriors take up their fighting state, fall (dead, or waiting to
+        /// resurrect), and come back alive, restored by their TimeToRestore or resurrected by their
+        /// ResurrectionChance. The warriors that do not chase taunt the orx.
         /// </summary>
         [Theory]
         [InlineData("card_camp_militia", "Fighting", nameof(AliveState.Dead))]
@@ -69,11 +68,7 @@ namespace Orx.Core.Tests
         public void EachWarriorBehaviourFightsFallsAndComesBack(string campCard, string fightingState, string downState)
         {
             var seen = new HashSet<string>();
-            var back = false;
-            for (var mission = 0; mission < 3 && !back; mission++)
-            {
-                back = WatchCamp(campCard, downState, seen);
-            }
+            var back = WatchCamp(campCard, downState, seen);
 
             Assert.Contains(fightingState, seen);
             Assert.Contains(downState, seen);
@@ -81,13 +76,17 @@ namespace Orx.Core.Tests
         }
 
         /// <summary>
-        /// Plays the camp card on a road beyond the gate of a fresh mission and ticks until one of
-        /// its warriors comes back from the down state; gathers the state codes on the way.
+        /// Plays the camp card on a road beyond the gate, on the side of the first wave's spawn, of
+        /// a fresh mission on the quiet board and ticks until one of its warriors comes back from
+        /// the down state; gathers the state codes on the way.
         /// </summary>
         private static bool WatchCamp(string campCard, string downState, HashSet<string> seen)
         {
-            var session = StartFreshMission();
-            var gate = PlayGate(session);
+            var session = GameFixture.StartMission(GameFixture.BoardCampaign);
+            var spawn = session.Mission.WaveService.WavesToSpawn.Peek().Parts[0].Location;
+            var gate = System.Math.Abs(spawn.X) > System.Math.Abs(spawn.Y) ? new Point(System.Math.Sign(spawn.X), 0) : new Point(0, System.Math.Sign(spawn.Y));
+            session.Execute($"play {Give(session, "tile_castle_gate")} {gate.X} {gate.Y}");
+            Assert.True(session.Mission.MissionDataManager.Tiles.ContainsKey(gate));
             var road = new Point(2 * gate.X, 2 * gate.Y);
             session.Execute($"play {Give(session, "tile_field_road")} {road.X} {road.Y}");
             session.Execute($"play {Give(session, campCard)} {road.X} {road.Y}");
