@@ -165,30 +165,18 @@ namespace Orx.Core.Tests
 
         /// <summary>
         /// A frail tower on the castle taunts the orx and falls to them (its state turns dead),
-        /// and the castle restores it when the wave is beaten. The map is random, so now and then
-        /// it takes a second mission for the orx to come by its corner.
+        /// and the castle restores it when the wave is beaten. It is set, as its card sets a tower,
+        /// on the start castle's tower nearest the first wave's spawn on the quiet board.
         /// </summary>
         [Fact]
         public void AFrailTowerFallsToTheOrxAndIsRestored()
         {
-            var restored = false;
-            for (var mission = 0; mission < 3 && !restored; mission++)
-            {
-                restored = WatchFrailTower();
-            }
-
-            Assert.True(restored);
-        }
-
-        /// <summary>
-        /// Sets the frail tower in a fresh mission and ticks till it has fallen and stands again
-        /// at full health.
-        /// </summary>
-        private static bool WatchFrailTower()
-        {
-            var session = StartFreshMission();
-            session.Execute($"play {Give(session, "card_tower_palisade")}");
-            var tower = Assert.Single(session.Mission.CastleService.Towers, x => x.BuildingModel.Code == "tower_palisade");
+            var session = GameFixture.StartMission(GameFixture.BoardCampaign);
+            var spawn = session.Mission.WaveService.WavesToSpawn.Peek().Parts[0].Location;
+            var tower = session.Mission.CastleService.Towers
+                .OrderBy(x => System.Math.Pow(x.Position.x - spawn.X, 2) + System.Math.Pow(x.Position.y - spawn.Y, 2)).First();
+            tower.ChangeModel(session.GameDataManager.Towers.GetItem("tower_palisade"));
+            Assert.Equal("tower_palisade", tower.BuildingModel.Code);
 
             var fell = false;
             for (var time = 0f; time < 600 && session.IsMissionRunning; time += HostSession.TickStepSeconds)
@@ -197,11 +185,13 @@ namespace Orx.Core.Tests
                 fell |= HostSession.StateCode(tower) == "Dead";
                 if (fell && tower.AliveState == AliveState.Alive)
                 {
-                    return tower.CurrentHealth == tower.Health;
+                    break;
                 }
             }
 
-            return false;
+            Assert.True(fell);
+            Assert.Equal(AliveState.Alive, tower.AliveState);
+            Assert.Equal(tower.Health, tower.CurrentHealth);
         }
     }
 }
