@@ -56,11 +56,10 @@ namespace Orx.Core.Tests
         }
 
         /// <summary>
-        /// The orx of the first waves reach the camp on the road beyond the gate: its warriors take
-        /// up their fighting state, fall (dead, or waiting to resurrect), and come back alive,
-        /// restored by their TimeToRestore or resurrected by their ResurrectionChance. The warriors
-        /// that do not chase taunt the orx; the map is random, so now and then it takes a second
-        /// mission for the orx to come by.
+        /// The orx of the first waves reach the camp on the road beyond the gate on the side they
+        /// come from: its warriors take up their fighting state, fall (dead, or waiting to
+        /// resurrect), and come back alive, restored by their TimeToRestore or resurrected by their
+        /// ResurrectionChance. The warriors that do not chase taunt the orx.
         /// </summary>
         [Theory]
         [InlineData("card_camp_militia", "Fighting", nameof(AliveState.Dead))]
@@ -69,11 +68,7 @@ namespace Orx.Core.Tests
         public void EachWarriorBehaviourFightsFallsAndComesBack(string campCard, string fightingState, string downState)
         {
             var seen = new HashSet<string>();
-            var back = false;
-            for (var mission = 0; mission < 3 && !back; mission++)
-            {
-                back = WatchCamp(campCard, downState, seen);
-            }
+            var back = WatchCamp(campCard, downState, seen);
 
             Assert.Contains(fightingState, seen);
             Assert.Contains(downState, seen);
@@ -81,13 +76,17 @@ namespace Orx.Core.Tests
         }
 
         /// <summary>
-        /// Plays the camp card on a road beyond the gate of a fresh mission and ticks until one of
-        /// its warriors comes back from the down state; gathers the state codes on the way.
+        /// Plays the camp card on a road beyond the gate, on the side of the first wave's spawn, of
+        /// a fresh mission on the quiet board and ticks until one of its warriors comes back from
+        /// the down state; gathers the state codes on the way.
         /// </summary>
         private static bool WatchCamp(string campCard, string downState, HashSet<string> seen)
         {
-            var session = StartFreshMission();
-            var gate = PlayGate(session);
+            var session = GameFixture.StartMission(GameFixture.BoardCampaign);
+            var spawn = session.Mission.WaveService.WavesToSpawn.Peek().Parts[0].Location;
+            var gate = System.Math.Abs(spawn.X) > System.Math.Abs(spawn.Y) ? new Point(System.Math.Sign(spawn.X), 0) : new Point(0, System.Math.Sign(spawn.Y));
+            session.Execute($"play {Give(session, "tile_castle_gate")} {gate.X} {gate.Y}");
+            Assert.True(session.Mission.MissionDataManager.Tiles.ContainsKey(gate));
             var road = new Point(2 * gate.X, 2 * gate.Y);
             session.Execute($"play {Give(session, "tile_field_road")} {road.X} {road.Y}");
             session.Execute($"play {Give(session, campCard)} {road.X} {road.Y}");
@@ -166,30 +165,18 @@ namespace Orx.Core.Tests
 
         /// <summary>
         /// A frail tower on the castle taunts the orx and falls to them (its state turns dead),
-        /// and the castle restores it when the wave is beaten. The map is random, so now and then
-        /// it takes a second mission for the orx to come by its corner.
+        /// and the castle restores it when the wave is beaten. It is set, as its card sets a tower,
+        /// on the start castle's tower nearest the first wave's spawn on the quiet board.
         /// </summary>
         [Fact]
         public void AFrailTowerFallsToTheOrxAndIsRestored()
         {
-            var restored = false;
-            for (var mission = 0; mission < 3 && !restored; mission++)
-            {
-                restored = WatchFrailTower();
-            }
-
-            Assert.True(restored);
-        }
-
-        /// <summary>
-        /// Sets the frail tower in a fresh mission and ticks till it has fallen and stands again
-        /// at full health.
-        /// </summary>
-        private static bool WatchFrailTower()
-        {
-            var session = StartFreshMission();
-            session.Execute($"play {Give(session, "card_tower_palisade")}");
-            var tower = Assert.Single(session.Mission.CastleService.Towers, x => x.BuildingModel.Code == "tower_palisade");
+            var session = GameFixture.StartMission(GameFixture.BoardCampaign);
+            var spawn = session.Mission.WaveService.WavesToSpawn.Peek().Parts[0].Location;
+            var tower = session.Mission.CastleService.Towers
+                .OrderBy(x => System.Math.Pow(x.Position.x - spawn.X, 2) + System.Math.Pow(x.Position.y - spawn.Y, 2)).First();
+            tower.ChangeModel(session.GameDataManager.Towers.GetItem("tower_palisade"));
+            Assert.Equal("tower_palisade", tower.BuildingModel.Code);
 
             var fell = false;
             for (var time = 0f; time < 600 && session.IsMissionRunning; time += HostSession.TickStepSeconds)
@@ -198,11 +185,13 @@ namespace Orx.Core.Tests
                 fell |= HostSession.StateCode(tower) == "Dead";
                 if (fell && tower.AliveState == AliveState.Alive)
                 {
-                    return tower.CurrentHealth == tower.Health;
+                    break;
                 }
             }
 
-            return false;
+            Assert.True(fell);
+            Assert.Equal(AliveState.Alive, tower.AliveState);
+            Assert.Equal(tower.Health, tower.CurrentHealth);
         }
     }
 }
