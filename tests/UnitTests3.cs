@@ -31,46 +31,9 @@ namespace Orx.Core.Tests
             CampaignScope.End();
         }
 
-        private static HostSession StartCampaignMission(string campaignCode)
-        {
-            var session = GameFixture.Session;
-            session.EndMission();
-            CampaignScope.Start();
-            var campaignService = CampaignScope.CampaignService;
-            var subFraction = session.GameDataManager.Fractions["medieval"].SubFractions[0].Code;
-            campaignService.StartCampaign(campaignCode, "medieval", subFraction, new List<string>(), withForce: true);
-            if (campaignService.CrownShop != null)
-            {
-                campaignService.CrownShopClosedByUser();
-            }
+        private static HostSession StartCampaignMission(string campaignCode) => GameFixture.StartMission(campaignCode);
 
-            session.Execute("mission start");
-            Assert.True(session.IsMissionRunning);
-            return session;
-        }
-
-        private static Dictionary<string, HashSet<string>> Watch(HostSession session, float seconds)
-        {
-            var units = new HashSet<IUnit>();
-            var seen = new Dictionary<string, HashSet<string>>();
-            for (var time = 0f; time < seconds && session.IsMissionRunning; time += HostSession.TickStepSeconds)
-            {
-                session.Tick(HostSession.TickStepSeconds);
-                units.UnionWith(session.MapUnits());
-                foreach (var unit in units)
-                {
-                    if (!seen.TryGetValue(unit.Data.Code, out var states))
-                    {
-                        seen[unit.Data.Code] = states = new HashSet<string>();
-                    }
-
-                    states.Add(HostSession.StateCode(unit));
-                    states.Add(unit.AliveState.ToString());
-                }
-            }
-
-            return seen;
-        }
+        private static Dictionary<string, HashSet<string>> Watch(HostSession session, float seconds) => GameFixture.Watch(session, seconds);
 
         private static void Play(HostSession session, string cardCode, Point at)
         {
