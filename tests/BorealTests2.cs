@@ -1,0 +1,52 @@
+using System.Linq;
+using Orx.Core.Common;
+using Orx.Core.Common.Extensions;
+using Orx.Core.Domain;
+using Orx.Core.Domain.Enums;
+using Orx.Core.Domain.Units;
+using Orx.Core.GameData.Interfaces;
+using Orx.Host;
+using Xunit;
+
+namespace Orx.Core.Tests
+{
+    /// <summary>
+    /// Boreal camps set by a played card in a slav mission of the board campaign.
+    /// </summary>
+    [Collection("GameScopes")]
+    public class BorealTests2
+    {
+        private static HostSession StartSlavMission() =>
+            GameFixture.StartMission(GameFixture.BoardCampaign, fraction: "slav", subFraction: "slav_druids");
+
+        private static int Give(HostSession session, string cardCode) => GameFixture.Give(session, cardCode);
+
+        /// <summary>
+        /// Lays the castle gate on a side of the castle with free ground beyond it and plays the
+        /// boreal camp card on it; returns the camp's unit.
+        /// </summary>
+        private static BaseBorealUnit PlayBorealCamp(HostSession session)
+        {
+            var data = session.Mission.MissionDataManager;
+            var gate = new[] { new Point(0, -1), new Point(0, 1), new Point(1, 0), new Point(-1, 0) }
+                .First(x => new Point(2 * x.X, 2 * x.Y).GetBorders().All(b => !data.Borders.ContainsKey(b)));
+            session.Execute($"play {Give(session, "tile_castle_gate")} {gate.X} {gate.Y}");
+            session.Execute($"play {Give(session, "card_boreal_camp_warrior")} {gate.X} {gate.Y}");
+            return (BaseBorealUnit)session.Mission.WarriorService.BorealUnits[gate];
+        }
+
+        [Fact]
+        public void ABorealCampCardBuildsTheCampThatBringsItsUnit()
+        {
+            var session = StartSlavMission();
+
+            var unit = PlayBorealCamp(session);
+            session.Tick(1);
+
+            var building = Assert.Single(session.Mission.MissionDataManager.Buildings.Values, x => x.Location == unit.Camp.Location);
+            Assert.Equal("building_boreal_camp_warrior", ((IBuildingModel<string>)building.BuildingModel).Code);
+            Assert.Single(session.Mission.WarriorService.BorealCamps);
+            Assert.Equal(AliveState.Alive, unit.AliveState);
+        }
+    }
+}
