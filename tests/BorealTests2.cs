@@ -3,6 +3,7 @@ using Orx.Core.Common;
 using Orx.Core.Common.Extensions;
 using Orx.Core.Domain;
 using Orx.Core.Domain.Enums;
+using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Units;
 using Orx.Core.GameData.Interfaces;
 using Orx.Host;
@@ -47,6 +48,54 @@ namespace Orx.Core.Tests
             Assert.Equal("building_boreal_camp_warrior", ((IBuildingModel<string>)building.BuildingModel).Code);
             Assert.Single(session.Mission.WarriorService.BorealCamps);
             Assert.Equal(AliveState.Alive, unit.AliveState);
+        }
+
+        [Fact]
+        public void ABorealUnitTakesTheContractOnAnOrxSquad()
+        {
+            var session = StartSlavMission();
+            var unit = PlayBorealCamp(session);
+            session.Tick(1);
+            session.Execute($"play {Give(session, "card_spell_call_wave")}");
+            // The engine's orx views; the host gives views to towers and boreal units only.
+            foreach (var orxUnit in session.Mission.MissionDataManager.Orx.Values.OfType<BaseUnit>())
+            {
+                orxUnit.SetEventsMediator(new OrxView());
+            }
+
+            var orx = session.Mission.MissionDataManager.Orx.Values.OfType<IContractTarget>().First();
+            session.Execute($"play {Give(session, "card_spell_start_contract")} {orx.Location.X} {orx.Location.Y}");
+            var contract = orx.GetContract();
+            Assert.NotNull(contract);
+            for (var i = 0; i < 600 && session.IsMissionRunning && unit.Contract == null; i++)
+            {
+                session.Tick(HostSession.TickStepSeconds);
+            }
+
+            Assert.Same(contract, unit.Contract);
+            Assert.Contains(unit, contract.Participants);
+            Assert.Equal(1, contract.FreeParticipantSlots);
+        }
+
+        private sealed class OrxView : Domain.Interfaces.Mediators.IUnitEventsMediator
+        {
+            public void OnDynamicColliderStatusChanged(bool colliderIsActive) { }
+            public void OnLocationChanged(Point location) { }
+            public void OnDoctor(IHealInfo healInfo, IHealTarget target) { }
+            public void RemovePrefab() { }
+            public void RemovePrefab2D() { }
+            public void TryDrawEffect(string effectPrefab) { }
+            public void HideEffect(string effectPrefab) { }
+            public void BecomeContractFlagCarrier() { }
+            public void RemoveContractFlag() { }
+            public void OnObstacleColliderStatusChanged(bool colliderIsActive) { }
+            public void OnRevealed() { }
+            public void OnDisposed() { }
+            public void OnDestroyed() { }
+            public void OnForceDestroyed() { }
+            public void OnHealed() { }
+            public void OnRestored() { }
+            public void OnResurrected() { }
         }
     }
 }
