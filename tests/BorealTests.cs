@@ -107,18 +107,9 @@ namespace Orx.Core.Tests
         /// <summary>
         /// A side of the castle with free ground two tiles beyond it (the map is random).
         /// </summary>
-        private static Point FreeCastleSide(HostSession session)
-        {
-            var data = session.Mission.MissionDataManager;
-            return new[] { new Point(0, -1), new Point(0, 1), new Point(1, 0), new Point(-1, 0) }
-                .First(x => new Point(2 * x.X, 2 * x.Y).GetBorders().All(b => !data.Borders.ContainsKey(b)));
-        }
+        private static Point FreeCastleSide(HostSession session) => GameFixture.FreeSide(session, 2);
 
-        private static int Give(HostSession session, string cardCode)
-        {
-            session.Execute("give " + cardCode);
-            return session.Mission.MissionDataManager.HandCards.Count - 1;
-        }
+        private static int Give(HostSession session, string cardCode) => GameFixture.Give(session, cardCode);
 
         [Theory]
         [InlineData("building_holiday_sun", "perk_holiday_sun")]

@@ -28,9 +28,7 @@ namespace Orx.Core.Tests
         /// </summary>
         private static BaseBorealUnit PlayBorealCamp(HostSession session)
         {
-            var data = session.Mission.MissionDataManager;
-            var gate = new[] { new Point(0, -1), new Point(0, 1), new Point(1, 0), new Point(-1, 0) }
-                .First(x => new Point(2 * x.X, 2 * x.Y).GetBorders().All(b => !data.Borders.ContainsKey(b)));
+            var gate = GameFixture.FreeSide(session, 2);
             session.Execute($"play {Give(session, "tile_castle_gate")} {gate.X} {gate.Y}");
             session.Execute($"play {Give(session, "card_boreal_camp_warrior")} {gate.X} {gate.Y}");
             return (BaseBorealUnit)session.Mission.WarriorService.BorealUnits[gate];
@@ -57,12 +55,6 @@ namespace Orx.Core.Tests
             var unit = PlayBorealCamp(session);
             session.Tick(1);
             session.Execute($"play {Give(session, "card_spell_call_wave")}");
-            // The engine's orx views; the host gives views to towers and boreal units only.
-            foreach (var orxUnit in session.Mission.MissionDataManager.Orx.Values.OfType<BaseUnit>())
-            {
-                orxUnit.SetEventsMediator(new OrxView());
-            }
-
             var orx = session.Mission.MissionDataManager.Orx.Values.OfType<IContractTarget>().First();
             session.Execute($"play {Give(session, "card_spell_start_contract")} {orx.Location.X} {orx.Location.Y}");
             var contract = orx.GetContract();
@@ -75,27 +67,6 @@ namespace Orx.Core.Tests
             Assert.Same(contract, unit.Contract);
             Assert.Contains(unit, contract.Participants);
             Assert.Equal(1, contract.FreeParticipantSlots);
-        }
-
-        private sealed class OrxView : Domain.Interfaces.Mediators.IUnitEventsMediator
-        {
-            public void OnDynamicColliderStatusChanged(bool colliderIsActive) { }
-            public void OnLocationChanged(Point location) { }
-            public void OnDoctor(IHealInfo healInfo, IHealTarget target) { }
-            public void RemovePrefab() { }
-            public void RemovePrefab2D() { }
-            public void TryDrawEffect(string effectPrefab) { }
-            public void HideEffect(string effectPrefab) { }
-            public void BecomeContractFlagCarrier() { }
-            public void RemoveContractFlag() { }
-            public void OnObstacleColliderStatusChanged(bool colliderIsActive) { }
-            public void OnRevealed() { }
-            public void OnDisposed() { }
-            public void OnDestroyed() { }
-            public void OnForceDestroyed() { }
-            public void OnHealed() { }
-            public void OnRestored() { }
-            public void OnResurrected() { }
         }
     }
 }

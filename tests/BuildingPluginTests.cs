@@ -20,48 +20,16 @@ namespace Orx.Core.Tests
     [Collection("GameScopes")]
     public class BuildingPluginTests
     {
-        private static readonly Point[] Sides = { new Point(0, -1), new Point(0, 1), new Point(1, 0), new Point(-1, 0) };
-
         /// <summary>
-        /// Starts a fresh mission of the shipped campaign, again while the random map leaves no
-        /// side of the castle free for three tiles.
+        /// Starts a fresh mission on the board, whose castle has free ground on every side.
         /// </summary>
-        private static HostSession StartMission()
-        {
-            for (var i = 0; ; i++)
-            {
-                var session = GameFixture.StartMission();
-                if (i == 4 || Sides.Any(x => IsFree(session, x)))
-                {
-                    return session;
-                }
-            }
-        }
+        private static HostSession StartMission() => GameFixture.StartMission(GameFixture.BoardCampaign);
 
         private static int Give(HostSession session, string cardCode) => GameFixture.Give(session, cardCode);
 
-        private static MissionCard Play(HostSession session, string cardCode, Point? at = null)
-        {
-            var data = session.Mission.MissionDataManager;
-            var index = Give(session, cardCode);
-            var card = data.MissionCards[data.HandCards[index]];
-            while (session.Mission.GoldService.CurrentGold < card.PlayPrice.GoldPrice)
-            {
-                session.Tick(1);
-            }
+        private static MissionCard Play(HostSession session, string cardCode, Point? at = null) => GameFixture.Play(session, cardCode, at);
 
-            session.Execute($"play {index}{(at == null ? "" : $" {at.Value.X} {at.Value.Y}")}");
-            return card;
-        }
-
-        /// <summary>
-        /// A side of the start castle with free ground for three tiles beyond it (the map is
-        /// random).
-        /// </summary>
-        private static Point FreeSide(HostSession session) => Sides.First(x => IsFree(session, x));
-
-        private static bool IsFree(HostSession session, Point side) =>
-            Enumerable.Range(2, 2).All(i => Times(side, i).GetBorders().All(b => !session.Mission.MissionDataManager.Borders.ContainsKey(b)));
+        private static Point FreeSide(HostSession session) => GameFixture.FreeSide(session, 3);
 
         private static Point Times(Point side, int i) => new Point(i * side.X, i * side.Y);
 

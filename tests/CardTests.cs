@@ -31,11 +31,9 @@ namespace Orx.Core.Tests
         /// </summary>
         private static Point PlayGate(HostSession session, string tileCard = "tile_castle_gate")
         {
-            var data = session.Mission.MissionDataManager;
-            var gate = new[] { new Point(0, -1), new Point(0, 1), new Point(1, 0), new Point(-1, 0) }
-                .First(x => new Point(2 * x.X, 2 * x.Y).GetBorders().All(b => !data.Borders.ContainsKey(b)));
+            var gate = GameFixture.FreeSide(session, 2);
             session.Execute($"play {Give(session, tileCard)} {gate.X} {gate.Y}");
-            Assert.True(data.Tiles.ContainsKey(gate));
+            Assert.True(session.Mission.MissionDataManager.Tiles.ContainsKey(gate));
             return gate;
         }
 

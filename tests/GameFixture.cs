@@ -1,5 +1,9 @@
 using System;
 using System.Collections.Generic;
+using Orx.Core.Domain;
+using Orx.Core.Common.Extensions;
+using Orx.Core.Common;
+using System.Linq;
 using System.IO;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Interfaces;
@@ -87,6 +91,34 @@ namespace Orx.Core.Tests
         {
             session.Execute("give " + cardCode);
             return session.Mission.MissionDataManager.HandCards.Count - 1;
+        }
+
+        /// <summary>
+        /// Puts the card into the hand, waits for the gold it costs and plays it, on a place when
+        /// one is given.
+        /// </summary>
+        public static MissionCard Play(HostSession session, string cardCode, Point? at = null)
+        {
+            var data = session.Mission.MissionDataManager;
+            var index = Give(session, cardCode);
+            var card = data.MissionCards[data.HandCards[index]];
+            while (session.Mission.GoldService.CurrentGold < card.PlayPrice.GoldPrice)
+            {
+                session.Tick(1);
+            }
+
+            session.Execute($"play {index}{(at == null ? "" : $" {at.Value.X} {at.Value.Y}")}");
+            return card;
+        }
+
+        /// <summary>
+        /// A side of the start castle with free ground out to the reach-th tile beyond it.
+        /// </summary>
+        public static Point FreeSide(HostSession session, int reach)
+        {
+            var data = session.Mission.MissionDataManager;
+            return new[] { new Point(0, -1), new Point(0, 1), new Point(1, 0), new Point(-1, 0) }
+                .First(x => Enumerable.Range(2, reach - 1).All(i => new Point(i * x.X, i * x.Y).GetBorders().All(b => !data.Borders.ContainsKey(b))));
         }
 
         /// <summary>

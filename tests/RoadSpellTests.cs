@@ -25,30 +25,9 @@ namespace Orx.Core.Tests
 
         private static int Give(HostSession session, string cardCode) => GameFixture.Give(session, cardCode);
 
-        private static MissionCard Play(HostSession session, string cardCode, Point? at = null)
-        {
-            var data = session.Mission.MissionDataManager;
-            var index = Give(session, cardCode);
-            var card = data.MissionCards[data.HandCards[index]];
-            while (session.Mission.GoldService.CurrentGold < card.PlayPrice.GoldPrice)
-            {
-                session.Tick(1);
-            }
+        private static MissionCard Play(HostSession session, string cardCode, Point? at = null) => GameFixture.Play(session, cardCode, at);
 
-            session.Execute($"play {index}{(at == null ? "" : $" {at.Value.X} {at.Value.Y}")}");
-            return card;
-        }
-
-        /// <summary>
-        /// A side of the start castle with free ground for three tiles beyond it (a start tile
-        /// may take one side).
-        /// </summary>
-        private static Point FreeSide(HostSession session)
-        {
-            var data = session.Mission.MissionDataManager;
-            return new[] { new Point(0, -1), new Point(0, 1), new Point(1, 0), new Point(-1, 0) }
-                .First(x => Enumerable.Range(2, 2).All(i => new Point(i * x.X, i * x.Y).GetBorders().All(b => !data.Borders.ContainsKey(b))));
-        }
+        private static Point FreeSide(HostSession session) => GameFixture.FreeSide(session, 3);
 
         /// <summary>
         /// Lays a castle gate, a road tile and a second gate facing away, and returns the side.

@@ -41,9 +41,7 @@ namespace Orx.Core.Tests
         /// </summary>
         private static Point PlayGate(HostSession session)
         {
-            var data = session.Mission.MissionDataManager;
-            var gate = new[] { new Point(0, -1), new Point(0, 1), new Point(1, 0), new Point(-1, 0) }
-                .First(x => new Point(2 * x.X, 2 * x.Y).GetBorders().All(b => !data.Borders.ContainsKey(b)));
+            var gate = GameFixture.FreeSide(session, 2);
             session.Execute($"play {Give(session, "tile_castle_gate")} {gate.X} {gate.Y}");
             session.Tick(2);
             return gate;
@@ -345,12 +343,6 @@ namespace Orx.Core.Tests
             var session = StartFreshMission();
             session.Execute($"play {Give(session, "card_spell_call_wave")}");
             var orx = session.Mission.MissionDataManager.Orx.Values.OfType<IContractTarget>().First();
-            // The engine's orx views; the host gives views to towers and boreal units only.
-            foreach (var unit in session.Mission.MissionDataManager.Orx.Values.OfType<BaseUnit>())
-            {
-                unit.SetEventsMediator(new OrxView());
-            }
-
             session.Execute($"play {Give(session, "card_spell_start_contract")} {orx.Location.X} {orx.Location.Y}");
 
             var contract = session.Mission.MissionDataManager.Orx.Values.OfType<IContractTarget>().Select(x => x.GetContract()).First(x => x != null);
@@ -415,27 +407,6 @@ namespace Orx.Core.Tests
 
             Assert.Contains(session.Mission.MissionDataManager.HandCards, x => session.Mission.MissionDataManager.MissionCards[x].CardData.Code == spellCard);
             Assert.Equal(gold, session.Mission.GoldService.CurrentGold);
-        }
-
-        private sealed class OrxView : Domain.Interfaces.Mediators.IUnitEventsMediator
-        {
-            public void OnDynamicColliderStatusChanged(bool colliderIsActive) { }
-            public void OnLocationChanged(Point location) { }
-            public void OnDoctor(IHealInfo healInfo, IHealTarget target) { }
-            public void RemovePrefab() { }
-            public void RemovePrefab2D() { }
-            public void TryDrawEffect(string effectPrefab) { }
-            public void HideEffect(string effectPrefab) { }
-            public void BecomeContractFlagCarrier() { }
-            public void RemoveContractFlag() { }
-            public void OnObstacleColliderStatusChanged(bool colliderIsActive) { }
-            public void OnRevealed() { }
-            public void OnDisposed() { }
-            public void OnDestroyed() { }
-            public void OnForceDestroyed() { }
-            public void OnHealed() { }
-            public void OnRestored() { }
-            public void OnResurrected() { }
         }
     }
 }

@@ -35,26 +35,9 @@ namespace Orx.Core.Tests
 
         private static Dictionary<string, HashSet<string>> Watch(HostSession session, float seconds) => GameFixture.Watch(session, seconds);
 
-        private static void Play(HostSession session, string cardCode, Point at)
-        {
-            var data = session.Mission.MissionDataManager;
-            session.Execute("give " + cardCode);
-            var index = data.HandCards.Count - 1;
-            var card = data.MissionCards[data.HandCards[index]];
-            while (session.Mission.GoldService.CurrentGold < card.PlayPrice.GoldPrice)
-            {
-                session.Tick(1);
-            }
+        private static void Play(HostSession session, string cardCode, Point at) => GameFixture.Play(session, cardCode, at);
 
-            session.Execute($"play {index} {at.X} {at.Y}");
-        }
-
-        private static Point FreeSide(HostSession session)
-        {
-            var data = session.Mission.MissionDataManager;
-            return new[] { new Point(0, -1), new Point(0, 1), new Point(1, 0), new Point(-1, 0) }
-                .First(x => Enumerable.Range(2, 2).All(i => new Point(i * x.X, i * x.Y).GetBorders().All(b => !data.Borders.ContainsKey(b))));
-        }
+        private static Point FreeSide(HostSession session) => GameFixture.FreeSide(session, 3);
 
         /// <summary>
         /// A bazaar built beside a trading post sends its caravan out: it walks to the post to

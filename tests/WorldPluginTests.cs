@@ -22,23 +22,11 @@ namespace Orx.Core.Tests
     {
         private static int Give(HostSession session, string cardCode) => GameFixture.Give(session, cardCode);
 
-        private static void Play(HostSession session, string cardCode, Point? at = null)
-        {
-            var data = session.Mission.MissionDataManager;
-            var index = Give(session, cardCode);
-            while (session.Mission.GoldService.CurrentGold < data.MissionCards[data.HandCards[index]].PlayPrice.GoldPrice)
-            {
-                session.Tick(1);
-            }
-
-            session.Execute($"play {index}{(at == null ? "" : $" {at.Value.X} {at.Value.Y}")}");
-        }
+        private static void Play(HostSession session, string cardCode, Point? at = null) => GameFixture.Play(session, cardCode, at);
 
         private static Point Gate(HostSession session)
         {
-            var data = session.Mission.MissionDataManager;
-            var gate = new[] { new Point(0, -1), new Point(0, 1), new Point(1, 0), new Point(-1, 0) }
-                .First(x => new Point(2 * x.X, 2 * x.Y).GetBorders().All(b => !data.Borders.ContainsKey(b)));
+            var gate = GameFixture.FreeSide(session, 2);
             Play(session, "tile_castle_gate", gate);
             return gate;
         }
