@@ -135,7 +135,7 @@ namespace Orx.Host
         /// <summary>
         /// The engine's view of a boreal unit: a druid's heal arrow lands on its target at once.
         /// </summary>
-        private sealed class BorealUnitView : IBorealUnitEventsMediator
+        private sealed class BorealUnitView : UnitView, IBorealUnitEventsMediator
         {
             private readonly IHealService _healService;
 
@@ -144,23 +144,7 @@ namespace Orx.Host
             public void OnTargetChanged() { }
             public void SoulsCountAdded(int count) { }
             public void LevelUp() { }
-            public void OnDynamicColliderStatusChanged(bool colliderIsActive) { }
-            public void OnLocationChanged(Point location) { }
-            public void OnDoctor(IHealInfo healInfo, IHealTarget target) => _healService.HealTarget(target, healInfo);
-            public void RemovePrefab() { }
-            public void RemovePrefab2D() { }
-            public void TryDrawEffect(string effectPrefab) { }
-            public void HideEffect(string effectPrefab) { }
-            public void BecomeContractFlagCarrier() { }
-            public void RemoveContractFlag() { }
-            public void OnObstacleColliderStatusChanged(bool colliderIsActive) { }
-            public void OnRevealed() { }
-            public void OnDisposed() { }
-            public void OnDestroyed() { }
-            public void OnForceDestroyed() { }
-            public void OnHealed() { }
-            public void OnRestored() { }
-            public void OnResurrected() { }
+            public override void OnDoctor(IHealInfo healInfo, IHealTarget target) => _healService.HealTarget(target, healInfo);
         }
     }
 }

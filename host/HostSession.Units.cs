@@ -216,11 +216,11 @@ namespace Orx.Host
         /// <summary>
         /// The engine's unit view: it only shows what the unit tells it.
         /// </summary>
-        private sealed class UnitView : IUnitEventsMediator
+        private class UnitView : IUnitEventsMediator
         {
             public void OnDynamicColliderStatusChanged(bool colliderIsActive) { }
             public void OnLocationChanged(Orx.Core.Common.Point location) { }
-            public void OnDoctor(IHealInfo healInfo, IHealTarget target) { }
+            public virtual void OnDoctor(IHealInfo healInfo, IHealTarget target) { }
             public void RemovePrefab() { }
             public void RemovePrefab2D() { }
             public void TryDrawEffect(string effectPrefab) { }
