@@ -147,7 +147,7 @@ namespace Orx.Host
             public void IsNeutralChanged(bool isNeutral) { }
         }
 
-        private sealed class BuildingView : IBaseBuildingMediator
+        private class BuildingView : IBaseBuildingMediator
         {
             public void OnModelChanged() { }
             public void OnBuildingStateChanged(Orx.Core.Domain.Enums.BuildingState oldState) { }

@@ -283,7 +283,7 @@ namespace Orx.Host
         /// <summary>
         /// The engine's tower view: its arrow lands at once on the struck target.
         /// </summary>
-        private sealed class TowerView : ITowerEventMediator
+        private sealed class TowerView : BuildingView, ITowerEventMediator
         {
             private readonly DamageService _damageService;
 
@@ -299,17 +299,6 @@ namespace Orx.Host
 
             public void OnAttackBlocked() { }
             public void ElementChanged(ElementCode elementCode) { }
-            public void OnModelChanged() { }
-            public void OnBuildingStateChanged(BuildingState oldState) { }
-            public void BecomeContractFlagCarrier() { }
-            public void TradePluginActivated() { }
-            public void OnRevealed() { }
-            public void OnRestored() { }
-            public void OnResurrected() { }
-            public void OnDestroyed() { }
-            public void OnForceDestroyed() { }
-            public void OnHealed() { }
-            public void OnDisposed() { }
         }
     }
 }
