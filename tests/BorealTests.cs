@@ -232,10 +232,9 @@ namespace Orx.Core.Tests
             Assert.Contains("DefaultBorealUnitRelicDeliveryState", states);
             Assert.Equal(1, platform.InstalledRelicsCount);
             Assert.True(platform.IsActive);
-            // Damage 4 times the relic's 1.5, times the sage's 1 + 4 power * 5% (applied twice
-            // by the circle).
+            // Damage 4 times the relic's 1.5, times the sage's 1 + 4 power * 5%.
             var perk = Assert.Single(unit.Perks, x => x.Code == "perk_template_circle_stone");
-            Assert.Equal(4 * 1.5f * 1.2f * 1.2f, perk.Upgrades[0].AddFlat!.Value, 3);
+            Assert.Equal(4 * 1.5f * 1.2f, perk.Upgrades[0].AddFlat!.Value, 3);
         }
             [Fact]
         public void TheDruidHealsAWoundedBorealUnit()

@@ -55,6 +55,10 @@ namespace Orx.Core.Tests
 
             Assert.Equal(0, GlobalScope.ProgressPointsService.ProgressPointsCount);
             Assert.False(GlobalScope.TutorialEventsProgressService.IsPassed("first_castle"));
+            // A card unsealed before any save of the faction's cards exists shows as new.
+            var cards = GlobalScope.FractionCardsProgressService;
+            Assert.True(cards.TryUnsealRandomFractionCards("medieval", 1, 0, out var unsealed));
+            Assert.True(cards.NeedsReveal(Assert.Single(unsealed.UnsealedCards)));
         }
     }
 }

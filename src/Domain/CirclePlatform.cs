@@ -194,9 +194,7 @@ namespace Orx.Core.Domain
 
 		private Perk CreateCirclePerk()
 		{
-			// GetCirclePerkMultiplier already applies _additionalRelicBonusMultiplier, so here it
-			// is applied twice: 1.7 with an additional 2 gives 6.8.
-			return PerkHelper.GetAttributeMultipliedPerk(_perkTemplateModel, GetCirclePerkMultiplier() * _additionalRelicBonusMultiplier);
+			return PerkHelper.GetAttributeMultipliedPerk(_perkTemplateModel, GetCirclePerkMultiplier());
 		}
 
 		private void DeactivateCircle()

@@ -65,7 +65,7 @@ namespace Orx.Core.Domain
             {
                 IsActive = true;
                 _questBlock.StartNewQuest();
-                // An Undefined element means the vault provides none, so no provider event is sent
+                // A Neutral element means the vault provides none, so no provider event is sent
                 // for it.
                 if (Element.Code != ElementCode.Neutral)
                 {

@@ -14,7 +14,7 @@ namespace Orx.Core.Domain.Helpers
     public static class SideBuildingHelper
     {
         /// <summary>
-        /// The location is rejected when it lies on a tile of a hole soil that has obstacles.
+        /// The location is rejected when it lies on a tile of a lake soil that has obstacles.
         /// Otherwise the first side set whose sides match in some rotation wins, so the order of
         /// sideSets decides ties.
         /// </summary>

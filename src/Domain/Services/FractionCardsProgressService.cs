@@ -147,7 +147,7 @@ namespace Orx.Core.Domain.Services
                 initialFactionTier1Cards.UnionWith(saveModel.UnsealedCodes);
                 return new FractionCardsProgressSaveModel(saveModel.RevealedCodes, initialFactionTier1Cards);
             }
-            return new FractionCardsProgressSaveModel(initialFactionTier1Cards, initialFactionTier1Cards);
+            return new FractionCardsProgressSaveModel(new HashSet<string>(initialFactionTier1Cards), initialFactionTier1Cards);
         }
 
         /// <summary>

@@ -206,7 +206,7 @@ namespace SceneMain.Helpers
                             {
                                 case AttributeType.FloatOnly:
                                 case AttributeType.IntegerFlatOnly:
-                                    // Restricted attribute types show the flat value converted to
+                                    // Flat-only attribute types show the flat value converted to
                                     // an integer.
                                     numberWithSign = MathHelper.ConvertFloatToIntWithoutOverflow(attributeUpgradeModel.AddFlat.Value).ToNumberWithSign();
                                     break;

@@ -114,7 +114,7 @@ namespace Orx.Core.Domain
         {
             base.Restored();
             // Restoring keeps the construction phase: InConstructionDestroyed goes back to
-            // InConstruction, Destroyed goes back to Complete.
+            // InConstruction, Destroyed goes back to Alive.
             SetState(IsInConstruction ? BuildingState.InConstruction : BuildingState.Alive);
         }
 
@@ -127,7 +127,7 @@ namespace Orx.Core.Domain
             if (IsInConstruction)
             {
                 // Finishing an already complete building does not change its state; an unfinished
-                // one becomes Complete or Destroyed depending on whether it is alive.
+                // one becomes Alive or Destroyed depending on whether it is alive.
                 SetState(AliveState == AliveState.Alive ? BuildingState.Alive : BuildingState.Destroyed);
             }
 

@@ -42,7 +42,7 @@ namespace Orx.Core.Domain.Plugins.WorldPlugins
 
         public void Consume(NightStartedEventArgs eventArgs)
         {
-            // The setting is named for darkness but is read against the Shadow element level; e.g.
+            // The setting is read against the Darkness element level; e.g.
             // 5 gold per level at level 3 gives 15.
             int goldAmountPerCoreTile = _goldPerDarkness * _elementObserver.ElementLevels[(int)ElementCode.Darkness];
             _goldService.CreateGoldGenerator(goldAmountPerCoreTile, Point.Center);

@@ -50,7 +50,7 @@ namespace Orx.Core.Domain.Transactions.Alarms
                 }
             }
 
-            // Druids still waiting to be created are scanned after the main pass, whether or not
+            // Alive druids are scanned after the main pass, whether or not
             // it stopped early.
             if (postponeAlarmForDruids)
             {

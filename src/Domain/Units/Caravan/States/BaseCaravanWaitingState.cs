@@ -42,7 +42,7 @@ namespace Orx.Core.Domain.Units.Caravan.States
                 return true;
             }
 
-            // Only Active ends the wait. Dead, resurrecting or any other alive state keeps the
+            // Only Alive ends the wait. Dead, resurrecting or any other alive state keeps the
             // caravan waiting.
             if (_destination.AliveState == AliveState.Alive)
             {

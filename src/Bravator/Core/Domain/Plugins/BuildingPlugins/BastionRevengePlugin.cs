@@ -22,6 +22,7 @@ namespace Orx.Core.Domain.Plugins.BuildingPlugins
 		private readonly ITileBuilding _building;
 		private readonly MissionMessenger _missionMessenger;
 		private readonly float _percentOfDamage;
+		private Castle _buffedCastle;
 		public PluginType PluginType => PluginType.BastionRevenge;
 		public BastionRevengePlugin(PluginModel pluginModel,
 			ITileBuilding building,
@@ -35,8 +36,8 @@ namespace Orx.Core.Domain.Plugins.BuildingPlugins
 			_buffModel = _buffModel ?? gameDataManager.Buffs.GetItem(buffCode);
 			// A part already inside a castle gets the buff now, as the castle's CastleAdded was sent
 			// before this registration takes effect.
-			if (((CastlePart)building).Structure != null)
-				AddBuff(((CastlePart)building).Structure);
+			if (building is CastlePart { Structure: { } castle })
+				AddBuff(castle);
 			// Stays subscribed to castle additions for its whole lifetime, so every added castle
 			// that contains this building gets a buff.
 			missionMessenger.Register(MissionEvent.CastleAdded, this);
@@ -55,6 +56,10 @@ namespace Orx.Core.Domain.Plugins.BuildingPlugins
 		}
 		private void AddBuff(Castle castle)
 		{
+			// A start castle is announced again once the mission's views are up; it keeps one buff.
+			if (castle == _buffedCastle)
+				return;
+			_buffedCastle = castle;
 			// Tower positions are captured at the time the buff is built, so towers added
 			// afterwards are not included.
 			var towerPositions = new HashSet<Vector2>();

@@ -41,7 +41,7 @@ namespace Orx.Core.GameData.Models.DescriptionBuilders.Helpers
             // int.Parse throws on a missing or non-numeric AdditionalHolidayPower.
             // ToNumberWithSign gives text such as "+2" placed before the translated title.
             var additionalHolidayPower = int.Parse(pluginModel.Settings["AdditionalHolidayPower"]);
-            result = $"{((float)additionalHolidayPower).ToNumberWithSign()} {translation}";
+            result = $"{additionalHolidayPower.ToNumberWithSign()} {translation}";
             return true;
           }
         }
