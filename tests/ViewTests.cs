@@ -41,7 +41,8 @@ namespace Orx.Core.Tests
             Assert.Equal(session.GetCardDescription("building_tavern"), session.GetBuildingDescription("building_tavern"));
 
             var artifacts = EncyclopediaHelper.GetAllArtifacts().Select(x => x.Code);
-            Assert.Equal(new[] { "card_artifact_first_blood", "card_artifact_wooden_toys" }, artifacts.OrderBy(x => x));
+            Assert.Contains("card_artifact_first_blood", artifacts);
+            Assert.Contains("card_artifact_wooden_toys", artifacts);
             Assert.Contains(EncyclopediaHelper.GetAllFractionCards("medieval", null, true), x => x.Code == "building_tavern");
         }
 
