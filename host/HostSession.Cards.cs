@@ -298,7 +298,7 @@ namespace Orx.Host
                 if (cardData.CardType == CardType.Tile)
                 {
                     var rotation = CardPlayHelper.GetAvailableRotations(cardData.Code, place, data)[0];
-                    transaction = new PlayTileCardTransaction(card, rotation, place, null);
+                    transaction = new PlayTileCardTransaction(card, rotation, place, preselectedCards);
                 }
                 else if (cardData.CardSpawnObject == CardSpawnObject.Camp)
                 {
