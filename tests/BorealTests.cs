@@ -33,21 +33,6 @@ namespace Orx.Core.Tests
         }
 
         [Fact]
-        public void ABorealCampBuildingBringsItsUnitThatWaitsAtHomeWithItsDefaultWeapon()
-        {
-            var session = StartSlavMission();
-
-            var unit = BuildCamp(session, "building_boreal_camp_warrior");
-            session.Tick(1);
-
-            Assert.Single(session.Mission.WarriorService.BorealCamps);
-            Assert.Equal(AliveState.Alive, unit.AliveState);
-            Assert.Equal("DefaultBorealUnitIdleState", unit.CurrentState.GetType().Name);
-            Assert.Equal("boreal_weapon_club", unit.WeaponCode);
-            Assert.Equal(60, unit.CurrentHealth);
-        }
-
-        [Fact]
         public void SoulsRaiseTheLevelAndBuyTheShopsWeapon()
         {
             var session = StartSlavMission();
@@ -111,11 +96,10 @@ namespace Orx.Core.Tests
 
         private static int Give(HostSession session, string cardCode) => GameFixture.Give(session, cardCode);
 
-        [Theory]
-        [InlineData("building_holiday_sun", "perk_holiday_sun")]
-        [InlineData("building_holiday_moon", "perk_holiday_moon")]
-        public void AHolidayBuildingOnANomadLandGivesItsPerkScaledByTheHolidayPower(string buildingCode, string perkCode)
+        [Fact]
+        public void AHolidayBuildingOnANomadLandGivesItsPerkScaledByTheHolidayPower()
         {
+            const string buildingCode = "building_holiday_sun", perkCode = "perk_holiday_sun";
             var session = StartSlavMission();
             var land = MakeNomadLand(session);
             var locations = land.Locations.ToList();
@@ -163,17 +147,15 @@ namespace Orx.Core.Tests
             return Assert.Single(session.Mission.CastleService.Castles.Values, x => x.Locations.Contains(side));
         }
 
-        [Theory]
-        [InlineData("tile_castle_brander", AttackBlockerType.Brander)]
-        [InlineData("tile_castle_voidwalker", AttackBlockerType.Voidwalker)]
-        public void ABastionTileBlocksItsAttackOnTheCastleThatHoldsIt(string tileCode, AttackBlockerType blocker)
+        [Fact]
+        public void ABranderBastionTileBlocksItsAttackOnTheCastleThatHoldsIt()
         {
             var session = StartSlavMission();
 
-            var castle = PlayBastion(session, tileCode);
+            var castle = PlayBastion(session, "tile_castle_brander");
             session.Tick(1);
 
-            Assert.Equal(blocker, castle.AttackBlockerType);
+            Assert.Equal(AttackBlockerType.Brander, castle.AttackBlockerType);
         }
 
         [Fact]

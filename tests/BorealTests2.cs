@@ -35,7 +35,7 @@ namespace Orx.Core.Tests
         }
 
         [Fact]
-        public void ABorealCampCardBuildsTheCampThatBringsItsUnit()
+        public void ABorealCampCardBuildsTheCampThatBringsItsUnitWaitingAtHomeWithItsDefaultWeapon()
         {
             var session = StartSlavMission();
 
@@ -46,6 +46,9 @@ namespace Orx.Core.Tests
             Assert.Equal("building_boreal_camp_warrior", ((IBuildingModel<string>)building.BuildingModel).Code);
             Assert.Single(session.Mission.WarriorService.BorealCamps);
             Assert.Equal(AliveState.Alive, unit.AliveState);
+            Assert.Equal("DefaultBorealUnitIdleState", unit.CurrentState.GetType().Name);
+            Assert.Equal("boreal_weapon_club", unit.WeaponCode);
+            Assert.Equal(60, unit.CurrentHealth);
         }
 
         [Fact]

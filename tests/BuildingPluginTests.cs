@@ -243,9 +243,10 @@ namespace Orx.Core.Tests
             var count = wonders.WondersCount;
             session.Tick(30);
 
-            // Reaching the limit of two stops the spawning (the wonder picked a cooldown ahead, while
-            // the one just spawned was not yet counted, still comes).
-            Assert.True(count >= 2);
+            // Reaching the limit stops the spawning; the wonder picked a cooldown ahead, while the
+            // one just spawned was not yet counted, still comes.
+            var limit = int.Parse(session.GameDataManager.Plugins.GetItem("plugin_wonder_spawner").Settings["WondersAmountToStopSpawn"]);
+            Assert.Equal(limit + 1, count);
             Assert.Equal(count, wonders.WondersCount);
         }
     }

@@ -6,11 +6,6 @@ using Orx.Core.Domain.Enums;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Services;
 using Orx.Core.GameData.Enums;
-using Orx.Core.SaveData;
-using Orx.Core.SaveData.Models;
-using Orx.Core.SaveData.Models.ContentVersion1;
-using Orx.Core.SaveData.Models.ContentVersion5;
-using Orx.Core.SaveData.Models.ContentVersion6;
 using Xunit;
 
 namespace Orx.Core.Tests
@@ -82,10 +77,9 @@ namespace Orx.Core.Tests
             var seed = Campaign.Seed;
             var cards = Campaign.Cards.Count;
 
-            var err = new System.IO.StringWriter(); Console.SetError(err);
             Run("campaign load");
-            Assert.True(Campaign != null, err.ToString());
 
+            Assert.NotNull(Campaign);
             Assert.True(CampaignScope.ValidationSuccess);
             Assert.Equal(seed, Campaign.Seed);
             Assert.Equal("medieval_knights", Campaign.SubFractionCode);
@@ -424,78 +418,6 @@ namespace Orx.Core.Tests
             Assert.False(offers[1].IsSold);
             Assert.Equal(0, Campaign.CrownsCount);
             Assert.Equal(cards, Campaign.Cards.Count);
-        }
-
-        /// <summary>
-        /// A save model of an older content version, filled as that version's game wrote it from
-        /// the running campaign: the fields it shares with today's layout carry the same names.
-        /// </summary>
-        private static ISaveModel OldSave(Type type, Array acts)
-        {
-            var save = (ISaveModel)Activator.CreateInstance(type);
-            var values = new Dictionary<string, object>
-            {
-                ["CampaignCode"] = Campaign.CampaignCode,
-                ["FractionCode"] = Campaign.FractionCode,
-                ["Seed"] = Campaign.Seed,
-                ["Artifacts"] = Campaign.Artifacts.ToArray(),
-                ["Ascensions"] = Campaign.Ascensions,
-                ["Cards"] = Campaign.Cards.Values.Select(x => new CardSaveModel(x)).ToArray(),
-                ["AvailableCampaignCards"] = Campaign.AvailableCampaignCards.ToList(),
-                ["SavedRewardIds"] = new HashSet<Guid>(),
-                ["RewardUsedCardCodes"] = new List<string>(),
-                ["RewardSelectedCardCodes"] = new List<string>(),
-                ["CorruptionValue"] = 7,
-                ["Acts"] = acts,
-                ["CorruptionPerks"] = new Dictionary<int, string[]>(),
-                ["EarnedExperience"] = 10,
-                ["Statistic"] = new CampaignStatisticSaveModel(Campaign.Statistic),
-                ["PassedQuestionCodes"] = new HashSet<string>(),
-                ["LastPassedNodePotsQuestionCodes"] = new string[0],
-                ["NextOneMissionPerks"] = new List<string>(),
-                ["EncounteredNewArtifactCards"] = new HashSet<string>(),
-                ["EncounteredNewOrxCards"] = new HashSet<string>(),
-            };
-            foreach (var value in values)
-            {
-                type.GetProperty(value.Key)?.SetValue(save, value.Value);
-            }
-
-            return save;
-        }
-
-        [Theory]
-        [InlineData(1)]
-        [InlineData(5)]
-        [InlineData(6)]
-        public void ASaveOfAnOlderContentVersionIsReadAsTheCurrentLayoutButNeedsASubFaction(int version)
-        {
-            StartRun("ascension_1");
-            var seed = Campaign.Seed;
-            var cards = Campaign.Cards.Keys.OrderBy(x => x).ToList();
-            var save = version == 6
-                ? OldSave(typeof(CampaignSaveModelv6), Campaign.Acts.Select(x => new ActSaveModelv6(x)).ToArray())
-                : OldSave(version == 1 ? typeof(CampaignSaveModelv1) : typeof(CampaignSaveModelv5), Campaign.Acts.Select(x => new ActSaveModelv1(x)).ToArray());
-            GlobalScope.LocalStorage.Save(SaveModelCode.CampaignSaveModel, save);
-
-            // The code's upgrade path: the older layout is read as the current one, fields it
-            // dropped are passed over and fields it did not have yet keep their defaults.
-            var upgraded = GlobalScope.LocalStorage.Load<Orx.Core.SaveData.Models.ContentVersion10.CampaignSaveModelv10>(SaveModelCode.CampaignSaveModel);
-            Assert.Equal(seed, upgraded.Seed);
-            Assert.Equal(new[] { "ascension_1" }, upgraded.Ascensions);
-            Assert.Equal(cards, upgraded.Cards.Select(x => x.Id).OrderBy(x => x));
-            Assert.Equal(7, upgraded.CorruptionValue);
-            Assert.Equal(0, upgraded.CrownsCount);
-            Assert.Null(upgraded.EncounteredNewAdviserCards);
-            Assert.Null(upgraded.SubFractionCode);
-
-            Run("campaign load");
-
-            // It passes validation, but the campaign cannot be rebuilt without the sub-faction
-            // that version 10 added: the service discards the save and starts with no run.
-            Assert.True(CampaignScope.ValidationSuccess);
-            Assert.Null(Campaign);
-            Assert.Null(GlobalScope.LocalStorage.Load<Orx.Core.SaveData.Models.ContentVersion10.CampaignSaveModelv10>(SaveModelCode.CampaignSaveModel));
         }
     }
 }

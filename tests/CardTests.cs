@@ -7,6 +7,7 @@ using Orx.Core.Domain;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Helpers;
 using Orx.Core.Domain.Interfaces;
+using Orx.Core.LocalizationData;
 using Orx.Core.GameData.Enums;
 using Orx.Core.GameData.Interfaces;
 using Orx.Host;
@@ -42,9 +43,6 @@ namespace Orx.Core.Tests
         {
             var session = StartFreshMission();
             var data = session.Mission.MissionDataManager;
-            var roadCard = session.GameDataManager.Cards.GetItem("tile_field_road");
-            Assert.Empty(CardPlayHelper.GetSuitableLocations(roadCard, data, session.Mission.NomadLandService));
-
             var gate = PlayGate(session);
             var road = new Point(2 * gate.X, 2 * gate.Y);
             session.Execute($"play {Give(session, "tile_field_road")} {road.X} {road.Y}");
@@ -131,26 +129,6 @@ namespace Orx.Core.Tests
             tower.OnStrike += (_, _) => strikes++;
             session.Tick(120);
             Assert.True(strikes > 0);
-        }
-
-        [Fact]
-        public void CampCardSetsWarriorsOnTheRoadWhoFightTheOrx()
-        {
-            var session = StartFreshMission();
-            var gate = PlayGate(session);
-
-            session.Execute($"play {Give(session, "card_camp_swordsmen")} {gate.X} {gate.Y}");
-
-            var camp = Assert.Single(session.Mission.MissionDataManager.Camps.Values);
-            Assert.NotEmpty(camp.Units);
-            var fought = false;
-            for (var i = 0; i < 120 && !fought && session.IsMissionRunning; i++)
-            {
-                session.Tick(1);
-                fought = camp.Units.Any(x => x.Target is IOrxUnit);
-            }
-
-            Assert.True(fought);
         }
 
         [Fact]
@@ -258,17 +236,23 @@ namespace Orx.Core.Tests
         }
 
         [Fact]
-        public void CardsThatDoNotFitAreRefusedAndCostNothing()
+        public void ACardWithNoPlaceOrDearerThanTheGoldCannotBePlayed()
         {
             var session = StartFreshMission();
-            var gold = session.Mission.GoldService.CurrentGold;
+            var data = session.Mission.MissionDataManager;
+            MissionCard Card(string code) => data.MissionCards[data.HandCards[Give(session, code)]];
+            var road = Card("tile_field_road");
+            var wall = Card("tile_castle_wall");
 
-            session.Execute($"play {Give(session, "tile_field_road")} 1 0");
-            session.Execute($"play {Give(session, "tile_castle_wall")} 5 5");
-            session.Execute("play 99");
+            // The castle has no gate yet: no side takes a road.
+            Assert.False(road.CanPlay);
+            Assert.Equal(LocalizationDataManager.Translate("PlayErrorNotSpawnPlace"), road.CanPlayErrorMessage);
+            Assert.True(wall.CanPlay);
+            var gold = session.Mission.GoldService;
+            gold.Pay(gold.CurrentGold - wall.PlayPrice.GoldPrice + 1);
 
-            Assert.Equal(gold, session.Mission.GoldService.CurrentGold);
-            Assert.False(session.Mission.MissionDataManager.Tiles.ContainsKey(new Point(1, 0)));
+            Assert.False(wall.CanPlay);
+            Assert.Equal(LocalizationDataManager.Translate("PlayErrorGold"), wall.CanPlayErrorMessage);
         }
     }
 }

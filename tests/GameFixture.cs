@@ -53,13 +53,14 @@ namespace Orx.Core.Tests
 
         /// <summary>
         /// Starts a new run of the campaign with the faction (unlocked first when it is not the
-        /// one every player has) and starts its first mission node as a mission.
+        /// one every player has), with the card or artifact added to it, and starts its first
+        /// mission node as a mission.
         /// </summary>
         public static HostSession StartMission(string campaignCode = "campaign_main", string fraction = "medieval",
-            string subFraction = null, string campaignCard = null, HostSession session = null)
+            string subFraction = null, string campaignCard = null, string artifact = null)
         {
-            session ??= Session;
-            Session.EndMission();
+            var session = Session;
+            session.EndMission();
             if (fraction != "medieval")
             {
                 GlobalScope.FractionService.TryUnlockFaction(fraction);
@@ -67,7 +68,7 @@ namespace Orx.Core.Tests
 
             CampaignScope.Start();
             var campaignService = CampaignScope.CampaignService;
-            subFraction ??= Session.GameDataManager.Fractions[fraction].SubFractions[0].Code;
+            subFraction ??= session.GameDataManager.Fractions[fraction].SubFractions[0].Code;
             campaignService.StartCampaign(campaignCode, fraction, subFraction, new List<string>(), withForce: true);
             if (campaignService.CrownShop != null)
             {
@@ -77,6 +78,11 @@ namespace Orx.Core.Tests
             if (campaignCard != null)
             {
                 campaignService.AddCard(campaignCard);
+            }
+
+            if (artifact != null)
+            {
+                campaignService.Campaign.Artifacts.Add(artifact);
             }
 
             session.Execute("mission start");

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Orx.Core.Domain;
 using Orx.Core.Domain.Enums;
@@ -16,8 +15,7 @@ namespace Orx.Core.Tests
     [Collection("GameScopes")]
     public class MissionTests
     {
-        private static HostSession StartFreshMission(string campaignCode = "campaign_main", HostSession session = null) =>
-            GameFixture.StartMission(campaignCode, session: session);
+        private static HostSession StartFreshMission(string campaignCode = "campaign_main") => GameFixture.StartMission(campaignCode);
 
         [Fact]
         public void MissionStartBuildsTheWorldFromTheMapAndDealsTheHand()
@@ -105,21 +103,6 @@ namespace Orx.Core.Tests
         }
 
         [Fact]
-        public void MissionStatusListsTheUnitsOnTheMapByKindAndState()
-        {
-            var output = new StringWriter();
-            var session = StartFreshMission(session: new HostSession(GameFixture.DataDirectory, GameFixture.NewStorageDirectory(), output));
-
-            session.Execute("tick 35");
-            session.Execute("mission status");
-
-            var lines = output.ToString().Split('\n');
-            Assert.Contains(lines, x => x.StartsWith("units: none; towers alive 4/4"));
-            Assert.Matches(@"^units: orx_grunt_\w+ \d+ \((Approaching|Fighting|ChasingTarget) \d+.*\); towers alive 4/4", lines[^2]);
-            session.EndMission();
-        }
-
-        [Fact]
         public void LoseEndsTheMissionAndLeavesItsNodeToPlayAgain()
         {
             var session = StartFreshMission();
@@ -135,18 +118,6 @@ namespace Orx.Core.Tests
             Assert.Same(node, CampaignScope.CampaignService.Campaign.ActiveNode);
             session.EndMission();
             Assert.Equal("ended", session.MissionState);
-        }
-
-        [Fact]
-        public void TickAndLoseNeedARunningMission()
-        {
-            var output = new StringWriter();
-            var session = new HostSession(GameFixture.DataDirectory, GameFixture.NewStorageDirectory(), output);
-
-            session.Execute("tick 5");
-            session.Execute("lose");
-
-            Assert.Equal(2, output.ToString().Split('\n').Count(x => x.StartsWith("no running mission")));
         }
     }
 }

@@ -2,13 +2,14 @@ using System.Diagnostics;
 using System.IO;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Services;
+using Orx.Core.Utils;
 using Xunit;
 
 namespace Orx.Core.Tests
 {
     public class ProgressTests
     {
-        private static string RunHost(string storageDirectory, string commands)
+        private static void RunHost(string storageDirectory, string commands)
         {
             var host = Path.Combine(Path.GetDirectoryName(typeof(Orx.Host.HostSession).Assembly.Location), "Orx.Host.dll");
             var start = new ProcessStartInfo("dotnet", $"\"{host}\" \"{GameFixture.DataDirectory}\" \"{storageDirectory}\"")
@@ -20,20 +21,30 @@ namespace Orx.Core.Tests
             using var process = Process.Start(start);
             process.StandardInput.Write(commands);
             process.StandardInput.Close();
-            var output = process.StandardOutput.ReadToEnd();
+            process.StandardOutput.ReadToEnd();
             process.WaitForExit();
-            return output;
+        }
+
+        /// <summary>
+        /// The faction service that a new start of the game builds over the storage folder.
+        /// </summary>
+        private static FractionService Fractions(string storageDirectory)
+        {
+            var storage = new FileLocalStorage(storageDirectory);
+            var data = GlobalScope.GameDataManager;
+            return new FractionService(storage, data, new ProgressPointsService(storage, new FractionCardsProgressService(storage, data)));
         }
 
         [Fact]
-        public void AnUnlockedFactionStaysUnlockedAfterTheHostStartsAgain()
+        public void AFactionUnlockedInOneRunOfTheHostIsUnlockedInTheNext()
         {
+            _ = GameFixture.Session;
             var storage = GameFixture.NewStorageDirectory();
+            Assert.False(Fractions(storage).CanPlayFraction("slav"));
 
-            Assert.Contains("faction slav: playable False", RunHost(storage, "status\nquit\n"));
             RunHost(storage, "unlock slav\nquit\n");
 
-            Assert.Contains("faction slav: playable True", RunHost(storage, "status\nquit\n"));
+            Assert.True(Fractions(storage).CanPlayFraction("slav"));
         }
 
         [Fact]

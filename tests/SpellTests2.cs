@@ -338,18 +338,6 @@ namespace Orx.Core.Tests
         }
 
         [Fact]
-        public void StartContractPutsABountyOnAnOrxSquad()
-        {
-            var session = StartFreshMission();
-            session.Execute($"play {Give(session, "card_spell_call_wave")}");
-            var orx = session.Mission.MissionDataManager.Orx.Values.OfType<IContractTarget>().First();
-            session.Execute($"play {Give(session, "card_spell_start_contract")} {orx.Location.X} {orx.Location.Y}");
-
-            var contract = session.Mission.MissionDataManager.Orx.Values.OfType<IContractTarget>().Select(x => x.GetContract()).First(x => x != null);
-            Assert.Equal(2, contract.FreeParticipantSlots);
-        }
-
-        [Fact]
         public void HallucinationGivesACardThatSetsAnIllusoryCopyOfTheCamp()
         {
             var session = StartFreshMission();

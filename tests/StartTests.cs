@@ -1,7 +1,6 @@
-using System.Linq;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Environments;
-using Orx.Core.GameData;
+using Orx.Core.Environments.Enums;
 using Orx.Core.LocalizationData;
 using Xunit;
 
@@ -10,16 +9,24 @@ namespace Orx.Core.Tests
     public class StartTests
     {
         [Fact]
-        public void StartLoadsTheShippedDataAndStartsTheGlobalScope()
+        public void StartPrecalculatesTheCardsAndStartsAProductionEnvironmentAndTheGlobalScope()
         {
-            var gameDataManager = GameFixture.Session.GameDataManager;
+            var cards = GameFixture.Session.GameDataManager.Cards;
 
-            Assert.Same(gameDataManager, GameDataManager.Instance);
-            Assert.True(ApplicationEnvironment.IsStarted);
+            // Precalculate: a card takes its flags from the buildings of its tile, the camp it
+            // spawns and its neighbours in its upgrade list.
+            Assert.True(cards.GetItem("tile_castle_wall").HasCastles);
+            Assert.False(cards.GetItem("tile_castle_wall").HasRoads);
+            Assert.True(cards.GetItem("tile_field_road").HasRoads);
+            Assert.False(cards.GetItem("tile_field_road").HasCastles);
+            Assert.True(cards.GetItem("tile_nomad_camp").HasNomadLand);
+            Assert.Equal("camp_swordsmen", cards.GetItem("card_camp_swordsmen").SpawnObjectCampData.Code);
+            Assert.Equal("card_spell_gold_tier_2", cards.GetItem("card_spell_gold").UpgradeNextCardCode);
+            Assert.Equal("card_spell_gold", cards.GetItem("card_spell_gold_tier_2").UpgradePrevCardCode);
+            // Neither the editor nor a debug build, on no Steam branch: production, the plain version.
+            Assert.Equal(ApplicationEnvironmentType.Production, ApplicationEnvironment.Type);
+            Assert.Equal(UnityEngine.Application.version, ApplicationEnvironment.VersionString);
             Assert.True(GlobalScope.IsActive);
-            Assert.Contains("medieval", gameDataManager.Fractions.Keys);
-            Assert.Contains("slav", gameDataManager.Fractions.Keys);
-            Assert.True(gameDataManager.Cards.Values.Count() > 1);
         }
 
         [Fact]

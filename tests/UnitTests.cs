@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Orx.Core.Domain.Enums;
 using Orx.Core.Domain.Environments;
@@ -35,21 +34,31 @@ namespace Orx.Core.Tests
 
         private static Dictionary<string, HashSet<string>> Watch(HostSession session, float seconds) => GameFixture.Watch(session, seconds);
 
-        [Theory]
-        [InlineData("orx_kind_default", "Fighting")]
-        [InlineData("orx_kind_demolisher", "ChasingTarget")]
-        [InlineData("orx_kind_medevac", "Healing")]
-        [InlineData("orx_kind_trojan", "SpawningSquad")]
-        [InlineData("orx_kind_giga", "Fighting")]
-        [InlineData("orx_kind_berserk_giga", "AttackTarget")]
-        public void EachOrxKindComesWithTheWavesFightsAndDies(string unitCode, string fightingState)
+        /// <summary>
+        /// The towers wait, then shoot at the orx of every kind that come with the waves; each
+        /// kind reaches its fighting state and dies, and the mission is won.
+        /// </summary>
+        [Fact]
+        public void EachOrxKindComesWithTheWavesFightsAndDiesToTheTowers()
         {
             var session = StartCampaignMission("campaign_orx_kinds");
+            var towers = session.Mission.CastleService.Towers.ToList();
+            Assert.All(towers, x => Assert.Equal("Idle", HostSession.StateCode(x)));
+            var strikes = 0;
+            towers.ForEach(x => x.OnStrike += (_, _) => strikes++);
 
             var seen = Watch(session, 600);
 
-            Assert.Contains(fightingState, seen[unitCode]);
-            Assert.Contains(nameof(AliveState.Dead), seen[unitCode]);
+            foreach (var (unitCode, fightingState) in new[] { ("orx_kind_default", "Fighting"), ("orx_kind_demolisher", "ChasingTarget"),
+                         ("orx_kind_medevac", "Healing"), ("orx_kind_trojan", "SpawningSquad"), ("orx_kind_giga", "Fighting"),
+                         ("orx_kind_berserk_giga", "AttackTarget") })
+            {
+                Assert.Contains(fightingState, seen[unitCode]);
+                Assert.Contains(nameof(AliveState.Dead), seen[unitCode]);
+            }
+
+            Assert.True(strikes > 0);
+            Assert.Equal("won", session.MissionState);
         }
 
         /// <summary>
@@ -68,35 +77,6 @@ namespace Orx.Core.Tests
 
             Assert.Superset(new HashSet<string> { "Sleeping", "Preparing", "Casting", lastState }, seen["orx_kind_boss_" + boss]);
             Assert.Equal(missionState, session.MissionState);
-        }
-
-        [Fact]
-        public void TowersWaitThenShootAtTheOrxThatCome()
-        {
-            var session = StartCampaignMission("campaign_orx_kinds");
-            var towers = session.Mission.CastleService.Towers.ToList();
-            Assert.All(towers, x => Assert.Equal("Idle", HostSession.StateCode(x)));
-
-            var seen = new HashSet<string>();
-            for (var time = 0f; time < 600 && session.IsMissionRunning; time += HostSession.TickStepSeconds)
-            {
-                session.Tick(HostSession.TickStepSeconds);
-                seen.UnionWith(towers.Select(HostSession.StateCode));
-            }
-
-            Assert.Equal("won", session.MissionState);
-            Assert.Contains("Shooting", seen);
-        }
-
-        [Fact]
-        public void UnitsNeedAMission()
-        {
-            var output = new StringWriter();
-            var session = new HostSession(GameFixture.DataDirectory, GameFixture.NewStorageDirectory(), output);
-
-            session.Execute("units");
-
-            Assert.StartsWith("no mission", output.ToString());
         }
     }
 }

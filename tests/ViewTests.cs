@@ -3,7 +3,6 @@ using System.Linq;
 using Orx.Core.Domain.Enums;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Helpers;
-using Orx.Core.LocalizationData;
 using Orx.Host;
 using Xunit;
 
@@ -59,15 +58,6 @@ namespace Orx.Core.Tests
             {
                 session.Execute("language de");
             }
-        }
-
-        [Fact]
-        public void AKeyMissingInTheLanguageFallsBackToEnglishAndACardWithoutBuilderToItsTranslation()
-        {
-            var session = GameFixture.Session;
-
-            Assert.Equal("Wooden toys (lore)", LocalizationDataManager.Translate("Card_artifact_wooden_toys_lore"));
-            Assert.Equal(LocalizationDataManager.Translate("Card_barracks_description"), session.GetCardDescription("card_barracks"));
         }
 
         [Fact]

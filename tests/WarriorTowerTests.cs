@@ -3,7 +3,6 @@ using System.Linq;
 using Orx.Core.Common;
 using Orx.Core.Common.Extensions;
 using Orx.Core.Domain.Enums;
-using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Interfaces;
 using Orx.Host;
 using Xunit;
@@ -17,29 +16,9 @@ namespace Orx.Core.Tests
     [Collection("GameScopes")]
     public class WarriorTowerTests
     {
-        private static HostSession StartFreshMission()
-        {
-            var session = GameFixture.Session;
-            session.EndMission();
-            CampaignScope.Start();
-            var campaignService = CampaignScope.CampaignService;
-            var subFraction = session.GameDataManager.Fractions["medieval"].SubFractions[0].Code;
-            campaignService.StartCampaign("campaign_main", "medieval", subFraction, new List<string>(), withForce: true);
-            if (campaignService.CrownShop != null)
-            {
-                campaignService.CrownShopClosedByUser();
-            }
+        private static HostSession StartFreshMission() => GameFixture.StartMission();
 
-            session.Execute("mission start");
-            Assert.True(session.IsMissionRunning);
-            return session;
-        }
-
-        private static int Give(HostSession session, string cardCode)
-        {
-            session.Execute("give " + cardCode);
-            return session.Mission.MissionDataManager.HandCards.Count - 1;
-        }
+        private static int Give(HostSession session, string cardCode) => GameFixture.Give(session, cardCode);
 
         /// <summary>
         /// Lays the castle gate on a side of the castle with free ground beyond it and returns
@@ -157,6 +136,7 @@ namespace Orx.Core.Tests
             session.Tick(1);
 
             var castle = session.Mission.CastleService.Castles.Values.Single(x => x.Locations.Contains(side));
+            Assert.Equal(AttackBlockerType.Voidwalker, castle.AttackBlockerType);
             Assert.All(castle.Towers, x => Assert.Equal("Deactivated", HostSession.StateCode(x)));
             Assert.All(start, x => Assert.Equal("Idle", HostSession.StateCode(x)));
         }

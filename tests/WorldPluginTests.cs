@@ -1,10 +1,8 @@
-using System.Collections.Generic;
 using System.Linq;
 using Orx.Core.Common;
 using Orx.Core.Common.Extensions;
 using Orx.Core.Domain;
 using Orx.Core.Domain.Camps;
-using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Helpers;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Transactions.Cards;
@@ -123,23 +121,7 @@ namespace Orx.Core.Tests
         /// Starts a fresh mission of a new run whose campaign holds the artifact, so the mission
         /// sets up the artifact's world plugin.
         /// </summary>
-        private static HostSession StartWithArtifact(string artifactCode)
-        {
-            var session = GameFixture.Session;
-            session.EndMission();
-            CampaignScope.Start();
-            var campaignService = CampaignScope.CampaignService;
-            campaignService.StartCampaign("campaign_main", "medieval", session.GameDataManager.Fractions["medieval"].SubFractions[0].Code, new List<string>(), withForce: true);
-            if (campaignService.CrownShop != null)
-            {
-                campaignService.CrownShopClosedByUser();
-            }
-
-            campaignService.Campaign.Artifacts.Add(artifactCode);
-            session.Execute("mission start");
-            Assert.True(session.IsMissionRunning);
-            return session;
-        }
+        private static HostSession StartWithArtifact(string artifactCode) => GameFixture.StartMission(artifact: artifactCode);
 
         [Fact]
         public void WarDrumsAddCardsToTheDeckWhenAWaveSpawns()

@@ -12,12 +12,9 @@ namespace UnityEngine
 
         public static float Sin(float f) => (float) Math.Sin(f);
         public static float Cos(float f) => (float) Math.Cos(f);
-        public static float Atan(float f) => (float) Math.Atan(f);
         public static float Atan2(float y, float x) => (float) Math.Atan2(y, x);
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
-        public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
         public static int CeilToInt(float f) => (int) Math.Ceiling(f);
-        public static int FloorToInt(float f) => (int) Math.Floor(f);
         public static int RoundToInt(float f) => (int) Math.Round(f, MidpointRounding.ToEven);
     }
 
@@ -32,8 +29,8 @@ namespace UnityEngine
 
     public static class Application
     {
-        /// <summary>The player's version; a host sets it from its own build.</summary>
-        public static string version { get; set; } = "0.0.0";
+        /// <summary>The player's version.</summary>
+        public static string version { get; } = "0.0.0";
         public static bool isEditor => false;
     }
 
@@ -89,20 +86,14 @@ namespace UnityEngine
     public class MonoBehaviour : Object
     {
     }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute
-    {
-    }
 }
 
 namespace UnityEngine.Serialization
 {
+    /// <summary>The project names this namespace in a using; nothing reads the attribute.</summary>
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public sealed class FormerlySerializedAsAttribute : System.Attribute
     {
-        public FormerlySerializedAsAttribute(string oldName) => this.oldName = oldName;
-        public string oldName { get; }
     }
 }
 
