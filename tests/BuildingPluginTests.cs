@@ -54,18 +54,6 @@ namespace Orx.Core.Tests
             return building;
         }
 
-        private sealed class GeneratorRecorder : IOnMissionGoldGeneratorAddedConsumer
-        {
-            public readonly List<(int Gold, Point Location)> Added = new List<(int, Point)>();
-            public System.Guid Id { get; } = System.Guid.NewGuid();
-            public bool Equals(IEntity other) => other?.Id == Id;
-
-            public GeneratorRecorder(HostSession session) => session.Mission.MissionMessenger.Register(this);
-
-            public void OnGoldGeneratorAdded(IGoldGeneratorWithLocation goldGenerator, Point location, Point[] alternativeLocations) =>
-                Added.Add((((GoldGenerator)goldGenerator).GetGoldLeft(), location));
-        }
-
         private static void CallWaveAndKillIt(HostSession session)
         {
             Play(session, "card_spell_call_wave");
@@ -133,7 +121,7 @@ namespace Orx.Core.Tests
         public void DepositoryBanksSilverForCardsPlayedAndPaysGoldAtDawn()
         {
             var session = StartMission();
-            var gold = new GeneratorRecorder(session);
+            var gold = new GoldGenerators(session);
             var depository = Build(session, "card_depository", out var side);
 
             // The first card after the depository's own is skipped: the gate and the wave bank 2 x 50
@@ -152,7 +140,7 @@ namespace Orx.Core.Tests
         public void GoldBuildingOnAClosedRoadPaysGoldWhereItStands(string cardCode, int roadGold)
         {
             var session = StartMission();
-            var gold = new GeneratorRecorder(session);
+            var gold = new GoldGenerators(session);
             var side = FreeSide(session);
             Play(session, "tile_castle_gate", side);
             Play(session, "tile_field_road", Times(side, 2));

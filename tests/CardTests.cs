@@ -26,17 +26,7 @@ namespace Orx.Core.Tests
 
         private static int Give(HostSession session, string cardCode) => GameFixture.Give(session, cardCode);
 
-        /// <summary>
-        /// Lays the castle gate (or another castle tile) on a side of the castle with free ground
-        /// beyond it (a start tile may take one side) and returns where it lies.
-        /// </summary>
-        private static Point PlayGate(HostSession session, string tileCard = "tile_castle_gate")
-        {
-            var gate = GameFixture.FreeSide(session, 2);
-            session.Execute($"play {Give(session, tileCard)} {gate.X} {gate.Y}");
-            Assert.True(session.Mission.MissionDataManager.Tiles.ContainsKey(gate));
-            return gate;
-        }
+        private static Point PlayGate(HostSession session, string tileCard = "tile_castle_gate") => GameFixture.PlayGate(session, tileCard);
 
         [Fact]
         public void TileCardsBuildACastleAndLayRoadsThatOtherTilesJoin()
@@ -185,14 +175,15 @@ namespace Orx.Core.Tests
             session.Execute($"play {Give(session, "card_market")} {gate.X} {gate.Y}");
             var data = session.Mission.MissionDataManager;
             var index = Give(session, "tile_castle_wall");
-            var card = data.HandCards[index];
-            var gold = session.Mission.GoldService.CurrentGold;
+            var card = data.MissionCards[data.HandCards[index]];
+            var price = card.PlayPrice.GoldPrice;
+            var generators = new GoldGenerators(session);
 
             session.Execute($"trade {index}");
-            session.Tick(5);
 
-            Assert.DoesNotContain(card, data.HandCards);
-            Assert.True(session.Mission.GoldService.CurrentGold > gold + 5);
+            Assert.DoesNotContain(card.Id, data.HandCards);
+            // The market pays the card's price times its GoldMultiplier (1.5), rounded up.
+            Assert.Equal(((int)System.Math.Ceiling(price * 1.5), gate), Assert.Single(generators.Added));
         }
 
         [Fact]

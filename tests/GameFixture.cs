@@ -7,6 +7,7 @@ using System.Linq;
 using System.IO;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Messengers.MissionConsumers;
 using Orx.Host;
 using Xunit;
 
@@ -118,6 +119,33 @@ namespace Orx.Core.Tests
         }
 
         /// <summary>
+        /// Lays the castle gate (or another castle tile) on a side of the start castle with free
+        /// ground beyond it and returns where it lies.
+        /// </summary>
+        public static Point PlayGate(HostSession session, string tileCard = "tile_castle_gate")
+        {
+            var gate = FreeSide(session, 2);
+            Play(session, tileCard, gate);
+            Assert.True(session.Mission.MissionDataManager.Tiles.ContainsKey(gate));
+            return gate;
+        }
+
+        /// <summary>
+        /// Leaves no run behind, as the player leaving the mission and giving up the run would,
+        /// and closes the campaign scope so the next start builds it on the current global services.
+        /// </summary>
+        public static void EndRun()
+        {
+            Session.EndMission();
+            if (CampaignScope.CampaignService?.Campaign != null)
+            {
+                CampaignScope.CampaignService.AbandonRun();
+            }
+
+            CampaignScope.End();
+        }
+
+        /// <summary>
         /// A side of the start castle with free ground out to the reach-th tile beyond it.
         /// </summary>
         public static Point FreeSide(HostSession session, int reach)
@@ -156,5 +184,22 @@ namespace Orx.Core.Tests
 
         public static string NewStorageDirectory() =>
             Path.Combine(Path.GetTempPath(), "orx-tests-" + Guid.NewGuid().ToString("N"));
+    }
+
+    /// <summary>
+    /// The gold generators the mission adds from now on, with their gold and place, as the map
+    /// view sees them.
+    /// </summary>
+    public sealed class GoldGenerators : IOnMissionGoldGeneratorAddedConsumer
+    {
+        public readonly List<(int Gold, Point Location)> Added = new List<(int, Point)>();
+        public Guid Id { get; } = Guid.NewGuid();
+
+        public GoldGenerators(HostSession session) => session.Mission.MissionMessenger.Register(this);
+
+        public bool Equals(IEntity other) => other?.Id == Id;
+
+        public void OnGoldGeneratorAdded(IGoldGeneratorWithLocation goldGenerator, Point location, Point[] alternativeLocations) =>
+            Added.Add((((GoldGenerator)goldGenerator).GetGoldLeft(), location));
     }
 }

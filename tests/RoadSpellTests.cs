@@ -41,32 +41,19 @@ namespace Orx.Core.Tests
             return side;
         }
 
-        private sealed class GeneratorRecorder : IOnMissionGoldGeneratorAddedConsumer
-        {
-            public readonly List<IGoldGeneratorWithLocation> Generators = new List<IGoldGeneratorWithLocation>();
-            public System.Guid Id { get; } = System.Guid.NewGuid();
-            public bool Equals(IEntity other) => other?.Id == Id;
-
-            public void OnGoldGeneratorAdded(IGoldGeneratorWithLocation goldGenerator, Point location, Point[] alternativeLocations)
-            {
-                Generators.Add(goldGenerator);
-            }
-        }
-
         [Fact]
         public void GateRoadAndGateCloseARoadThatPaysGoldPerPart()
         {
             var session = StartFreshMission();
             var data = session.Mission.MissionDataManager;
-            var gold = new GeneratorRecorder();
-            session.Mission.MissionMessenger.Register(gold);
+            var gold = new GoldGenerators(session);
 
             var side = LayRoad(session);
 
             var road = Assert.Single(data.Roads.Values);
             Assert.Equal(3, road.RoadParts.Count);
             Assert.Contains(new Point(3 * side.X, 3 * side.Y), road.Locations);
-            Assert.Equal(3, Assert.Single(gold.Generators.OfType<GoldGenerator>()).GetGoldLeft());
+            Assert.Equal(3, Assert.Single(gold.Added).Gold);
         }
 
         [Fact]
@@ -113,8 +100,7 @@ namespace Orx.Core.Tests
             var data = mission.MissionDataManager;
             var side = LayRoad(session);
             var road = Assert.Single(data.Roads.Values);
-            var gold = new GeneratorRecorder();
-            mission.MissionMessenger.Register(gold);
+            var gold = new GoldGenerators(session);
             var time = mission.WaveService.WaveSpawnTimeFromStartSec;
 
             Play(session, "card_spell_delay_wave_on_road");
@@ -124,7 +110,7 @@ namespace Orx.Core.Tests
             var index = Give(session, "card_spell_coins_per_road");
             var card = data.MissionCards[data.HandCards[index]];
             mission.TransactionService.Process(new PlayCardTransaction(card, side, road));
-            Assert.Equal(3, Assert.Single(gold.Generators.OfType<GoldGenerator>()).GetGoldLeft());
+            Assert.Equal(3, Assert.Single(gold.Added).Gold);
         }
 
         [Fact]
@@ -157,12 +143,11 @@ namespace Orx.Core.Tests
             Play(session, "tile_field_road", new Point(2 * side.X, 2 * side.Y));
             Play(session, "card_camp_swordsmen", side);
             Play(session, "card_orchard", new Point(2 * side.X, 2 * side.Y));
-            var gold = new GeneratorRecorder();
-            mission.MissionMessenger.Register(gold);
+            var gold = new GoldGenerators(session);
 
             Play(session, "card_spell_orchard", side);
 
-            Assert.Equal(4 + 2, Assert.Single(gold.Generators.OfType<GoldGenerator>()).GetGoldLeft());
+            Assert.Equal(4 + 2, Assert.Single(gold.Added).Gold);
         }
 
         [Fact]

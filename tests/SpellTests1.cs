@@ -24,12 +24,7 @@ namespace Orx.Core.Tests
 
         private static void Play(HostSession session, string cardCode, Point? at = null) => GameFixture.Play(session, cardCode, at);
 
-        private static Point Gate(HostSession session)
-        {
-            var gate = GameFixture.FreeSide(session, 2);
-            Play(session, "tile_castle_gate", gate);
-            return gate;
-        }
+        private static Point Gate(HostSession session) => GameFixture.PlayGate(session);
 
         private static Camp PlayCamp(HostSession session, Point at)
         {

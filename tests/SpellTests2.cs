@@ -13,6 +13,7 @@ using Orx.Core.Domain.Transactions.Cards;
 using Orx.Core.Domain.Units;
 using Orx.Core.GameData.Enums;
 using Orx.Core.GameData.Interfaces;
+using Orx.Core.LocalizationData;
 using Orx.Host;
 using Xunit;
 
@@ -41,8 +42,7 @@ namespace Orx.Core.Tests
         /// </summary>
         private static Point PlayGate(HostSession session)
         {
-            var gate = GameFixture.FreeSide(session, 2);
-            session.Execute($"play {Give(session, "tile_castle_gate")} {gate.X} {gate.Y}");
+            var gate = GameFixture.PlayGate(session);
             session.Tick(2);
             return gate;
         }
@@ -81,22 +81,6 @@ namespace Orx.Core.Tests
             var picked = offered.Take(min).ToHashSet();
             Cast(session, index, null, picked);
             return picked;
-        }
-
-        /// <summary>
-        /// The gold generators the mission adds, as the map view sees them.
-        /// </summary>
-        private sealed class GoldGenerators : IOnMissionGoldGeneratorAddedConsumer
-        {
-            public Guid Id { get; } = Guid.NewGuid();
-            public readonly List<(int Gold, Point Location)> Added = new List<(int, Point)>();
-
-            public GoldGenerators(HostSession session) => session.Mission.MissionMessenger.Register(this);
-
-            public void OnGoldGeneratorAdded(IGoldGeneratorWithLocation goldGenerator, Point location, Point[] alternativeLocations) =>
-                Added.Add((((GoldGenerator)goldGenerator).GetGoldLeft(), location));
-
-            public bool Equals(IEntity other) => ReferenceEquals(this, other);
         }
 
         [Fact]
@@ -207,16 +191,18 @@ namespace Orx.Core.Tests
         {
             var session = StartFreshMission();
             var data = session.Mission.MissionDataManager;
-            var roads = new[] { Give(session, "tile_field_road"), Give(session, "tile_field_road") }.Select(x => data.HandCards[x]).ToList();
+            Give(session, "tile_field_road");
+            Give(session, "tile_field_road");
             // The last hand card after the play is spared: the one drawn for it, or this one.
             Give(session, "tile_field_plain");
-            var capacity = session.Mission.GoldService.CurrentMaxGold;
+            // The dealt hand may hold road cards (gates) of its own.
+            var roads = data.HandCards.Where(x => data.MissionCards[x].CardData.HasRoads).ToList();
+            var capacity = data.World.BankCapacity;
 
             Cast(session, Give(session, "card_spell_anti_road"));
 
             Assert.DoesNotContain(data.HandCards, x => roads.Contains(x));
-            Assert.Contains(data.World.Perks, x => x.Code == "AddGoldCapacity");
-            Assert.True(data.World.BankCapacity >= capacity + 2 * 5);
+            Assert.Equal(capacity + roads.Count * 5, data.World.BankCapacity);
         }
 
         [Fact]
@@ -389,12 +375,11 @@ namespace Orx.Core.Tests
         public void TargetedSpellsCannotBePlayedWhileNothingOnTheMapFits(string spellCard)
         {
             var session = StartFreshMission();
-            var gold = session.Mission.GoldService.CurrentGold;
 
-            session.Execute($"play {Give(session, spellCard)}");
+            var card = HandCard(session, Give(session, spellCard));
 
-            Assert.Contains(session.Mission.MissionDataManager.HandCards, x => session.Mission.MissionDataManager.MissionCards[x].CardData.Code == spellCard);
-            Assert.Equal(gold, session.Mission.GoldService.CurrentGold);
+            Assert.False(card.CanPlay);
+            Assert.Equal(LocalizationDataManager.Translate("PlayErrorTargetMissing"), card.CanPlayErrorMessage);
         }
     }
 }

@@ -19,16 +19,7 @@ namespace Orx.Core.Tests
         /// Leaves no run of the small campaigns behind for the tests that walk campaign_main, and
         /// leaves the campaign screen, as a GlobalScope.Restart elsewhere would need it rebuilt.
         /// </summary>
-        public void Dispose()
-        {
-            GameFixture.Session.EndMission();
-            if (CampaignScope.CampaignService?.Campaign != null)
-            {
-                CampaignScope.CampaignService.AbandonRun();
-            }
-
-            CampaignScope.End();
-        }
+        public void Dispose() => GameFixture.EndRun();
 
         private static HostSession StartCampaignMission(string campaignCode) => GameFixture.StartMission(campaignCode);
 

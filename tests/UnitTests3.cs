@@ -20,16 +20,7 @@ namespace Orx.Core.Tests
     [Collection("GameScopes")]
     public class UnitTests3 : System.IDisposable
     {
-        public void Dispose()
-        {
-            GameFixture.Session.EndMission();
-            if (CampaignScope.CampaignService?.Campaign != null)
-            {
-                CampaignScope.CampaignService.AbandonRun();
-            }
-
-            CampaignScope.End();
-        }
+        public void Dispose() => GameFixture.EndRun();
 
         private static HostSession StartCampaignMission(string campaignCode) => GameFixture.StartMission(campaignCode);
 

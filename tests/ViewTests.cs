@@ -17,17 +17,6 @@ namespace Orx.Core.Tests
     {
         private static HostSession StartFreshMission() => GameFixture.StartMission();
 
-        /// <summary>
-        /// Leaves no run behind, as the player leaving the mission and giving up the run would,
-        /// and closes the campaign scope so the next start builds it on the current global services.
-        /// </summary>
-        private static void EndRun(HostSession session)
-        {
-            session.EndMission();
-            CampaignScope.CampaignService.AbandonRun();
-            CampaignScope.End();
-        }
-
         [Fact]
         public void DescriptionsFillTheModelsNumbersIntoTheTranslationAndTheEncyclopediaListsTheCards()
         {
@@ -84,7 +73,7 @@ namespace Orx.Core.Tests
             Assert.Equal(QuestKeeperState.RewardsAvailable, vault.QuestLine.State);
             Assert.NotEmpty(vault.QuestLine.GetRewards());
             Assert.Equal(QuestKeeperState.KeeperIsFinished, village.QuestLine.State);
-            EndRun(session);
+            GameFixture.EndRun();
         }
 
         [Fact]
@@ -107,7 +96,7 @@ namespace Orx.Core.Tests
             Assert.Equal(1, vault.QuestLine.QuestsCompleted);
             Assert.Equal(1, vault.QuestLine.QuestCurrentCount);
             Assert.Equal(2, vault.QuestLine.QuestRequiredCount);
-            EndRun(session);
+            GameFixture.EndRun();
         }
     }
 }

@@ -20,17 +20,7 @@ namespace Orx.Core.Tests
 
         private static int Give(HostSession session, string cardCode) => GameFixture.Give(session, cardCode);
 
-        /// <summary>
-        /// Lays the castle gate on a side of the castle with free ground beyond it and returns
-        /// where it lies: its road is where camps stand.
-        /// </summary>
-        private static Point PlayGate(HostSession session, string tileCard = "tile_castle_gate")
-        {
-            var gate = GameFixture.FreeSide(session, 2);
-            session.Execute($"play {Give(session, tileCard)} {gate.X} {gate.Y}");
-            Assert.True(session.Mission.MissionDataManager.Tiles.ContainsKey(gate));
-            return gate;
-        }
+        private static Point PlayGate(HostSession session, string tileCard = "tile_castle_gate") => GameFixture.PlayGate(session, tileCard);
 
         /// <summary>
         /// The orx of the first waves reach the camp on the road beyond the gate on the side they
