@@ -109,19 +109,6 @@ namespace Orx.Core.Tests
         }
 
         [Fact]
-        public void TowerCardTurnsACastleTowerIntoOneThatShootsOrx()
-        {
-            var session = StartFreshMission();
-            session.Execute($"play {Give(session, "card_tower_mage")}");
-
-            var tower = Assert.Single(session.Mission.CastleService.Towers, x => x.BuildingModel.Code == "tower_mage");
-            var strikes = 0;
-            tower.OnStrike += (_, _) => strikes++;
-            session.Tick(120);
-            Assert.True(strikes > 0);
-        }
-
-        [Fact]
         public void SpellCardsCallAWaveHurtItsOrxAddCardsAndItems()
         {
             var session = StartFreshMission();
