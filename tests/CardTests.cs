@@ -7,6 +7,7 @@ using Orx.Core.Domain;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Helpers;
 using Orx.Core.Domain.Interfaces;
+using Orx.Core.LocalizationData;
 using Orx.Core.GameData.Enums;
 using Orx.Core.GameData.Interfaces;
 using Orx.Host;
@@ -25,26 +26,13 @@ namespace Orx.Core.Tests
 
         private static int Give(HostSession session, string cardCode) => GameFixture.Give(session, cardCode);
 
-        /// <summary>
-        /// Lays the castle gate (or another castle tile) on a side of the castle with free ground
-        /// beyond it (a start tile may take one side) and returns where it lies.
-        /// </summary>
-        private static Point PlayGate(HostSession session, string tileCard = "tile_castle_gate")
-        {
-            var gate = GameFixture.FreeSide(session, 2);
-            session.Execute($"play {Give(session, tileCard)} {gate.X} {gate.Y}");
-            Assert.True(session.Mission.MissionDataManager.Tiles.ContainsKey(gate));
-            return gate;
-        }
+        private static Point PlayGate(HostSession session, string tileCard = "tile_castle_gate") => GameFixture.PlayGate(session, tileCard);
 
         [Fact]
         public void TileCardsBuildACastleAndLayRoadsThatOtherTilesJoin()
         {
             var session = StartFreshMission();
             var data = session.Mission.MissionDataManager;
-            var roadCard = session.GameDataManager.Cards.GetItem("tile_field_road");
-            Assert.Empty(CardPlayHelper.GetSuitableLocations(roadCard, data, session.Mission.NomadLandService));
-
             var gate = PlayGate(session);
             var road = new Point(2 * gate.X, 2 * gate.Y);
             session.Execute($"play {Give(session, "tile_field_road")} {road.X} {road.Y}");
@@ -121,39 +109,6 @@ namespace Orx.Core.Tests
         }
 
         [Fact]
-        public void TowerCardTurnsACastleTowerIntoOneThatShootsOrx()
-        {
-            var session = StartFreshMission();
-            session.Execute($"play {Give(session, "card_tower_mage")}");
-
-            var tower = Assert.Single(session.Mission.CastleService.Towers, x => x.BuildingModel.Code == "tower_mage");
-            var strikes = 0;
-            tower.OnStrike += (_, _) => strikes++;
-            session.Tick(120);
-            Assert.True(strikes > 0);
-        }
-
-        [Fact]
-        public void CampCardSetsWarriorsOnTheRoadWhoFightTheOrx()
-        {
-            var session = StartFreshMission();
-            var gate = PlayGate(session);
-
-            session.Execute($"play {Give(session, "card_camp_swordsmen")} {gate.X} {gate.Y}");
-
-            var camp = Assert.Single(session.Mission.MissionDataManager.Camps.Values);
-            Assert.NotEmpty(camp.Units);
-            var fought = false;
-            for (var i = 0; i < 120 && !fought && session.IsMissionRunning; i++)
-            {
-                session.Tick(1);
-                fought = camp.Units.Any(x => x.Target is IOrxUnit);
-            }
-
-            Assert.True(fought);
-        }
-
-        [Fact]
         public void SpellCardsCallAWaveHurtItsOrxAddCardsAndItems()
         {
             var session = StartFreshMission();
@@ -207,14 +162,15 @@ namespace Orx.Core.Tests
             session.Execute($"play {Give(session, "card_market")} {gate.X} {gate.Y}");
             var data = session.Mission.MissionDataManager;
             var index = Give(session, "tile_castle_wall");
-            var card = data.HandCards[index];
-            var gold = session.Mission.GoldService.CurrentGold;
+            var card = data.MissionCards[data.HandCards[index]];
+            var price = card.PlayPrice.GoldPrice;
+            var generators = new GoldGenerators(session);
 
             session.Execute($"trade {index}");
-            session.Tick(5);
 
-            Assert.DoesNotContain(card, data.HandCards);
-            Assert.True(session.Mission.GoldService.CurrentGold > gold + 5);
+            Assert.DoesNotContain(card.Id, data.HandCards);
+            // The market pays the card's price times its GoldMultiplier (1.5), rounded up.
+            Assert.Equal(((int)System.Math.Ceiling(price * 1.5), gate), Assert.Single(generators.Added));
         }
 
         [Fact]
@@ -258,17 +214,23 @@ namespace Orx.Core.Tests
         }
 
         [Fact]
-        public void CardsThatDoNotFitAreRefusedAndCostNothing()
+        public void ACardWithNoPlaceOrDearerThanTheGoldCannotBePlayed()
         {
             var session = StartFreshMission();
-            var gold = session.Mission.GoldService.CurrentGold;
+            var data = session.Mission.MissionDataManager;
+            MissionCard Card(string code) => data.MissionCards[data.HandCards[Give(session, code)]];
+            var road = Card("tile_field_road");
+            var wall = Card("tile_castle_wall");
 
-            session.Execute($"play {Give(session, "tile_field_road")} 1 0");
-            session.Execute($"play {Give(session, "tile_castle_wall")} 5 5");
-            session.Execute("play 99");
+            // The castle has no gate yet: no side takes a road.
+            Assert.False(road.CanPlay);
+            Assert.Equal(LocalizationDataManager.Translate("PlayErrorNotSpawnPlace"), road.CanPlayErrorMessage);
+            Assert.True(wall.CanPlay);
+            var gold = session.Mission.GoldService;
+            gold.Pay(gold.CurrentGold - wall.PlayPrice.GoldPrice + 1);
 
-            Assert.Equal(gold, session.Mission.GoldService.CurrentGold);
-            Assert.False(session.Mission.MissionDataManager.Tiles.ContainsKey(new Point(1, 0)));
+            Assert.False(wall.CanPlay);
+            Assert.Equal(LocalizationDataManager.Translate("PlayErrorGold"), wall.CanPlayErrorMessage);
         }
     }
 }

@@ -7,6 +7,7 @@ using System.Linq;
 using System.IO;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Messengers.MissionConsumers;
 using Orx.Host;
 using Xunit;
 
@@ -53,13 +54,14 @@ namespace Orx.Core.Tests
 
         /// <summary>
         /// Starts a new run of the campaign with the faction (unlocked first when it is not the
-        /// one every player has) and starts its first mission node as a mission.
+        /// one every player has), with the card or artifact added to it, and starts its first
+        /// mission node as a mission.
         /// </summary>
         public static HostSession StartMission(string campaignCode = "campaign_main", string fraction = "medieval",
-            string subFraction = null, string campaignCard = null, HostSession session = null)
+            string subFraction = null, string campaignCard = null, string artifact = null)
         {
-            session ??= Session;
-            Session.EndMission();
+            var session = Session;
+            session.EndMission();
             if (fraction != "medieval")
             {
                 GlobalScope.FractionService.TryUnlockFaction(fraction);
@@ -67,7 +69,7 @@ namespace Orx.Core.Tests
 
             CampaignScope.Start();
             var campaignService = CampaignScope.CampaignService;
-            subFraction ??= Session.GameDataManager.Fractions[fraction].SubFractions[0].Code;
+            subFraction ??= session.GameDataManager.Fractions[fraction].SubFractions[0].Code;
             campaignService.StartCampaign(campaignCode, fraction, subFraction, new List<string>(), withForce: true);
             if (campaignService.CrownShop != null)
             {
@@ -77,6 +79,11 @@ namespace Orx.Core.Tests
             if (campaignCard != null)
             {
                 campaignService.AddCard(campaignCard);
+            }
+
+            if (artifact != null)
+            {
+                campaignService.Campaign.Artifacts.Add(artifact);
             }
 
             session.Execute("mission start");
@@ -109,6 +116,33 @@ namespace Orx.Core.Tests
 
             session.Execute($"play {index}{(at == null ? "" : $" {at.Value.X} {at.Value.Y}")}");
             return card;
+        }
+
+        /// <summary>
+        /// Lays the castle gate (or another castle tile) on a side of the start castle with free
+        /// ground beyond it and returns where it lies.
+        /// </summary>
+        public static Point PlayGate(HostSession session, string tileCard = "tile_castle_gate")
+        {
+            var gate = FreeSide(session, 2);
+            Play(session, tileCard, gate);
+            Assert.True(session.Mission.MissionDataManager.Tiles.ContainsKey(gate));
+            return gate;
+        }
+
+        /// <summary>
+        /// Leaves no run behind, as the player leaving the mission and giving up the run would,
+        /// and closes the campaign scope so the next start builds it on the current global services.
+        /// </summary>
+        public static void EndRun()
+        {
+            Session.EndMission();
+            if (CampaignScope.CampaignService?.Campaign != null)
+            {
+                CampaignScope.CampaignService.AbandonRun();
+            }
+
+            CampaignScope.End();
         }
 
         /// <summary>
@@ -150,5 +184,22 @@ namespace Orx.Core.Tests
 
         public static string NewStorageDirectory() =>
             Path.Combine(Path.GetTempPath(), "orx-tests-" + Guid.NewGuid().ToString("N"));
+    }
+
+    /// <summary>
+    /// The gold generators the mission adds from now on, with their gold and place, as the map
+    /// view sees them.
+    /// </summary>
+    public sealed class GoldGenerators : IOnMissionGoldGeneratorAddedConsumer
+    {
+        public readonly List<(int Gold, Point Location)> Added = new List<(int, Point)>();
+        public Guid Id { get; } = Guid.NewGuid();
+
+        public GoldGenerators(HostSession session) => session.Mission.MissionMessenger.Register(this);
+
+        public bool Equals(IEntity other) => other?.Id == Id;
+
+        public void OnGoldGeneratorAdded(IGoldGeneratorWithLocation goldGenerator, Point location, Point[] alternativeLocations) =>
+            Added.Add((((GoldGenerator)goldGenerator).GetGoldLeft(), location));
     }
 }
