@@ -252,7 +252,8 @@ namespace Orx.Host
                               $"waves spawned {waves.SpawnedWaves.Count}/{waves.SpawnedWaves.Count + waves.WavesToSpawn.Count}, " +
                               $"orx {data.Orx.Count}, hand {data.HandCards.Count}, deck {data.DeckCards.Count}");
             var castleParts = data.CastleParts.Values.Select(x => $"{x.CurrentHealth}/{x.Health}");
-            _output.WriteLine($"castle health {string.Join(", ", castleParts)}; mission {MissionState}");
+            var castles = mission.CastleService.Castles.Values.Select(x => $"'{x.Title}'");
+            _output.WriteLine($"castle {string.Join(", ", castles)} health {string.Join(", ", castleParts)}; mission {MissionState}");
             var units = MapUnits().GroupBy(x => (x as BaseUnit)?.Data.Code ?? x.GetType().Name)
                 .Select(kind => $"{kind.Key} {kind.Count()} (" +
                                 string.Join(", ", kind.GroupBy(StateName).Select(x => $"{x.Key} {x.Count()}")) + ")")

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Orx.Core.Domain;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Helpers;
 using Orx.Core.Domain.Interfaces;
@@ -132,8 +133,11 @@ namespace Orx.Host
                 {
                     var line = keeper.QuestLine;
                     var progress = line.QuestRequiredCount != null ? $", quest {line.QuestCurrentCount}/{line.QuestRequiredCount}" : "";
-                    _output.WriteLine($"{keeper.GetType().Name.ToLowerInvariant()} {LocalizationDataManager.Translate(line.TitleTranslation)}: " +
-                                      $"{line.State}, steps done {line.QuestsCompleted}/{line.DifficultySteps.Length}{progress}");
+                    // A closed vault or a neutral village shows how its quests are unlocked.
+                    var locked = keeper is Vault { IsActive: false } || keeper is Village { IsNeutral: true };
+                    var unlock = locked ? $" ({LocalizationDataManager.Translate(line.UnlockDescriptionTranslation)})" : "";
+                    _output.WriteLine($"{keeper.GetType().Name.ToLowerInvariant()} '{keeper.Title}' {LocalizationDataManager.Translate(line.TitleTranslation)}: " +
+                                      $"{line.State}, steps done {line.QuestsCompleted}/{line.DifficultySteps.Length}{progress}{unlock}");
                 }
             }
             else
