@@ -12,7 +12,6 @@ using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Interfaces.Mediators;
 using Orx.Core.Domain.Messengers;
 using Orx.Core.Domain.Services;
-using Orx.Core.Domain.Transactions.Buildings;
 using Orx.Core.Domain.Units;
 using Orx.Core.GameData.Enums;
 using UnityEngine;
@@ -41,13 +40,6 @@ namespace Orx.Host
 
                 switch (args[1])
                 {
-                    case "build":
-                        var location = args.Length >= 5
-                            ? new Point(int.Parse(args[3]), int.Parse(args[4]))
-                            : FindFreeLocation();
-                        var building = AddBorealBuilding(args[2], location);
-                        _output.WriteLine($"built {args[2]} at {building.Location.X},{building.Location.Y}");
-                        break;
                     case "shops":
                         foreach (var shop in Mission.BorealShopService.Shops.Values)
                         {
@@ -60,36 +52,6 @@ namespace Orx.Host
                         throw new FormatException();
                 }
             };
-        }
-
-        /// <summary>
-        /// Builds a building as a played tile would: AddBuildingTransaction adds it and its plugins,
-        /// and a boreal camp plugin brings its camp and unit (CreateBorealCampTransaction).
-        /// </summary>
-        public ITileBuilding AddBorealBuilding(string buildingCode, Point location)
-        {
-            AttachBorealViews();
-            var prefabCode = GameDataManager.Buildings.GetItem(buildingCode).BuildingPrefabs[0].Code;
-            var transaction = new AddBuildingTransaction(new TileBuilding(buildingCode, prefabCode, Rotation.Rotation0), location);
-            Mission.TransactionService.Process(transaction);
-            return transaction.Building;
-        }
-
-        /// <summary>
-        /// The player's tile nearest the castle that holds no building, castle or road.
-        /// </summary>
-        public Point FindFreeLocation()
-        {
-            var data = Mission.MissionDataManager;
-            var taken = new HashSet<Point>(data.Buildings.Values.Select(x => x.Location)
-                .Concat(data.BuildingCastles.Values.Select(x => x.Location))
-                .Concat(data.Roads.Values.SelectMany(x => x.Locations))
-                .Concat(data.CastleParts.Values.Select(x => x.Location))
-                .Concat(Mission.WarriorService.BorealCamps.Keys));
-            var castle = data.CastleParts.Values.First().Location;
-            return data.Tiles.Values.Where(x => !taken.Contains(x.Location))
-                .OrderBy(x => Math.Abs(x.Location.X - castle.X) + Math.Abs(x.Location.Y - castle.Y))
-                .First().Location;
         }
 
         /// <summary>

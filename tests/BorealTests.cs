@@ -19,25 +19,21 @@ namespace Orx.Core.Tests
 {
     /// <summary>
     /// Boreal camps and their units in a mission of a slav campaign; the camp comes from a
-    /// building whose boreal camp plugin runs CreateBorealCampTransaction.
+    /// played tile card whose building's boreal camp plugin runs CreateBorealCampTransaction.
     /// </summary>
     [Collection("GameScopes")]
     public class BorealTests
     {
         private static HostSession StartSlavMission() => GameFixture.StartMission(fraction: "slav", subFraction: "slav_druids");
 
-        private static BaseBorealUnit BuildCamp(HostSession session, string buildingCode)
-        {
-            var building = session.AddBorealBuilding(buildingCode, session.FindFreeLocation());
-            return (BaseBorealUnit) session.Mission.WarriorService.BorealUnits[building.Location];
-        }
+        private static BaseBorealUnit BuildCamp(HostSession session, string tileCode) => GameFixture.PlayBorealCamp(session, tileCode);
 
         [Fact]
         public void ABorealCampBuildingBringsItsUnitThatWaitsAtHomeWithItsDefaultWeapon()
         {
             var session = StartSlavMission();
 
-            var unit = BuildCamp(session, "building_boreal_camp_warrior");
+            var unit = BuildCamp(session, "tile_boreal_camp_warrior");
             session.Tick(1);
 
             Assert.Single(session.Mission.WarriorService.BorealCamps);
@@ -48,11 +44,12 @@ namespace Orx.Core.Tests
         }
 
         [Fact]
-        public void SoulsRaiseTheLevelAndBuyTheShopsWeapon()
+        public void SoulsRaiseTheLevelAndBuyTheShopsWeaponPotionAndPolish()
         {
             var session = StartSlavMission();
-            var unit = BuildCamp(session, "building_boreal_camp_warrior");
-            session.AddBorealBuilding("building_boreal_shop", session.FindFreeLocation());
+            var unit = BuildCamp(session, "tile_boreal_camp_warrior");
+            GameFixture.Play(session, "tile_field_road");
+            GameFixture.Play(session, "card_boreal_shop");
             session.Tick(3);
 
             unit.CollectBounty(5);
@@ -60,17 +57,18 @@ namespace Orx.Core.Tests
             Assert.Equal(70, unit.Health);
             session.Tick(30);
 
-            // The axe (3) and then the potion (1) are bought out of the 5 souls.
+            // The axe (3), the potion (1) and the axe's polish (1) are bought out of the 5 souls.
             Assert.Equal("boreal_weapon_axe", unit.WeaponCode);
             Assert.Single(unit.EquippedHealPotions);
-            Assert.Equal(1, unit.CollectedSouls);
+            Assert.Contains(unit.Perks, x => x.Code == "perk_boreal_polish_axe");
+            Assert.Equal(0, unit.CollectedSouls);
         }
     
         [Fact]
         public void AKilledUnitComesBackWhenAWaveIsDefeated()
         {
             var session = StartSlavMission();
-            var unit = BuildCamp(session, "building_boreal_camp_warrior");
+            var unit = BuildCamp(session, "tile_boreal_camp_warrior");
             session.Tick(1);
 
             unit.Kill();
@@ -87,22 +85,7 @@ namespace Orx.Core.Tests
             Assert.NotEmpty(waves.SpawnedWaves);
             Assert.Equal(unit.Health, unit.CurrentHealth);
         }
-            /// <summary>
-        /// Lays two nomad camp tiles facing each other beside the castle, which closes a nomad
-        /// land of two tiles, and returns the land.
-        /// </summary>
-        private static NomadLand MakeNomadLand(HostSession session)
-        {
-            var data = session.Mission.MissionDataManager;
-            var side = FreeCastleSide(session);
-            session.Execute($"play {Give(session, "tile_castle_wall")} {side.X} {side.Y}");
-            var first = new Point(2 * side.X, 2 * side.Y);
-            session.Execute($"play {Give(session, "tile_nomad_camp")} {first.X} {first.Y}");
-            var open = first.GetNeighbours().First(x =>
-                data.Borders.TryGetValue(new Border(first, x), out var ground) && (GroundType)ground == GroundType.NomadLand);
-            session.Execute($"play {Give(session, "tile_nomad_camp")} {open.X} {open.Y}");
-            return Assert.Single(session.Mission.NomadLandService.NomadLands);
-        }
+        private static NomadLand MakeNomadLand(HostSession session) => GameFixture.MakeNomadLand(session);
 
         /// <summary>
         /// A side of the castle with free ground two tiles beyond it (the map is random).
@@ -112,16 +95,16 @@ namespace Orx.Core.Tests
         private static int Give(HostSession session, string cardCode) => GameFixture.Give(session, cardCode);
 
         [Theory]
-        [InlineData("building_holiday_sun", "perk_holiday_sun")]
-        [InlineData("building_holiday_moon", "perk_holiday_moon")]
-        public void AHolidayBuildingOnANomadLandGivesItsPerkScaledByTheHolidayPower(string buildingCode, string perkCode)
+        [InlineData("card_holiday_sun", "building_boreal_holiday_sun", "perk_holiday_sun")]
+        [InlineData("card_holiday_moon", "building_boreal_holiday_moon", "perk_holiday_moon")]
+        public void AHolidayBuildingOnANomadLandGivesItsPerkScaledByTheHolidayPower(string cardCode, string buildingCode, string perkCode)
         {
             var session = StartSlavMission();
             var land = MakeNomadLand(session);
             var locations = land.Locations.ToList();
 
-            session.AddBorealBuilding(buildingCode, locations[0]);
-            session.AddBorealBuilding("building_holiday_empower", locations[1]);
+            GameFixture.Play(session, cardCode, locations[0]);
+            GameFixture.Play(session, "card_holiday_empower", locations[1]);
             session.Tick(1);
 
             Assert.Equal(buildingCode, ((IBuildingModel<string>)land.HolidayBuilding.BuildingModel).Code);
@@ -136,7 +119,7 @@ namespace Orx.Core.Tests
         public void ABorealUnitCollectsATreasureWonderAndItsBounty()
         {
             var session = StartSlavMission();
-            var unit = BuildCamp(session, "building_boreal_camp_warrior");
+            var unit = BuildCamp(session, "tile_boreal_camp_warrior");
             session.Tick(1);
 
             session.Mission.TransactionService.Process(new SpawnWonderTransaction("wonder_treasure_chest"));
@@ -164,7 +147,7 @@ namespace Orx.Core.Tests
         }
 
         [Theory]
-        [InlineData("tile_castle_brander", AttackBlockerType.Brander)]
+        [InlineData("bastion_brander", AttackBlockerType.Brander)]
         [InlineData("tile_castle_voidwalker", AttackBlockerType.Voidwalker)]
         public void ABastionTileBlocksItsAttackOnTheCastleThatHoldsIt(string tileCode, AttackBlockerType blocker)
         {
@@ -180,7 +163,7 @@ namespace Orx.Core.Tests
         public void ARevengeBastionStrikesBackWithAShareOfItsTowersDamageWhenTheCastleIsHit()
         {
             var session = StartSlavMission();
-            var castle = PlayBastion(session, "tile_castle_revenge");
+            var castle = PlayBastion(session, "bastion_revenge");
             var explosions = new ExplosionListener();
             session.Mission.MissionMessenger.Register<ExplodeEventArgs>(MissionEvent.Explode, explosions);
             var strikes = 0;
@@ -213,9 +196,9 @@ namespace Orx.Core.Tests
             var session = StartSlavMission();
             var mission = session.Mission;
             var land = MakeNomadLand(session);
-            session.AddBorealBuilding("building_holiday_sage", land.Locations.First());
-            session.AddBorealBuilding("building_holiday_empower", land.Locations.Last());
-            var unit = BuildCamp(session, "building_boreal_camp_warrior");
+            var unit = BuildCamp(session, "tile_boreal_camp_warrior");
+            GameFixture.Play(session, "card_holiday_sage", land.Locations.First());
+            GameFixture.Play(session, "card_holiday_empower", land.Locations.Last());
             var platform = mission.CircleService.CirclePlatforms.Values.First();
             var circleSpell = session.GameDataManager.Spells.GetItem("spell_circle_stone");
             mission.TransactionService.Process(new CircleSpell(circleSpell, platform));
@@ -241,11 +224,8 @@ namespace Orx.Core.Tests
         public void TheDruidHealsAWoundedBorealUnit()
         {
             var session = StartSlavMission();
-            var warrior = BuildCamp(session, "building_boreal_camp_warrior");
-            // The druid's camp stands beside the warrior's, clear of both camps' circle tiles.
-            var home = warrior.Camp.Location;
-            var druidCamp = session.AddBorealBuilding("building_boreal_camp_druid", new Point(home.X + 2, home.Y + 1));
-            var druid = (BaseBorealUnit)session.Mission.WarriorService.BorealUnits[druidCamp.Location];
+            var warrior = BuildCamp(session, "tile_boreal_camp_warrior");
+            var druid = BuildCamp(session, "tile_boreal_camp_druid");
             session.Tick(1);
 
             warrior.Damage(new ExplodeDamageInfo(30, 0.1f, session.Mission.CastleService.Castles.Values.First()));

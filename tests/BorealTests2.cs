@@ -22,17 +22,7 @@ namespace Orx.Core.Tests
 
         private static int Give(HostSession session, string cardCode) => GameFixture.Give(session, cardCode);
 
-        /// <summary>
-        /// Lays the castle gate on a side of the castle with free ground beyond it and plays the
-        /// boreal camp card on it; returns the camp's unit.
-        /// </summary>
-        private static BaseBorealUnit PlayBorealCamp(HostSession session)
-        {
-            var gate = GameFixture.FreeSide(session, 2);
-            session.Execute($"play {Give(session, "tile_castle_gate")} {gate.X} {gate.Y}");
-            session.Execute($"play {Give(session, "card_boreal_camp_warrior")} {gate.X} {gate.Y}");
-            return (BaseBorealUnit)session.Mission.WarriorService.BorealUnits[gate];
-        }
+        private static BaseBorealUnit PlayBorealCamp(HostSession session) => GameFixture.PlayBorealCamp(session, "tile_boreal_camp_warrior");
 
         [Fact]
         public void ABorealCampCardBuildsTheCampThatBringsItsUnit()
@@ -56,7 +46,7 @@ namespace Orx.Core.Tests
             session.Tick(1);
             session.Execute($"play {Give(session, "card_spell_call_wave")}");
             var orx = session.Mission.MissionDataManager.Orx.Values.OfType<IContractTarget>().First();
-            session.Execute($"play {Give(session, "card_spell_start_contract")} {orx.Location.X} {orx.Location.Y}");
+            session.Execute($"play {Give(session, "card_contract_lords_will")} {orx.Location.X} {orx.Location.Y}");
             var contract = orx.GetContract();
             Assert.NotNull(contract);
             for (var i = 0; i < 600 && session.IsMissionRunning && unit.Contract == null; i++)

@@ -9,19 +9,19 @@ using Xunit;
 namespace Orx.Core.Tests
 {
     /// <summary>
-    /// Boreal units whose unit type picks the rogue and the archer target scans.
+    /// Boreal units whose unit type picks the rogue, the archer and the mage target scans.
     /// </summary>
     [Collection("GameScopes")]
     public class BorealTests3
     {
         [Theory]
-        [InlineData("building_boreal_camp_rogue", "BorealRogueUnit")]
-        [InlineData("building_boreal_camp_archer", "BorealArcherUnit")]
-        public void TheCampsUnitFindsAnOrxAndFightsIt(string buildingCode, string unitClass)
+        [InlineData("tile_boreal_camp_rogue", "BorealRogueUnit")]
+        [InlineData("tile_boreal_camp_archer", "BorealArcherUnit")]
+        [InlineData("tile_boreal_camp_mage", "BorealMageUnit")]
+        public void TheCampsUnitFindsAnOrxAndFightsIt(string tileCode, string unitClass)
         {
             var session = GameFixture.StartMission(GameFixture.BoardCampaign, fraction: "slav", subFraction: "slav_druids");
-            var building = session.AddBorealBuilding(buildingCode, session.FindFreeLocation());
-            var unit = (BaseBorealUnit)session.Mission.WarriorService.BorealUnits[building.Location];
+            var unit = GameFixture.PlayBorealCamp(session, tileCode);
             session.Tick(1);
             session.Execute($"play {GameFixture.Give(session, "card_spell_call_wave")}");
 

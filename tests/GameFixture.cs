@@ -7,6 +7,8 @@ using System.Linq;
 using System.IO;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Interfaces;
+using Orx.Core.Domain.Units;
+using Orx.Core.GameData.Enums;
 using Orx.Host;
 using Xunit;
 
@@ -109,6 +111,35 @@ namespace Orx.Core.Tests
 
             session.Execute($"play {index}{(at == null ? "" : $" {at.Value.X} {at.Value.Y}")}");
             return card;
+        }
+
+        /// <summary>
+        /// Plays the boreal camp's tile card on the first cell its places offer, or on the given
+        /// one, and returns the camp's unit.
+        /// </summary>
+        public static BaseBorealUnit PlayBorealCamp(HostSession session, string tileCode, Point? at = null)
+        {
+            var units = session.Mission.WarriorService.BorealUnits;
+            var before = units.Keys.ToList();
+            Play(session, tileCode, at);
+            return (BaseBorealUnit)units.Single(x => !before.Contains(x.Key)).Value;
+        }
+
+        /// <summary>
+        /// Lays two nomad camp tiles facing each other beside the castle, which closes a nomad
+        /// land of two tiles, and returns the land.
+        /// </summary>
+        public static NomadLand MakeNomadLand(HostSession session)
+        {
+            var data = session.Mission.MissionDataManager;
+            var side = FreeSide(session, 2);
+            session.Execute($"play {Give(session, "tile_castle_wall")} {side.X} {side.Y}");
+            var first = new Point(2 * side.X, 2 * side.Y);
+            session.Execute($"play {Give(session, "tile_nomad_camp")} {first.X} {first.Y}");
+            var open = first.GetNeighbours().First(x =>
+                data.Borders.TryGetValue(new Border(first, x), out var ground) && (GroundType)ground == GroundType.NomadLand);
+            session.Execute($"play {Give(session, "tile_nomad_camp")} {open.X} {open.Y}");
+            return Assert.Single(session.Mission.NomadLandService.NomadLands);
         }
 
         /// <summary>

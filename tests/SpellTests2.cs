@@ -269,9 +269,9 @@ namespace Orx.Core.Tests
         private static IBorealUnit StartBorealMission()
         {
             var session = StartFreshMission("slav", "slav_druids");
-            var building = session.AddBorealBuilding("building_boreal_camp_warrior", session.FindFreeLocation());
+            var unit = GameFixture.PlayBorealCamp(session, "tile_boreal_camp_warrior");
             session.Tick(1);
-            return session.Mission.WarriorService.BorealUnits[building.Location];
+            return unit;
         }
 
         [Fact]
@@ -282,8 +282,9 @@ namespace Orx.Core.Tests
             unit.Kill();
             session.Tick(1);
             Assert.NotEqual(Domain.Enums.AliveState.Alive, unit.AliveState);
+            GameFixture.MakeNomadLand(session);
 
-            session.Execute($"play {Give(session, "card_spell_holiday_sun")}");
+            session.Execute($"play {Give(session, "card_holiday_sun")}");
 
             Assert.Equal(Domain.Enums.AliveState.Alive, unit.AliveState);
         }
@@ -294,8 +295,9 @@ namespace Orx.Core.Tests
             var unit = (BaseBorealUnit)StartBorealMission();
             var session = GameFixture.Session;
             var souls = unit.CollectedSouls;
+            GameFixture.MakeNomadLand(session);
 
-            session.Execute($"play {Give(session, "card_spell_holiday_moon")}");
+            session.Execute($"play {Give(session, "card_holiday_moon")}");
 
             Assert.Equal(souls + 3, unit.CollectedSouls);
         }
@@ -330,8 +332,9 @@ namespace Orx.Core.Tests
             session.Execute($"play {Give(session, "card_spell_spawn_wonder")}");
             var relic = Assert.IsType<Domain.Wonders.RelicWonder>(Assert.Single(wonders));
             Assert.Equal(Domain.Relics.RelicBuildingState.StandingInField, relic.RelicBuilding.State);
+            GameFixture.MakeNomadLand(session);
 
-            session.Execute($"play {Give(session, "card_spell_holiday_sage")}");
+            session.Execute($"play {Give(session, "card_holiday_sage")}");
 
             Assert.Empty(wonders);
             Assert.Equal(1, platform.InstalledRelicsCount);
@@ -343,7 +346,7 @@ namespace Orx.Core.Tests
             var session = StartFreshMission();
             session.Execute($"play {Give(session, "card_spell_call_wave")}");
             var orx = session.Mission.MissionDataManager.Orx.Values.OfType<IContractTarget>().First();
-            session.Execute($"play {Give(session, "card_spell_start_contract")} {orx.Location.X} {orx.Location.Y}");
+            session.Execute($"play {Give(session, "card_contract_lords_will")} {orx.Location.X} {orx.Location.Y}");
 
             var contract = session.Mission.MissionDataManager.Orx.Values.OfType<IContractTarget>().Select(x => x.GetContract()).First(x => x != null);
             Assert.Equal(2, contract.FreeParticipantSlots);
@@ -397,7 +400,7 @@ namespace Orx.Core.Tests
         [InlineData("card_spell_fortification")]
         [InlineData("card_spell_camp_to_tile")]
         [InlineData("card_spell_create_circle")]
-        [InlineData("card_spell_start_contract")]
+        [InlineData("card_contract_lords_will")]
         public void TargetedSpellsCannotBePlayedWhileNothingOnTheMapFits(string spellCard)
         {
             var session = StartFreshMission();

@@ -80,7 +80,7 @@ namespace Orx.Core.Tests
             }
 
             var totem = Assert.IsType<AgroTotemUnit>(Assert.Single(data.Orx.Values));
-            Play(session, "card_spell_start_contract", totem.Location);
+            Play(session, "card_contract_lords_will", totem.Location);
 
             var seen = Watch(session, 120);
 

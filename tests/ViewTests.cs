@@ -41,7 +41,8 @@ namespace Orx.Core.Tests
             Assert.Equal(session.GetCardDescription("building_tavern"), session.GetBuildingDescription("building_tavern"));
 
             var artifacts = EncyclopediaHelper.GetAllArtifacts().Select(x => x.Code);
-            Assert.Equal(new[] { "card_artifact_first_blood", "card_artifact_wooden_toys" }, artifacts.OrderBy(x => x));
+            Assert.Equal(new[] { "card_artifact_field_repairs", "card_artifact_first_blood", "card_artifact_iron_curtain", "card_artifact_talisman_of_duality",
+                "card_artifact_witchbane_ascension", "card_artifact_wooden_toys" }, artifacts.OrderBy(x => x));
             Assert.Contains(EncyclopediaHelper.GetAllFractionCards("medieval", null, true), x => x.Code == "building_tavern");
         }
 

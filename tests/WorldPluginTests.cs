@@ -181,13 +181,13 @@ namespace Orx.Core.Tests
         [Fact]
         public void WitchbaneBuffsTheCastleWhenACardIsExhausted()
         {
-            var session = StartWithArtifact("artifact_witchbane");
+            var session = StartWithArtifact("artifact_witchbane_ascension");
             var castle = session.Mission.CastleService.Castles.Values.First();
-            Assert.DoesNotContain(castle.Perks, x => x.Code == "perk_castle_health");
+            Assert.DoesNotContain(castle.Perks, x => x.Code == "perk_witchbane_defence");
 
             Play(session, "card_spell_gold_once");
 
-            Assert.Contains(castle.Perks, x => x.Code == "perk_castle_health");
+            Assert.Contains(castle.Perks, x => x.Code == "perk_witchbane_defence");
         }
     }
 }
