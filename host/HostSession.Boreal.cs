@@ -90,7 +90,7 @@ namespace Orx.Host
                 _output.WriteLine($"{unit.Data.Code} '{unit.UnitName}' {unit.AliveState} state {unit.CurrentState?.GetType().Name}, " +
                                   $"health {unit.CurrentHealth}/{unit.Health}, at {unit.Position.x:0.0},{unit.Position.y:0.0}, " +
                                   $"souls {unit.CollectedSouls}, experience {unit.Experience}, level {level}, " +
-                                  $"weapon {unit.WeaponCode ?? "-"}, potions {unit.EquippedHealPotions.Count}, target {target}");
+                                  $"weapon {unit.WeaponCode ?? "-"}, polish {unit.Perks.FirstOrDefault(x => x.PerkCategory == PerkCategory.WeaponPolish)?.Code ?? "-"}, potions {unit.EquippedHealPotions.Count}, target {target}");
             }
         }
 
