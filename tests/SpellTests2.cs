@@ -255,9 +255,9 @@ namespace Orx.Core.Tests
         private static IBorealUnit StartBorealMission()
         {
             var session = StartFreshMission("slav", "slav_druids");
-            var building = session.AddBorealBuilding("building_boreal_camp_warrior", session.FindFreeLocation());
+            var unit = GameFixture.PlayBorealCamp(session, "tile_boreal_camp_warrior");
             session.Tick(1);
-            return session.Mission.WarriorService.BorealUnits[building.Location];
+            return unit;
         }
 
         [Fact]
@@ -268,8 +268,9 @@ namespace Orx.Core.Tests
             unit.Kill();
             session.Tick(1);
             Assert.NotEqual(Domain.Enums.AliveState.Alive, unit.AliveState);
+            GameFixture.MakeNomadLand(session);
 
-            session.Execute($"play {Give(session, "card_spell_holiday_sun")}");
+            session.Execute($"play {Give(session, "card_holiday_sun")}");
 
             Assert.Equal(Domain.Enums.AliveState.Alive, unit.AliveState);
         }
@@ -280,8 +281,9 @@ namespace Orx.Core.Tests
             var unit = (BaseBorealUnit)StartBorealMission();
             var session = GameFixture.Session;
             var souls = unit.CollectedSouls;
+            GameFixture.MakeNomadLand(session);
 
-            session.Execute($"play {Give(session, "card_spell_holiday_moon")}");
+            session.Execute($"play {Give(session, "card_holiday_moon")}");
 
             Assert.Equal(souls + 3, unit.CollectedSouls);
         }
@@ -316,8 +318,9 @@ namespace Orx.Core.Tests
             session.Execute($"play {Give(session, "card_spell_spawn_wonder")}");
             var relic = Assert.IsType<Domain.Wonders.RelicWonder>(Assert.Single(wonders));
             Assert.Equal(Domain.Relics.RelicBuildingState.StandingInField, relic.RelicBuilding.State);
+            GameFixture.MakeNomadLand(session);
 
-            session.Execute($"play {Give(session, "card_spell_holiday_sage")}");
+            session.Execute($"play {Give(session, "card_holiday_sage")}");
 
             Assert.Empty(wonders);
             Assert.Equal(1, platform.InstalledRelicsCount);
@@ -371,7 +374,7 @@ namespace Orx.Core.Tests
         [InlineData("card_spell_fortification")]
         [InlineData("card_spell_camp_to_tile")]
         [InlineData("card_spell_create_circle")]
-        [InlineData("card_spell_start_contract")]
+        [InlineData("card_contract_lords_will")]
         public void TargetedSpellsCannotBePlayedWhileNothingOnTheMapFits(string spellCard)
         {
             var session = StartFreshMission();
