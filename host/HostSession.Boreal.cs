@@ -7,6 +7,7 @@ using Orx.Core.Domain.Camps;
 using Orx.Core.Domain.Enums;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.EventArguments;
+using Orx.Core.Domain.Extensions;
 using Orx.Core.Domain.Helpers;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Interfaces.Mediators;
@@ -69,8 +70,8 @@ namespace Orx.Host
         public ITileBuilding AddBorealBuilding(string buildingCode, Point location)
         {
             AttachBorealViews();
-            var prefabCode = GameDataManager.Buildings.GetItem(buildingCode).BuildingPrefabs[0].Code;
-            var transaction = new AddBuildingTransaction(new TileBuilding(buildingCode, prefabCode, Rotation.Rotation0), location);
+            var tileBuilding = GameDataManager.Buildings.GetItem(buildingCode).GenerateTileBuildingToSummon(location, Mission.MissionDataManager);
+            var transaction = new AddBuildingTransaction(tileBuilding, location);
             Mission.TransactionService.Process(transaction);
             return transaction.Building;
         }

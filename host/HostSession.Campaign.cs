@@ -48,6 +48,12 @@ namespace Orx.Host
                 return;
             }
 
+            if (Campaign == null && args[0] != "campaign")
+            {
+                _output.WriteLine($"{args[0]}: no campaign; try campaign start or campaign load");
+                return;
+            }
+
             try
             {
                 action();
@@ -63,6 +69,18 @@ namespace Orx.Host
             switch (args.Length > 1 ? args[1] : "")
             {
                 case "start":
+                    // The start screen offers only the campaigns, factions, subfactions and
+                    // ascensions of the data.
+                    var unknown = !GameDataManager.Campaigns.ContainsKey(args[2]) ? $"campaign {args[2]}"
+                        : !GameDataManager.Fractions.TryGetValue(args[3], out var fraction) ? $"faction {args[3]}"
+                        : fraction.SubFractions.All(x => x.Code != args[4]) ? $"subfaction {args[4]} of {args[3]}"
+                        : args.Skip(5).Where(x => !GameDataManager.Ascensions.HasItem(x)).Select(x => $"ascension {x}").FirstOrDefault();
+                    if (unknown != null)
+                    {
+                        _output.WriteLine($"campaign: no {unknown}");
+                        return;
+                    }
+
                     CampaignScope.Start();
                     CampaignService.StartCampaign(args[2], args[3], args[4], args.Skip(5).ToList());
                     PrintCampaign();
@@ -160,6 +178,13 @@ namespace Orx.Host
         private void Finish(bool act)
         {
             var campaign = Campaign;
+            if (act && campaign.ActiveAct == campaign.Acts.Last())
+            {
+                // The last act ends the run once its final node is passed.
+                TryWin();
+                return;
+            }
+
             if (act)
             {
                 var finishedAct = campaign.ActiveAct?.ActCode;
@@ -261,16 +286,40 @@ namespace Orx.Host
                 return;
             }
 
+            if (index < 0 || index >= products.Count)
+            {
+                _output.WriteLine($"buy: no product {index} in a shop of {products.Count}");
+                return;
+            }
+
+            // The shop screens offer only unsold products the campaign can pay.
             var campaign = Campaign;
             var node = campaign.ActiveNode;
             var cards = campaign.Cards.Count;
             if (node.Type == ActNodeType.Shop)
             {
-                CampaignScope.ShopService.Buy(products[index].Id);
+                var product = CampaignScope.ShopService.GetActiveShop().Products[products[index].Id];
+                var refusal = product.IsSold ? "it is sold" : !campaign.CanPay(product.Price) ? $"{product.Price} corruption cannot be paid" : null;
+                if (refusal != null)
+                {
+                    _output.WriteLine($"buy: {products[index].Text}: {refusal}");
+                    return;
+                }
+
+                CampaignScope.ShopService.Buy(product.Id);
             }
             else
             {
-                UnlockableShopService.Instance.Buy(products[index].Id);
+                var product = UnlockableShopService.Instance.Shop.Products[products[index].Id];
+                var refusal = !product.IsLocked ? "it is unlocked" : !product.IsAvailable ? "it is not available"
+                    : !campaign.CanPay(product.Price) ? $"{product.Price} corruption cannot be paid" : null;
+                if (refusal != null)
+                {
+                    _output.WriteLine($"buy: {products[index].Text}: {refusal}");
+                    return;
+                }
+
+                UnlockableShopService.Instance.Buy(product.Id);
             }
 
             _output.WriteLine($"bought {products[index].Text}; cards {cards} -> {campaign.Cards.Count}, corruption {campaign.CorruptionValue}");
@@ -279,9 +328,11 @@ namespace Orx.Host
         }
 
         /// <summary>
-        /// Chooses the card an unlockable shop product works on; the node's finish applies it.
+        /// Chooses the card an unlockable shop product works on (an offered card, or a deck card
+        /// as deck prints it); the node's finish applies it. The screen offers only the available
+        /// products and the cards each can apply to.
         /// </summary>
-        private void Pick(int index, string cardCode)
+        private void Pick(int index, string card)
         {
             if (Campaign.ActiveNode?.Type != ActNodeType.UnlockableShop)
             {
@@ -289,12 +340,28 @@ namespace Orx.Host
                 return;
             }
 
-            var product = UnlockableShopService.Instance.Shop.Products.Values.ElementAt(index);
-            var deckCard = product.Reward.RewardTypeCode == Orx.Core.GameData.Enums.RewardTypeCode.AddCard
-                ? null
-                : Campaign.Cards.Values.FirstOrDefault(x => x.Code == cardCode);
-            UnlockableShopService.Instance.CardOnProductSelected(product.Id, cardCode, deckCard?.Id);
-            _output.WriteLine($"picked {cardCode}{(deckCard == null ? "" : " " + deckCard.Id)} for {product.Reward.RewardTypeCode}");
+            var shop = UnlockableShopService.Instance;
+            var product = shop.Shop.Products.Values.ElementAtOrDefault(index);
+            if (product == null || !product.IsAvailable)
+            {
+                _output.WriteLine(product == null ? $"pick: no product {index}" : $"pick: product {index} is not available");
+                return;
+            }
+
+            var reward = product.Reward;
+            var choices = product is EnchantUnlockableProduct enchant
+                ? EnchantHelper.GetCardsToSelect(enchant.SelectedEnchant, CampaignService, shop.GetSelectedProducts())
+                : reward.CardsToSelect;
+            var deckCard = IsDeckReward(reward.RewardTypeCode) ? DeckCard(card) : null;
+            var choice = choices.FirstOrDefault(x => deckCard == null ? x.CardCode == card : x.CampaignCardId == deckCard.Id);
+            if (choice == null)
+            {
+                _output.WriteLine($"pick: {reward.RewardTypeCode} applies to one of [{Choices(choices)}], not to {card}");
+                return;
+            }
+
+            shop.CardOnProductSelected(product.Id, choice.CardCode, choice.CampaignCardId);
+            _output.WriteLine($"picked {choice.CardCode}{(deckCard == null ? "" : " " + deckCard.Id)} for {reward.RewardTypeCode}");
         }
 
         private void TryWin()
@@ -312,7 +379,7 @@ namespace Orx.Host
         private void PrintResult(CampaignResult result)
         {
             _output.WriteLine($"run over: win {result.IsWin}, faction {result.FractionCode}, experience " +
-                              $"{result.StartExp} -> {result.EndExp}, boss {result.CampaignResultBossCode ?? "-"}, score {result.Score}, " +
+                              $"{result.StartExp} -> {result.EndExp}, boss {result.CampaignResultBossCode ?? "-"}, score {result.Score}, rank {result.Rank}, " +
                               $"unsealed [{string.Join(", ", result.UnsealedCardsDuringCampaign)}]");
         }
 
@@ -566,7 +633,6 @@ namespace Orx.Host
             }
 
             var offers = shop.OfferedCards.ToList();
-            var settings = GameDataManager.Settings;
             var crowns = Campaign.CrownsCount;
             switch (args.Length > 1 ? args[1] : "")
             {
@@ -590,8 +656,7 @@ namespace Orx.Host
                 case "remove":
                 case "corruption":
                     // The shop screen offers these only while the crowns cover the cost.
-                    var cost = args[1] == "remove" ? settings.RemoveCardFromDeckCrownsCost
-                        : shop.ChangeCorruptionIsFree ? 0 : settings.DefaultChangeCorruptionCrownsCost;
+                    var cost = args[1] == "remove" ? CampaignService.CrownShopRemoveCardPrice : CampaignService.CrownShopChangeCorruptionPrice;
                     if (crowns < cost)
                     {
                         _output.WriteLine($"not enough crowns: {args[1]} costs {cost}, crowns {crowns}");
@@ -622,8 +687,8 @@ namespace Orx.Host
                     return;
             }
 
-            _output.WriteLine($"crown shop, crowns {crowns}: remove a card for {settings.RemoveCardFromDeckCrownsCost}, change corruption " +
-                              $"for {(shop.ChangeCorruptionIsFree ? "free" : settings.DefaultChangeCorruptionCrownsCost + " crowns")}");
+            _output.WriteLine($"crown shop, crowns {crowns}: remove a card for {CampaignService.CrownShopRemoveCardPrice}, change corruption " +
+                              $"for {CampaignService.CrownShopChangeCorruptionPrice} crowns");
             for (var i = 0; i < offers.Count; i++)
             {
                 _output.WriteLine($"  {i}: {offers[i].CardModel.Code} for {offers[i].CrownPrice} crowns{(offers[i].IsSold ? ", sold" : "")}");

@@ -6,6 +6,7 @@ using Orx.Core.Domain;
 using Orx.Core.Domain.Helpers;
 using Orx.Core.Domain.Helpers.SpellPlayStrategies;
 using Orx.Core.Domain.Environments;
+using Orx.Core.Domain.Extensions;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Interfaces.Mediators;
 using Orx.Core.Domain.Transactions;
@@ -62,6 +63,13 @@ namespace Orx.Host
             {
                 if (RequireCardMission() && HandCard(args[1]) is MissionCard card)
                 {
+                    // The hand screen trades only a card it could play.
+                    if (!card.CanPlay)
+                    {
+                        _output.WriteLine($"trade: {card.CardData.Code} cannot be played: {card.CanPlayErrorMessage}");
+                        return;
+                    }
+
                     var trader = Mission.MissionDataManager.Buildings.Values.FirstOrDefault(x => x.CanTradeCard(card));
                     if (trader == null)
                     {
@@ -195,8 +203,9 @@ namespace Orx.Host
         }
 
         /// <summary>
-        /// The places the card screen offers: map cells for tiles and spawn cards, the castle for
-        /// tower cards, the entities the spell's strategy accepts for spells with targets.
+        /// The places the card screen offers: map cells for tiles and spawn cards, the towers for
+        /// tower cards, the castles and camps for runes, the entities the spell's strategy accepts
+        /// for spells with targets.
         /// </summary>
         private IEnumerable<Point> PlacesFor(MissionCard card)
         {
@@ -214,11 +223,12 @@ namespace Orx.Host
         }
 
         /// <summary>
-        /// Where an entity can be dropped on: its location, or every tile of a road.
+        /// Where an entity can be dropped on: its location, or every tile of a road or castle.
         /// </summary>
         private static IEnumerable<Point> Locations(IDomainEntity entity) =>
-            entity is Road road ? road.Locations
-            : entity is IEntityWithLocation withLocation ? new[] { withLocation.Location }
+            entity is IEntityWithLocation withLocation ? new[] { withLocation.Location }
+            : entity is IEffectRecipient structure ? structure.Locations
+            : entity is CirclePlatform platform ? new[] { platform.Location }
             : Enumerable.Empty<Point>();
 
         /// <summary>
@@ -234,6 +244,9 @@ namespace Orx.Host
                     return CardPlayHelper.GetCastleForAllTowerCard(Mission.CastleService).SelectMany(x => x.CastleParts);
                 case CardType.Tower:
                     return Mission.CastleService.Towers.Where(x => x.CanBeReplaced(cardData.SpawnObjectCode));
+                case CardType.Rune:
+                    return CardPlayHelper.GetTargetItemForRune(GameDataManager.Runes[cardData.RuneCode], Mission.MissionDataManager, Mission.CastleService)
+                        .OfType<IDomainEntity>();
             }
 
             var strategy = card.SpellPlayStrategy;
@@ -257,8 +270,8 @@ namespace Orx.Host
 
         /// <summary>
         /// Plays a hand card as the card screen does once the player drops it: a tile or spawn card
-        /// on a suitable cell (the first one if none is given), a tower card on its tower, a spell
-        /// on its target or on nothing.
+        /// on a suitable cell (the first one if none is given), a tower card on its tower, a rune
+        /// on its castle or camp, a spell on its target or on nothing.
         /// </summary>
         public bool PlayCard(MissionCard card, Point? location, List<MissionCard> picked = null)
         {
@@ -306,9 +319,8 @@ namespace Orx.Host
                 }
                 else
                 {
-                    var building = cardData.SpawnObjectBuildingModel;
-                    var prefab = building.BuildingPrefabs[0].Code;
-                    transaction = new PlaySpawnBuildingCardTransaction(card, new TileBuilding(building.Code, prefab, Rotation.Rotation0), place);
+                    var building = cardData.SpawnObjectBuildingModel.GenerateTileBuildingToSummon(place, data);
+                    transaction = new PlaySpawnBuildingCardTransaction(card, building, place);
                 }
 
                 location = place;
@@ -344,6 +356,9 @@ namespace Orx.Host
                     case CardType.AllTower:
                         Mission.CastleService.Castles.Values.First(x => x.CastleParts.Contains(target)).ReplaceAllTowers(cardData.SpawnObjectCode);
                         break;
+                    case CardType.Rune:
+                        ((IEntityWithRunes)target).AddRune(cardData.RuneCode);
+                        break;
                 }
 
                 transaction = new PlayCardTransaction(card, location, target, preselectedCards);
@@ -357,7 +372,8 @@ namespace Orx.Host
                 tile.SetMediator(TileView.Instance);
             }
 
-            Mission.TransactionService.Process(transaction);
+            // The played card rides along the whole chain: plugins and boreal camps read it.
+            Mission.TransactionService.Process(transaction, new TransactionContext(card));
             _output.WriteLine($"played {cardData.Code}{(location == null ? "" : $" at {location.Value.X} {location.Value.Y}")}");
             return true;
         }

@@ -11,7 +11,6 @@ using Orx.Core.Domain.Services;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.EventArguments;
 using Orx.Core.Domain.Messengers;
-using Orx.Core.Domain.Units.BaseBoss;
 using Orx.Core.Domain.Units.BossFinal;
 using Orx.Core.GameData.Enums;
 using UnityEngine;
@@ -110,43 +109,46 @@ namespace Orx.Host
         }
 
         /// <summary>
-        /// Starts a campaign if none runs, activates the first mission node of the active act
-        /// that can be activated, answering the questions the campaign asks before it, and starts
-        /// the mission scope on it.
+        /// Starts the mission scope on the active mission node, or on the act's one mission node
+        /// that can be activated; a question before it is left to the player.
         /// </summary>
         public void StartMission()
         {
-            CampaignScope.Start();
             var campaignService = CampaignScope.CampaignService;
-            if (campaignService.Campaign == null)
+            var campaign = campaignService?.Campaign;
+            if (campaign == null)
             {
-                var subFraction = GameDataManager.Fractions["medieval"].SubFractions[0].Code;
-                campaignService.StartCampaign("campaign_main", "medieval", subFraction, new List<string>());
+                _output.WriteLine("mission: no campaign; try campaign start or campaign load");
+                return;
             }
 
-            var campaign = campaignService.Campaign;
             if (campaign.ActiveNode?.Type != ActNodeType.Mission)
             {
-                var node = campaign.ActiveAct.Nodes.SelectMany(x => x)
-                    .FirstOrDefault(x => x.Type == ActNodeType.Mission && campaign.CanActivateNode(x));
-                if (node == null)
+                var nodes = campaign.ActiveAct?.Nodes.SelectMany(x => x)
+                    .Where(x => x.Type == ActNodeType.Mission && x.State == ActNodeState.Inactive && campaign.CanActivateNode(x)).ToList();
+                if (nodes == null || nodes.Count != 1)
                 {
-                    _output.WriteLine("mission: no mission node can be activated");
+                    _output.WriteLine(nodes == null || nodes.Count == 0
+                        ? "mission: no mission node can be activated"
+                        : $"mission: choose one of the mission nodes {string.Join(", ", nodes.Select(x => x.Id))} with activate");
                     return;
                 }
 
-                while (!campaignService.TryActivateNode(node.Id))
+                if (!campaignService.TryActivateNode(nodes[0].Id))
                 {
-                    var question = campaign.CurrentQuestion;
-                    if (question == null || question.IsPassed)
+                    // A question before the node is the player's to answer; mission start then
+                    // tries the node again.
+                    _output.WriteLine($"mission: node {nodes[0].Id} {nodes[0].NodeCode} was not activated");
+                    if (campaign.CurrentQuestion is { IsPassed: false })
                     {
-                        _output.WriteLine($"mission: node {node.NodeCode} was not activated");
-                        return;
+                        PrintQuestion();
+                    }
+                    else
+                    {
+                        PrintCampaign();
                     }
 
-                    _output.WriteLine($"question {question.Code}: answer 0");
-                    question.FinishQuestion(0);
-                    campaignService.QuestionPassed(question.Code);
+                    return;
                 }
             }
 
@@ -229,17 +231,13 @@ namespace Orx.Host
         }
 
         /// <summary>
-        /// The unit's kind (its data code) and the name of its current state.
+        /// The code of the unit's current state as units shows it, or its alive state where it
+        /// shows none.
         /// </summary>
         private static string StateName(IUnit unit)
         {
-            var state = (unit as IEntityWithStates)?.CurrentState ?? (unit as BaseRegularBoss)?.CurrentState;
-            if (state == null)
-            {
-                return unit.AliveState.ToString();
-            }
-
-            return state.GetType().GetProperty("Code")?.GetValue(state)?.ToString() ?? state.GetType().Name;
+            var code = StateCode(unit);
+            return code == "-" ? unit.AliveState.ToString() : code;
         }
 
         private void PrintMission()

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using Orx.Core.Domain.Blocks;
 using Orx.Core.Domain;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Interfaces.Mediators;
@@ -107,8 +105,10 @@ namespace Orx.Host
 
         /// <summary>
         /// The final boss view: once the boss leaves its castle it plays the phase change (here:
-        /// until the next frame's damage tick) and tells the unit; each walk step it carries the
-        /// boss along the step's tiles for PathStepTime and then tells the unit the walk ended.
+        /// until the next frame's damage tick) and tells the unit; each walk step it walks the
+        /// boss frame by frame along the step's tiles, reaching the last in PathStepTime, and then
+        /// tells the unit the walk ended. The boss's states give no direction of their own
+        /// (TryGetMoveMapDirection is not supported): the step's tiles give it.
         /// </summary>
         private static void PlayFinalBossMoves(BossFinalUnit final, MissionMessenger messenger)
         {
@@ -135,13 +135,31 @@ namespace Orx.Host
                     After(0, final.FinishChangePhase);
                 }
             };
-            final.OnStartWalking += (_, eventArgs) => After(final.PathStepTime, () =>
+            final.OnStartWalking += (_, eventArgs) =>
             {
-                var start = final.Position.ToPoint();
-                var end = eventArgs.Path.OrderBy(x => System.Math.Abs(x.X - start.X) + System.Math.Abs(x.Y - start.Y)).Last();
-                final.UpdatePosition(MapHelper.ConvertV2ToV3(end.ToV2()));
-                final.EndWalk();
-            });
+                var start = final.Position;
+                var startPoint = start.ToPoint();
+                var end = eventArgs.Path.OrderBy(x => System.Math.Abs(x.X - startPoint.X) + System.Math.Abs(x.Y - startPoint.Y)).Last().ToV2();
+                var walked = 0f;
+                EventHandler step = null;
+                step = (_, _) =>
+                {
+                    walked = System.Math.Min(walked + TickStepSeconds, final.PathStepTime);
+                    if (final.AliveState != Orx.Core.Domain.Enums.AliveState.Alive)
+                    {
+                        messenger.OnDamageTickEnded -= step;
+                        return;
+                    }
+
+                    final.UpdatePosition(MapHelper.ConvertV2ToV3(start + (end - start) * (walked / final.PathStepTime)));
+                    if (walked >= final.PathStepTime)
+                    {
+                        messenger.OnDamageTickEnded -= step;
+                        final.EndWalk();
+                    }
+                };
+                messenger.OnDamageTickEnded += step;
+            };
         }
 
         /// <summary>
@@ -197,19 +215,20 @@ namespace Orx.Host
         {
             var code = entity is IUnit unit ? unit.Data.Code : (entity as Orx.Core.Domain.Buildings.TowerBuilding.Tower)?.BuildingModel.Code;
             var health = entity is IAliveEntity alive ? $"{alive.AliveState} {alive.CurrentHealth}/{alive.Health}" : "";
-            return $"{kind} {entity.GetType().Name} {code}: {StateCode(entity)} {health}";
+            // A tower shows what its own members tell: whether its attack is blocked, whether a target is in range.
+            var state = entity is Orx.Core.Domain.Buildings.TowerBuilding.Tower tower
+                ? tower.IsAttackBlocked ? "attack blocked" : tower.HasTargetInAttackRange() ? "target in range" : "no target"
+                : StateCode(entity);
+            return $"{kind} {entity.GetType().Name} {code}: {state} {health}";
         }
 
         /// <summary>
-        /// The code of the entity's current state (the State&lt;TCode&gt;.Code the views switch on).
+        /// The code of the entity's current state (the State&lt;TCode&gt;.Code the views switch on);
+        /// "-" for an entity that shows no state, as a tower (its view hears only strikes).
         /// </summary>
         public static string StateCode(object entity)
         {
-            // A tower keeps its state block to itself (its view hears only strikes); the host
-            // reads it as a debugger would.
-            var state = entity.GetType().GetProperty("CurrentState")?.GetValue(entity) ??
-                        (entity.GetType().GetField("_stateBlock", BindingFlags.NonPublic | BindingFlags.Instance)
-                            ?.GetValue(entity) as IStateBlock)?.CurrentState;
+            var state = entity.GetType().GetProperty("CurrentState")?.GetValue(entity);
             return state?.GetType().GetProperty("Code")?.GetValue(state)?.ToString() ?? "-";
         }
     

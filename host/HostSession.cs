@@ -32,9 +32,9 @@ namespace Orx.Host
                 ["help"] = _ => _output.WriteLine("commands: " + string.Join(", ", _commands.Keys.OrderBy(x => x))),
                 ["status"] = _ => PrintStatus(),
                 ["unlock"] = args => GlobalScope.FractionService.TryUnlockFaction(args[1]),
-                ["language"] = args => LocalizationDataManager.LoadLanguage(args[1]),
+                ["language"] = args => Language(args[1]),
                 ["translate"] = args => _output.WriteLine(LocalizationDataManager.Translate(args[1])),
-                ["restart"] = _ => GlobalScope.Restart(false, false, false),
+                ["restart"] = _ => Restart(),
             };
             RegisterCampaignCommands();
             RegisterMissionCommands();
@@ -84,7 +84,6 @@ namespace Orx.Host
             // load; card and building descriptions are built once the data is in.
             LocalizationDataManager.Init(loader, language);
             GameDataManager = new GameDataManager(loader);
-            Orx.Core.GameData.GameDataManager.Instance = GameDataManager;
             GameDataManager.ResetLocalizationCache();
             ApplicationEnvironment.Start(false, null);
             GlobalScope.TryInit(storage, GameDataManager);
@@ -129,6 +128,36 @@ namespace Orx.Host
             }
 
             return true;
+        }
+
+        /// <summary>
+        /// The language screen offers the languages of the data.
+        /// </summary>
+        private void Language(string code)
+        {
+            if (!LocalizationDataManager.Languages.ContainsKey(code))
+            {
+                _output.WriteLine($"language: no language {code}; try one of {string.Join(", ", LocalizationDataManager.Languages.Keys)}");
+                return;
+            }
+
+            LocalizationDataManager.LoadLanguage(code);
+        }
+
+        /// <summary>
+        /// Starts the player's progress again: the mission and the campaign scope are left, the
+        /// saves cleared and the campaign scope built again on the new global services.
+        /// </summary>
+        private void Restart()
+        {
+            if (IsMissionRunning)
+            {
+                EndMission();
+            }
+
+            CampaignScope.End();
+            GlobalScope.Restart(false, false, false);
+            CampaignScope.Start();
         }
 
         private void PrintStatus()

@@ -46,6 +46,8 @@ namespace Orx.Core.Tests
             Assert.Equal("building_boreal_camp_warrior", ((IBuildingModel<string>)building.BuildingModel).Code);
             Assert.Single(session.Mission.WarriorService.BorealCamps);
             Assert.Equal(AliveState.Alive, unit.AliveState);
+            // The unit is the played card's: its experience, souls and weapon go back to that card.
+            Assert.Equal(session.Mission.MissionDataManager.MissionCards.Values.Single(x => x.CardData.Code == "card_boreal_camp_warrior").Id, unit.ConnectedCardId);
         }
 
         [Fact]

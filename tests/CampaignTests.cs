@@ -189,6 +189,27 @@ namespace Orx.Core.Tests
         }
 
         [Fact]
+        public void TheShopSellsAProductOnceAndOnlyForCorruptionTheCampaignCanPay()
+        {
+            StartRun();
+            Enter(0);
+            Run("finish");
+            AnswerOpenQuestion();
+            Enter(1);
+            var products = CampaignScope.ShopService.GetActiveShop().Products.Values.ToList();
+            Run("buy 0");
+            var cards = Campaign.Cards.Count;
+
+            Run("buy 0");
+            CampaignScope.CampaignService.PayCorruption(Campaign.MaxCorruptionValue - Campaign.CorruptionValue);
+            Run("buy 1");
+
+            Assert.False(products[1].IsSold);
+            Assert.Equal(cards, Campaign.Cards.Count);
+            Assert.Equal(ActNodeType.Shop, Campaign.ActiveNode.Type);
+        }
+
+        [Fact]
         public void TheUnlockableShopUpgradesThePickedCardWhenItsNodeFinishes()
         {
             StartRun();
@@ -202,6 +223,8 @@ namespace Orx.Core.Tests
                 AnswerOpenQuestion();
             }
 
+            // The upgrade is offered from 20 corruption on.
+            CampaignScope.CampaignService.PayCorruption(System.Math.Max(0, 20 - Campaign.CorruptionValue));
             Enter(3);
             var shop = UnlockableShopService.Instance.Shop;
             Assert.Equal(Campaign.ActiveNode.Id, shop.Id);

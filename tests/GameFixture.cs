@@ -79,9 +79,24 @@ namespace Orx.Core.Tests
                 campaignService.AddCard(campaignCard);
             }
 
-            session.Execute("mission start");
-            Assert.True(session.IsMissionRunning);
+            EnterMission(session);
             return session;
+        }
+
+        /// <summary>
+        /// Starts the mission of the campaign's next mission node, answering the question before
+        /// it with its first answer, as the player would.
+        /// </summary>
+        public static void EnterMission(HostSession session)
+        {
+            session.Execute("mission start");
+            if (CampaignScope.CampaignService.Campaign.CurrentQuestion is { IsPassed: false })
+            {
+                session.Execute("answer 0");
+                session.Execute("mission start");
+            }
+
+            Assert.True(session.IsMissionRunning);
         }
 
         /// <summary>

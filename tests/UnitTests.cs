@@ -75,17 +75,17 @@ namespace Orx.Core.Tests
         {
             var session = StartCampaignMission("campaign_orx_kinds");
             var towers = session.Mission.CastleService.Towers.ToList();
-            Assert.All(towers, x => Assert.Equal("Idle", HostSession.StateCode(x)));
+            Assert.All(towers, x => Assert.False(x.HasTargetInAttackRange()));
+            var strikes = 0;
+            towers.ForEach(x => x.OnStrike += (_, _) => strikes++);
 
-            var seen = new HashSet<string>();
             for (var time = 0f; time < 600 && session.IsMissionRunning; time += HostSession.TickStepSeconds)
             {
                 session.Tick(HostSession.TickStepSeconds);
-                seen.UnionWith(towers.Select(HostSession.StateCode));
             }
 
             Assert.Equal("won", session.MissionState);
-            Assert.Contains("Shooting", seen);
+            Assert.True(strikes > 0);
         }
 
         [Fact]

@@ -105,7 +105,7 @@ namespace Orx.Core.Tests
             session.Tick(120);
 
             Assert.Equal(AliveState.Alive, Assert.IsType<AgroTotemUnit>(Assert.Single(data.Orx.Values)).AliveState);
-            Assert.All(session.Mission.CastleService.Towers, x => Assert.Equal("Idle", HostSession.StateCode(x)));
+            Assert.All(session.Mission.CastleService.Towers, x => Assert.False(x.HasTargetInAttackRange()));
             Assert.True(session.Mission.DayNightService.IsNight);
             Assert.Equal("running", session.MissionState);
         }

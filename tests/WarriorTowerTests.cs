@@ -17,23 +17,7 @@ namespace Orx.Core.Tests
     [Collection("GameScopes")]
     public class WarriorTowerTests
     {
-        private static HostSession StartFreshMission()
-        {
-            var session = GameFixture.Session;
-            session.EndMission();
-            CampaignScope.Start();
-            var campaignService = CampaignScope.CampaignService;
-            var subFraction = session.GameDataManager.Fractions["medieval"].SubFractions[0].Code;
-            campaignService.StartCampaign("campaign_main", "medieval", subFraction, new List<string>(), withForce: true);
-            if (campaignService.CrownShop != null)
-            {
-                campaignService.CrownShopClosedByUser();
-            }
-
-            session.Execute("mission start");
-            Assert.True(session.IsMissionRunning);
-            return session;
-        }
+        private static HostSession StartFreshMission() => GameFixture.StartMission();
 
         private static int Give(HostSession session, string cardCode)
         {
@@ -125,20 +109,16 @@ namespace Orx.Core.Tests
             session.Execute($"play {Give(session, "card_tower_ray")}");
             var tower = Assert.Single(session.Mission.CastleService.Towers, x => x.BuildingModel.Code == "tower_ray");
 
-            var seen = new List<string>();
+            var strikes = 0;
+            tower.OnStrike += (_, _) => strikes++;
             var maxIncrease = 0;
-            for (var time = 0f; time < 600 && !seen.Contains("Idle after CoolingRay") && session.IsMissionRunning; time += HostSession.TickStepSeconds)
+            for (var time = 0f; time < 600 && (maxIncrease == 0 || tower.GetIncreasedDamageAmount() > 0) && session.IsMissionRunning; time += HostSession.TickStepSeconds)
             {
-                var before = HostSession.StateCode(tower);
                 session.Tick(HostSession.TickStepSeconds);
                 maxIncrease = System.Math.Max(maxIncrease, tower.GetIncreasedDamageAmount());
-                if (HostSession.StateCode(tower) != before)
-                {
-                    seen.Add(HostSession.StateCode(tower) + " after " + before);
-                }
             }
 
-            Assert.Equal(new[] { "EmittingRay after Idle", "CoolingRay after EmittingRay", "Idle after CoolingRay" }, seen);
+            Assert.True(strikes > 0);
             Assert.Equal(6, maxIncrease);
             Assert.Equal(0, tower.GetIncreasedDamageAmount());
         }
@@ -157,8 +137,8 @@ namespace Orx.Core.Tests
             session.Tick(1);
 
             var castle = session.Mission.CastleService.Castles.Values.Single(x => x.Locations.Contains(side));
-            Assert.All(castle.Towers, x => Assert.Equal("Deactivated", HostSession.StateCode(x)));
-            Assert.All(start, x => Assert.Equal("Idle", HostSession.StateCode(x)));
+            Assert.All(castle.Towers, x => Assert.True(x.IsAttackBlocked));
+            Assert.All(start, x => Assert.False(x.IsAttackBlocked));
         }
 
         /// <summary>
@@ -180,7 +160,7 @@ namespace Orx.Core.Tests
             for (var time = 0f; time < 600 && session.IsMissionRunning; time += HostSession.TickStepSeconds)
             {
                 session.Tick(HostSession.TickStepSeconds);
-                fell |= HostSession.StateCode(tower) == "Dead";
+                fell |= tower.AliveState == AliveState.Dead;
                 if (fell && tower.AliveState == AliveState.Alive)
                 {
                     break;

@@ -136,8 +136,7 @@ namespace Orx.Core.Tests
             }
 
             campaignService.Campaign.Artifacts.Add(artifactCode);
-            session.Execute("mission start");
-            Assert.True(session.IsMissionRunning);
+            GameFixture.EnterMission(session);
             return session;
         }
 

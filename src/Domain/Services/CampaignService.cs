@@ -256,10 +256,21 @@ namespace Orx.Core.Domain.Services
             Save(Campaign);
         }
 
+        /// <summary>
+        /// The crowns the crown shop takes to remove a card from the deck.
+        /// </summary>
+        public int CrownShopRemoveCardPrice => GameDataManager.Instance.Settings.RemoveCardFromDeckCrownsCost;
+
+        /// <summary>
+        /// The crowns the crown shop takes to change the corruption: nothing while the change is
+        /// free.
+        /// </summary>
+        public int CrownShopChangeCorruptionPrice => _crownShop.ChangeCorruptionIsFree ? 0 : GameDataManager.Instance.Settings.DefaultChangeCorruptionCrownsCost;
+
         public void RemoveCardFromDeckByCrownShop(Guid campaignCardId)
         {
             // Crowns are spent before the card is removed, and only DeleteCard saves afterwards.
-            Campaign.SpendCrowns(GameDataManager.Instance.Settings.RemoveCardFromDeckCrownsCost);
+            Campaign.SpendCrowns(CrownShopRemoveCardPrice);
             DeleteCard(campaignCardId);
         }
 
@@ -292,7 +303,7 @@ namespace Orx.Core.Domain.Services
             // that state.
             if (!_crownShop.ChangeCorruptionIsFree)
             {
-                Campaign.SpendCrowns(GameDataManager.Instance.Settings.DefaultChangeCorruptionCrownsCost);
+                Campaign.SpendCrowns(CrownShopChangeCorruptionPrice);
             }
 
             PayCorruption(corruptionValue);
