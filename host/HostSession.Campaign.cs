@@ -379,7 +379,7 @@ namespace Orx.Host
         private void PrintResult(CampaignResult result)
         {
             _output.WriteLine($"run over: win {result.IsWin}, faction {result.FractionCode}, experience " +
-                              $"{result.StartExp} -> {result.EndExp}, boss {result.CampaignResultBossCode ?? "-"}, score {result.Score}, rank {result.Rank}, " +
+                              $"{result.StartExp} -> {result.EndExp}, boss {result.CampaignResultBossCode ?? "-"}, score {result.Score}, rank {(string.IsNullOrEmpty(result.Rank) ? "-" : result.Rank)}, " +
                               $"unsealed [{string.Join(", ", result.UnsealedCardsDuringCampaign)}]");
         }
 
