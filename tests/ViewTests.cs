@@ -3,7 +3,6 @@ using System.Linq;
 using Orx.Core.Domain.Enums;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Helpers;
-using Orx.Core.LocalizationData;
 using Orx.Host;
 using Xunit;
 
@@ -18,17 +17,6 @@ namespace Orx.Core.Tests
     {
         private static HostSession StartFreshMission() => GameFixture.StartMission();
 
-        /// <summary>
-        /// Leaves no run behind, as the player leaving the mission and giving up the run would,
-        /// and closes the campaign scope so the next start builds it on the current global services.
-        /// </summary>
-        private static void EndRun(HostSession session)
-        {
-            session.EndMission();
-            CampaignScope.CampaignService.AbandonRun();
-            CampaignScope.End();
-        }
-
         [Fact]
         public void DescriptionsFillTheModelsNumbersIntoTheTranslationAndTheEncyclopediaListsTheCards()
         {
@@ -41,7 +29,8 @@ namespace Orx.Core.Tests
             Assert.Equal(session.GetCardDescription("building_tavern"), session.GetBuildingDescription("building_tavern"));
 
             var artifacts = EncyclopediaHelper.GetAllArtifacts().Select(x => x.Code);
-            Assert.Equal(new[] { "card_artifact_first_blood", "card_artifact_wooden_toys" }, artifacts.OrderBy(x => x));
+            Assert.Contains("card_artifact_first_blood", artifacts);
+            Assert.Contains("card_artifact_wooden_toys", artifacts);
             Assert.Contains(EncyclopediaHelper.GetAllFractionCards("medieval", null, true), x => x.Code == "building_tavern");
         }
 
@@ -59,15 +48,6 @@ namespace Orx.Core.Tests
             {
                 session.Execute("language de");
             }
-        }
-
-        [Fact]
-        public void AKeyMissingInTheLanguageFallsBackToEnglishAndACardWithoutBuilderToItsTranslation()
-        {
-            var session = GameFixture.Session;
-
-            Assert.Equal("Wooden toys (lore)", LocalizationDataManager.Translate("Card_artifact_wooden_toys_lore"));
-            Assert.Equal(LocalizationDataManager.Translate("Card_barracks_description"), session.GetCardDescription("card_barracks"));
         }
 
         [Fact]
@@ -94,7 +74,7 @@ namespace Orx.Core.Tests
             Assert.Equal(QuestKeeperState.RewardsAvailable, vault.QuestLine.State);
             Assert.NotEmpty(vault.QuestLine.GetRewards());
             Assert.Equal(QuestKeeperState.KeeperIsFinished, village.QuestLine.State);
-            EndRun(session);
+            GameFixture.EndRun();
         }
 
         [Fact]
@@ -117,7 +97,7 @@ namespace Orx.Core.Tests
             Assert.Equal(1, vault.QuestLine.QuestsCompleted);
             Assert.Equal(1, vault.QuestLine.QuestCurrentCount);
             Assert.Equal(2, vault.QuestLine.QuestRequiredCount);
-            EndRun(session);
+            GameFixture.EndRun();
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Linq;
 using Orx.Core.Common;
 using Orx.Core.Common.Extensions;
 using Orx.Core.Domain.Enums;
-using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Interfaces;
 using Orx.Host;
 using Xunit;
@@ -19,23 +18,9 @@ namespace Orx.Core.Tests
     {
         private static HostSession StartFreshMission() => GameFixture.StartMission();
 
-        private static int Give(HostSession session, string cardCode)
-        {
-            session.Execute("give " + cardCode);
-            return session.Mission.MissionDataManager.HandCards.Count - 1;
-        }
+        private static int Give(HostSession session, string cardCode) => GameFixture.Give(session, cardCode);
 
-        /// <summary>
-        /// Lays the castle gate on a side of the castle with free ground beyond it and returns
-        /// where it lies: its road is where camps stand.
-        /// </summary>
-        private static Point PlayGate(HostSession session, string tileCard = "tile_castle_gate")
-        {
-            var gate = GameFixture.FreeSide(session, 2);
-            session.Execute($"play {Give(session, tileCard)} {gate.X} {gate.Y}");
-            Assert.True(session.Mission.MissionDataManager.Tiles.ContainsKey(gate));
-            return gate;
-        }
+        private static Point PlayGate(HostSession session, string tileCard = "tile_castle_gate") => GameFixture.PlayGate(session, tileCard);
 
         /// <summary>
         /// The orx of the first waves reach the camp on the road beyond the gate on the side they
@@ -137,6 +122,7 @@ namespace Orx.Core.Tests
             session.Tick(1);
 
             var castle = session.Mission.CastleService.Castles.Values.Single(x => x.Locations.Contains(side));
+            Assert.Equal(AttackBlockerType.Voidwalker, castle.AttackBlockerType);
             Assert.All(castle.Towers, x => Assert.True(x.IsAttackBlocked));
             Assert.All(start, x => Assert.False(x.IsAttackBlocked));
         }

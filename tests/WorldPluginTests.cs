@@ -1,10 +1,8 @@
-using System.Collections.Generic;
 using System.Linq;
 using Orx.Core.Common;
 using Orx.Core.Common.Extensions;
 using Orx.Core.Domain;
 using Orx.Core.Domain.Camps;
-using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Helpers;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Transactions.Cards;
@@ -24,12 +22,7 @@ namespace Orx.Core.Tests
 
         private static void Play(HostSession session, string cardCode, Point? at = null) => GameFixture.Play(session, cardCode, at);
 
-        private static Point Gate(HostSession session)
-        {
-            var gate = GameFixture.FreeSide(session, 2);
-            Play(session, "tile_castle_gate", gate);
-            return gate;
-        }
+        private static Point Gate(HostSession session) => GameFixture.PlayGate(session);
 
         [Fact]
         public void ACampCardPlayedOnACampOfItsKindAddsItsWarriorsThere()
@@ -123,22 +116,7 @@ namespace Orx.Core.Tests
         /// Starts a fresh mission of a new run whose campaign holds the artifact, so the mission
         /// sets up the artifact's world plugin.
         /// </summary>
-        private static HostSession StartWithArtifact(string artifactCode)
-        {
-            var session = GameFixture.Session;
-            session.EndMission();
-            CampaignScope.Start();
-            var campaignService = CampaignScope.CampaignService;
-            campaignService.StartCampaign("campaign_main", "medieval", session.GameDataManager.Fractions["medieval"].SubFractions[0].Code, new List<string>(), withForce: true);
-            if (campaignService.CrownShop != null)
-            {
-                campaignService.CrownShopClosedByUser();
-            }
-
-            campaignService.Campaign.Artifacts.Add(artifactCode);
-            GameFixture.EnterMission(session);
-            return session;
-        }
+        private static HostSession StartWithArtifact(string artifactCode) => GameFixture.StartMission(artifact: artifactCode);
 
         [Fact]
         public void WarDrumsAddCardsToTheDeckWhenAWaveSpawns()
