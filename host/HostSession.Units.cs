@@ -185,7 +185,7 @@ namespace Orx.Host
 
         /// <summary>
         /// One line per orx, camp unit, wonder monster and tower of the mission: its kind, code, state code, alive
-        /// state and health, as the unit views would show them.
+        /// state and health, and a unit's position, as the unit views would show them.
         /// </summary>
         public IEnumerable<string> DescribeUnits()
         {
@@ -219,7 +219,8 @@ namespace Orx.Host
             var state = entity is Orx.Core.Domain.Buildings.TowerBuilding.Tower tower
                 ? tower.IsAttackBlocked ? "attack blocked" : tower.HasTargetInAttackRange() ? "target in range" : "no target"
                 : StateCode(entity);
-            return $"{kind} {entity.GetType().Name} {code}: {state} {health}";
+            var at = entity is IUnit located ? $" at {located.Position.x:0.0},{located.Position.y:0.0}" : "";
+            return $"{kind} {entity.GetType().Name} {code}: {state} {health}{at}";
         }
 
         /// <summary>
