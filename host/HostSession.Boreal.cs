@@ -7,6 +7,7 @@ using Orx.Core.Domain.Camps;
 using Orx.Core.Domain.Enums;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.EventArguments;
+using Orx.Core.Domain.Extensions;
 using Orx.Core.Domain.Helpers;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Interfaces.Mediators;

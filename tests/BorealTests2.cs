@@ -39,6 +39,8 @@ namespace Orx.Core.Tests
             Assert.Equal("DefaultBorealUnitIdleState", unit.CurrentState.GetType().Name);
             Assert.Equal("boreal_weapon_club", unit.WeaponCode);
             Assert.Equal(60, unit.CurrentHealth);
+            // The unit is the played card's: its experience, souls and weapon go back to that card.
+            Assert.Equal(session.Mission.MissionDataManager.MissionCards.Values.Single(x => x.CardData.Code == "tile_boreal_camp_warrior").Id, unit.ConnectedCardId);
         }
 
         [Fact]

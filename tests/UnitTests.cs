@@ -34,7 +34,7 @@ namespace Orx.Core.Tests
         {
             var session = StartCampaignMission("campaign_orx_kinds");
             var towers = session.Mission.CastleService.Towers.ToList();
-            Assert.All(towers, x => Assert.Equal("Idle", HostSession.StateCode(x)));
+            Assert.All(towers, x => Assert.False(x.HasTargetInAttackRange()));
             var strikes = 0;
             towers.ForEach(x => x.OnStrike += (_, _) => strikes++);
 
