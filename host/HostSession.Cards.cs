@@ -315,10 +315,11 @@ namespace Orx.Host
             }
             else
             {
-                // These strategies take no target: the spell is cast on nothing.
+                // These strategies take no target: the spell is cast on nothing; so is an adviser's.
                 var strategy = card.SpellPlayStrategy;
                 var needsTarget = cardData.CardType == CardType.Tower || cardData.CardType == CardType.AllTower ||
-                                  !(strategy is NoTargetSpellPlayStrategy || strategy is AboveTheLawSpellPlayStrategy || strategy is AntiRoadSpellPlayStrategy);
+                                  !(cardData.CardType == CardType.Adviser || strategy is NoTargetSpellPlayStrategy ||
+                                    strategy is AboveTheLawSpellPlayStrategy || strategy is AntiRoadSpellPlayStrategy);
                 IDomainEntity target = null;
                 if (needsTarget)
                 {

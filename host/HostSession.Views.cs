@@ -132,7 +132,8 @@ namespace Orx.Host
                 {
                     var line = keeper.QuestLine;
                     var progress = line.QuestRequiredCount != null ? $", quest {line.QuestCurrentCount}/{line.QuestRequiredCount}" : "";
-                    _output.WriteLine($"{keeper.GetType().Name.ToLowerInvariant()} {LocalizationDataManager.Translate(line.TitleTranslation)}: " +
+                    var at = keeper is IEntityWithLocation located ? $" at {located.Location.X} {located.Location.Y}" : "";
+                    _output.WriteLine($"{keeper.GetType().Name.ToLowerInvariant()}{at} {LocalizationDataManager.Translate(line.TitleTranslation)}: " +
                                       $"{line.State}, steps done {line.QuestsCompleted}/{line.DifficultySteps.Length}{progress}");
                 }
             }
