@@ -16,6 +16,7 @@ using Orx.Core.Domain.Units.Caravan;
 using Orx.Core.Domain.Units.Monster;
 using Orx.Core.Common.Extensions;
 using Orx.Core.Domain.Helpers;
+using Orx.Core.GameData.Interfaces;
 
 namespace Orx.Host
 {
@@ -191,11 +192,17 @@ namespace Orx.Host
             {
                 yield return Describe("tower", tower);
             }
+
+            foreach (var building in data.Buildings.Values.Concat<IBuilding>(data.BuildingCastles.Values))
+            {
+                yield return Describe("building", building);
+            }
         }
 
         private static string Describe(string kind, object entity)
         {
-            var code = entity is IUnit unit ? unit.Data.Code : (entity as Orx.Core.Domain.Buildings.TowerBuilding.Tower)?.BuildingModel.Code;
+            var code = entity is IUnit unit ? unit.Data.Code : (entity as Orx.Core.Domain.Buildings.TowerBuilding.Tower)?.BuildingModel.Code
+                ?? ((entity as IBuilding)?.BuildingModel as IBuildingModel<string>)?.Code;
             var health = entity is IAliveEntity alive ? $"{alive.AliveState} {alive.CurrentHealth}/{alive.Health}" : "";
             return $"{kind} {entity.GetType().Name} {code}: {StateCode(entity)} {health}";
         }
