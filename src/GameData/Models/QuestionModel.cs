@@ -42,9 +42,9 @@ namespace Orx.Core.GameData.Models
                 case QuestionType.Reward:
                 case QuestionType.Advisor:
                 {
-                    // The same key the question reads its reward from. Settings is not checked
-                    // for null.
-                    if (!Settings.ContainsKey("RewardCode"))
+                    // The lookup is case-sensitive, so the key must be written exactly
+                    // "rewardCode". Settings is not checked for null.
+                    if (!Settings.ContainsKey("rewardCode"))
                     {
                         UnityEngine.Debug.LogError(GetType().Name + " '" + Code + "' - Missing 'RewardCode' in settings!");
                     }
