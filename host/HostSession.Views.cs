@@ -136,7 +136,8 @@ namespace Orx.Host
                     // A closed vault or a neutral village shows how its quests are unlocked.
                     var locked = keeper is Vault { IsActive: false } || keeper is Village { IsNeutral: true };
                     var unlock = locked ? $" ({LocalizationDataManager.Translate(line.UnlockDescriptionTranslation)})" : "";
-                    _output.WriteLine($"{keeper.GetType().Name.ToLowerInvariant()} '{keeper.Title}' {LocalizationDataManager.Translate(line.TitleTranslation)}: " +
+                    var at = keeper is IEntityWithLocation located ? $" at {located.Location.X} {located.Location.Y}" : "";
+                    _output.WriteLine($"{keeper.GetType().Name.ToLowerInvariant()} '{keeper.Title}'{at} {LocalizationDataManager.Translate(line.TitleTranslation)}: " +
                                       $"{line.State}, steps done {line.QuestsCompleted}/{line.DifficultySteps.Length}{progress}{unlock}");
                 }
             }
