@@ -164,6 +164,8 @@ namespace Orx.Host
             }
 
             mission.MissionMessenger.OnTowerAdded += tower => tower.SetEventsMediator(new TowerView(mission.DamageService));
+            // A damage effect (a puddle) gets its view as it lands; the view only hears that it ended.
+            mission.MissionMessenger.OnDamageEffectActivated += (_, eventArgs) => eventArgs.DamageEffect.SetEventsMediator(new DamageEffectView());
             // Registrations reach the messenger's consumers on its next cache reset, which the
             // first tick would do; reset now so a loss before any tick is heard too.
             mission.MissionMessenger.ResetCache();
@@ -278,6 +280,12 @@ namespace Orx.Host
 
             public void Consume(UnitArrowStrikeEventArgs eventArgs) =>
                 _session.Mission.DamageService.Hit(eventArgs.Target.AimPosition, eventArgs.DamageInfo, eventArgs.Target);
+        }
+
+        private sealed class DamageEffectView : IDamageEffectEventMediator
+        {
+            public void EffectEnded() { }
+            public void OnDisposed() { }
         }
 
         /// <summary>

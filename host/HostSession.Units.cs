@@ -196,8 +196,12 @@ namespace Orx.Host
         private static string Describe(string kind, object entity)
         {
             var code = entity is IUnit unit ? unit.Data.Code : (entity as Orx.Core.Domain.Buildings.TowerBuilding.Tower)?.BuildingModel.Code;
-            var health = entity is IAliveEntity alive ? $"{alive.AliveState} {alive.CurrentHealth}/{alive.Health}" : "";
-            return $"{kind} {entity.GetType().Name} {code}: {StateCode(entity)} {health}";
+            var health = entity is IAliveEntity alive ? $"{alive.AliveState} {alive.CurrentHealth}/{alive.Health}" +
+                (alive.Shield > 0 ? $" shield {alive.CurrentShield}/{alive.Shield}" : "") : "";
+            // The unit view shows an unseen unit faded and the perks the unit carries.
+            var invisible = entity is IInvisibleEntity { IsInvisible: true } ? " invisible" : "";
+            var perks = entity is IEntityWithPerks { Perks.Count: > 0 } withPerks ? $" perks [{string.Join(", ", withPerks.Perks.Select(x => x.Code))}]" : "";
+            return $"{kind} {entity.GetType().Name} {code}: {StateCode(entity)} {health}{invisible}{perks}";
         }
 
         /// <summary>

@@ -134,6 +134,9 @@ namespace Orx.Core.Domain.Buffs
         /// </summary>
         public void Dispose()
         {
+            // A dead entity keeps the perk: the health it gives back would raise the entity from
+            // zero, which revives it (or throws for one that can't be restored).
+            if (_entity is IAliveEntity { AliveState: AliveState.Dead }) return;
             _entity.RemovePerk(_currentPerk);
         }
     }
