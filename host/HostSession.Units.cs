@@ -199,7 +199,7 @@ namespace Orx.Host
             var health = entity is IAliveEntity alive ? $"{alive.AliveState} {alive.CurrentHealth}/{alive.Health}" +
                 (alive.Shield > 0 ? $" shield {alive.CurrentShield}/{alive.Shield}" : "") : "";
             // The unit view shows an unseen unit faded and the perks the unit carries.
-            var invisible = entity is IInvisibleEntity { IsInvisible: true } ? " invisible" : "";
+            var invisible = entity is IUnit and IInvisibleEntity unseen ? (unseen.IsInvisible ? " invisible" : "") + (unseen.IsRevealed ? " revealed" : "") : "";
             var perks = entity is IEntityWithPerks { Perks.Count: > 0 } withPerks ? $" perks [{string.Join(", ", withPerks.Perks.Select(x => x.Code))}]" : "";
             return $"{kind} {entity.GetType().Name} {code}: {StateCode(entity)} {health}{invisible}{perks}";
         }
