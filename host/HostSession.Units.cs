@@ -221,13 +221,17 @@ namespace Orx.Host
         {
             var code = entity is IUnit unit ? unit.Data.Code : (entity as Orx.Core.Domain.Buildings.TowerBuilding.Tower)?.BuildingModel.Code
                 ?? ((entity as IBuilding)?.BuildingModel as IBuildingModel<string>)?.Code;
-            var health = entity is IAliveEntity alive ? $"{alive.AliveState} {alive.CurrentHealth}/{alive.Health}" : "";
+            var health = entity is IAliveEntity alive ? $"{alive.AliveState} {alive.CurrentHealth}/{alive.Health}" +
+                (alive.Shield > 0 ? $" shield {alive.CurrentShield}/{alive.Shield}" : "") : "";
             // A tower shows what its own members tell: whether its attack is blocked, whether a target is in range.
             var state = entity is Orx.Core.Domain.Buildings.TowerBuilding.Tower tower
                 ? tower.IsAttackBlocked ? "attack blocked" : tower.HasTargetInAttackRange() ? "target in range" : "no target"
                 : StateCode(entity);
             var at = entity is IUnit located ? $" at {located.Position.x:0.0},{located.Position.y:0.0}" : "";
-            return $"{kind} {entity.GetType().Name} {code}: {state} {health}{at}";
+            // The unit view shows an unseen unit faded and the perks the unit carries.
+            var invisible = entity is IUnit and IInvisibleEntity unseen ? (unseen.IsInvisible ? " invisible" : "") + (unseen.IsRevealed ? " revealed" : "") : "";
+            var perks = entity is IEntityWithPerks { Perks.Count: > 0 } withPerks ? $" perks [{string.Join(", ", withPerks.Perks.Select(x => x.Code))}]" : "";
+            return $"{kind} {entity.GetType().Name} {code}: {state} {health}{at}{invisible}{perks}";
         }
 
         /// <summary>
