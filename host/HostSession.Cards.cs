@@ -34,10 +34,18 @@ namespace Orx.Host
                 {
                     var card = HandCard(args[1]);
                     var pick = Array.IndexOf(args, "pick");
-                    var placeArgs = pick < 0 ? args.Length : pick;
-                    Point? location = placeArgs > 3 ? new Point(int.Parse(args[2]), int.Parse(args[3])) : (Point?)null;
+                    var end = pick < 0 ? args.Length : pick;
+                    var rot = Array.IndexOf(args, "rot", 0, end);
+                    var placeArgs = rot < 0 ? end : rot;
+                    if (placeArgs == 3 || placeArgs > 4 || rot >= 0 && (placeArgs != 4 || end != rot + 2))
+                    {
+                        throw new FormatException();
+                    }
+
+                    Point? location = placeArgs == 4 ? new Point(int.Parse(args[2]), int.Parse(args[3])) : (Point?)null;
+                    Rotation? rotation = rot < 0 ? null : ParseRotation(args[rot + 1]);
                     var picked = pick < 0 ? null : args.Skip(pick + 1).Select(HandCard).ToList();
-                    if (card != null && (picked == null || !picked.Contains(null)) && PlayCard(card, location, picked))
+                    if (card != null && (picked == null || !picked.Contains(null)) && PlayCard(card, location, picked, rotation))
                     {
                         PrintMission();
                     }
@@ -55,8 +63,7 @@ namespace Orx.Host
             {
                 if (RequireCardMission() && HandCard(args[1]) is MissionCard card)
                 {
-                    var places = PlacesFor(card).Select(x => $"{x.X} {x.Y}");
-                    _output.WriteLine($"{card.CardData.Code} fits at: {string.Join(", ", places)}");
+                    _output.WriteLine(NeedsPlace(card) ? $"{card.CardData.Code} fits at: {PlacesText(card)}" : $"{card.CardData.Code} needs no target: play {args[1]}, or play {args[1]} x y to drop it on a cell");
                 }
             };
             _commands["trade"] = args =>
@@ -70,10 +77,16 @@ namespace Orx.Host
                         return;
                     }
 
-                    var trader = Mission.MissionDataManager.Buildings.Values.FirstOrDefault(x => x.CanTradeCard(card));
+                    // The card is dropped on the building that trades it; the player names it where
+                    // several can.
+                    var traders = Mission.MissionDataManager.Buildings.Values.OfType<IEntityCanTradeCard>().Where(x => x.CanTradeCard(card)).ToList();
+                    var at = args.Length > 3 ? new Point(int.Parse(args[2]), int.Parse(args[3])) : (Point?)null;
+                    var trader = at == null ? traders.Count == 1 ? traders[0] : null : traders.FirstOrDefault(x => x.Location == at.Value);
                     if (trader == null)
                     {
-                        _output.WriteLine($"trade: no building trades {card.CardData.Code}");
+                        var where = string.Join(", ", traders.Select(x => $"{x.Location.X} {x.Location.Y}"));
+                        _output.WriteLine(traders.Count == 0 ? $"trade: no building trades {card.CardData.Code}"
+                            : $"trade: {card.CardData.Code} is traded at one of: {where}; try trade {args[1]} x y");
                         return;
                     }
 
@@ -207,7 +220,7 @@ namespace Orx.Host
         /// tower cards, the castles and camps for runes, the entities the spell's strategy accepts
         /// for spells with targets.
         /// </summary>
-        private IEnumerable<Point> PlacesFor(MissionCard card)
+        public IEnumerable<Point> PlacesFor(MissionCard card)
         {
             var cardData = card.CardData;
             var data = Mission.MissionDataManager;
@@ -269,16 +282,60 @@ namespace Orx.Host
         }
 
         /// <summary>
-        /// Plays a hand card as the card screen does once the player drops it: a tile or spawn card
-        /// on a suitable cell (the first one if none is given), a tower card on its tower, a rune
-        /// on its castle or camp, a spell on its target or on nothing.
+        /// Whether the card is dropped on a place: a tile or spawn card on a cell, a tower, rune or
+        /// targeted spell on its target. An adviser and the spells whose strategies take no
+        /// target are cast on nothing.
         /// </summary>
-        public bool PlayCard(MissionCard card, Point? location, List<MissionCard> picked = null)
+        public static bool NeedsPlace(MissionCard card)
+        {
+            var type = card.CardData.CardType;
+            var strategy = card.SpellPlayStrategy;
+            return type == CardType.Tile || type == CardType.Spawn || type == CardType.Tower || type == CardType.AllTower ||
+                   !(type == CardType.Adviser || strategy is NoTargetSpellPlayStrategy ||
+                     strategy is AboveTheLawSpellPlayStrategy || strategy is AntiRoadSpellPlayStrategy);
+        }
+
+        /// <summary>
+        /// The places as places lists them: "x y", with the rotations to choose from where a tile
+        /// fits there in several ("x y rot 0|90").
+        /// </summary>
+        private string PlacesText(MissionCard card)
+        {
+            var places = PlacesFor(card).Select(x =>
+            {
+                var rotations = card.CardData.CardType == CardType.Tile ? Rotations(card, x) : null;
+                return $"{x.X} {x.Y}" + (rotations?.Count > 1 ? $" rot {string.Join("|", rotations.Select(RotationText))}" : "");
+            }).ToList();
+            return places.Count == 0 ? "nowhere" : string.Join(", ", places);
+        }
+
+        private List<Rotation> Rotations(MissionCard card, Point place) =>
+            CardPlayHelper.GetAvailableRotations(card.CardData.Code, place, Mission.MissionDataManager) ?? new List<Rotation>();
+
+        private static string RotationText(Rotation rotation) => rotation.ToString().Substring(nameof(Rotation).Length);
+
+        private static Rotation ParseRotation(string text) =>
+            Enum.TryParse<Rotation>(nameof(Rotation) + text, out var rotation) && Enum.IsDefined(rotation) ? rotation : throw new FormatException();
+
+        /// <summary>
+        /// Plays a hand card as the card screen does once the player drops it: a tile (in the
+        /// rotation the player names where several fit) or spawn card on a suitable cell, a tower
+        /// card on its tower, a rune on its castle or camp, a spell on its target or on nothing.
+        /// A card that needs a place and gets none lists its places and is not played.
+        /// </summary>
+        public bool PlayCard(MissionCard card, Point? location, List<MissionCard> picked = null, Rotation? rotation = null)
         {
             var cardData = card.CardData;
             if (!card.CanPlay)
             {
                 _output.WriteLine($"play: {cardData.Code} cannot be played: {card.CanPlayErrorMessage}");
+                return false;
+            }
+
+            var handIndex = Mission.MissionDataManager.HandCards.IndexOf(card.Id);
+            if (location == null && NeedsPlace(card))
+            {
+                _output.WriteLine($"play: {cardData.Code} is dropped on a place: try play {handIndex} x y; it fits at: {PlacesText(card)}");
                 return false;
             }
 
@@ -291,7 +348,7 @@ namespace Orx.Host
                 {
                     var hand = Mission.MissionDataManager.HandCards;
                     _output.WriteLine($"play: {cardData.Code} needs {minPicked} to {maxPicked} picked cards of " +
-                                      string.Join(", ", cardsToShow.Select(x => hand.IndexOf(x))) + $"; try play {hand.IndexOf(card.Id)} pick <i>...");
+                                      string.Join(", ", cardsToShow.Select(x => hand.IndexOf(x))) + $"; try play {handIndex} ... pick <i>...");
                     return false;
                 }
             }
@@ -300,18 +357,26 @@ namespace Orx.Host
             ITransaction transaction;
             if (cardData.CardType == CardType.Tile || cardData.CardType == CardType.Spawn)
             {
-                var places = PlacesFor(card).ToList();
-                var place = location ?? places.FirstOrDefault();
-                if (!places.Contains(place))
+                var place = location.Value;
+                if (!PlacesFor(card).Contains(place))
                 {
-                    _output.WriteLine($"play: {cardData.Code} does not fit at {place.X} {place.Y}; try places");
+                    _output.WriteLine($"play: {cardData.Code} does not fit at {place.X} {place.Y}; it fits at: {PlacesText(card)}");
                     return false;
                 }
 
                 if (cardData.CardType == CardType.Tile)
                 {
-                    var rotation = CardPlayHelper.GetAvailableRotations(cardData.Code, place, data)[0];
-                    transaction = new PlayTileCardTransaction(card, rotation, place, preselectedCards);
+                    // The player turns the tile; where only one rotation fits there is nothing to choose.
+                    var rotations = Rotations(card, place);
+                    var chosen = rotation ?? (rotations.Count == 1 ? rotations[0] : (Rotation?)null);
+                    if (chosen == null || !rotations.Contains(chosen.Value))
+                    {
+                        _output.WriteLine($"play: {cardData.Code} at {place.X} {place.Y} fits in rotation {string.Join(", ", rotations.Select(RotationText))}; " +
+                                          $"try play {handIndex} {place.X} {place.Y} rot <n>");
+                        return false;
+                    }
+
+                    transaction = new PlayTileCardTransaction(card, chosen.Value, place, preselectedCards);
                 }
                 else if (cardData.CardSpawnObject == CardSpawnObject.Camp)
                 {
@@ -322,31 +387,20 @@ namespace Orx.Host
                     var building = cardData.SpawnObjectBuildingModel.GenerateTileBuildingToSummon(place, data);
                     transaction = new PlaySpawnBuildingCardTransaction(card, building, place);
                 }
-
-                location = place;
             }
             else
             {
-                // These strategies take no target: the spell is cast on nothing; so is an adviser's.
-                var strategy = card.SpellPlayStrategy;
-                var needsTarget = cardData.CardType == CardType.Tower || cardData.CardType == CardType.AllTower ||
-                                  !(cardData.CardType == CardType.Adviser || strategy is NoTargetSpellPlayStrategy ||
-                                    strategy is AboveTheLawSpellPlayStrategy || strategy is AntiRoadSpellPlayStrategy);
+                // A card cast on nothing may still be dropped on a cell (a pasture pays for the cells
+                // around it).
                 IDomainEntity target = null;
-                if (needsTarget)
+                if (location != null && NeedsPlace(card))
                 {
-                    var targets = Targets(card).ToList();
-                    target = location == null
-                        ? targets.FirstOrDefault()
-                        : targets.FirstOrDefault(x => Locations(x).Contains(location.Value));
+                    target = Targets(card).FirstOrDefault(x => Locations(x).Contains(location.Value));
                     if (target == null)
                     {
-                        _output.WriteLine($"play: no target for {cardData.Code}{(location == null ? "" : $" at {location.Value.X} {location.Value.Y}")}; try places");
+                        _output.WriteLine($"play: no target for {cardData.Code} at {location.Value.X} {location.Value.Y}; it fits at: {PlacesText(card)}");
                         return false;
                     }
-
-                    // A road is dropped on one of its tiles.
-                    location ??= Locations(target).Select(x => (Point?)x).FirstOrDefault();
                 }
 
                 switch (cardData.CardType)

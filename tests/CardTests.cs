@@ -55,7 +55,7 @@ namespace Orx.Core.Tests
             var village = mission.VillageService.Villages.OrderBy(x => Distance(x.Location, Point.Center)).First();
             Assert.True(village.IsNeutral);
 
-            session.Execute($"play {Give(session, "tile_castle_wall")}");
+            PlayGate(session, "tile_castle_wall");
             for (var i = 0; i < 30 && village.IsNeutral; i++)
             {
                 var index = Give(session, "tile_field_plain");
@@ -82,7 +82,7 @@ namespace Orx.Core.Tests
             var wall = PlayGate(session, "tile_castle_wall");
             var first = new Point(2 * wall.X, 2 * wall.Y);
 
-            session.Execute($"play {Give(session, "tile_nomad_camp")} {first.X} {first.Y}");
+            GameFixture.Play(session, "tile_nomad_camp", first, GameFixture.FirstRotation(session, "tile_nomad_camp", first));
             Assert.Single(mission.NomadLandService.NomadLandParts);
             Assert.Empty(mission.NomadLandService.NomadLands);
             var open = first.GetNeighbours().First(x =>

@@ -6,6 +6,7 @@ using Orx.Core.Common;
 using System.Linq;
 using System.IO;
 using Orx.Core.Domain.Environments;
+using Orx.Core.Domain.Helpers;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Messengers.MissionConsumers;
 using Orx.Core.Domain.Units;
@@ -118,10 +119,11 @@ namespace Orx.Core.Tests
         }
 
         /// <summary>
-        /// Puts the card into the hand, waits for the gold it costs and plays it, on a place when
-        /// one is given.
+        /// Puts the card into the hand, waits for the gold it costs and plays it, on the given place
+        /// (else on the first place the host lists for a card that needs one) and in the given
+        /// rotation of a tile.
         /// </summary>
-        public static MissionCard Play(HostSession session, string cardCode, Point? at = null)
+        public static MissionCard Play(HostSession session, string cardCode, Point? at = null, Rotation? rotation = null)
         {
             var data = session.Mission.MissionDataManager;
             var index = Give(session, cardCode);
@@ -131,9 +133,18 @@ namespace Orx.Core.Tests
                 session.Tick(1);
             }
 
-            session.Execute($"play {index}{(at == null ? "" : $" {at.Value.X} {at.Value.Y}")}");
+            at ??= HostSession.NeedsPlace(card) && card.CanPlay ? session.PlacesFor(card).Cast<Point?>().FirstOrDefault() : null;
+            session.Execute($"play {index}{(at == null ? "" : $" {at.Value.X} {at.Value.Y}")}" +
+                            $"{(rotation == null ? "" : $" rot {rotation.Value.ToString().Substring(nameof(Rotation).Length)}")}");
             return card;
         }
+
+        /// <summary>
+        /// The tester's pick where a tile fits at the cell in several rotations: the first one
+        /// (the camp's nomad land side, a tower's castle side then faces a free neighbour).
+        /// </summary>
+        public static Rotation FirstRotation(HostSession session, string tileCode, Point at) =>
+            CardPlayHelper.GetAvailableRotations(tileCode, at, session.Mission.MissionDataManager)[0];
 
         /// <summary>
         /// Lays the castle gate (or another castle tile) on a side of the start castle with free
@@ -184,7 +195,7 @@ namespace Orx.Core.Tests
             var side = FreeSide(session, 2);
             session.Execute($"play {Give(session, "tile_castle_wall")} {side.X} {side.Y}");
             var first = new Point(2 * side.X, 2 * side.Y);
-            session.Execute($"play {Give(session, "tile_nomad_camp")} {first.X} {first.Y}");
+            Play(session, "tile_nomad_camp", first, FirstRotation(session, "tile_nomad_camp", first));
             var open = first.GetNeighbours().First(x =>
                 data.Borders.TryGetValue(new Border(first, x), out var ground) && (GroundType)ground == GroundType.NomadLand);
             session.Execute($"play {Give(session, "tile_nomad_camp")} {open.X} {open.Y}");

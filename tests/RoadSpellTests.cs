@@ -80,7 +80,7 @@ namespace Orx.Core.Tests
             var first = new Point(2 * side.X + side.Y, 2 * side.Y + side.X);
             var before = castles.Count;
 
-            Play(session, "tile_castle_tower", first);
+            GameFixture.Play(session, "tile_castle_tower", first, GameFixture.FirstRotation(session, "tile_castle_tower", first));
             Assert.Equal(before, castles.Count);
             var open = Assert.Single(session.Mission.MissionDataManager.CastleParts.Values, x => x.Location == first).Sides;
             var second = first.GetNeighbour(Assert.Single(open));

@@ -96,7 +96,7 @@ namespace Orx.Core.Tests
             session.Tick(1);
             Assert.True(((IRestorable)camp).NeedRestore);
 
-            session.Execute($"play {Give(session, "card_spell_restore")}");
+            GameFixture.Play(session, "card_spell_restore", camp.Location);
 
             Assert.False(((IRestorable)camp).NeedRestore);
             Assert.All(camp.Units.Cast<BaseUnit>(), x => Assert.Equal(Domain.Enums.AliveState.Alive, x.AliveState));
@@ -167,7 +167,7 @@ namespace Orx.Core.Tests
             var camp = (IEntityWithElement)PlayCamp(session, "card_camp_fire_swordsmen");
             Assert.Equal(ElementCode.Fire, camp.Element.Code);
 
-            session.Execute($"play {Give(session, "card_spell_element_switch")}");
+            GameFixture.Play(session, "card_spell_element_switch", ((IEntityWithLocation)camp).Location);
 
             Assert.Equal(ElementCode.Water, camp.Element.Code);
         }
@@ -179,7 +179,7 @@ namespace Orx.Core.Tests
             var towers = session.Mission.CastleService.Towers.ToList();
             var before = towers.Select(x => x.BuildingModel.Code).ToList();
 
-            session.Execute($"play {Give(session, "card_spell_random_towers")}");
+            GameFixture.Play(session, "card_spell_random_towers");
 
             var after = towers.Select(x => x.BuildingModel.Code).ToList();
             Assert.NotEqual(before, after);
@@ -245,7 +245,7 @@ namespace Orx.Core.Tests
             var house = PlaySmallHouse(session);
             var data = session.Mission.MissionDataManager;
 
-            session.Execute($"play {Give(session, "card_spell_fortification")}");
+            GameFixture.Play(session, "card_spell_fortification", house);
 
             Assert.Single(data.Buildings.Values, x => x.Location == house && ((IBuildingModel<string>)x.BuildingModel).Code == "building_fortification");
             var again = HandCard(session, Give(session, "card_spell_fortification"));
@@ -268,9 +268,9 @@ namespace Orx.Core.Tests
             unit.Kill();
             session.Tick(1);
             Assert.NotEqual(Domain.Enums.AliveState.Alive, unit.AliveState);
-            GameFixture.MakeNomadLand(session);
+            var land = GameFixture.MakeNomadLand(session);
 
-            session.Execute($"play {Give(session, "card_holiday_sun")}");
+            GameFixture.Play(session, "card_holiday_sun", land.Locations.First());
 
             Assert.Equal(Domain.Enums.AliveState.Alive, unit.AliveState);
         }
@@ -281,9 +281,9 @@ namespace Orx.Core.Tests
             var unit = (BaseBorealUnit)StartBorealMission();
             var session = GameFixture.Session;
             var souls = unit.CollectedSouls;
-            GameFixture.MakeNomadLand(session);
+            var land = GameFixture.MakeNomadLand(session);
 
-            session.Execute($"play {Give(session, "card_holiday_moon")}");
+            GameFixture.Play(session, "card_holiday_moon", land.Locations.First());
 
             Assert.Equal(souls + 3, unit.CollectedSouls);
         }
@@ -318,9 +318,9 @@ namespace Orx.Core.Tests
             session.Execute($"play {Give(session, "card_spell_spawn_wonder")}");
             var relic = Assert.IsType<Domain.Wonders.RelicWonder>(Assert.Single(wonders));
             Assert.Equal(Domain.Relics.RelicBuildingState.StandingInField, relic.RelicBuilding.State);
-            GameFixture.MakeNomadLand(session);
+            var land = GameFixture.MakeNomadLand(session);
 
-            session.Execute($"play {Give(session, "card_holiday_sage")}");
+            GameFixture.Play(session, "card_holiday_sage", land.Locations.First());
 
             Assert.Empty(wonders);
             Assert.Equal(1, platform.InstalledRelicsCount);
@@ -333,7 +333,7 @@ namespace Orx.Core.Tests
             var camp = PlayCamp(session);
             var data = session.Mission.MissionDataManager;
 
-            session.Execute($"play {Give(session, "card_spell_hallucination")}");
+            GameFixture.Play(session, "card_spell_hallucination", camp.Location);
             var index = data.HandCards.FindIndex(x => data.MissionCards[x].CardData is Domain.Cards.HallucinationCardData);
             var card = (Domain.Cards.HallucinationCardData)HandCard(session, index).CardData;
             Assert.Equal(camp.Units.Count, card.SpawnObjectCount);
@@ -357,11 +357,12 @@ namespace Orx.Core.Tests
             var data = session.Mission.MissionDataManager;
             Cast(session, Give(session, "card_spell_hallucination"), unit);
             var index = data.HandCards.FindIndex(x => data.MissionCards[x].CardData is Domain.Cards.HallucinationCardData);
-            session.Execute($"play {index}");
+            var at = session.PlacesFor(HandCard(session, index)).First();
+            session.Execute($"play {index} {at.X} {at.Y}");
             var illusion = Assert.Single(data.Camps.Values);
             Assert.False(data.Tiles.ContainsKey(illusion.Location));
 
-            session.Execute($"play {Give(session, "card_spell_camp_to_tile")}");
+            GameFixture.Play(session, "card_spell_camp_to_tile", illusion.Location);
             session.Tick(1);
 
             Assert.Empty(data.Camps.Values);

@@ -91,7 +91,7 @@ namespace Orx.Core.Tests
         public void ARayTowerEmitsItsRayAtTheOrxAndCoolsDown()
         {
             var session = StartFreshMission();
-            session.Execute($"play {Give(session, "card_tower_ray")}");
+            GameFixture.Play(session, "card_tower_ray");
             var tower = Assert.Single(session.Mission.CastleService.Towers, x => x.BuildingModel.Code == "tower_ray");
 
             var strikes = 0;
