@@ -54,6 +54,14 @@ namespace Orx.Host
                 return;
             }
 
+            // The map's steps are not on the mission screen.
+            var mapStep = args[0] is "activate" or "finish" or "win" or "abandon" || args[0] == "campaign" && args.Length > 1;
+            if (mapStep && IsMissionRunning)
+            {
+                _output.WriteLine($"{args[0]}: a mission is running; lose or end it first");
+                return;
+            }
+
             try
             {
                 action();
@@ -227,6 +235,12 @@ namespace Orx.Host
             if (question == null || question.IsPassed)
             {
                 _output.WriteLine("no open question");
+                return;
+            }
+
+            if (index < 0 || index >= question.Answers.Length)
+            {
+                _output.WriteLine($"answer: no answer {index} of {question.Answers.Length}");
                 return;
             }
 
@@ -458,6 +472,12 @@ namespace Orx.Host
             {
                 // The debug console's way to the reward screen: the reward is stored with the
                 // campaign, as the answer actions' rewards are.
+                if (!GameDataManager.Rewards.HasItem(args[2]))
+                {
+                    _output.WriteLine($"reward: no reward {args[2]}");
+                    return;
+                }
+
                 CampaignService.AddReward(args[2]);
                 CampaignService.Save(Campaign);
                 _output.WriteLine($"added reward {args[2]}; rewards {rewards.Count}");
@@ -486,10 +506,11 @@ namespace Orx.Host
             }
             else if (IsDeckReward(taken.RewardTypeCode))
             {
+                // The reward screen offers only its cards.
                 var card = DeckCard(args[2]);
-                if (card == null)
+                if (card == null || taken.CardsToSelect.All(x => x.CampaignCardId != card.Id))
                 {
-                    _output.WriteLine($"no deck card {args[2]}");
+                    _output.WriteLine($"reward {index} {taken.RewardTypeCode} applies to one of [{Choices(taken.CardsToSelect)}], not to {args[2]}");
                     return;
                 }
 
@@ -552,15 +573,19 @@ namespace Orx.Host
                     _output.WriteLine($"upgrade node {node.Id}: upgrade one of [{Choices(CampaignService.UpgradeNode.CardsToSelect)}] or skip");
                     break;
                 case ActNodeType.Enchant:
-                    var cards = RewardHelper.GetCardsToSelect(RewardTypeCode.EnchantCard, null, null, CampaignService, GameDataManager);
-                    var enchants = GameDataManager.Enchants.Values.Where(x => !x.ExcludeFromRewards).Select(x => x.Code);
-                    _output.WriteLine($"enchant node {node.Id}: enchant one of [{Choices(cards)}] with one of [{string.Join(", ", enchants)}]");
+                    _output.WriteLine($"enchant node {node.Id}: enchant one of [{Choices(EnchantNodeCards())}] with one of [{string.Join(", ", EnchantNodeEnchants())}]");
                     break;
                 default:
                     _output.WriteLine("the active node offers no card choice");
                     break;
             }
         }
+
+        private SelectableCard[] EnchantNodeCards() =>
+            RewardHelper.GetCardsToSelect(RewardTypeCode.EnchantCard, null, null, CampaignService, GameDataManager);
+
+        private IEnumerable<EnchantCode> EnchantNodeEnchants() =>
+            GameDataManager.Enchants.Values.Where(x => !x.ExcludeFromRewards).Select(x => x.Code);
 
         /// <summary>
         /// Takes the active reward, upgrade or enchant node's offer: take card|skip, or take card
@@ -581,8 +606,16 @@ namespace Orx.Host
                     }
                     else
                     {
+                        // The node offers only its cards.
                         var offered = rewardNode.CardsToSelect;
-                        rewardNode.GetReward(int.TryParse(args[1], out var offer) && offer >= 0 && offer < offered.Length ? offered[offer].CardCode : args[1]);
+                        var code = int.TryParse(args[1], out var offer) && offer >= 0 && offer < offered.Length ? offered[offer].CardCode : args[1];
+                        if (offered.All(x => x.CardCode != code))
+                        {
+                            _output.WriteLine($"take: the reward node offers one of [{Choices(offered)}], not {args[1]}");
+                            return;
+                        }
+
+                        rewardNode.GetReward(code);
                     }
 
                     break;
@@ -594,10 +627,18 @@ namespace Orx.Host
                         break;
                     }
 
+                    // Each node offers only its cards, the enchant node only its enchants.
+                    var choices = node.Type == ActNodeType.Upgrade ? CampaignService.UpgradeNode.CardsToSelect : EnchantNodeCards();
                     var card = DeckCard(args[1]);
-                    if (card == null)
+                    if (card == null || choices.All(x => x.CampaignCardId != card.Id))
                     {
-                        _output.WriteLine($"no deck card {args[1]}");
+                        _output.WriteLine($"take: the {node.Type} node offers one of [{Choices(choices)}], not {args[1]}");
+                        return;
+                    }
+
+                    if (node.Type == ActNodeType.Enchant && !EnchantNodeEnchants().Contains(Enchant(args[2])))
+                    {
+                        _output.WriteLine($"take: the enchant node offers one of [{string.Join(", ", EnchantNodeEnchants())}], not {args[2]}");
                         return;
                     }
 

@@ -31,7 +31,7 @@ namespace Orx.Host
             {
                 ["help"] = _ => _output.WriteLine("commands: " + string.Join(", ", _commands.Keys.OrderBy(x => x))),
                 ["status"] = _ => PrintStatus(),
-                ["unlock"] = args => GlobalScope.FractionService.TryUnlockFaction(args[1]),
+                ["unlock"] = args => Unlock(args[1]),
                 ["language"] = args => Language(args[1]),
                 ["translate"] = args => _output.WriteLine(LocalizationDataManager.Translate(args[1])),
                 ["restart"] = _ => Restart(),
@@ -118,7 +118,7 @@ namespace Orx.Host
             {
                 command(args);
             }
-            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
+            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is OverflowException)
             {
                 _output.WriteLine($"{args[0]}: missing or wrong arguments");
             }
@@ -128,6 +128,21 @@ namespace Orx.Host
             }
 
             return true;
+        }
+
+        /// <summary>
+        /// A tester's aid: unlocks a faction of the data.
+        /// </summary>
+        private void Unlock(string fraction)
+        {
+            if (!GameDataManager.Fractions.ContainsKey(fraction))
+            {
+                _output.WriteLine($"unlock: no faction {fraction}; try one of {string.Join(", ", GameDataManager.Fractions.Keys)}");
+                return;
+            }
+
+            GlobalScope.FractionService.TryUnlockFaction(fraction);
+            _output.WriteLine($"faction {fraction} playable {GlobalScope.FractionService.CanPlayFraction(fraction)}");
         }
 
         /// <summary>

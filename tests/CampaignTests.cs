@@ -22,8 +22,9 @@ namespace Orx.Core.Tests
 
         private static void StartRun(params string[] ascensions)
         {
-            // A scope left by an earlier test may hold the services of a global scope that a
-            // later test restarted; a new scope takes today's.
+            // A mission or a scope left by an earlier test is left first: the map's steps wait for
+            // the mission screen, and a later test may have restarted the global scope.
+            GameFixture.Session.EndMission();
             CampaignScope.End();
             Run("campaign");
             if (Campaign != null)
