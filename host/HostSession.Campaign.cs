@@ -366,8 +366,9 @@ namespace Orx.Host
             var choices = product is EnchantUnlockableProduct enchant
                 ? EnchantHelper.GetCardsToSelect(enchant.SelectedEnchant, CampaignService, shop.GetSelectedProducts())
                 : reward.CardsToSelect;
-            var deckCard = IsDeckReward(reward.RewardTypeCode) ? DeckCard(card) : null;
-            var choice = choices.FirstOrDefault(x => deckCard == null ? x.CardCode == card : x.CampaignCardId == deckCard.Id);
+            var isDeckReward = IsDeckReward(reward.RewardTypeCode);
+            var deckCard = isDeckReward ? DeckCard(card, choices) : null;
+            var choice = choices.FirstOrDefault(x => isDeckReward ? x.CampaignCardId == deckCard?.Id : x.CardCode == card);
             if (choice == null)
             {
                 _output.WriteLine($"pick: {reward.RewardTypeCode} applies to one of [{Choices(choices)}], not to {card}");
@@ -418,16 +419,18 @@ namespace Orx.Host
             }
         }
 
-        private static string CardText(CampaignCard card) =>
-            $"{card.Code} {card.Id.ToString().Substring(0, 8)}" +
+        private static string CardText(CampaignCard card) => $"{card.Code} {card.Id.ToString().Substring(0, 8)}{CardTraits(card)}";
+
+        private static string CardTraits(CampaignCard card) =>
             $"{(card.EnchantCode == EnchantCode.Undefined ? "" : " enchant " + card.EnchantCode)}" +
             $"{(card.UseCountLeft.HasValue ? " uses " + card.UseCountLeft : "")}";
 
         /// <summary>
-        /// A deck card as deck prints it: its index, the start of its id or its code (the first
-        /// card with that code).
+        /// A deck card as deck prints it: its index, the start of its id or its code (among the
+        /// offered cards where there is an offer). Copies alike are one choice; a code naming
+        /// cards that differ is refused, the player names one by its index or id.
         /// </summary>
-        private static CampaignCard DeckCard(string text)
+        private CampaignCard DeckCard(string text, SelectableCard[] offered = null)
         {
             var cards = Campaign.Cards.Values.ToList();
             if (int.TryParse(text, out var index))
@@ -435,8 +438,14 @@ namespace Orx.Host
                 return index >= 0 && index < cards.Count ? cards[index] : null;
             }
 
-            return cards.FirstOrDefault(x => x.Id.ToString().StartsWith(text, StringComparison.OrdinalIgnoreCase))
-                   ?? cards.FirstOrDefault(x => x.Code == text);
+            var byCode = cards.Where(x => x.Code == text && (offered == null || offered.Any(o => o.CampaignCardId == x.Id))).ToList();
+            if (byCode.Select(CardTraits).Distinct().Count() > 1)
+            {
+                _output.WriteLine($"several deck cards {text}: {string.Join(", ", byCode.Select(CardText))}; name one by its index or id");
+                return null;
+            }
+
+            return cards.FirstOrDefault(x => x.Id.ToString().StartsWith(text, StringComparison.OrdinalIgnoreCase)) ?? byCode.FirstOrDefault();
         }
 
         private static EnchantCode Enchant(string text) =>
@@ -507,7 +516,7 @@ namespace Orx.Host
             else if (IsDeckReward(taken.RewardTypeCode))
             {
                 // The reward screen offers only its cards.
-                var card = DeckCard(args[2]);
+                var card = DeckCard(args[2], taken.CardsToSelect);
                 if (card == null || taken.CardsToSelect.All(x => x.CampaignCardId != card.Id))
                 {
                     _output.WriteLine($"reward {index} {taken.RewardTypeCode} applies to one of [{Choices(taken.CardsToSelect)}], not to {args[2]}");
@@ -629,7 +638,7 @@ namespace Orx.Host
 
                     // Each node offers only its cards, the enchant node only its enchants.
                     var choices = node.Type == ActNodeType.Upgrade ? CampaignService.UpgradeNode.CardsToSelect : EnchantNodeCards();
-                    var card = DeckCard(args[1]);
+                    var card = DeckCard(args[1], choices);
                     if (card == null || choices.All(x => x.CampaignCardId != card.Id))
                     {
                         _output.WriteLine($"take: the {node.Type} node offers one of [{Choices(choices)}], not {args[1]}");
