@@ -84,6 +84,11 @@ namespace Orx.Host
 
         private void PrintBorealUnits()
         {
+            if (Mission.WarriorService.BorealUnits.Count == 0)
+            {
+                _output.WriteLine("no boreal units");
+            }
+
             foreach (var unit in Mission.WarriorService.BorealUnits.Values.OfType<BaseBorealUnit>())
             {
                 var level = BorealHelper.GetLevel(unit.Experience, GameDataManager, out _);

@@ -57,6 +57,10 @@ namespace Orx.Host
                         {
                             PrintMission();
                         }
+                        else
+                        {
+                            _output.WriteLine("no mission; try mission start");
+                        }
 
                         break;
                     default:
