@@ -312,7 +312,7 @@ namespace Orx.Host
         private List<Rotation> Rotations(MissionCard card, Point place) =>
             CardPlayHelper.GetAvailableRotations(card.CardData.Code, place, Mission.MissionDataManager) ?? new List<Rotation>();
 
-        private static string RotationText(Rotation rotation) => rotation.ToString().Substring(nameof(Rotation).Length);
+        public static string RotationText(Rotation rotation) => rotation.ToString().Substring(nameof(Rotation).Length);
 
         private static Rotation ParseRotation(string text) =>
             Enum.TryParse<Rotation>(nameof(Rotation) + text, out var rotation) && Enum.IsDefined(rotation) ? rotation : throw new FormatException();

@@ -135,7 +135,7 @@ namespace Orx.Core.Tests
 
             at ??= HostSession.NeedsPlace(card) && card.CanPlay ? session.PlacesFor(card).Cast<Point?>().FirstOrDefault() : null;
             session.Execute($"play {index}{(at == null ? "" : $" {at.Value.X} {at.Value.Y}")}" +
-                            $"{(rotation == null ? "" : $" rot {rotation.Value.ToString().Substring(nameof(Rotation).Length)}")}");
+                            $"{(rotation == null ? "" : $" rot {HostSession.RotationText(rotation.Value)}")}");
             return card;
         }
 
