@@ -80,7 +80,7 @@ namespace Orx.Host
                     // The card is dropped on the building that trades it; the player names it where
                     // several can.
                     var traders = Mission.MissionDataManager.Buildings.Values.OfType<IEntityCanTradeCard>().Where(x => x.CanTradeCard(card)).ToList();
-                    var at = args.Length > 3 ? new Point(int.Parse(args[2]), int.Parse(args[3])) : (Point?)null;
+                    var at = args.Length == 2 ? (Point?)null : args.Length == 4 ? new Point(int.Parse(args[2]), int.Parse(args[3])) : throw new FormatException();
                     var trader = at == null ? traders.Count == 1 ? traders[0] : null : traders.FirstOrDefault(x => x.Location == at.Value);
                     if (trader == null)
                     {
