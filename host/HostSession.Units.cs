@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Orx.Core.Domain;
+using Orx.Core.Domain.Buffs;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Interfaces.Mediators;
 using Orx.Core.Domain.Messengers;
@@ -57,6 +58,10 @@ namespace Orx.Host
             }
 
             unit.SetEventsMediator(new UnitView());
+            // The unit view shows the effect of each buff the unit carries (a poison's green cloud, ...).
+            var buffs = _unitBuffs[unit] = new List<IBuff>();
+            unit.OnBuffAdded += buffs.Add;
+            unit.OnBuffRemoved += buff => buffs.Remove(buff);
             if (unit is GigaOrxUnit giga)
             {
                 PlayTransformations(giga, Mission.MissionMessenger);
@@ -217,7 +222,9 @@ namespace Orx.Host
             }
         }
 
-        private static string Describe(string kind, object entity)
+        private readonly Dictionary<IUnit, List<IBuff>> _unitBuffs = new();
+
+        private string Describe(string kind, object entity)
         {
             var code = entity is IUnit unit ? unit.Data.Code : (entity as Orx.Core.Domain.Buildings.TowerBuilding.Tower)?.BuildingModel.Code
                 ?? ((entity as IBuilding)?.BuildingModel as IBuildingModel<string>)?.Code;
@@ -228,10 +235,14 @@ namespace Orx.Host
                 ? tower.IsAttackBlocked ? "attack blocked" : tower.HasTargetInAttackRange() ? "target in range" : "no target"
                 : StateCode(entity);
             var at = entity is IUnit located ? $" at {located.Position.x:0.0},{located.Position.y:0.0}" : "";
-            // The unit view shows an unseen unit faded and the perks the unit carries.
-            var invisible = entity is IUnit and IInvisibleEntity unseen ? (unseen.IsInvisible ? " invisible" : "") + (unseen.IsRevealed ? " revealed" : "") : "";
+            // The unit view shows an unseen unit faded and the perks the unit carries; the units that
+            // can never hide (bosses but the final one, caravans, totems, monsters) answer no reveal state.
+            var invisible = entity is IUnit and IInvisibleEntity unseen and 
+                not (Orx.Core.Domain.Units.BaseBoss.BaseRegularBoss or CaravanUnit or Orx.Core.Domain.Units.AgroTotem.AgroTotemUnit or MonsterUnit) ? (unseen.IsInvisible ? " invisible" : "") + (unseen.IsRevealed ? " revealed" : "") : "";
             var perks = entity is IEntityWithPerks { Perks.Count: > 0 } withPerks ? $" perks [{string.Join(", ", withPerks.Perks.Select(x => x.Code))}]" : "";
-            return $"{kind} {entity.GetType().Name} {code}: {state} {health}{at}{invisible}{perks}";
+            var buffs = entity is IUnit buffed && _unitBuffs.TryGetValue(buffed, out var list) && list.Count > 0
+                ? $" buffs [{string.Join(", ", list.Select(x => x.BuffGroupCode).Distinct())}]" : "";
+            return $"{kind} {entity.GetType().Name} {code}: {state} {health}{at}{invisible}{perks}{buffs}";
         }
 
         /// <summary>
