@@ -252,7 +252,9 @@ namespace Orx.Host
                               $"waves spawned {waves.SpawnedWaves.Count}/{waves.SpawnedWaves.Count + waves.WavesToSpawn.Count}, " +
                               $"orx {data.Orx.Count}, hand {data.HandCards.Count}, deck {data.DeckCards.Count}");
             var castleParts = data.CastleParts.Values.Select(x => $"{x.CurrentHealth}/{x.Health}");
-            var castles = mission.CastleService.Castles.Values.Select(x => $"'{x.Title}'");
+            // The castle view shows the perks its runes and spells gave it.
+            var castles = mission.CastleService.Castles.Values.Select(x => $"'{x.Title}'" +
+                (x.Perks.Count > 0 ? $" perks [{string.Join(", ", x.Perks.Select(perk => perk.Code))}]" : ""));
             _output.WriteLine($"castle {string.Join(", ", castles)} health {string.Join(", ", castleParts)}; mission {MissionState}");
             var units = MapUnits().GroupBy(x => (x as BaseUnit)?.Data.Code ?? x.GetType().Name)
                 .Select(kind => $"{kind.Key} {kind.Count()} (" +
