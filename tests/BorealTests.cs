@@ -5,6 +5,7 @@ using Orx.Core.Common.Extensions;
 using Orx.Core.Domain;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Enums;
+using Orx.Core.Domain.Helpers;
 using Orx.Core.Domain.Transactions.Wonders;
 using Orx.Core.Domain.Units;
 using Orx.Core.Domain.Transactions.Spells;
@@ -24,9 +25,25 @@ namespace Orx.Core.Tests
     [Collection("GameScopes")]
     public class BorealTests
     {
-        private static HostSession StartSlavMission() => GameFixture.StartMission(fraction: "slav", subFraction: "slav_druids");
+        /// <summary>
+        /// A slav mission on the board: a map of the main campaign is laid at random and can
+        /// leave no place with four free sides, where a boreal camp goes.
+        /// </summary>
+        private static HostSession StartSlavMission() =>
+            GameFixture.StartMission(GameFixture.BoardCampaign, fraction: "slav", subFraction: "slav_druids");
 
         private static BaseBorealUnit BuildCamp(HostSession session, string tileCode) => GameFixture.PlayBorealCamp(session, tileCode);
+
+        /// <summary>
+        /// The place the tile card fits on that lies nearest the location.
+        /// </summary>
+        private static Point NearestPlace(HostSession session, string tileCode, Point location)
+        {
+            var card = session.GameDataManager.Cards.GetItem(tileCode);
+            return CardPlayHelper.GetSuitableLocations(card, session.Mission.MissionDataManager, session.Mission.NomadLandService)
+                .OrderBy(x => (x.X - location.X) * (x.X - location.X) + (x.Y - location.Y) * (x.Y - location.Y))
+                .ThenBy(x => x.X).ThenBy(x => x.Y).First();
+        }
 
         [Fact]
         public void SoulsRaiseTheLevelAndBuyTheShopsWeaponPotionAndPolish()
@@ -204,9 +221,12 @@ namespace Orx.Core.Tests
             [Fact]
         public void TheDruidHealsAWoundedBorealUnit()
         {
+            // The druid looks for the wounded within its aggression range (4 tiles) only: its camp
+            // goes on the place nearest the warrior's camp, as the first place offered may lie
+            // farther.
             var session = StartSlavMission();
             var warrior = BuildCamp(session, "tile_boreal_camp_warrior");
-            var druid = BuildCamp(session, "tile_boreal_camp_druid");
+            var druid = GameFixture.PlayBorealCamp(session, "tile_boreal_camp_druid", NearestPlace(session, "tile_boreal_camp_druid", warrior.Camp.Location));
             session.Tick(1);
 
             warrior.Damage(new ExplodeDamageInfo(30, 0.1f, session.Mission.CastleService.Castles.Values.First()));
