@@ -26,6 +26,18 @@ namespace Orx.Core.Tests
         private static Dictionary<string, HashSet<string>> Watch(HostSession session, float seconds) => GameFixture.Watch(session, seconds);
 
         /// <summary>
+        /// Whether a tile other than the castle's and the vaults' lies within three tiles of the
+        /// castle, where a boss beside the castle looks for its target.
+        /// </summary>
+        private static bool HasSideTileBesideCastle(HostSession session)
+        {
+            var data = session.Mission.MissionDataManager;
+            var castle = session.Mission.CastleService.Castles.Values.Single().Locations;
+            return data.Tiles.Keys.Except(castle).Except(data.Vaults.Keys)
+                .Any(x => castle.Any(c => System.Math.Abs(x.X - c.X) <= 3 && System.Math.Abs(x.Y - c.Y) <= 3));
+        }
+
+        /// <summary>
         /// The towers wait, then shoot at the orx of every kind that come with the waves; each
         /// kind reaches its fighting state and dies, and the mission is won.
         /// </summary>
@@ -61,7 +73,17 @@ namespace Orx.Core.Tests
         [InlineData("trixturgh", nameof(AliveState.Dead), "won")]
         public void EachRegularBossWakesWithTheBossWaveAndCasts(string boss, string lastState, string missionState)
         {
+            // The boss smashes the first corner beside its own that holds a tile other than a vault:
+            // a side building that the map lays at random beside the castle would take the blow
+            // meant for the castle, so the mission starts again on a map without one there.
             var session = StartCampaignMission("campaign_boss_" + boss);
+            for (var i = 0; i < 20 && HasSideTileBesideCastle(session); i++)
+            {
+                GameFixture.EndRun();
+                session = StartCampaignMission("campaign_boss_" + boss);
+            }
+
+            Assert.False(HasSideTileBesideCastle(session));
             Assert.Equal("boss_kind_" + boss, session.Mission.BossService.BossModel.Code);
 
             var seen = Watch(session, 900);
