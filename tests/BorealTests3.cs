@@ -25,8 +25,12 @@ namespace Orx.Core.Tests
             session.Tick(1);
             session.Execute($"play {GameFixture.Give(session, "card_spell_call_wave")}");
 
+            // Waits for a tick that ends with the unit fighting an orx still on the map: the orx it
+            // first fights can fall (to its blow or a tower's) on the very tick it starts.
             var states = new List<string>();
-            for (var i = 0; i < 2000 && session.IsMissionRunning && !states.Any(x => x.Contains("Fighting")); i++)
+            var data = session.Mission.MissionDataManager;
+            for (var i = 0; i < 2000 && session.IsMissionRunning &&
+                            !(unit.CurrentState.GetType().Name.Contains("Fighting") && data.Orx.Values.Contains(unit.Target)); i++)
             {
                 session.Tick(HostSession.TickStepSeconds);
                 states.Add(unit.CurrentState.GetType().Name);
