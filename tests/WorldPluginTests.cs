@@ -156,6 +156,20 @@ namespace Orx.Core.Tests
         }
 
         [Fact]
+        public void TheIllusionistsPunishmentDestroysTheObjectivesAndTheMissionIsLost()
+        {
+            var session = StartWithArtifact("artifact_illusionist_inactivity");
+            foreach (var objective in session.Mission.TargetObserver.MissionObjectives.ToList())
+            {
+                objective.Damage(new TrueDamageInfo(objective.Health - 1));
+            }
+
+            session.Tick(21);
+
+            Assert.Equal("lost", session.MissionState);
+        }
+
+        [Fact]
         public void WitchbaneBuffsTheCastleWhenACardIsExhausted()
         {
             var session = StartWithArtifact("artifact_witchbane_ascension");

@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using Orx.Core.Domain.EventArguments;
+using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Messengers;
 using Orx.Core.GameData.Enums;
 using Orx.Core.GameData.Models;
+using UnityEngine.Pool;
 
 namespace Orx.Core.Domain.Plugins.WorldPlugins
 {
@@ -44,14 +47,21 @@ namespace Orx.Core.Domain.Plugins.WorldPlugins
 
 			if (_timeTillDamage < 0f)
 			{
-				foreach (var attackTarget in _targetObserver.MissionObjectives)
+				// A pooled copy is iterated because damage that destroys an objective removes it
+				// from the live objectives list.
+				using (CollectionPool<List<IAttackTarget>, IAttackTarget>.Get(out List<IAttackTarget> objectives))
 				{
-					// Damage is a percentage of each objective's current health, rounded up, so it
-					// shrinks as health drops; e.g. 250 health at 10 percent gives ceil(25.0) =
-					// 25, and 5 health at 10 percent still deals 1.
-					int trueDamageToDeal = (int)Math.Ceiling((attackTarget.Health/100f) * _damagePercentage);
-					var trueDamageInfo = new TrueDamageInfo(trueDamageToDeal);
-					attackTarget.Damage(trueDamageInfo);
+					objectives.AddRange(_targetObserver.MissionObjectives);
+
+					foreach (var attackTarget in objectives)
+					{
+						// Damage is a percentage of each objective's current health, rounded up, so it
+						// shrinks as health drops; e.g. 250 health at 10 percent gives ceil(25.0) =
+						// 25, and 5 health at 10 percent still deals 1.
+						int trueDamageToDeal = (int)Math.Ceiling((attackTarget.Health/100f) * _damagePercentage);
+						var trueDamageInfo = new TrueDamageInfo(trueDamageToDeal);
+						attackTarget.Damage(trueDamageInfo);
+					}
 				}
 
 				// Restarting only after the damage pass means a long inactivity stretch damages
