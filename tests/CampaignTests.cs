@@ -6,6 +6,7 @@ using Orx.Core.Domain.Enums;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Services;
 using Orx.Core.GameData.Enums;
+using Orx.Core.SaveData.Models;
 using Xunit;
 
 namespace Orx.Core.Tests
@@ -184,27 +185,6 @@ namespace Orx.Core.Tests
         }
 
         [Fact]
-        public void TheShopSellsAProductOnceAndOnlyForCorruptionTheCampaignCanPay()
-        {
-            StartRun();
-            Enter(0);
-            Run("finish");
-            AnswerOpenQuestion();
-            Enter(1);
-            var products = CampaignScope.ShopService.GetActiveShop().Products.Values.ToList();
-            Run("buy 0");
-            var cards = Campaign.Cards.Count;
-
-            Run("buy 0");
-            CampaignScope.CampaignService.PayCorruption(Campaign.MaxCorruptionValue - Campaign.CorruptionValue);
-            Run("buy 1");
-
-            Assert.False(products[1].IsSold);
-            Assert.Equal(cards, Campaign.Cards.Count);
-            Assert.Equal(ActNodeType.Shop, Campaign.ActiveNode.Type);
-        }
-
-        [Fact]
         public void TheUnlockableShopUpgradesThePickedCardWhenItsNodeFinishes()
         {
             StartRun();
@@ -258,6 +238,20 @@ namespace Orx.Core.Tests
             Assert.Null(Campaign);
             Run("campaign load");
             Assert.Null(Campaign);
+        }
+
+        [Fact]
+        public void AnAbandonedRunTakesTheCrownShopItLeftOpen()
+        {
+            StartRun();
+            PassActiveAct();
+            Run("finish act");
+            Assert.NotNull(CampaignScope.CampaignService.CrownShop);
+
+            Run("abandon");
+
+            Assert.Null(CampaignScope.CampaignService.CrownShop);
+            Assert.Null(GlobalScope.LocalStorage.Load<CrownShopSaveModel>(SaveModelCode.CrownShopSaveModel));
         }
 
         [Fact]

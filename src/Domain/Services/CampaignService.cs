@@ -357,6 +357,8 @@ namespace Orx.Core.Domain.Services
             var unlockedFraction = Campaign.ActiveAct.FactionToUnlock;
             Campaign = null;
             _localStorage.Clear(SaveModelCode.CampaignSaveModel);
+            // An open crown shop belongs to this run; the next run must not open it.
+            CrownShopClosedByUser();
             if (isWin && !string.IsNullOrEmpty(unlockedFraction))
             {
                 _fractionService.TryUnlockFaction(unlockedFraction);
