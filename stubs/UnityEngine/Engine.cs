@@ -50,7 +50,6 @@ namespace UnityEngine
         }
 
         public static Color white => new Color(1, 1, 1);
-        public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
     }
 
     public struct Color32
@@ -71,7 +70,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
     }
 
     /// <summary>An engine object: the engine gives each one an instance id.</summary>
