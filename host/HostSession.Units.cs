@@ -237,7 +237,7 @@ namespace Orx.Host
             var at = entity is IUnit located ? $" at {located.Position.x:0.0},{located.Position.y:0.0}" : "";
             // The unit view shows an unseen unit faded and the perks the unit carries; the units that
             // can never hide (bosses but the final one, caravans, totems, monsters) answer no reveal state.
-            var invisible = entity is IUnit and IInvisibleEntity unseen and 
+            var invisible = entity is IUnit and IInvisibleEntity unseen and
                 not (Orx.Core.Domain.Units.BaseBoss.BaseRegularBoss or CaravanUnit or Orx.Core.Domain.Units.AgroTotem.AgroTotemUnit or MonsterUnit) ? (unseen.IsInvisible ? " invisible" : "") + (unseen.IsRevealed ? " revealed" : "") : "";
             var perks = entity is IEntityWithPerks { Perks.Count: > 0 } withPerks ? $" perks [{string.Join(", ", withPerks.Perks.Select(x => x.Code))}]" : "";
             var buffs = entity is IUnit buffed && _unitBuffs.TryGetValue(buffed, out var list) && list.Count > 0
@@ -254,7 +254,7 @@ namespace Orx.Host
             var state = entity.GetType().GetProperty("CurrentState")?.GetValue(entity);
             return state?.GetType().GetProperty("Code")?.GetValue(state)?.ToString() ?? "-";
         }
-    
+
         /// <summary>
         /// The engine's unit view: it only shows what the unit tells it.
         /// </summary>

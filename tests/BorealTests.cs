@@ -65,7 +65,7 @@ namespace Orx.Core.Tests
             Assert.Contains(unit.Perks, x => x.Code == "perk_boreal_polish_axe");
             Assert.Equal(0, unit.CollectedSouls);
         }
-    
+
         [Fact]
         public void AKilledUnitComesBackWhenAWaveIsDefeated()
         {
@@ -116,7 +116,8 @@ namespace Orx.Core.Tests
             Assert.Equal((template.Upgrades[0].AddFlat ?? template.Upgrades[0].AddPercent) * 4,
                 upgrade.AddFlat ?? upgrade.AddPercent);
         }
-            [Fact]
+
+        [Fact]
         public void ABorealUnitCollectsATreasureWonderAndItsBounty()
         {
             var session = StartSlavMission();
@@ -136,7 +137,8 @@ namespace Orx.Core.Tests
             Assert.Contains("DefaultBorealUnitCollectingWonderState", states);
             Assert.Equal(wonder.Bounty, unit.CollectedSouls);
         }
-            /// <summary>
+
+        /// <summary>
         /// Lays a bastion castle tile beside the castle, as the played card does, and returns
         /// the castle that holds it.
         /// </summary>
@@ -189,7 +191,8 @@ namespace Orx.Core.Tests
 
             public void Consume(ExplodeEventArgs eventArgs) => Sources.Add(eventArgs.DamageInfo.DamageSource);
         }
-            [Fact]
+
+        [Fact]
         public void ABorealUnitDeliversARelicToItsCircleWhoseSageHolidayRaisesThePerk()
         {
             var session = StartSlavMission();
@@ -218,7 +221,8 @@ namespace Orx.Core.Tests
             var perk = Assert.Single(unit.Perks, x => x.Code == "perk_template_circle_stone");
             Assert.Equal(4 * 1.5f * 1.2f, perk.Upgrades[0].AddFlat!.Value, 3);
         }
-            [Fact]
+
+        [Fact]
         public void TheDruidHealsAWoundedBorealUnit()
         {
             // The druid looks for the wounded within its aggression range (4 tiles) only: its camp

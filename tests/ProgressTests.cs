@@ -66,8 +66,14 @@ namespace Orx.Core.Tests
 
             Assert.Equal(0, GlobalScope.ProgressPointsService.ProgressPointsCount);
             Assert.False(GlobalScope.TutorialEventsProgressService.IsPassed("first_castle"));
-            // A card unsealed before any save of the faction's cards exists shows as new.
-            var cards = GlobalScope.FractionCardsProgressService;
+        }
+
+        [Fact]
+        public void ACardUnsealedBeforeAnySaveOfTheFactionsCardsShowsAsNew()
+        {
+            _ = GameFixture.Session;
+            var cards = new FractionCardsProgressService(new FileLocalStorage(GameFixture.NewStorageDirectory()), GlobalScope.GameDataManager);
+
             Assert.True(cards.TryUnsealRandomFractionCards("medieval", 1, 0, out var unsealed));
             Assert.True(cards.NeedsReveal(Assert.Single(unsealed.UnsealedCards)));
         }

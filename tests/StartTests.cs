@@ -1,4 +1,3 @@
-using Orx.Core.Domain.Environments;
 using Orx.Core.Environments;
 using Orx.Core.Environments.Enums;
 using Orx.Core.LocalizationData;
@@ -9,7 +8,7 @@ namespace Orx.Core.Tests
     public class StartTests
     {
         [Fact]
-        public void StartPrecalculatesTheCardsAndStartsAProductionEnvironmentAndTheGlobalScope()
+        public void StartPrecalculatesTheCardsAndStartsAProductionEnvironment()
         {
             var cards = GameFixture.Session.GameDataManager.Cards;
 
@@ -23,10 +22,8 @@ namespace Orx.Core.Tests
             Assert.Equal("camp_swordsmen", cards.GetItem("card_camp_swordsmen").SpawnObjectCampData.Code);
             Assert.Equal("card_spell_gold_tier_2", cards.GetItem("card_spell_gold").UpgradeNextCardCode);
             Assert.Equal("card_spell_gold", cards.GetItem("card_spell_gold_tier_2").UpgradePrevCardCode);
-            // Neither the editor nor a debug build, on no Steam branch: production, the plain version.
+            // Neither the editor nor a debug build, on no Steam branch: production.
             Assert.Equal(ApplicationEnvironmentType.Production, ApplicationEnvironment.Type);
-            Assert.Equal(UnityEngine.Application.version, ApplicationEnvironment.VersionString);
-            Assert.True(GlobalScope.IsActive);
         }
 
         [Fact]

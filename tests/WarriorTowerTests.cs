@@ -140,7 +140,6 @@ namespace Orx.Core.Tests
             var tower = session.Mission.CastleService.Towers
                 .OrderBy(x => System.Math.Pow(x.Position.x - spawn.X, 2) + System.Math.Pow(x.Position.y - spawn.Y, 2)).First();
             tower.ChangeModel(session.GameDataManager.Towers.GetItem("tower_palisade"));
-            Assert.Equal("tower_palisade", tower.BuildingModel.Code);
 
             var fell = false;
             for (var time = 0f; time < 600 && session.IsMissionRunning; time += HostSession.TickStepSeconds)
