@@ -205,7 +205,7 @@ namespace Orx.Core.Tests
         }
 
         [Fact]
-        public void TheUnlockableShopUpgradesThePickedCardWhenItsNodeFinishes()
+        public void TheUnlockableShopUpgradesAndRemovesThePickedCardsWhenItsNodeFinishes()
         {
             StartRun();
             PassActiveAct();
@@ -228,11 +228,16 @@ namespace Orx.Core.Tests
 
             Run($"buy {index}");
             Run($"pick {index} card_spell_gold");
+            var remove = shop.Products.Values.Single(x => x.Reward.RewardTypeCode == RewardTypeCode.RemoveCard);
+            Run($"pick {shop.Products.Values.ToList().IndexOf(remove)} tile_field_plain");
+            var cards = Campaign.Cards.Count;
             Run("finish");
 
             Assert.False(upgrade.IsLocked);
             Assert.True(upgrade.IsFinished);
             Assert.Equal("card_spell_gold_tier_2", upgrade.FinishedCard.Code);
+            Assert.Equal("tile_field_plain", remove.FinishedCard.Code);
+            Assert.Equal(cards - 1, Campaign.Cards.Count);
             Assert.Null(UnlockableShopService.Instance);
         }
 

@@ -143,8 +143,8 @@ namespace Orx.Core.Domain
                     // Card-targeting rewards do nothing until a card has been selected.
                     if (product.Reward.SelectedCampaignCardId == null)
                         break;
-                    product.Reward.GetReward();
                     var card = _campaignService.Campaign.Cards[product.Reward.SelectedCampaignCardId.Value];
+                    product.Reward.GetReward();
                     product.EventFinished(card);
                     break;
                 case RewardTypeCode.EnchantCard:
