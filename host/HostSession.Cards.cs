@@ -200,6 +200,18 @@ namespace Orx.Host
                     _output.WriteLine($"   {description}");
                 }
             }
+
+            // The hand screen shows the free redraws left and as many of the deck's next cards as
+            // the world lets it preview.
+            if (Mission.RedrawService.RedrawsLeft > 0)
+            {
+                _output.WriteLine($"free redraws {Mission.RedrawService.RedrawsLeft}");
+            }
+
+            if (data.World.PreviewCardCount > 0)
+            {
+                _output.WriteLine($"next: {string.Join(", ", data.DeckCards.Take(data.World.PreviewCardCount).Select(x => data.MissionCards[x].CardData.Code))}");
+            }
         }
 
         private MissionCard HandCard(string index)
