@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Orx.Core.Common;
 using Orx.Core.Domain;
+using Orx.Core.Domain.Camps;
 using Orx.Core.Domain.Buffs;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Interfaces.Mediators;
@@ -35,6 +37,35 @@ namespace Orx.Host
                 {
                     _output.WriteLine(line);
                 }
+            };
+            _commands["move"] = args =>
+            {
+                if (!RequireRunningMission())
+                {
+                    return;
+                }
+
+                // The camp screen offers the camp's move locations, each one it can pay or not, and
+                // moves the camp to the one it is dropped on.
+                var camp = Mission.MissionDataManager.Camps.Values.FirstOrDefault(x => x.Location == new Point(int.Parse(args[1]), int.Parse(args[2])));
+                var locations = camp?.GetMoveLocations() ?? Array.Empty<CampMoveLocation>();
+                var gold = Mission.GoldService.CurrentGold;
+                if (args.Length == 3)
+                {
+                    _output.WriteLine(camp == null ? $"move: no camp at {args[1]} {args[2]}" : "the camp moves to: " +
+                        string.Join(", ", locations.Select(x => $"{x.Location.X} {x.Location.Y}{(x.CanMove(gold) ? "" : " (too dear)")}")));
+                    return;
+                }
+
+                var to = new Point(int.Parse(args[3]), int.Parse(args[4]));
+                if (locations.FirstOrDefault(x => x.Location == to) is not { } location || !location.CanMove(gold))
+                {
+                    _output.WriteLine($"move: the camp at {args[1]} {args[2]} cannot move to {args[3]} {args[4]}; try move {args[1]} {args[2]}");
+                    return;
+                }
+
+                camp.TryMove(to);
+                _output.WriteLine($"moved the camp to {to.X} {to.Y}; gold {gold} -> {Mission.GoldService.CurrentGold}");
             };
         }
 
