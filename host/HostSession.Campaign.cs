@@ -673,6 +673,15 @@ namespace Orx.Host
             }
         }
 
+        /// <summary>
+        /// The crown shop screen's prices: the settings' costs, and no cost for the corruption
+        /// while the shop changes it for free.
+        /// </summary>
+        private int RemoveCardCrowns => GameDataManager.Settings.RemoveCardFromDeckCrownsCost;
+
+        private int ChangeCorruptionCrowns(CrownShop shop) =>
+            shop.ChangeCorruptionIsFree ? 0 : GameDataManager.Settings.DefaultChangeCorruptionCrownsCost;
+
         private void CrownShop(string[] args)
         {
             var shop = CampaignService.CrownShop;
@@ -706,7 +715,7 @@ namespace Orx.Host
                 case "remove":
                 case "corruption":
                     // The shop screen offers these only while the crowns cover the cost.
-                    var cost = args[1] == "remove" ? CampaignService.CrownShopRemoveCardPrice : CampaignService.CrownShopChangeCorruptionPrice;
+                    var cost = args[1] == "remove" ? RemoveCardCrowns : ChangeCorruptionCrowns(shop);
                     if (crowns < cost)
                     {
                         _output.WriteLine($"not enough crowns: {args[1]} costs {cost}, crowns {crowns}");
@@ -737,8 +746,8 @@ namespace Orx.Host
                     return;
             }
 
-            _output.WriteLine($"crown shop, crowns {crowns}: remove a card for {CampaignService.CrownShopRemoveCardPrice}, change corruption " +
-                              $"for {CampaignService.CrownShopChangeCorruptionPrice} crowns");
+            _output.WriteLine($"crown shop, crowns {crowns}: remove a card for {RemoveCardCrowns}, change corruption " +
+                              $"for {ChangeCorruptionCrowns(shop)} crowns");
             for (var i = 0; i < offers.Count; i++)
             {
                 _output.WriteLine($"  {i}: {offers[i].CardModel.Code} for {offers[i].CrownPrice} crowns{(offers[i].IsSold ? ", sold" : "")}");

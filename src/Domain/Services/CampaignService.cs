@@ -256,21 +256,10 @@ namespace Orx.Core.Domain.Services
             Save(Campaign);
         }
 
-        /// <summary>
-        /// The crowns the crown shop takes to remove a card from the deck.
-        /// </summary>
-        public int CrownShopRemoveCardPrice => GameDataManager.Instance.Settings.RemoveCardFromDeckCrownsCost;
-
-        /// <summary>
-        /// The crowns the crown shop takes to change the corruption: nothing while the change is
-        /// free.
-        /// </summary>
-        public int CrownShopChangeCorruptionPrice => _crownShop.ChangeCorruptionIsFree ? 0 : GameDataManager.Instance.Settings.DefaultChangeCorruptionCrownsCost;
-
         public void RemoveCardFromDeckByCrownShop(Guid campaignCardId)
         {
             // Crowns are spent before the card is removed, and only DeleteCard saves afterwards.
-            Campaign.SpendCrowns(CrownShopRemoveCardPrice);
+            Campaign.SpendCrowns(GameDataManager.Instance.Settings.RemoveCardFromDeckCrownsCost);
             DeleteCard(campaignCardId);
         }
 
@@ -303,7 +292,7 @@ namespace Orx.Core.Domain.Services
             // that state.
             if (!_crownShop.ChangeCorruptionIsFree)
             {
-                Campaign.SpendCrowns(CrownShopChangeCorruptionPrice);
+                Campaign.SpendCrowns(GameDataManager.Instance.Settings.DefaultChangeCorruptionCrownsCost);
             }
 
             PayCorruption(corruptionValue);
