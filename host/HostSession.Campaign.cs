@@ -78,7 +78,7 @@ namespace Orx.Host
             {
                 case "start":
                     // The start screen offers only the campaigns, factions, subfactions and
-                    // ascensions of the data.
+                    // ascensions of the data, and only the unlocked ascensions.
                     var unknown = !GameDataManager.Campaigns.ContainsKey(args[2]) ? $"campaign {args[2]}"
                         : !GameDataManager.Fractions.TryGetValue(args[3], out var fraction) ? $"faction {args[3]}"
                         : fraction.SubFractions.All(x => x.Code != args[4]) ? $"subfaction {args[4]} of {args[3]}"
@@ -86,6 +86,13 @@ namespace Orx.Host
                     if (unknown != null)
                     {
                         _output.WriteLine($"campaign: no {unknown}");
+                        return;
+                    }
+
+                    var locked = args.Skip(5).Where(GlobalScope.StoryProgressService.LockedAscensions.Contains).ToList();
+                    if (locked.Count > 0)
+                    {
+                        _output.WriteLine($"campaign: ascension {string.Join(", ", locked)} is locked; its story part needs more progress points (status)");
                         return;
                     }
 
