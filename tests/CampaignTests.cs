@@ -74,7 +74,7 @@ namespace Orx.Core.Tests
         [Fact]
         public void StartedCampaignIsSavedAndLoadedAgain()
         {
-            StartRun("ascension_1");
+            StartRun("ascension_2");
             var seed = Campaign.Seed;
             var cards = Campaign.Cards.Count;
 
@@ -84,7 +84,7 @@ namespace Orx.Core.Tests
             Assert.True(CampaignScope.ValidationSuccess);
             Assert.Equal(seed, Campaign.Seed);
             Assert.Equal("medieval_knights", Campaign.SubFractionCode);
-            Assert.Equal(new[] { "ascension_1" }, Campaign.Ascensions);
+            Assert.Equal(new[] { "ascension_2" }, Campaign.Ascensions);
             Assert.Equal(cards, Campaign.Cards.Count);
             Assert.Equal(0, Campaign.ActiveAct.ActCode);
         }
