@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Orx.Core.Common;
 using Orx.Core.Domain;
 using Orx.Core.Domain.Environments;
 using Orx.Core.Domain.Helpers;
@@ -34,6 +35,7 @@ namespace Orx.Host
             };
             _commands["encyclopedia"] = _ => PrintEncyclopedia();
             _commands["quests"] = _ => PrintQuests();
+            _commands["questreward"] = QuestReward;
         }
 
         /// <summary>
@@ -117,6 +119,61 @@ namespace Orx.Host
                     ? $"{x.Code} (sealed)"
                     : x.Code);
             _output.WriteLine($"{title}: {string.Join(", ", names)}");
+        }
+
+        /// <summary>
+        /// The vault screen: the rewards of the done quests of the vault or village at x y
+        /// (GetRewards()), and one taken with an offered card (GetReward); the card goes to the deck.
+        /// </summary>
+        private void QuestReward(string[] args)
+        {
+            if (!RequireRunningMission())
+            {
+                return;
+            }
+
+            var at = new Point(int.Parse(args[1]), int.Parse(args[2]));
+            var keeper = Mission.MissionDataManager.Vaults.Values.Cast<IEntityWithQuests>().Concat(Mission.VillageService.Villages)
+                .FirstOrDefault(x => x is IEntityWithLocation located && located.Location == at);
+            if (keeper == null)
+            {
+                _output.WriteLine($"questreward: no vault or village at {at.X} {at.Y}; quests lists them");
+                return;
+            }
+
+            var rewards = keeper.QuestLine.GetRewards();
+            if (args.Length == 3)
+            {
+                _output.WriteLine($"'{keeper.Title}' {keeper.QuestLine.State}, {rewards.Length} rewards:");
+                for (var i = 0; i < rewards.Length; i++)
+                {
+                    _output.WriteLine($"  {i}: {rewards[i].RewardCode} {rewards[i].RewardTypeCode}, choose from [{Choices(rewards[i].CardsToSelect)}]");
+                }
+
+                return;
+            }
+
+            var index = int.Parse(args[3]);
+            if (index < 0 || index >= rewards.Length)
+            {
+                _output.WriteLine($"questreward: no reward {index} of {rewards.Length}");
+                return;
+            }
+
+            // The screen offers only the reward's cards.
+            var offered = rewards[index].CardsToSelect;
+            var code = int.TryParse(args[4], out var offer) && offer >= 0 && offer < offered.Length ? offered[offer].CardCode : args[4];
+            if (offered.All(x => x.CardCode != code))
+            {
+                _output.WriteLine($"questreward: reward {index} offers one of [{Choices(offered)}], not {args[4]}");
+                return;
+            }
+
+            var data = Mission.MissionDataManager;
+            var (deck, cards) = (data.DeckCards.Count, data.CurrentCampaignCards.Count);
+            rewards[index].GetReward(code);
+            _output.WriteLine($"took {code} from '{keeper.Title}'; deck {deck} -> {data.DeckCards.Count}, the run's cards {cards} -> " +
+                              $"{data.CurrentCampaignCards.Count}, {keeper.QuestLine.State}");
         }
 
         /// <summary>
