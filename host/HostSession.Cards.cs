@@ -35,7 +35,7 @@ namespace Orx.Host
                     var card = HandCard(args[1]);
                     var pick = Array.IndexOf(args, "pick");
                     var end = pick < 0 ? args.Length : pick;
-                    var rot = Array.IndexOf(args, "rot", 0, end);
+                    var rot = Array.FindIndex(args, 0, end, x => x is "rot" or "on");
                     var placeArgs = rot < 0 ? end : rot;
                     if (placeArgs == 3 || placeArgs > 4 || rot >= 0 && (placeArgs != 4 || end != rot + 2))
                     {
@@ -43,9 +43,10 @@ namespace Orx.Host
                     }
 
                     Point? location = placeArgs == 4 ? new Point(int.Parse(args[2]), int.Parse(args[3])) : (Point?)null;
-                    Rotation? rotation = rot < 0 ? null : ParseRotation(args[rot + 1]);
+                    Rotation? rotation = rot < 0 || args[rot] != "rot" ? null : ParseRotation(args[rot + 1]);
+                    int? on = rot < 0 || args[rot] != "on" ? null : int.Parse(args[rot + 1]);
                     var picked = pick < 0 ? null : args.Skip(pick + 1).Select(HandCard).ToList();
-                    if (card != null && (picked == null || !picked.Contains(null)) && PlayCard(card, location, picked, rotation))
+                    if (card != null && (picked == null || !picked.Contains(null)) && PlayCard(card, location, picked, rotation, on))
                     {
                         PrintMission();
                     }
@@ -231,9 +232,23 @@ namespace Orx.Host
                     return CardPlayHelper.GetSuitableLocations(cardData, data, Mission.NomadLandService)
                         .OrderBy(x => x.X).ThenBy(x => x.Y);
                 default:
-                    return Targets(card).SelectMany(Locations).Distinct();
+                    return DroppedOnCell(card) ? Mission.MissionDataManager.Mission.Map.GetTilePointsInside().OrderBy(x => x.X).ThenBy(x => x.Y)
+                        : Targets(card).SelectMany(Locations).Distinct();
             }
         }
+
+        /// <summary>
+        /// The targets of the card on one cell, in the order places lists them.
+        /// </summary>
+        public List<IDomainEntity> TargetsAt(MissionCard card, Point place) =>
+            Targets(card).Where(x => Locations(x).Contains(place)).ToList();
+
+        private static string TargetName(IDomainEntity target) => target switch
+        {
+            IUnit unit => $"{unit.Data.Code} at {unit.Position.x:0.0},{unit.Position.y:0.0} {unit.CurrentHealth}/{unit.Health}",
+            Orx.Core.Domain.Buildings.TowerBuilding.Tower tower => $"{tower.BuildingModel.Code} at {tower.Position.x:0.0},{tower.Position.y:0.0}",
+            _ => target.GetType().Name,
+        };
 
         /// <summary>
         /// Where an entity can be dropped on: its location, or every tile of a road or castle.
@@ -284,27 +299,44 @@ namespace Orx.Host
         /// <summary>
         /// Whether the card is dropped on a place: a tile or spawn card on a cell, a tower, rune or
         /// targeted spell on its target. An adviser and the spells whose strategies take no
-        /// target are cast on nothing.
+        /// target are cast on nothing, but for the pasture and cheese dairy, dropped on a cell.
         /// </summary>
         public static bool NeedsPlace(MissionCard card)
         {
             var type = card.CardData.CardType;
             var strategy = card.SpellPlayStrategy;
             return type == CardType.Tile || type == CardType.Spawn || type == CardType.Tower || type == CardType.AllTower ||
-                   !(type == CardType.Adviser || strategy is NoTargetSpellPlayStrategy ||
+                   !(type == CardType.Adviser || strategy is NoTargetSpellPlayStrategy && !DroppedOnCell(card) ||
                      strategy is AboveTheLawSpellPlayStrategy || strategy is AntiRoadSpellPlayStrategy);
         }
 
         /// <summary>
+        /// The spells that take no target but a cell of the map: SpellFactory builds them only
+        /// with a location.
+        /// </summary>
+        private static bool DroppedOnCell(MissionCard card) =>
+            card.SpellPlayStrategy is NoTargetSpellPlayStrategy { SpellType: SpellType.Pasture or SpellType.CheeseDairy };
+
+        /// <summary>
         /// The places as places lists them: "x y", with the rotations to choose from where a tile
-        /// fits there in several ("x y rot 0|90").
+        /// fits there in several ("x y rot 0|90") and the targets where several share the cell
+        /// ("x y on 0|1 (orx_grunt 30/30; orx_grunt 12/30)"); a spell dropped on a cell of the map
+        /// names the map's bounds.
         /// </summary>
         private string PlacesText(MissionCard card)
         {
+            var map = Mission.MissionDataManager.Mission.Map;
+            if (DroppedOnCell(card))
+            {
+                return $"any cell of the map, x from {-map.XLength} to {map.XLength}, y from {-map.YLength} to {map.YLength}";
+            }
+
             var places = PlacesFor(card).Select(x =>
             {
                 var rotations = card.CardData.CardType == CardType.Tile ? Rotations(card, x) : null;
-                return $"{x.X} {x.Y}" + (rotations?.Count > 1 ? $" rot {string.Join("|", rotations.Select(RotationText))}" : "");
+                var targets = card.CardData.CardType is CardType.Tile or CardType.Spawn ? null : TargetsAt(card, x);
+                return $"{x.X} {x.Y}" + (rotations?.Count > 1 ? $" rot {string.Join("|", rotations.Select(RotationText))}" : "") +
+                       (targets?.Count > 1 ? $" on {string.Join("|", Enumerable.Range(0, targets.Count))} ({string.Join("; ", targets.Select(TargetName))})" : "");
             }).ToList();
             return places.Count == 0 ? "nowhere" : string.Join(", ", places);
         }
@@ -320,10 +352,11 @@ namespace Orx.Host
         /// <summary>
         /// Plays a hand card as the card screen does once the player drops it: a tile (in the
         /// rotation the player names where several fit) or spawn card on a suitable cell, a tower
-        /// card on its tower, a rune on its castle or camp, a spell on its target or on nothing.
-        /// A card that needs a place and gets none lists its places and is not played.
+        /// card on its tower, a rune on its castle or camp, a spell on its target (the one named by
+        /// on where several share the cell) or on nothing. A card that needs a place and gets none
+        /// lists its places and is not played.
         /// </summary>
-        public bool PlayCard(MissionCard card, Point? location, List<MissionCard> picked = null, Rotation? rotation = null)
+        public bool PlayCard(MissionCard card, Point? location, List<MissionCard> picked = null, Rotation? rotation = null, int? on = null)
         {
             var cardData = card.CardData;
             if (!card.CanPlay)
@@ -355,6 +388,7 @@ namespace Orx.Host
 
             var data = Mission.MissionDataManager;
             ITransaction transaction;
+            IDomainEntity target = null;
             if (cardData.CardType == CardType.Tile || cardData.CardType == CardType.Spawn)
             {
                 var place = location.Value;
@@ -390,15 +424,26 @@ namespace Orx.Host
             }
             else
             {
-                // A card cast on nothing may still be dropped on a cell (a pasture pays for the cells
-                // around it).
-                IDomainEntity target = null;
-                if (location != null && NeedsPlace(card))
+                // A card cast on nothing may still be dropped on a cell; the pasture and cheese dairy
+                // always are (their gold rises there).
+                if (location != null && DroppedOnCell(card) && !PlacesFor(card).Contains(location.Value))
                 {
-                    target = Targets(card).FirstOrDefault(x => Locations(x).Contains(location.Value));
+                    _output.WriteLine($"play: {cardData.Code} does not fit at {location.Value.X} {location.Value.Y}; it fits at: {PlacesText(card)}");
+                    return false;
+                }
+
+                if (location != null && NeedsPlace(card) && !DroppedOnCell(card))
+                {
+                    // The player names the target where several share the cell.
+                    var targets = TargetsAt(card, location.Value);
+                    target = on.HasValue ? targets.ElementAtOrDefault(on.Value) : targets.Count == 1 ? targets[0] : null;
                     if (target == null)
                     {
-                        _output.WriteLine($"play: no target for {cardData.Code} at {location.Value.X} {location.Value.Y}; it fits at: {PlacesText(card)}");
+                        var at = $"{location.Value.X} {location.Value.Y}";
+                        _output.WriteLine(on.HasValue || targets.Count == 0
+                            ? $"play: no target{(on.HasValue ? $" {on}" : "")} for {cardData.Code} at {at}; it fits at: {PlacesText(card)}"
+                            : $"play: {cardData.Code} at {at} has {targets.Count} targets: {string.Join("; ", targets.Select((x, i) => $"{i} {TargetName(x)}"))}; " +
+                              $"try play {handIndex} {at} on <n>");
                         return false;
                     }
                 }
@@ -429,7 +474,8 @@ namespace Orx.Host
 
             // The played card rides along the whole chain: plugins and boreal camps read it.
             Mission.TransactionService.Process(transaction, new TransactionContext(card));
-            _output.WriteLine($"played {cardData.Code}{(location == null ? "" : $" at {location.Value.X} {location.Value.Y}")}");
+            _output.WriteLine($"played {cardData.Code}{(location == null ? "" : $" at {location.Value.X} {location.Value.Y}")}" +
+                              $"{(target == null ? "" : $" on {TargetName(target)}")}");
             return true;
         }
     }

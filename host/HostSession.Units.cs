@@ -242,7 +242,9 @@ namespace Orx.Host
             var perks = entity is IEntityWithPerks { Perks.Count: > 0 } withPerks ? $" perks [{string.Join(", ", withPerks.Perks.Select(x => x.Code))}]" : "";
             var buffs = entity is IUnit buffed && _unitBuffs.TryGetValue(buffed, out var list) && list.Count > 0
                 ? $" buffs [{string.Join(", ", list.Select(x => x.BuffGroupCode).Distinct())}]" : "";
-            return $"{kind} {entity.GetType().Name} {code}: {state} {health}{at}{invisible}{perks}{buffs}";
+            // The unit view shows the flag of a contract on the unit.
+            var contract = entity is IContractTarget target && target.GetContract() != null ? " contract" : "";
+            return $"{kind} {entity.GetType().Name} {code}: {state} {health}{at}{invisible}{perks}{buffs}{contract}";
         }
 
         /// <summary>

@@ -51,7 +51,10 @@ namespace Orx.Core.Tests
             session.Tick(1);
             session.Execute($"play {Give(session, "card_spell_call_wave")}");
             var orx = session.Mission.MissionDataManager.Orx.Values.OfType<IContractTarget>().First();
-            session.Execute($"play {Give(session, "card_contract_lords_will")} {orx.Location.X} {orx.Location.Y}");
+            var index = Give(session, "card_contract_lords_will");
+            var data = session.Mission.MissionDataManager;
+            var on = session.TargetsAt(data.MissionCards[data.HandCards[index]], orx.Location).IndexOf((IDomainEntity)orx);
+            session.Execute($"play {index} {orx.Location.X} {orx.Location.Y} on {on}");
             var contract = orx.GetContract();
             Assert.NotNull(contract);
             for (var i = 0; i < 600 && session.IsMissionRunning && unit.Contract == null; i++)

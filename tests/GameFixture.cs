@@ -120,8 +120,8 @@ namespace Orx.Core.Tests
 
         /// <summary>
         /// Puts the card into the hand, waits for the gold it costs and plays it, on the given place
-        /// (else on the first place the host lists for a card that needs one) and in the given
-        /// rotation of a tile.
+        /// (else on the first place the host lists for a card that needs one), in the given
+        /// rotation of a tile and on the first target where several share the place.
         /// </summary>
         public static MissionCard Play(HostSession session, string cardCode, Point? at = null, Rotation? rotation = null)
         {
@@ -135,7 +135,8 @@ namespace Orx.Core.Tests
 
             at ??= HostSession.NeedsPlace(card) && card.CanPlay ? session.PlacesFor(card).Cast<Point?>().FirstOrDefault() : null;
             session.Execute($"play {index}{(at == null ? "" : $" {at.Value.X} {at.Value.Y}")}" +
-                            $"{(rotation == null ? "" : $" rot {HostSession.RotationText(rotation.Value)}")}");
+                            $"{(rotation == null ? "" : $" rot {HostSession.RotationText(rotation.Value)}")}" +
+                            $"{(at != null && session.TargetsAt(card, at.Value).Count > 1 ? " on 0" : "")}");
             return card;
         }
 
