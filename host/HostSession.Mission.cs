@@ -223,7 +223,8 @@ namespace Orx.Host
 
         /// <summary>
         /// The units on the map that have views: orx and bosses, the warriors of the camps, boreal
-        /// units and caravans.
+        /// units and caravans. The boss service keeps its boss after its death; a dead boss has
+        /// left the map.
         /// </summary>
         public IEnumerable<IUnit> MapUnits()
         {
@@ -232,7 +233,7 @@ namespace Orx.Host
                 .Concat(data.Camps.Values.SelectMany(x => x.Units))
                 .Concat(Mission.WarriorService.BorealUnits.Values)
                 .Concat(data.CaravanUnits)
-                .Concat(Mission.BossService.BossUnit != null ? new IUnit[] { Mission.BossService.BossUnit } : Array.Empty<IUnit>())
+                .Concat(Mission.BossService.BossUnit is { AliveState: not AliveState.Dead } boss ? new IUnit[] { boss } : Array.Empty<IUnit>())
                 .Distinct();
         }
 
