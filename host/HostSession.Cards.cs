@@ -320,14 +320,14 @@ namespace Orx.Host
         /// <summary>
         /// The places as places lists them: "x y", with the rotations to choose from where a tile
         /// fits there in several ("x y rot 0|90") and the targets where several share the cell
-        /// ("x y on 0|1 (orx_grunt 30/30; orx_grunt 12/30)"); a spell dropped on a cell of the map
+        /// ("x y on 0|1 (orx_grunt at 1.2,3.4 30/30; ...)"); a spell dropped on a cell of the map
         /// names the map's bounds.
         /// </summary>
         private string PlacesText(MissionCard card)
         {
-            var map = Mission.MissionDataManager.Mission.Map;
             if (DroppedOnCell(card))
             {
+                var map = Mission.MissionDataManager.Mission.Map;
                 return $"any cell of the map, x from {-map.XLength} to {map.XLength}, y from {-map.YLength} to {map.YLength}";
             }
 
