@@ -78,7 +78,7 @@ namespace Orx.Host
             {
                 case "start":
                     // The start screen offers only the campaigns, factions, subfactions and
-                    // ascensions of the data.
+                    // ascensions of the data, and only the unlocked ascensions.
                     var unknown = !GameDataManager.Campaigns.ContainsKey(args[2]) ? $"campaign {args[2]}"
                         : !GameDataManager.Fractions.TryGetValue(args[3], out var fraction) ? $"faction {args[3]}"
                         : fraction.SubFractions.All(x => x.Code != args[4]) ? $"subfaction {args[4]} of {args[3]}"
@@ -86,6 +86,13 @@ namespace Orx.Host
                     if (unknown != null)
                     {
                         _output.WriteLine($"campaign: no {unknown}");
+                        return;
+                    }
+
+                    var locked = args.Skip(5).Where(GlobalScope.StoryProgressService.LockedAscensions.Contains).ToList();
+                    if (locked.Count > 0)
+                    {
+                        _output.WriteLine($"campaign: ascension {string.Join(", ", locked)} is locked; its story part needs more progress points (status)");
                         return;
                     }
 
@@ -673,6 +680,15 @@ namespace Orx.Host
             }
         }
 
+        /// <summary>
+        /// The crown shop screen's prices: the settings' costs, and no cost for the corruption
+        /// while the shop changes it for free.
+        /// </summary>
+        private int RemoveCardCrowns => GameDataManager.Settings.RemoveCardFromDeckCrownsCost;
+
+        private int ChangeCorruptionCrowns(CrownShop shop) =>
+            shop.ChangeCorruptionIsFree ? 0 : GameDataManager.Settings.DefaultChangeCorruptionCrownsCost;
+
         private void CrownShop(string[] args)
         {
             var shop = CampaignService.CrownShop;
@@ -706,7 +722,7 @@ namespace Orx.Host
                 case "remove":
                 case "corruption":
                     // The shop screen offers these only while the crowns cover the cost.
-                    var cost = args[1] == "remove" ? CampaignService.CrownShopRemoveCardPrice : CampaignService.CrownShopChangeCorruptionPrice;
+                    var cost = args[1] == "remove" ? RemoveCardCrowns : ChangeCorruptionCrowns(shop);
                     if (crowns < cost)
                     {
                         _output.WriteLine($"not enough crowns: {args[1]} costs {cost}, crowns {crowns}");
@@ -737,8 +753,8 @@ namespace Orx.Host
                     return;
             }
 
-            _output.WriteLine($"crown shop, crowns {crowns}: remove a card for {CampaignService.CrownShopRemoveCardPrice}, change corruption " +
-                              $"for {CampaignService.CrownShopChangeCorruptionPrice} crowns");
+            _output.WriteLine($"crown shop, crowns {crowns}: remove a card for {RemoveCardCrowns}, change corruption " +
+                              $"for {ChangeCorruptionCrowns(shop)} crowns");
             for (var i = 0; i < offers.Count; i++)
             {
                 _output.WriteLine($"  {i}: {offers[i].CardModel.Code} for {offers[i].CrownPrice} crowns{(offers[i].IsSold ? ", sold" : "")}");
