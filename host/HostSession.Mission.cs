@@ -255,7 +255,8 @@ namespace Orx.Host
             _output.WriteLine($"time {_missionTime:0.0}s, {(mission.DayNightService.IsNight ? "night" : "day")}, " +
                               $"gold {mission.GoldService.CurrentGold}/{mission.GoldService.CurrentMaxGold}, " +
                               $"waves spawned {waves.SpawnedWaves.Count}/{waves.SpawnedWaves.Count + waves.WavesToSpawn.Count}, " +
-                              $"orx {data.Orx.Count}, hand {data.HandCards.Count}, deck {data.DeckCards.Count}");
+                              $"orx {data.Orx.Count}, hand {data.HandCards.Count}, deck {data.DeckCards.Count}" +
+                              (data.World.Fatigue > 0 ? $", fatigue {data.World.Fatigue}" : ""));
             var castleParts = data.CastleParts.Values.Select(x => $"{x.CurrentHealth}/{x.Health}");
             // The castle view shows the perks its runes and spells gave it.
             var castles = mission.CastleService.Castles.Values.Select(x => $"'{x.Title}'" +

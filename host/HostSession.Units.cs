@@ -17,6 +17,7 @@ using Orx.Core.Domain.Units.Caravan;
 using Orx.Core.Domain.Units.Monster;
 using Orx.Core.Common.Extensions;
 using Orx.Core.Domain.Helpers;
+using Orx.Core.GameData.Enums;
 using Orx.Core.GameData.Interfaces;
 
 namespace Orx.Host
@@ -275,7 +276,10 @@ namespace Orx.Host
                 ? $" buffs [{string.Join(", ", list.Select(x => x.BuffGroupCode).Distinct())}]" : "";
             // The unit view shows the flag of a contract on the unit.
             var contract = entity is IContractTarget target && target.GetContract() != null ? " contract" : "";
-            return $"{kind} {entity.GetType().Name} {code}: {state} {health}{at}{invisible}{perks}{buffs}{contract}";
+            // The warrior view walks and strikes at the warrior's speed and attack rate.
+            var pace = entity is BaseWarrior warrior
+                ? $" speed {warrior.Speed:0.##} rpm {warrior.GetAttributeValue<float>(AttributeEnum.AttackRpm):0.##}" : "";
+            return $"{kind} {entity.GetType().Name} {code}: {state} {health}{at}{pace}{invisible}{perks}{buffs}{contract}";
         }
 
         /// <summary>
