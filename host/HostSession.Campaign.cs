@@ -463,6 +463,12 @@ namespace Orx.Host
                 ? $"{x.CardCode} {x.CampaignCardId.Value.ToString().Substring(0, 8)}"
                 : x.CardCode));
 
+        /// <summary>
+        /// The code of an offered card named by its index among the offers, else the text itself.
+        /// </summary>
+        private static string OfferedCode(SelectableCard[] offered, string text) =>
+            int.TryParse(text, out var offer) && offer >= 0 && offer < offered.Length ? offered[offer].CardCode : text;
+
         private static bool IsDeckReward(RewardTypeCode type) =>
             type == RewardTypeCode.DuplicateCard || type == RewardTypeCode.RemoveCard ||
             type == RewardTypeCode.UpgradeCard || type == RewardTypeCode.EnchantCard;
@@ -541,9 +547,7 @@ namespace Orx.Host
             }
             else
             {
-                var offered = taken.CardsToSelect;
-                var code = int.TryParse(args[2], out var offer) && offer >= 0 && offer < offered.Length ? offered[offer].CardCode : args[2];
-                taken.GetReward(code);
+                taken.GetReward(OfferedCode(taken.CardsToSelect, args[2]));
             }
 
             _output.WriteLine($"reward {index} {taken.RewardTypeCode} {(taken.IsReceived ? "received" : "not received")}; " +
@@ -624,7 +628,7 @@ namespace Orx.Host
                     {
                         // The node offers only its cards.
                         var offered = rewardNode.CardsToSelect;
-                        var code = int.TryParse(args[1], out var offer) && offer >= 0 && offer < offered.Length ? offered[offer].CardCode : args[1];
+                        var code = OfferedCode(offered, args[1]);
                         if (offered.All(x => x.CardCode != code))
                         {
                             _output.WriteLine($"take: the reward node offers one of [{Choices(offered)}], not {args[1]}");

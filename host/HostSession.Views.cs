@@ -162,7 +162,7 @@ namespace Orx.Host
 
             // The screen offers only the reward's cards.
             var offered = rewards[index].CardsToSelect;
-            var code = int.TryParse(args[4], out var offer) && offer >= 0 && offer < offered.Length ? offered[offer].CardCode : args[4];
+            var code = OfferedCode(offered, args[4]);
             if (offered.All(x => x.CardCode != code))
             {
                 _output.WriteLine($"questreward: reward {index} offers one of [{Choices(offered)}], not {args[4]}");
