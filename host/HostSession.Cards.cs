@@ -202,8 +202,13 @@ namespace Orx.Host
                 }
             }
 
-            // The hand screen shows the free redraws left and as many of the deck's next cards as
-            // the world lets it preview.
+            // The hand screen shows the discard pile, the free redraws left and as many of the
+            // deck's next cards as the world lets it preview.
+            if (data.DiscardedCards.Count > 0)
+            {
+                _output.WriteLine($"discard: {string.Join(", ", data.DiscardedCards.Select(x => data.MissionCards[x].CardData.Code))}");
+            }
+
             if (Mission.RedrawService.RedrawsLeft > 0)
             {
                 _output.WriteLine($"free redraws {Mission.RedrawService.RedrawsLeft}");

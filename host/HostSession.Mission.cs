@@ -183,7 +183,7 @@ namespace Orx.Host
             EnsureBuildingViews();
             mission.MissionMessenger.MissionInitialised();
             var data = mission.MissionDataManager;
-            _output.WriteLine($"mission {data.Mission.Code} started on node {campaign.ActiveNode.Id}");
+            _output.WriteLine($"mission {data.Mission.Code} started on node {campaign.ActiveNode.Id}, weather {data.Mission.Weather.Code}");
             PrintMission();
         }
 
@@ -193,7 +193,8 @@ namespace Orx.Host
         /// </summary>
         public void Tick(float seconds)
         {
-            for (var time = 0f; time < seconds && MissionState == "running"; time += TickStepSeconds)
+            var steps = (int)Math.Round(seconds / TickStepSeconds);
+            for (var step = 0; step < steps && MissionState == "running"; step++)
             {
                 Mission.MonoService.Tick(1f, TickStepSeconds);
                 MoveUnits(1f, TickStepSeconds);

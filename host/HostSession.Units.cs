@@ -264,7 +264,7 @@ namespace Orx.Host
                 (alive.Shield > 0 ? $" shield {alive.CurrentShield}/{alive.Shield}" : "") : "";
             // A tower shows what its own members tell: whether its attack is blocked, whether a target is in range.
             var state = entity is Orx.Core.Domain.Buildings.TowerBuilding.Tower tower
-                ? tower.IsAttackBlocked ? "attack blocked" : tower.HasTargetInAttackRange() ? "target in range" : "no target"
+                ? (tower.IsAttackBlocked ? "attack blocked" : tower.HasTargetInAttackRange() ? "target in range" : "no target") + $", range {tower.AttackRange:0.##}"
                 : StateCode(entity);
             var at = entity is IUnit located ? $" at {located.Position.x:0.0},{located.Position.y:0.0}" : "";
             // The unit view shows an unseen unit faded and the perks the unit carries; the units that
@@ -276,9 +276,9 @@ namespace Orx.Host
                 ? $" buffs [{string.Join(", ", list.Select(x => x.BuffGroupCode).Distinct())}]" : "";
             // The unit view shows the flag of a contract on the unit.
             var contract = entity is IContractTarget target && target.GetContract() != null ? " contract" : "";
-            // The warrior view walks and strikes at the warrior's speed and attack rate.
-            var pace = entity is BaseWarrior warrior
-                ? $" speed {warrior.Speed:0.##} rpm {warrior.GetAttributeValue<float>(AttributeEnum.AttackRpm):0.##}" : "";
+            // The warrior and archer orx views walk and strike at the unit's speed and attack rate.
+            var pace = entity is BaseWarrior or ArcherOrxUnit
+                ? $" speed {((BaseUnit)entity).Speed:0.##} rpm {((BaseUnit)entity).GetAttributeValue<float>(AttributeEnum.AttackRpm):0.##}" : "";
             return $"{kind} {entity.GetType().Name} {code}: {state} {health}{at}{pace}{invisible}{perks}{buffs}{contract}";
         }
 

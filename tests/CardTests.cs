@@ -124,8 +124,8 @@ namespace Orx.Core.Tests
             var deck = mission.MissionDataManager.DeckCards.Count;
             session.Execute($"play {Give(session, "card_spell_add_gate_cards")}");
             Assert.Equal(deck + 2, mission.MissionDataManager.DeckCards.Count);
-            session.Execute($"play {Give(session, "card_spell_add_gold_sack")}");
-            Assert.Contains("item_gold_sack", mission.ItemService.MissionItems);
+            session.Execute($"play {Give(session, "card_item_free_spell")}");
+            Assert.Contains("item_free_spell", mission.ItemService.MissionItems);
         }
 
         [Fact]

@@ -79,6 +79,9 @@ namespace Orx.Core.Tests
                 campaignService.CrownShopClosedByUser();
             }
 
+            // A mission's weather is drawn at random and Rain shortens the towers' range; the tests
+            // start in clear weather, as a question's answer can set it.
+            campaignService.SetWeatherToNextMission("Clear");
             if (campaignCard != null)
             {
                 campaignService.AddCard(campaignCard);

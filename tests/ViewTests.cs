@@ -25,7 +25,7 @@ namespace Orx.Core.Tests
             Assert.Equal("Die ersten 3 Treffer jeder Einheit machen +50% Schaden", session.GetArtifactDescription("artifact_first_blood"));
             Assert.Equal(session.GetArtifactDescription("artifact_first_blood"), session.GetCardDescription("card_artifact_first_blood"));
             Assert.Equal("Alle 60 Sekunden erhältst du 5 Gold", session.GetArtifactDescription("artifact_wooden_toys"));
-            Assert.Equal("Gibt nach jeder Welle 2 Goldsäcke; Zauber kosten 1 Gold weniger", session.GetCardDescription("building_tavern"));
+            Assert.Equal("Gibt nach jeder Welle 2 freie Zauber; Zauber kosten 1 Gold weniger", session.GetCardDescription("building_tavern"));
             Assert.Equal(session.GetCardDescription("building_tavern"), session.GetBuildingDescription("building_tavern"));
 
             var artifacts = EncyclopediaHelper.GetAllArtifacts().Select(x => x.Code);
@@ -42,7 +42,7 @@ namespace Orx.Core.Tests
             {
                 session.Execute("language en");
                 Assert.Equal("The first 3 strikes of each unit deal +50% damage", session.GetArtifactDescription("artifact_first_blood"));
-                Assert.Equal("Gives 2 gold sacks after each wave; spells cost 1 gold less", session.GetBuildingDescription("building_tavern"));
+                Assert.Equal("Gives 2 free spells after each wave; spells cost 1 gold less", session.GetBuildingDescription("building_tavern"));
             }
             finally
             {
