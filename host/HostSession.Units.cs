@@ -262,7 +262,7 @@ namespace Orx.Host
                 ?? ((entity as IBuilding)?.BuildingModel as IBuildingModel<string>)?.Code;
             var health = entity is IAliveEntity alive ? $"{alive.AliveState} {alive.CurrentHealth}/{alive.Health}" +
                 (alive.Shield > 0 ? $" shield {alive.CurrentShield}/{alive.Shield}" : "") : "";
-            // A tower shows what its own members tell: whether its attack is blocked, whether a target is in range.
+            // A tower shows what its own members tell: whether its attack is blocked, whether a target is in range, its range.
             var state = entity is Orx.Core.Domain.Buildings.TowerBuilding.Tower tower
                 ? (tower.IsAttackBlocked ? "attack blocked" : tower.HasTargetInAttackRange() ? "target in range" : "no target") + $", range {tower.AttackRange:0.##}"
                 : StateCode(entity);
@@ -277,8 +277,8 @@ namespace Orx.Host
             // The unit view shows the flag of a contract on the unit.
             var contract = entity is IContractTarget target && target.GetContract() != null ? " contract" : "";
             // The warrior and archer orx views walk and strike at the unit's speed and attack rate.
-            var pace = entity is BaseWarrior or ArcherOrxUnit
-                ? $" speed {((BaseUnit)entity).Speed:0.##} rpm {((BaseUnit)entity).GetAttributeValue<float>(AttributeEnum.AttackRpm):0.##}" : "";
+            var pace = entity is (BaseWarrior or ArcherOrxUnit) and BaseUnit paced
+                ? $" speed {paced.Speed:0.##} rpm {paced.GetAttributeValue<float>(AttributeEnum.AttackRpm):0.##}" : "";
             return $"{kind} {entity.GetType().Name} {code}: {state} {health}{at}{pace}{invisible}{perks}{buffs}{contract}";
         }
 
