@@ -53,6 +53,7 @@ namespace Orx.Core.Domain.Blocks
         {
             // Assigned first so handlers of the messages below already see the new element.
             _element = newValue;
+            OnElementChanged?.Invoke();
 
             var oldCode = oldValue.Code;
             // Leaving neutral counts as a fresh addition rather than a change. Neutral-to-neutral
@@ -66,8 +67,8 @@ namespace Orx.Core.Domain.Blocks
             var newCode = newValue.Code;
             if (newCode == ElementCode.Neutral)
             {
-                // Sends Neutral as the removed code, not the old element's code.
-                _missionMessenger.Invoke(new ElementProviderRemovedEventArgs(this, newCode));
+                // Sends the old element's code as the removed code.
+                _missionMessenger.Invoke(new ElementProviderRemovedEventArgs(this, oldCode));
             }
             else
             {
