@@ -141,9 +141,9 @@ namespace Orx.Core.Domain.Blocks
                     continue;
                 }
 
-                // Unfogging one point clears IsFogged even when other points of the block are
+                // Unfogging one point clears IsFogged only when no other point of the block is
                 // still fogged.
-                IsFogged = _fogService.PointIsFog(eventArgs.Location);
+                IsFogged = _currentLocations.Any(x => _fogService.PointIsFog(x));
                 if (IsFogged)
                 {
                     break;
