@@ -78,7 +78,7 @@ namespace Orx.Core.Domain.Blocks
 
             SetElementCode();
             // Same neutral rules as ElementProviderBlock: leaving neutral counts as an add, and
-            // entering neutral sends Neutral as the removed code.
+            // entering neutral sends the previous code as the removed code.
             if (oldElement.Code == ElementCode.Neutral)
             {
                 _missionMessenger.Invoke(new ElementProviderAddedEventArgs(_provider, _element));
@@ -87,7 +87,7 @@ namespace Orx.Core.Domain.Blocks
 
             if (_element.Code == ElementCode.Neutral)
             {
-                _missionMessenger.Invoke(new ElementProviderRemovedEventArgs(_provider, _element.Code));
+                _missionMessenger.Invoke(new ElementProviderRemovedEventArgs(_provider, oldElement.Code));
             }
             else
             {
