@@ -91,10 +91,15 @@ namespace Orx.Core.Domain.Contracts
         {
             // Each merge raises priority by one and raises the change event.
             Priority++;
+            bool wasFull = _participants.Count == _maxActualNumberOfParticipants;
             MaxTotalNumberOfParticipants += contractModel.MaxNumberOfParticipants;
             _bounty = (int)(_bounty * contractModel.BountyMultiplier);
             // Recomputed from the accumulated total, so the wonder limit still caps the result.
             _maxActualNumberOfParticipants = GetMaxActualNumberOfParticipants(MaxTotalNumberOfParticipants, _participantsLimit);
+            if (wasFull && _participants.Count < _maxActualNumberOfParticipants)
+            {
+                ActivateTargetsContractPriority();
+            }
             if (participantPerk != null)
             {
                 ParticipantPerks.Add(participantPerk);
