@@ -174,8 +174,8 @@ namespace Orx.Core.Domain.EntityAttributes
             }
             else
             {
-                // Assigning Value directly here skips the change notification that SetValue sends.
-                Value = newBasicValue;
+                // Going through SetValue sends the change notification when the value differs.
+                SetValue(newBasicValue);
             }
         }
 
