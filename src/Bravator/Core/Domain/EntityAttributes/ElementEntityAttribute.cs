@@ -124,7 +124,7 @@ namespace Orx.Core.Domain.EntityAttributes
 
             var enumValue = GetValue(element, _attributeModel.Code);
 
-            _value.AddElement(enumValue);
+            _value = new Element(enumValue);
 
             InvokeEventIfChanged(oldValue);
         }
