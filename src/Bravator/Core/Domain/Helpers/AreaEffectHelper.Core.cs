@@ -70,7 +70,7 @@ namespace Orx.Core.Domain.Helpers
                 }
                 else
                 {
-                    result.Locations.UnionWith(effectLocations);
+                    result.Locations = new HashSet<Point>(result.Locations.Concat(effectLocations));
                 }
             }
 
