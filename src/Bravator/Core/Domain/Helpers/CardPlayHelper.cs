@@ -574,6 +574,11 @@ namespace Orx.Core.Domain.Helpers
                         missionDataManager,
                         nomadLandService).Any();
                 case CardType.Tile:
+                    if (!string.IsNullOrEmpty(cardData.BorealUnitCode))
+                    {
+                        return GetBorealSuitableLocations(missionDataManager).Any();
+                    }
+
                     foreach (var location in missionDataManager.AvailableLocations)
                     {
                         // Same reservation rule as GetTileSuitableLocations, kept apart so the
