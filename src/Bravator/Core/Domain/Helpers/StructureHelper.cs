@@ -35,9 +35,14 @@ namespace Orx.Core.Domain.Helpers
                 {
                     // структура без границ - сама явялется оградой лагерю
                     count++;
-                    // A part with no sides is closed on its own; this branch skips the capacity
-                    // check, so result must have room for such parts.
+                    // A part with no sides is closed on its own; this branch also stops once
+                    // result is full.
                     result[count - 1] = new HashSet<Guid>(){structurePart.Id};
+                    if (count >= newEnemyCampLength)
+                    {
+                        break;
+                    }
+
                     continue;
                 }
 
