@@ -192,6 +192,11 @@ namespace Orx.Core.Domain.Messengers
         {
             var provider = (IAreaEffectProvider) sender;
 
+            if (!_activeProviders.Contains(provider))
+            {
+                return;
+            }
+
             foreach (var recipient in _recipients)
             {
                 // Unlike AreaEffectIsSuitable, a recipient with null locations is skipped here.
