@@ -69,7 +69,7 @@ namespace Orx.Core.Domain.Messengers
                     bestTarget = kvp.Key;
                     distanceToBestTarget = Vector2.Distance(callerPosition, kvp.Key.AimPosition);
                 }
-                else
+                else if (bestTarget?.Contract == null || kvp.Key.Contract != null)
                 {
                     var distanceToKvpPair = Vector2.Distance(callerPosition, kvp.Key.AimPosition);
                     if (distanceToKvpPair < distanceToBestTarget)
