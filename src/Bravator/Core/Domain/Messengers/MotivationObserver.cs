@@ -92,6 +92,13 @@ namespace Orx.Core.Domain.Messengers
                 {
                     UpdateMotivationPerkInZone(influenceZone);
                 }
+                foreach (var camp in _missionDataManager.Camps.Values)
+                {
+                    if (!IsInAnyZone(camp))
+                    {
+                        RemoveMotivationBuff(camp);
+                    }
+                }
             }
             _cacheResetRequired = false;
         }
@@ -158,6 +165,18 @@ namespace Orx.Core.Domain.Messengers
         private bool IsProvider(IEntity recipient)
         {
             return _providerIds.Contains(recipient.Id);
+        }
+
+        private bool IsInAnyZone(IMotivationRecipient recipient)
+        {
+            foreach (var influenceZone in _missionDataManager.InfluenceZones.Items)
+            {
+                if (influenceZone.Contains(recipient.Location))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         private void RequireCacheReset()
