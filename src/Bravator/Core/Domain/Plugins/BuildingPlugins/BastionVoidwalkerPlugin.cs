@@ -114,6 +114,8 @@ namespace Orx.Core.Domain.Plugins.BuildingPlugins
 		protected override void Disposed()
 		{
 			base.Disposed();
+			if (_castle == null)
+				_missionMessenger.Remove(MissionEvent.CastleAdded, this);
 			ClearCastle();
 			_missionMessenger.Remove(this);
 		}
