@@ -372,10 +372,11 @@ namespace Orx.Core.Domain.Units
             _collectingWonderTarget = null;
 
             // Once a relic is carried, its slot reservation is kept for the delivery, even when
-            // collection is cancelled.
+            // collection is cancelled. Before that, cancelling only undoes the lock: the slot stays
+            // reserved with the wonder, so a restart locks it again.
             if (_carriedRelicWonder == null)
             {
-                _reservedRelicSlot?.CancelReserve();
+                _reservedRelicSlot?.Reserve();
             }
         }
 
@@ -701,8 +702,8 @@ namespace Orx.Core.Domain.Units
             
             if (AliveState == AliveState.Dead)
             {
-                // On death the collectable reservation reference is dropped without calling
-                // CancelReserve on the wonder.
+                // _targetScanBlock.Deactivate above has already cancelled the collectable
+                // reservation through the target change.
                 _reservedCollectableWonderTarget = null;
                 
                 if (_carriedRelicWonder != null)
