@@ -59,9 +59,15 @@ namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States
         protected override void OnTargetingTick()
         {
             base.OnTargetingTick();
-            // Only the direction is refreshed each tick; the subscription stays on the target
-            // chosen at construction.
-            UpdateDirection();
+            // Each tick the subscription is moved to the current target and the direction is refreshed.
+            if (TryUpdatePath())
+            {
+                UpdateDirection();
+            }
+            else
+            {
+                _direction = new FlowFieldDirection(Vector2.zero, FlowFieldPosition.MovingOutOfField);
+            }
         }
 
         private bool TryUpdatePath()
