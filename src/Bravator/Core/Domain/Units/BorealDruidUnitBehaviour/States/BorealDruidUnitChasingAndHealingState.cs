@@ -68,12 +68,26 @@ namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States
         {
             base.OnTargetingTick();
 
-            UpdateDirection();
+            if (TryUpdatePath())
+            {
+                UpdateDirection();
+            }
+            else
+            {
+                _direction = new FlowFieldDirection(Vector2.zero, FlowFieldPosition.MovingOutOfField);
+            }
         }
 
         /// <returns>true if there is a path available</returns>
         private bool TryUpdatePath()
         {
+            // A locked heal keeps the unit here after its target is gone; it goes on along the
+            // path it has.
+            if (Entity.Target == null)
+            {
+                return _path != null;
+            }
+
             if (_path == null)
             {
                 _pathService.TargetFlowFieldObserver.TrySubscribe(Entity.Target, out _path, Pathfinding.FlowFields.PathfindingMode.Boreal);
