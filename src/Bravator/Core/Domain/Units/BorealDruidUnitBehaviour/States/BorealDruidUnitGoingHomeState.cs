@@ -65,6 +65,10 @@ namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States
             // Resubscribes only when the ordered cell changes; the field is cached to detect that.
             if (_path == null || _orderedPosition != Entity.OrderedPosition)
             {
+                if (_path != null)
+                {
+                    _pathService.CellFlowFieldObserver.Unsubscribe(_path.Cell);
+                }
                 _orderedPosition = Entity.OrderedPosition;
                 _pathService.CellFlowFieldObserver.TrySubscribe(_orderedPosition, out _path, Pathfinding.FlowFields.PathfindingMode.Boreal);
             }
