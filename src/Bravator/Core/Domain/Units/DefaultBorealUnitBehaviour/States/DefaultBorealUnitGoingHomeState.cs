@@ -69,6 +69,11 @@ namespace Orx.Core.Domain.Units.DefaultBorealUnitBehaviour.States
             // without leaving the state.
             if (_path == null || _orderedPosition != Entity.OrderedPosition)
             {
+                if (_path != null)
+                {
+                    _pathService.CellFlowFieldObserver.Unsubscribe(_path.Cell);
+                }
+
                 _orderedPosition = Entity.OrderedPosition;
                 _pathService.CellFlowFieldObserver.TrySubscribe(_orderedPosition, out _path, PathfindingMode.Boreal);
             }
