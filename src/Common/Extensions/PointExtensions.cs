@@ -306,12 +306,12 @@ namespace Orx.Core.Common.Extensions
 
             var minDistance = radius - 0.3;
             var maxDistance = radius + 0.3;
-            // i and k run from -radius to 2*radius inclusive and are used as absolute coordinates,
-            // not offsets from position.
-            var endX = radius * 2 + 1;
-            for (int i = -radius; i < endX; i++)
+            // i and k run from radius below to radius above position on each axis and are used as
+            // absolute coordinates.
+            var endX = positionX + radius + 1;
+            for (int i = positionX - radius; i < endX; i++)
             {
-                for (int k = -radius; k < endX; k++)
+                for (int k = positionY - radius; k < positionY + radius + 1; k++)
                 {
                     var distance = MathHelper.Distance(positionX, positionY, i, k);
                     if (distance > minDistance && distance < maxDistance)
