@@ -214,7 +214,7 @@ namespace Orx.Core.Domain
             }
             else if (newCode == ElementCode.Neutral)
             {
-                _missionMessenger.Invoke(new ElementProviderRemovedEventArgs(this, newCode));
+                _missionMessenger.Invoke(new ElementProviderRemovedEventArgs(this, oldCode));
             }
             else
             {
