@@ -176,7 +176,7 @@ namespace Orx.Core.Domain
         /// </summary>
         public void PluginActivated()
         {
-            if (_deactivatedPluginsCount == 1)
+            if (_deactivatedPluginsCount == 1 && AliveState == AliveState.Alive)
             {
                 _missionMessenger.BuildingPluginActivated(this);
             }
