@@ -127,8 +127,9 @@ namespace Orx.Core.Domain
             DisposeStateBlock();
             InitStateBlock();
 
-            // Invisibility is not recalculated here, unlike in StateBlockOnStateChanged.
+            // Invisibility is recalculated here, as in StateBlockOnStateChanged.
             _colliderBlock.OnStateChanged(_stateBlock.IsInFightingState, _stateBlock.IsInChasingState);
+            _invisibleBlock.OnStateChanged(!_stateBlock.IsInFightingState && AliveState == AliveState.Alive);
             OnStateChanged?.Invoke(this, new StateChangedEventArgs(oldState, _stateBlock.CurrentState));
         }
 
