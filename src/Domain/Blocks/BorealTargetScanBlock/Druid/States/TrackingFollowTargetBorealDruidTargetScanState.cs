@@ -43,7 +43,9 @@ namespace Orx.Core.Domain.Blocks.BorealTargetScanBlock.Druid.States
                 var fullScanTargetInfo = Scan();
                 if (fullScanTargetInfo?.TargetType == TargetType.Follow)
                 {
+                    _borealCombatObserver.StopFollow((IBorealUnit)(object)Target.Target);
                     UpdateTargetInfo(fullScanTargetInfo);
+                    _borealCombatObserver.StartFollow((IBorealUnit)(object)Target.Target);
                     return false;
                 }
                 newState = _factory.GetStateByTarget(fullScanTargetInfo);
@@ -69,9 +71,11 @@ namespace Orx.Core.Domain.Blocks.BorealTargetScanBlock.Druid.States
                     return false;
                 }
 
-                // When the target is swapped here, follow registration stays with the original
-                // unit, since StartFollow ran only in the constructor.
+                // When the target is swapped here, follow registration moves from the original
+                // unit to the new one.
+                _borealCombatObserver.StopFollow((IBorealUnit)(object)Target.Target);
                 UpdateTargetInfo(fullScanTargetInfo);
+                _borealCombatObserver.StartFollow((IBorealUnit)(object)Target.Target);
                 return false;
             }
 
