@@ -55,6 +55,7 @@ namespace Orx.Core.Domain.Blocks
                 var healTarget = (IHealTarget)this.Target;
                 if (healTarget.CurrentHealth != healTarget.Health)
                 {
+                    distance = Vector2.Distance(healTarget.Position, this.Entity.Position);
                     return healTarget;
                 }
             }
