@@ -5,6 +5,7 @@ using Orx.Core.Common.Extensions;
 using Orx.Core.Domain;
 using Orx.Core.Domain.Camps;
 using Orx.Core.Domain.Environments;
+using Orx.Core.Domain.Units;
 using Orx.Core.GameData.Enums;
 using Orx.Host;
 using Xunit;
@@ -159,6 +160,30 @@ namespace Orx.Core.Tests
             Assert.Equal("dictate_shield", camp.DictateCode);
             Assert.Equal("commander_captain", camp.CommanderCode);
             Assert.Equal(units + 1, camp.Units.Count);
+        }
+
+        [Fact]
+        public void ACommanderReplacingTheRecruiterTakesBackTheStatsItPooled()
+        {
+            var session = GameFixture.StartMission("campaign_camp_kinds");
+            var side = GameFixture.FreeSide(session, 3);
+            var at = new Point(2 * side.X, 2 * side.Y);
+            var next = new Point(3 * side.X, 3 * side.Y);
+            Play(session, "tile_castle_gate", side);
+            Play(session, "tile_field_road", at);
+            Play(session, "tile_field_road", next);
+            Play(session, "card_camp_titan_breakers", at);
+            var unit = (BaseUnit)Assert.Single(session.Mission.MissionDataManager.Camps.Values.OfType<Camp>(), x => x.Location == at).Units[0];
+            var health = unit.Health;
+            Play(session, "card_commander_recruiter", at);
+            Play(session, "card_camp_militia", next);
+            session.Tick(1);
+            Assert.True(unit.Health > health);
+
+            Play(session, "card_commander_sergeant", at);
+            session.Tick(1);
+
+            Assert.Equal(health, unit.Health);
         }
 
         [Fact]

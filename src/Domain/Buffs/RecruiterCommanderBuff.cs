@@ -220,6 +220,20 @@ namespace Orx.Core.Domain.Buffs
         {
             _missionMessenger.OnCampAdded -= CampAdded;
             _missionMessenger.Remove(MissionEvent.ResetCacheTick, this);
+
+            if (_currentPerk != null && _currentPerk != _initialRecruiterPerk)
+            {
+                if (_initialRecruiterPerk != null)
+                {
+                    _camp.ReplacePerk(_currentPerk, _initialRecruiterPerk);
+                }
+                else
+                {
+                    _camp.RemovePerk(_currentPerk);
+                }
+
+                _currentPerk = _initialRecruiterPerk;
+            }
         }
     }
 }
