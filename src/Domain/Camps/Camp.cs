@@ -71,7 +71,7 @@ namespace Orx.Core.Domain.Camps
         public event Action OnDictateChanged;
 
         private readonly RuneBlock _runeBlock;
-        private readonly int _runeSlotCount;
+        private int _runeSlotCount;
 
         public List<Perk> RunePerks => _runeBlock.RunePerks;
         public int RuneSlotCount => _runeBlock.RuneSlotCount;
@@ -356,6 +356,7 @@ namespace Orx.Core.Domain.Camps
             var extraRuneSlots = newRuneSlotCount - _runeSlotCount;
 
             _runeBlock.AddSlots(extraRuneSlots);
+            _runeSlotCount = newRuneSlotCount;
         }
 
         /// <summary>
