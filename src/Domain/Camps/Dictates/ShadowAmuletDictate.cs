@@ -43,7 +43,10 @@ namespace Orx.Core.Domain.Camps.Dictates
 
         public override void CampUnitAdded(IUnit campUnit)
         {
-            campUnit.AddBuff(_buffData);
+            if (_buffData != null)
+            {
+                campUnit.AddBuff(_buffData);
+            }
         }
 
         protected override void Disposed()
@@ -51,6 +54,11 @@ namespace Orx.Core.Domain.Camps.Dictates
             base.Disposed();
 
             // Removal goes by buff group code, so any buff of that group on the units is removed.
+            if (_currentDictateBuffGroupCode == null)
+            {
+                return;
+            }
+
             foreach (var unit in _camp.Units)
             {
                 unit.RemoveBuff(_currentDictateBuffGroupCode);
