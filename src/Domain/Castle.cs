@@ -778,6 +778,16 @@ namespace Orx.Core.Domain
             _runeBlock.Dispose();
             _areaEffectObserver.RemoveRecipient(this);
             _tickObserver.RemoveTickConsumer(this);
+
+            foreach (var part in CastleParts)
+            {
+                part.OnDestroyed -= CastlePartOnDestroyed;
+            }
+
+            foreach (var tower in Towers)
+            {
+                tower.OnDestroyed -= TowerOnDestroyed;
+            }
         }
     }
 }
