@@ -97,6 +97,14 @@ namespace Orx.Core.Domain.EntityAttributes
 
             _basicValue = defaultValue;
             float valueWithUpgrades = CalculateValue(initialUpgrades, attributeModel.Code, defaultValue);
+            if (valueWithUpgrades < _minValue)
+            {
+                valueWithUpgrades = (float)_minValue;
+            }
+            if (valueWithUpgrades > _maxValue)
+            {
+                valueWithUpgrades = (float)_maxValue;
+            }
             _value = valueWithUpgrades;
             _currentValue = valueWithUpgrades;
         }
