@@ -24,13 +24,13 @@ namespace Orx.Core.Domain.Helpers
                 newCorruptionValue = 0;
             }
         
-            int range = maxCorruptedValue / corruptionLevelCount;
+            int range = System.Math.Max(1, maxCorruptedValue / corruptionLevelCount);
         
             int level = newCorruptionValue / range;
 
             if (level > corruptionLevelCount)
             {
-                level = corruptionLevelCount - 1;
+                level = corruptionLevelCount;
             }
         
             return level;
