@@ -39,15 +39,14 @@ namespace Orx.Core.Domain.Helpers.SpellPlayStrategies
         }
 
         /// <summary>
-        /// The target list is tested for Camp, not for the entity's own type, so a card that lists
-        /// only Castle is refused on every entity here, even though CanPlay can return true through
-        /// castles.
+        /// Each entity is tested against its own type in the target list; boreal units against Camp.
         /// </summary>
         public bool CanPlayOnTarget(ICardData cardData, IDomainEntity entity)
         {
+            var isBorealUnit = _warriorService.BorealUnits.Values.Any(unit => ReferenceEquals(unit, entity));
             return
                 entity is IRestorable restorableEntity &&
-                cardData.CardSpawnTargets.Contains(EntityType.Camp) &&
+                cardData.CardSpawnTargets.Contains(isBorealUnit ? EntityType.Camp : entity.EntityType) &&
                 CanPlayOnTargetInner(restorableEntity);
         }
 
