@@ -64,7 +64,8 @@ namespace Orx.Core.Domain.Messengers
 					_flowFieldSubscriptions.Remove(target);
 					// Taken out of the map before disposal, so a new subscription for the same
 					// target gets a fresh field.
-					subscription.FlowField.Dispose();
+					if (subscription.FlowField != null)
+						subscription.FlowField.Dispose();
 				}
 			}
 			else
