@@ -74,10 +74,15 @@ namespace Orx.Core.Domain.Messengers
 		{
 			if (!_cacheResetRequired) return;
 
-			// With no providers left the current perk is removed here, but a combined perk is
-			// still built below from the empty list and added.
-			if (_providers.Count == 0 && _currentPerk != null)
-				_perkService.RemoveMissionPerk(_currentPerk);
+			// With no providers left the current perk is removed here and no combined perk is built.
+			if (_providers.Count == 0)
+			{
+				if (_currentPerk != null)
+					_perkService.RemoveMissionPerk(_currentPerk);
+				_currentPerk = null;
+				_cacheResetRequired = false;
+				return;
+			}
 
 			using (ListPool<Tuple<IEntityToCombine, float>>.Get(out var entitiesToCombine))
 			{
