@@ -340,7 +340,7 @@ namespace Orx.Core.Domain
                 
                 // Only removing an amplifier undoes the temporary tier. Other item removals only
                 // reprice.
-                if (item.Type == ItemType.ItemAmplifier)
+                if (item.Type == ItemType.ItemAmplifier && !_itemService.HasItemOfType(ItemType.ItemAmplifier))
                 {
                     TryResetTemporaryTier();
                 }
