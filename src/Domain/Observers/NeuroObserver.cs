@@ -61,15 +61,16 @@ namespace Orx.Core.Domain.Observers
             }
 
             int count = _entities.Count;
-            // When an add and a remove in one tick leave the count the same, the multipliers and
-            // the status stay as they were.
+            foreach (INeuroEntity entity in _entities)
+            {
+                entity.SetNeuroMultiplier(count);
+            }
+
+            // When an add and a remove in one tick leave the count the same, the status stays as
+            // it was.
             if (count != NeuroEntityCount)
             {
                 NeuroEntityCount = count;
-                foreach (INeuroEntity entity in _entities)
-                {
-                    entity.SetNeuroMultiplier(NeuroEntityCount);
-                }
 
                 // A count of zero removes the status instead of showing zero.
                 if (count > 0)
