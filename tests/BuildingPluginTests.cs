@@ -99,6 +99,20 @@ namespace Orx.Core.Tests
         }
 
         [Fact]
+        public void ADestroyedRageBuildingDoesNotBuffTheOrxAtNight()
+        {
+            var session = StartMission();
+            Build(session, "card_orx_rage_at_night", out _).Kill();
+            Play(session, "card_spell_call_wave");
+            var orx = session.Mission.MissionDataManager.Orx.Values.ToList();
+            Assert.NotEmpty(orx);
+
+            session.Tick(3);
+
+            Assert.All(orx, x => Assert.DoesNotContain(x.Perks, p => p.Code == "perk_orx_rage"));
+        }
+
+        [Fact]
         public void AHouseInTheZoneOfAGarrisonCallsASquadOutOfIt()
         {
             var session = StartMission();

@@ -28,6 +28,7 @@ namespace Orx.Core.Domain.Plugins.BuildingPlugins
         private readonly string _statusDescription;
         private readonly int _cooldownSeconds;
         private bool _isActive;
+        private bool _isBuildingDestroyed;
         private float _timeTillAddBuff;
 
         public ApplyBuffToOrxOverTimePlugin(PluginModel pluginModel, ITileBuilding building, MissionMessenger missionMessenger,
@@ -87,7 +88,10 @@ namespace Orx.Core.Domain.Plugins.BuildingPlugins
 
         public void Consume(NightStartedEventArgs eventArgs)
         {
-            ActivatePlugin();
+            if (!_isBuildingDestroyed)
+            {
+                ActivatePlugin();
+            }
         }
 
         public void Consume(DayStartedEventArgs eventArgs)
@@ -97,12 +101,14 @@ namespace Orx.Core.Domain.Plugins.BuildingPlugins
 
         private void OnBuildingDestroyed(object sender, EventArgs e)
         {
+            _isBuildingDestroyed = true;
             DeactivatePlugin();
             RemoveMissionStatus();
         }
 
         private void OnBuildingRestored(object sender, EventArgs e)
         {
+            _isBuildingDestroyed = false;
             if (_dayNightService.IsNight)
             {
                 ActivatePlugin();
@@ -113,9 +119,9 @@ namespace Orx.Core.Domain.Plugins.BuildingPlugins
 
         private void OnMissionCardPlayed(object sender, CardPlayedEventArgs eventArgs)
         {
-            // Rune cards buff regardless of day, night or active state, and reset the visible
-            // countdown.
-            if (eventArgs.MissionCard.CardData.CardType == CardType.Rune)
+            // Rune cards buff regardless of day, night or active state while the building stands,
+            // and reset the visible countdown.
+            if (eventArgs.MissionCard.CardData.CardType == CardType.Rune && !_isBuildingDestroyed)
             {
                 ApplyBuffToOrxes();
             }
