@@ -187,6 +187,7 @@ namespace Orx.Core.Domain.Plugins.BuildingPlugins
         {
             base.Disposed();
             _missionMessenger.OnWaveDefeated -= OnWaveDefeated;
+            _missionMessenger.OnTradingPostAdded -= OnTradingPostAdded;
             if (_caravan != null)
             {
                 _caravan.OnUnloadToBazaar -= OnCaravanUnloadToBazaar;
