@@ -87,6 +87,26 @@ namespace Orx.Core.Tests
         }
 
         [Fact]
+        public void AnExchangeRefusesACardWhosePriceNoCardHas()
+        {
+            var session = GameFixture.StartMission();
+            Play(session, "card_exchange", Gate(session));
+            var data = session.Mission.MissionDataManager;
+            var index = Give(session, "card_spell_gold");
+            var card = data.MissionCards[data.HandCards[index]];
+            card.AddMissionPriceModifier(9 - card.PlayPrice.GoldPrice);
+            Assert.DoesNotContain(session.GameDataManager.Cards.Values, x => x.Price == card.PlayPrice.GoldPrice);
+            while (session.Mission.GoldService.CurrentGold < card.PlayPrice.GoldPrice)
+            {
+                session.Tick(1);
+            }
+
+            session.Execute($"trade {index}");
+
+            Assert.Contains(card.Id, data.HandCards);
+        }
+
+        [Fact]
         public void ABankHoldsATradedCardAndRaisesTheGoldCapacityByItsPrice()
         {
             var session = GameFixture.StartMission();

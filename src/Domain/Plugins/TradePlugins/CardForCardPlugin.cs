@@ -38,17 +38,17 @@ namespace Orx.Core.Domain.Plugins.TradePlugins
         }
 
         /// <summary>
-        /// Any card may be traded; the price match is checked only when picking the replacement.
+        /// Only a card whose gold price some card without an X price shares may be traded.
         /// </summary>
         public bool CanTrade(MissionCard missionCard)
         {
-            return true;
+            return GameDataManager.Instance.Cards.Values.Any(x => !x.HasXPrice && x.Price == missionCard.PlayPrice.GoldPrice);
         }
 
         public void Trade(MissionCard missionCard)
         {
-            // Cards with an X price are excluded and only an exact gold price match counts; if no
-            // card has that price, First throws.
+            // Cards with an X price are excluded and only an exact gold price match counts; CanTrade
+            // lets through only a price that some card has.
             var card = GameDataManager.Instance.Cards.Values.Where(x => !x.HasXPrice && x.Price == missionCard.PlayPrice.GoldPrice)
                                                             .OrderByRandom(RandomHelper.TrueRnd)
                                                             .First();
