@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Orx.Core.Common;
 using Orx.Core.Domain.Camps;
@@ -37,9 +38,9 @@ namespace Orx.Core.Domain.Plugins.WorldPlugins
             _warriorService = warriorService;
             _castleService = castleService;
 
-            // The setting is a percentage, so 20 becomes 0.2. It is parsed with the current
-            // culture, unlike the other float settings, which use the invariant culture.
-            _healthHealRatio = float.Parse(pluginModel.Settings["HealthHealPercent"]) / 100.0f;
+            // The setting is a percentage, so 20 becomes 0.2. It is parsed with the invariant
+            // culture, like the other float settings.
+            _healthHealRatio = float.Parse(pluginModel.Settings["HealthHealPercent"], CultureInfo.InvariantCulture) / 100.0f;
 
             _missionMessenger.OnCardPlayed += OnCardPlayed;
         }
