@@ -318,12 +318,15 @@ namespace Orx.Core.Tests
             session.Execute($"play {Give(session, "card_spell_spawn_wonder")}");
             var relic = Assert.IsType<Domain.Wonders.RelicWonder>(Assert.Single(wonders));
             Assert.Equal(Domain.Relics.RelicBuildingState.StandingInField, relic.RelicBuilding.State);
+            var field = relic.RelicBuilding.Location;
+            Assert.Contains(field, session.Mission.MissionDataManager.ReservedLocations.Keys);
             var land = GameFixture.MakeNomadLand(session);
 
             GameFixture.Play(session, "card_holiday_sage", land.Locations.First());
 
             Assert.Empty(wonders);
             Assert.Equal(1, platform.InstalledRelicsCount);
+            Assert.DoesNotContain(field, session.Mission.MissionDataManager.ReservedLocations.Keys);
         }
 
         [Fact]

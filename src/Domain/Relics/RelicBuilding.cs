@@ -86,6 +86,8 @@ namespace Orx.Core.Domain.Relics
         /// </summary>
         public void Install(UnityEngine.Vector2 position)
         {
+            if (_state == RelicBuildingState.StandingInField)
+                _reserveLocationService.ReleaseLocation(Location);
             Move(position);
             ChangeState(RelicBuildingState.Installed);
         }
@@ -146,11 +148,10 @@ namespace Orx.Core.Domain.Relics
                 case RelicBuildingState.Hidden:
                     ReleaseLocationAndRemoveFromObservers();
                     break;
-                // Installed relics join the player side, free their field tile, become static
+                // Installed relics join the player side (Install frees their field tile), become static
                 // light and stay obstacles, but can no longer be wonder targets.
                 case RelicBuildingState.Installed:
                     ChangeIsOnPlayerSide(true);
-                    _reserveLocationService.ReleaseLocation(Location);
                     _fogService.TryAddStaticLightSource(this);
                     _obstacleObserver.RegisterTarget(this);
                     _antiDecorationObserver.DeleteTarget(this);
