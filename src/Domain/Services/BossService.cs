@@ -151,16 +151,16 @@ namespace Orx.Core.Domain.Services
             
             // Each pass adds the previous frontier to the blocked set, so the count grows every
             // pass in which the frontier is not empty.
-            while (blockedLocations.Count - 1 < allMapPointsCount) 
+            while (blockedLocations.Count - 1 < allMapPointsCount && finaledPointsToComeBack.Length > 0) 
             {
                 finaledPointsToComeBack.Shuffle(new Random());
                 foreach (Point finalPointToCheck in finaledPointsToComeBack)
                 {
                     foreach (Point point in finalPointToCheck.GetNeighbours())
                     {
-                        // The check is made on the frontier point rather than on its neighbour, so
-                        // neighbours lying off the map can still be checked.
-                        bool isOutOfMap = Math.Abs(finalPointToCheck.X) >= map.XLength || Math.Abs(finalPointToCheck.Y) >= map.YLength;
+                        // The check is made on the neighbour itself, so neighbours lying off the
+                        // map are skipped.
+                        bool isOutOfMap = Math.Abs(point.X) >= map.XLength || Math.Abs(point.Y) >= map.YLength;
                         if (isOutOfMap)
                         {
                             continue;
