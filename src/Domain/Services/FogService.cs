@@ -295,6 +295,7 @@ namespace Orx.Core.Domain.Services
                 _dynamicUnfoggedLocations = new HashSet<Point>(_actualUnfoggedLocations);
 
                 UnFogLocations(newUnfoggedLocations);
+                newFoggedLocations.ExceptWith(_staticUnfoggedLocations);
                 UnfoggedLocations.ExceptWith(newFoggedLocations);
 
                 SendUnfoggedMessage(newUnfoggedLocations);
@@ -370,7 +371,7 @@ namespace Orx.Core.Domain.Services
                     {
                         // Already unfogged
                     }
-                    else
+                    else if (!_permanentlyFoggedLocations.Contains(item))
                     {
                         _missionMessenger.LocationUnfogged(item);
                     }
