@@ -259,10 +259,11 @@ namespace Orx.Core.Domain.Services
 
         private void RemoveGoldGenerator(Guid id)
         {
-            // One id is removed from both maps, because a silver generator is also stored among
-            // the gold generators.
+            // The generator is removed from both maps, because a silver generator is also stored
+            // among the gold generators. The silver map is keyed by entity id, so it is matched by value.
             _goldGenerators.Remove(id);
-            _silverGeneratorsByEntityId.Remove(id);
+            foreach (var entry in _silverGeneratorsByEntityId.Where(x => x.Value.Id == id).ToList())
+                _silverGeneratorsByEntityId.Remove(entry.Key);
         }
 
         private bool TryAddGoldGeneratorInner(IGoldGenerator goldGenerator)
