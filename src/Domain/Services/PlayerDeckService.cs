@@ -361,9 +361,9 @@ namespace Orx.Core.Domain.Services
             var availableCardCount = combinedCardCount < count ? combinedCardCount : count;
                 
             var drawnCardGuids = _missionDataManager.DeckCards.Take(availableCardCount).ToList();
-            // Reshuffles as soon as this draw would empty the deck, even if the deck alone covers
-            // it.
-            if (_missionDataManager.DeckCards.Count - availableCardCount <= 0)
+            // Reshuffles a non-empty discard pile as soon as this draw would empty the deck, even
+            // if the deck alone covers it.
+            if (_missionDataManager.DeckCards.Count - availableCardCount <= 0 && _missionDataManager.DiscardedCards.Count > 0)
             {
                 MoveDiscardToDesk();
             }
