@@ -87,8 +87,13 @@ namespace Orx.Core.Domain.Services
 
         private void TowerOnRestored(object sender, EventArgs e)
         {
-            // A restored tower is not re-added to the list, so only its cells return to the range.
-            AddAoeTowerSquare((Tower) sender);
+            // A restored tower rejoins the list and its cells return to the range.
+            var tower = (Tower) sender;
+            if (!_aoeTowers.Contains(tower))
+            {
+                _aoeTowers.Add(tower);
+            }
+            AddAoeTowerSquare(tower);
         }
 
         private void TowerOnDestroyed(object sender, EventArgs e)
