@@ -200,9 +200,8 @@ namespace Orx.Core.Domain.Services
         {
             var locations = new HashSet<Point>();
 
-            // The Where clause already keeps only soils with obstacles, so the flag check inside
-            // the loop never skips anything.
-            foreach (var soil in Soils.Where(x => x.HasObstacles))
+            // Soils without obstacles are skipped only when the flag asks for it.
+            foreach (var soil in Soils)
             {
                 if (ignoreSoilsWithoutObstacles && !soil.HasObstacles)
                 {
