@@ -124,9 +124,22 @@ namespace Orx.Core.Domain
             // Pieces are built in a second pass, after every center and border is in place, so
             // each piece sees the final fill state. AddTileSoil throws if a location already has
             // pieces.
+            var neighbours = new HashSet<Point>();
             foreach (var location in locations)
             {
                 AddTileSoil(location);
+                neighbours.UnionWith(location.GetNeighbours());
+            }
+
+            // Neighbours that already have pieces may have gained a shared border, so rebuild them.
+            neighbours.ExceptWith(locations);
+            foreach (var point in neighbours)
+            {
+                UpdatePointSoil(point, _soilModel, TileSoils, _missionMessenger, _generatedSoil, _gameDataManager, _obstacleObserver, _antiDecorationObserver);
+                if (_companionSoilModel != null)
+                {
+                    UpdatePointSoil(point, _companionSoilModel, CompanionTileSoils, _missionMessenger, _generatedSoil, _gameDataManager, _obstacleObserver, _antiDecorationObserver);
+                }
             }
         }
 
