@@ -14,6 +14,7 @@ namespace Orx.Core.Domain
     {
         private readonly StatusModel _statusModel;
         private readonly bool _canStack;
+        private readonly string _descriptionFormat;
         public string Code { get; }
         public string Image { get; }
         public string Title { get; }
@@ -27,8 +28,8 @@ namespace Orx.Core.Domain
 
         /// <summary>
         /// _statusModel is set only by this constructor chain. A status built with the raw-string
-        /// constructor has a null model, so ChangeQuantity on a non-stackable status would throw
-        /// there.
+        /// constructor has a null model, so ChangeQuantity on a non-stackable status uses the raw
+        /// description there.
         /// </summary>
         public Status(StatusModel statusModel, int quantity, string statusDescription) : this(statusModel.Code, statusModel.Image, LocalizationDataManager.Translate(statusModel.TitleTranslation),
             statusDescription, quantity, statusModel.CanStack)
@@ -43,6 +44,7 @@ namespace Orx.Core.Domain
             Title = title;
             Quantity = quantity;
             _canStack = canStack;
+            _descriptionFormat = description;
             if (canStack)
             {
                 Counter = quantity;
@@ -67,7 +69,7 @@ namespace Orx.Core.Domain
             }
             else
             {
-                Description = string.Format(LocalizationDataManager.Translate(_statusModel.DescriptionTranslation), value);
+                Description = string.Format(_statusModel != null ? LocalizationDataManager.Translate(_statusModel.DescriptionTranslation) : _descriptionFormat, value);
             }
         }
     }
