@@ -318,7 +318,7 @@ namespace Orx.Core.Domain.Units
 
             InitStateBlock();
 
-            OnStateChanged?.Invoke(this, new StateChangedEventArgs(previousState, _stateBlock.CurrentState));
+            StateBlockOnStateChanged(this, new StateChangedEventArgs(previousState, _stateBlock.CurrentState));
         }
 
         private void InitStateBlock()
