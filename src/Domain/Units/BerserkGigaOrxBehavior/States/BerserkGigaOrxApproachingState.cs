@@ -62,8 +62,9 @@ namespace Orx.Core.Domain.Units.BerserkGigaOrxBehavior.States
         protected override void OnTargetingTick()
         {
             base.OnTargetingTick();
-            // Direction follows the path computed on entry. The path is not refreshed on ticks, so
-            // a change of target is not followed while in this state.
+            // The path is refreshed on each tick, so a change of target is followed while in this
+            // state.
+            TryUpdatePath();
             UpdateDirection();
         }
         
