@@ -92,7 +92,7 @@ namespace Orx.Core.Domain.Units.BossTrixturgh
                 _playerDeckService.StealCard(cardId);
                 _blockedCards.Add(cardId);
 
-                OnCardStolen.Invoke(
+                OnCardStolen?.Invoke(
                     this,
                     new CardStolenEventArgs(cardId));
             }
