@@ -209,14 +209,14 @@ namespace Orx.Core.Domain.Units.GigaOrx
             var laserWidth = AttributeBlock.GetAttributeValue<float>(AttributeEnum.AoeRange) / 2f;
             var startLaserPos = MapHelper.ConvertV2ToV3(AimPosition);
             var endLaserPos = startLaserPos + startLaserPos.UnityForwardFromAngle(_rotateBlock.Angle) * attackRange;
-            // The corner order is start-left, start-right, end-left, end-right as passed to
+            // The corner order is start-left, start-right, end-right, end-left as passed to
             // PolygonHit.
             var laserPolygon = new Vector3[4]
             {
                 startLaserPos + startLaserPos.UnityForwardFromAngle(_rotateBlock.Angle + 90f) * laserWidth,
                 startLaserPos + startLaserPos.UnityForwardFromAngle(_rotateBlock.Angle - 90f) * laserWidth,
-                endLaserPos + endLaserPos.UnityForwardFromAngle(_rotateBlock.Angle + 90f) * laserWidth,
-                endLaserPos + endLaserPos.UnityForwardFromAngle(_rotateBlock.Angle - 90f) * laserWidth
+                endLaserPos + endLaserPos.UnityForwardFromAngle(_rotateBlock.Angle - 90f) * laserWidth,
+                endLaserPos + endLaserPos.UnityForwardFromAngle(_rotateBlock.Angle + 90f) * laserWidth
             };
             
             _damageService.PolygonHit(new ArrowDamageInfo<GigaOrxUnit>(this, BulletCode, 0f), laserPolygon);
