@@ -17,9 +17,11 @@ namespace Orx.Core.GameData.Factories
         public Dictionary<Guid, ElementPowerModel> Items => throw new NotSupportedException();
 
         private readonly Dictionary<int, int> _damageMultipliers = new Dictionary<int, int>();
+        private readonly ElementPowerModel[] _elementPowers;
 
         public ElementPowerGameDataFactory(ElementPowerModel[] elementPowers)
         {
+            _elementPowers = elementPowers;
             foreach (ElementPowerModel item in elementPowers)
             {
                 try
@@ -69,8 +71,8 @@ namespace Orx.Core.GameData.Factories
 
         public void Validate(IGameDataManager gameDataManager)
         {
-            // Items throws NotSupportedException, so this loop throws as soon as it runs.
-            foreach (ElementPowerModel itemsValue in Items.Values)
+            // Validates every model passed to the constructor.
+            foreach (ElementPowerModel itemsValue in _elementPowers)
             {
                 itemsValue.Validate(gameDataManager);
             }
