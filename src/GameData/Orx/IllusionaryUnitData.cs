@@ -14,8 +14,8 @@ namespace Orx.Core.Domain.Camps.Data
         private readonly BaseUnitModel _unitTemplateModel;
 
         /// <summary>
-        /// Template attributes are shared by reference in a new list. Health is dropped, and the
-        /// caller's health, height and width are appended.
+        /// Template attributes are shared by reference in a new list. Health, height and width are
+        /// dropped, and the caller's health, height and width are appended.
         /// </summary>
         private readonly List<EntityAttributeModel> _attributes;
         public List<EntityAttributeModel> Attributes => _attributes;
@@ -41,8 +41,8 @@ namespace Orx.Core.Domain.Camps.Data
             // Health entry. For example, template health 500 with an argument of 50 gives a copy
             // with health 50.
             _attributes.Add(new EntityAttributeModel { AttributeCode = AttributeEnum.Health, BasicValue = health });
-            // Height and Width are not filtered out of the template. If the template already has
-            // them, the list holds two entries for each.
+            // Height and Width are also removed from the template first, so the copy ends up with
+            // exactly one entry for each.
             _attributes.Add(new EntityAttributeModel { AttributeCode = AttributeEnum.Height, BasicValue = height });
             _attributes.Add(new EntityAttributeModel { AttributeCode = AttributeEnum.Width, BasicValue  = width });
 
@@ -50,7 +50,7 @@ namespace Orx.Core.Domain.Camps.Data
         }
 
         /// <summary>
-        /// This copies every template attribute except Health, keeping their order. An empty
+        /// This copies every template attribute except Health, Height and Width, keeping their order. An empty
         /// template list gives an empty result.
         /// </summary>
         private static List<EntityAttributeModel> GetUnitAttributesFromTemplate(BaseUnitModel unitTemplateModel)
@@ -58,7 +58,9 @@ namespace Orx.Core.Domain.Camps.Data
             var attributes = new List<EntityAttributeModel>();
             foreach (var attribute in unitTemplateModel.Attributes)
             {
-                if (attribute.AttributeCode != AttributeEnum.Health)
+                if (attribute.AttributeCode != AttributeEnum.Health
+                    && attribute.AttributeCode != AttributeEnum.Height
+                    && attribute.AttributeCode != AttributeEnum.Width)
                 {
                     attributes.Add(attribute);
                 }
