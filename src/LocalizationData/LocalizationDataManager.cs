@@ -124,8 +124,8 @@ namespace Orx.Core.LocalizationData
         }
 
         /// <summary>
-        /// When English is active this indexes Translations directly and throws for a missing key;
-        /// otherwise it searches the cached English file and returns the missing-text marker.
+        /// When English is active this reads Translations directly; otherwise it searches the
+        /// cached English file. A missing key returns the missing-text marker.
         /// </summary>
         public static string TranslateToEnglish(string key)
         {
@@ -137,7 +137,7 @@ namespace Orx.Core.LocalizationData
             string translation;
             if (_languageCode == DefaultLanguage)
             {
-                translation = Translations[key];
+                if (!Translations.TryGetValue(key, out translation)) translation = TranslationMissingText;
             }
             else
             {
