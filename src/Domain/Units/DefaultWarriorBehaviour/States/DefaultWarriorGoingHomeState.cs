@@ -68,6 +68,11 @@ namespace Orx.Core.Domain.Units.DefaultWarriorBehaviour.States
             // not repeat subscriptions.
             if (_path == null || _orderedPosition != Entity.OrderedPosition)
             {
+                if (_path != null)
+                {
+                    _pathService.CellFlowFieldObserver.Unsubscribe(_path.Cell);
+                }
+
                 _orderedPosition = Entity.OrderedPosition;
                 _pathService.CellFlowFieldObserver.TrySubscribe(_orderedPosition, out _path, PathfindingMode.Default);
             }

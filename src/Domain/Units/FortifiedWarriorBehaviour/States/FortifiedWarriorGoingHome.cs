@@ -68,6 +68,11 @@ namespace Orx.Core.Domain.Units.FortifiedWarriorBehaviour.States
         {
             if (_path == null || _orderedPosition != Entity.OrderedPosition)
             {
+                if (_path != null)
+                {
+                    _pathService.CellFlowFieldObserver.Unsubscribe(_path.Cell);
+                }
+
                 _orderedPosition = Entity.OrderedPosition; 
                 _pathService.CellFlowFieldObserver.TrySubscribe(Entity.OrderedPosition, out _path, PathfindingMode.Default);
             }

@@ -78,6 +78,11 @@ namespace Orx.Core.Domain.Units.IdleWarriorBehaviour.States
         {
             if (_path == null || _orderedPosition != Entity.OrderedPosition)
             {
+                if (_path != null)
+                {
+                    _pathService.CellFlowFieldObserver.Unsubscribe(_path.Cell);
+                }
+
                 _orderedPosition = Entity.OrderedPosition;
                 // If the subscription fails the path stays null and is retried on the next
                 // targeting tick.
