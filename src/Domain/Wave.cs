@@ -11,6 +11,7 @@ using Orx.Core.Domain.Services;
 using Orx.Core.GameData.Models;
 using UnityEngine;
 using System;
+using System.Globalization;
 using Orx.Core.GameData.Models.Data;
 
 namespace Orx.Core.Domain
@@ -158,7 +159,7 @@ namespace Orx.Core.Domain
         /// </summary>
         public void SetWaveMultiplier(ItemModel item)
         {
-            if (!float.TryParse(item.Settings["WaveMultiplier"], out float waveCountMultiplier))
+            if (!float.TryParse(item.Settings["WaveMultiplier"], NumberStyles.Float, CultureInfo.InvariantCulture, out float waveCountMultiplier))
             {
                 throw new ApplicationException(
                     $"Item with Code {item.Code} is MISSING \"WaveMultiplier\" in Settings!");
