@@ -76,9 +76,9 @@ namespace Orx.Core.Domain.Blocks
             }
             // Added is new minus old and removed is old minus new; e.g. old {A,B}, new {B,C} gives
             // add {C}, remove {A}.
-            var locationsToAdd = GetLocationsDifference(oldAreaEffectLocations, AreaEffectLocations);
-            var locationsToRemove = GetLocationsDifference(AreaEffectLocations, oldAreaEffectLocations);
-            OnAreaEffectChanged?.Invoke(_building, new LocationsChangedEventArgs(locationsToAdd, locationsToRemove));
+            var locationsToRemove = GetLocationsDifference(oldAreaEffectLocations, AreaEffectLocations);
+            var locationsToAdd = GetLocationsDifference(AreaEffectLocations, oldAreaEffectLocations);
+            OnAreaEffectChanged?.Invoke(_building, new LocationsChangedEventArgs(locationsToRemove, locationsToAdd));
 
         }
 
@@ -91,9 +91,9 @@ namespace Orx.Core.Domain.Blocks
                 // The completed road's location set is used directly as the effect area.
                 AreaEffectLocations = eventArgs.Road.Locations;
 
-                var locationsToAdd = GetLocationsDifference(oldAreaEffectLocations, AreaEffectLocations);
-                var locationsToRemove = GetLocationsDifference(AreaEffectLocations, oldAreaEffectLocations);
-                OnAreaEffectChanged?.Invoke(_building, new LocationsChangedEventArgs(locationsToAdd, locationsToRemove));
+                var locationsToRemove = GetLocationsDifference(oldAreaEffectLocations, AreaEffectLocations);
+                var locationsToAdd = GetLocationsDifference(AreaEffectLocations, oldAreaEffectLocations);
+                OnAreaEffectChanged?.Invoke(_building, new LocationsChangedEventArgs(locationsToRemove, locationsToAdd));
             }
         }
 
