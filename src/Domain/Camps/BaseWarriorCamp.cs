@@ -373,9 +373,9 @@ namespace Orx.Core.Domain.Camps
         #endregion
         
         /// <summary>
-        /// Gathers every camp in the square around this location, counting the centre cell as the
-        /// true argument suggests, folds their attributes into one perk on this camp, then asks
-        /// them to be destroyed. Example: combineRatio 20 plus a zone bonus of 10 gives 0.3 for
+        /// Gathers every camp in the square around this location, leaving out the centre cell as the
+        /// true argument asks, folds their attributes into one perk on this camp, then asks them to
+        /// be destroyed. Example: combineRatio 20 plus a zone bonus of 10 gives 0.3 for
         /// each camp.
         /// </summary>
         public void Union(int range, float combineRatio)
@@ -416,8 +416,8 @@ namespace Orx.Core.Domain.Camps
             }
 
 
-            // If this camp's own location is in range, it can end up in the list and be asked to
-            // destroy itself as well.
+            // The centre cell is left out of the range, so this camp is never asked to destroy
+            // itself.
             foreach (var campToUnion in camps)
             {
                 campToUnion.RequestDestroy();
