@@ -26,7 +26,7 @@ namespace Orx.Core.Domain.Blocks.BorealTargetScanBlock.Druid.States
             _factory = factory;
             // Registers the follow as soon as the state is built. Dispose must undo it, or the
             // follow stays registered.
-            _borealCombatObserver.StartFollow((IBorealUnit)(object)targetInfo.Target);
+            _borealCombatObserver.StartFollow((IBorealUnit)targetInfo.Target);
         }
 
         /// <summary>
@@ -36,16 +36,16 @@ namespace Orx.Core.Domain.Blocks.BorealTargetScanBlock.Druid.States
         protected override bool TryChangeStateOnUpdate(out IBorealTargetScanState newState)
         {
             newState = default;
-            if (!_borealCombatObserver.CombatantExists((IBorealUnit)(object)Target.Target))
+            if (!_borealCombatObserver.CombatantExists((IBorealUnit)Target.Target))
             {
                 // The followed unit is gone, so it rescans. Another follow result replaces the
                 // target in place rather than building a new state.
                 var fullScanTargetInfo = Scan();
                 if (fullScanTargetInfo?.TargetType == TargetType.Follow)
                 {
-                    _borealCombatObserver.StopFollow((IBorealUnit)(object)Target.Target);
+                    _borealCombatObserver.StopFollow((IBorealUnit)Target.Target);
                     UpdateTargetInfo(fullScanTargetInfo);
-                    _borealCombatObserver.StartFollow((IBorealUnit)(object)Target.Target);
+                    _borealCombatObserver.StartFollow((IBorealUnit)Target.Target);
                     return false;
                 }
                 newState = _factory.GetStateByTarget(fullScanTargetInfo);
@@ -73,9 +73,9 @@ namespace Orx.Core.Domain.Blocks.BorealTargetScanBlock.Druid.States
 
                 // When the target is swapped here, follow registration moves from the original
                 // unit to the new one.
-                _borealCombatObserver.StopFollow((IBorealUnit)(object)Target.Target);
+                _borealCombatObserver.StopFollow((IBorealUnit)Target.Target);
                 UpdateTargetInfo(fullScanTargetInfo);
-                _borealCombatObserver.StartFollow((IBorealUnit)(object)Target.Target);
+                _borealCombatObserver.StartFollow((IBorealUnit)Target.Target);
                 return false;
             }
 
@@ -90,7 +90,7 @@ namespace Orx.Core.Domain.Blocks.BorealTargetScanBlock.Druid.States
         public override void Dispose()
         {
             base.Dispose();
-            _borealCombatObserver.StopFollow((IBorealUnit)(object)Target.Target);
+            _borealCombatObserver.StopFollow((IBorealUnit)Target.Target);
         }
     }
 }
