@@ -17,7 +17,7 @@ namespace Orx.Core.Tests
     /// strategy of its spell, checked by the spell's own effect on the world.
     /// </summary>
     [Collection("GameScopes")]
-    public class SpellTests1
+    public class CampAndWorldSpellTests
     {
         private static HostSession StartFreshMission() => GameFixture.StartMission(GameFixture.BoardCampaign);
 

@@ -12,7 +12,7 @@ namespace Orx.Core.Tests
     /// Boreal units whose unit type picks the rogue, the archer and the mage target scans.
     /// </summary>
     [Collection("GameScopes")]
-    public class BorealTests3
+    public class BorealTargetScanTests
     {
         [Theory]
         [InlineData("tile_boreal_camp_rogue", "BorealRogueUnit")]

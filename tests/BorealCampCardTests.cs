@@ -15,7 +15,7 @@ namespace Orx.Core.Tests
     /// Boreal camps set by a played card in a slav mission of the board campaign.
     /// </summary>
     [Collection("GameScopes")]
-    public class BorealTests2
+    public class BorealCampCardTests
     {
         private static HostSession StartSlavMission() =>
             GameFixture.StartMission(GameFixture.BoardCampaign, fraction: "slav", subFraction: "slav_druids");

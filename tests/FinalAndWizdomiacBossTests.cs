@@ -9,11 +9,10 @@ using Xunit;
 namespace Orx.Core.Tests
 {
     /// <summary>
-    /// The rest of the orx kinds run their state machines in a ticking mission: the bosses
-    /// Wizdomiac and Final, the agro totem, monsters and their lair, and caravans.
+    /// The bosses Wizdomiac and Final run their state machines in a ticking mission.
     /// </summary>
     [Collection("GameScopes")]
-    public class UnitTests2 : System.IDisposable
+    public class FinalAndWizdomiacBossTests : System.IDisposable
     {
         public void Dispose() => GameFixture.EndRun();
 

@@ -18,7 +18,7 @@ namespace Orx.Core.Tests
     /// with their lair.
     /// </summary>
     [Collection("GameScopes")]
-    public class UnitTests3 : System.IDisposable
+    public class CaravanTotemAndMonsterTests : System.IDisposable
     {
         public void Dispose() => GameFixture.EndRun();
 

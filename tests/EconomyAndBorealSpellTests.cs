@@ -24,7 +24,7 @@ namespace Orx.Core.Tests
     /// mission's SpellPlayStrategyFactory gives it; each test checks the spell's own effect.
     /// </summary>
     [Collection("GameScopes")]
-    public class SpellTests2
+    public class EconomyAndBorealSpellTests
     {
         private static HostSession StartFreshMission(string fraction = "medieval", string subFraction = null) =>
             GameFixture.StartMission(GameFixture.BoardCampaign, fraction, subFraction);
