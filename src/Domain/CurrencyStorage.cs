@@ -34,10 +34,10 @@ namespace Orx.Core.Domain
         /// </summary>
         public int CashOutGold()
         {
-            int amountResult = SilverAmount / 100;
+            int amountResult = SilverAmount / Constants.SilverInGold;
             if(amountResult > 0)
             {
-                SilverAmount %= 100;
+                SilverAmount %= Constants.SilverInGold;
             }
 
             return amountResult;

@@ -45,9 +45,9 @@ namespace Orx.Core.Domain
         {
             // A remainder under 100 is never paid out; for example, 250 silver pays two ticks and
             // leaves 50, and OnGoldIsOver does not fire because the count never reaches exactly 0.
-            if (_silverCount >= 100)
+            if (_silverCount >= Constants.SilverInGold)
             {
-                _silverCount -= 100;
+                _silverCount -= Constants.SilverInGold;
                 _missionMessenger.GoldGeneratorPayGold(this);
 
                 if (_silverCount == 0)
@@ -60,7 +60,7 @@ namespace Orx.Core.Domain
         public int GetGoldLeft()
         {
             // Integer division drops the remainder; for example, 250 silver reports 2.
-            return _silverCount / 100;
+            return _silverCount / Constants.SilverInGold;
         }
 
         /// <summary>
@@ -88,7 +88,7 @@ namespace Orx.Core.Domain
 
         public int GetGoldInNextTick()
         {
-            if (_silverCount < 100)
+            if (_silverCount < Constants.SilverInGold)
             {
                 return 0;
             }
