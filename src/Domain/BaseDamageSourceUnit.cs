@@ -136,7 +136,7 @@ namespace Orx.Core.Domain
             _damageType = AttributeBlock.GetAttributeValue<DamageType>(AttributeEnum.DamageType);
             // The heal-follow range is half the attack range: an attack range of 6 gives 3. The
             // attribute change handler keeps the same ratio.
-            _healFollowRange = AttributeBlock.GetAttributeValue<float>(AttributeEnum.AttackRange) * 0.5f;
+            _healFollowRange = AttributeBlock.GetAttributeValue<float>(AttributeEnum.AttackRange) * Constants.HealFollowRangeMultiplier;
             _healType = AttributeBlock.GetAttributeValue<HealType>(AttributeEnum.HealType);
             _damage = AttributeBlock.GetAttributeValue<int>(AttributeEnum.Damage);
             _damageBonusPerTile = AttributeBlock.GetAttributeValue<int>(AttributeEnum.DamageBonusPerTile);
@@ -169,7 +169,7 @@ namespace Orx.Core.Domain
                     break;
                 case AttributeEnum.AttackRange:
                     _attackRange = newValue;
-                    _healFollowRange = newValue * 0.5f;
+                    _healFollowRange = newValue * Constants.HealFollowRangeMultiplier;
                     SpeedUpScan();
                     break;
             }

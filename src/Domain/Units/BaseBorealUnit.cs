@@ -251,7 +251,7 @@ namespace Orx.Core.Domain.Units
 
             // The follow distance for healing is half the attack range, e.g. 6 gives 3;
             // AttributeFloatValueChanged keeps this ratio when the range changes.
-            _healFollowRange = AttributeBlock.GetAttributeValue<float>(AttributeEnum.AttackRange) * 0.5f;
+            _healFollowRange = AttributeBlock.GetAttributeValue<float>(AttributeEnum.AttackRange) * Constants.HealFollowRangeMultiplier;
             _healType = AttributeBlock.GetAttributeValue<HealType>(AttributeEnum.HealType);
 
             _maxPotionCount = gameDataManager.Settings.BorealUnitMaxPotionCount;
@@ -585,7 +585,7 @@ namespace Orx.Core.Domain.Units
             {
                 case AttributeEnum.AttackRange:
                     _attackRange = newValue;
-                    _healFollowRange = newValue * 0.5f;
+                    _healFollowRange = newValue * Constants.HealFollowRangeMultiplier;
                     // A range change speeds up the scan so targets are picked up under the new
                     // range.
                     _targetScanBlock.SpeedUpScan();

@@ -105,7 +105,7 @@ namespace Orx.Core.Domain.Units.BaseStates
             if (_currentPosition.IsNear(Entity.Position))
             {
                 _stackCounterSec += gameSpeed * deltaTime;
-                if (_stackCounterSec > 20)
+                if (_stackCounterSec > Constants.StackTimeSec)
                 {
                     _missionMessenger.Invoke(new RequestDisposeOnErrorEventArgs(Entity));
                 }

@@ -121,7 +121,7 @@ namespace Orx.Core.Domain.Units.DefaultBorealUnitBehaviour
                 return GetFightingState();
             }
 
-            if (_context.Entity.TargetType == TargetType.Collectable && _context.Entity.Distance < 0.5f)
+            if (_context.Entity.TargetType == TargetType.Collectable && _context.Entity.Distance < Constants.BorealCollectingRange)
             {
                 return GetCollectingTreasureState();
             }

@@ -47,7 +47,7 @@ namespace Orx.Core.Domain.Blocks.BorealTargetScanBlock.BaseStates
                 newState = _factory.GetStateByTarget(targetInfo);
                 return true;
             }
-            else if (Target.TargetType == TargetType.Collectable && Target.Distance <= 0.5f)
+            else if (Target.TargetType == TargetType.Collectable && Target.Distance <= Constants.BorealCollectingRange)
             {
                 newState = _factory.GetCollectingWonderState(Target);
                 return true;

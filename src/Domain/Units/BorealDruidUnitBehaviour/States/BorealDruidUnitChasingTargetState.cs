@@ -33,7 +33,7 @@ namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States
             }
 
             // Uses the same 0.5 unit radius that keeps the collecting state alive.
-            if (Entity.TargetType == TargetType.Collectable && Entity.Distance < 0.5f)
+            if (Entity.TargetType == TargetType.Collectable && Entity.Distance < Constants.BorealCollectingRange)
             {
                 newState = _factory.GetCollectingTreasureState();
                 return true;

@@ -48,7 +48,7 @@ namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States
 
             // Moving more than 0.5 units from the target's aim position, or losing the target,
             // aborts the collection.
-            if (Entity.Target == null || !Entity.Position.IsInRange(Entity.Target.AimPosition, 0.5f))
+            if (Entity.Target == null || !Entity.Position.IsInRange(Entity.Target.AimPosition, Constants.BorealCollectingRange))
             {
                 newState = _factory.GetActiveState();
                 Entity.CancelWonderCollection();

@@ -28,7 +28,7 @@ namespace Orx.Core.Domain.Units.DefaultBorealUnitBehaviour.States
 
             // Same 0.5 threshold as the factory uses, so a unit arriving by chase enters
             // collecting under the same rule as one found already close.
-            if (Entity.TargetType == TargetType.Collectable && Entity.Distance < 0.5f)
+            if (Entity.TargetType == TargetType.Collectable && Entity.Distance < Constants.BorealCollectingRange)
             {
                 newState = _factory.GetCollectingTreasureState();
                 return true;

@@ -50,7 +50,7 @@ namespace Orx.Core.Domain.Units.DefaultBorealUnitBehaviour.States
 
             // Leaving 0.5 of the target's aim position, or losing the target, drops the collection
             // and re-decides.
-            if (Entity.Target == null || !Entity.Position.IsInRange(Entity.Target.AimPosition, 0.5f))
+            if (Entity.Target == null || !Entity.Position.IsInRange(Entity.Target.AimPosition, Constants.BorealCollectingRange))
             {
                 newState = _factory.GetActiveState();
                 Entity.CancelWonderCollection();
