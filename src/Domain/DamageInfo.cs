@@ -91,7 +91,7 @@ namespace Orx.Core.Domain
         /// <summary>
         /// Full penetration, so the receiver's defence does not lower the forwarded amount again.
         /// </summary>
-        public int DefencePenetration => 100;
+        public int DefencePenetration => Constants.MaxDefencePenetration;
         public int DefenceIgnore => 0;
         public IDamageSource DamageSource { get; }
         public string[] DamageEffects { get; }

@@ -23,7 +23,7 @@ namespace Orx.Core.Domain
         public float AttackRange => throw new NotSupportedException();
         public float AttackRpm => throw new NotSupportedException();
         public string[]? AddBuffOnDamage => null;
-        public int DefencePenetration => 100;
+        public int DefencePenetration => Constants.MaxDefencePenetration;
         public int DefenceIgnore => 0;
         public DamageType DamageType => throw new NotSupportedException();
         public float InstantKillChance => 0;

@@ -214,7 +214,7 @@ namespace Orx.Core.Domain.EntityAttributes
                     {
                         // A negative percent is limited to -99, so each negative upgrade keeps at
                         // least 1% and never zeroes the value or flips its sign.
-                        currentPercent = Math.Max(currentPercent, -99);
+                        currentPercent = Math.Max(currentPercent, Constants.MinNegativePercent);
 
                         multiplier *= (100 + currentPercent) / 100;
                     }

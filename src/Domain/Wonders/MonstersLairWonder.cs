@@ -38,7 +38,7 @@ namespace Orx.Core.Domain.Wonders
 
             // More than four fails here, presumably because the ordered lair positions only cover
             // four slots.
-            if (monstersAmount > 4)
+            if (monstersAmount > Constants.MaxMonstersCountInLair)
                 throw new System.NotImplementedException("Maximum 4 monsters in lair supported");
 
             var monsterModel = gameDataManager.Monsters.GetItem(monsterCode);
