@@ -166,7 +166,7 @@ namespace Orx.Core.Domain
             SideBuildings = GenerateSideBuildings(_missionSeedRandom, gameDataManager, artifactSettings);
             Decorations = GetMissionDecorations(gameDataManager, subBiomeModel, dateEvent, campaignMode);
             // The "slav" fraction gets a tile range of 2; every other fraction gets 1.
-            AvailableTilesRange = fractionCode == "slav" ? 2 : 1;
+            AvailableTilesRange = fractionCode == Constants.Factions.Slav ? Constants.SlavAvailableTilesRange : Constants.DefaultAvailableTilesRange;
             InitialSpells = artifactSettings?.MissionArtifactSpellCodes;
         }
 

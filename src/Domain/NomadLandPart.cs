@@ -36,7 +36,7 @@ namespace Orx.Core.Domain
             var sideDirections = new List<Direction> ();
             // Indices 0 to 3 of the tile's sides map straight to Direction values, so that enum
             // order must match the side order.
-            for (var i = 0; i < 4; i++)
+            for (var i = 0; i < Constants.TileSideCount; i++)
             {
                 if (tile.Sides[i] == GroundType.NomadLand)
                 {

@@ -9,7 +9,7 @@ namespace Orx.Core.Extensions
         public static bool HasNomadLandSides(this GroundType[] sides)
         {
             // Assumes at least 4 sides; checks only the first four.
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < TileSideCount; i++)
             {
                 if (sides[i] == GroundType.NomadLand)
                 {

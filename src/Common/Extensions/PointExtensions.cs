@@ -188,9 +188,9 @@ namespace Orx.Core.Common.Extensions
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static GroundType[] GetSides(this Point point, Dictionary<Border, GroundType> missionBorders)
         {
-            var result = new GroundType[4];
+            var result = new GroundType[Constants.TileSideCount];
             var borders = point.GetBorders();
-            for (var i = 0; i < 4; i++)
+            for (var i = 0; i < Constants.TileSideCount; i++)
             {
                 missionBorders.TryGetValue(borders[i], out var type);
                 result[i] = type;

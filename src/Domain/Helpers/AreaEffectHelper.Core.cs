@@ -243,7 +243,7 @@ namespace Orx.Core.Domain.Helpers
 
         private static HashSet<Point> GetSquareRangeArea(Point location)
         {
-            var range = location.GetSquareRangeHashSet(1);
+            var range = location.GetSquareRangeHashSet(Constants.AreaEffectRange);
             return range;
         }
 

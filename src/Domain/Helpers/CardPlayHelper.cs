@@ -300,7 +300,7 @@ namespace Orx.Core.Domain.Helpers
                 // and the tile side compared is shifted by the rotation value, so rotation r
                 // matches neighbour i against side r + i. A border with no neighbouring ground
                 // places no constraint.
-                for (int i = 0; i < 4; i++)
+                for (int i = 0; i < Constants.TileSideCount; i++)
                 {
                     if (missionDataManager.Borders.TryGetValue(neighborBorders[i], out var neighbourGround)
                         && (GroundType)neighbourGround !=
@@ -691,7 +691,7 @@ namespace Orx.Core.Domain.Helpers
             foreach (var rotation in Constants.EnumValues.Rotations)
             {
                 var isSuitable = true;
-                for (int i = 0; i < 4; i++)
+                for (int i = 0; i < Constants.TileSideCount; i++)
                 {
                     if (missionDataManager.Borders.TryGetValue(neighborBorders[i], out var neighbourGround)
                         && (GroundType)neighbourGround != model.Sides.GetShifted((int)rotation + i))

@@ -259,7 +259,7 @@ namespace Orx.Core.Domain.Services
         {
             // Entries are indexed by Direction cast to int, so the four-slot array assumes exactly
             // four directions.
-            GroundType[] locationSides = new GroundType[4];
+            GroundType[] locationSides = new GroundType[Constants.TileSideCount];
 
             foreach (Direction direction in Constants.EnumValues.Directions)
             {

@@ -163,7 +163,7 @@ namespace Orx.Core.Domain.Services
         public void FillBorders(Point location, GroundType[] sides)
         {
             var newBorderLocations = location.GetNeighbours();
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < Constants.TileSideCount; i++)
             {
                 var border = new Border(location, newBorderLocations[i]);
                 // An existing border keeps its first ground type, and None sides add no border.
