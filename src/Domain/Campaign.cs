@@ -65,7 +65,7 @@ namespace Orx.Core.Domain
         #region Properties
 
         public HashSet<string> UniqueArtifactCardCodes { get; } = new HashSet<string>();
-        public List<IReward> Rewards { get; } = new List<IReward>(10);
+        public List<IReward> Rewards { get; } = new List<IReward>(ListCapacity.MaxRewardsCount);
         public string CampaignCode { get; }
         public string FractionCode { get; }
         public string SubFractionCode { get; }
@@ -296,7 +296,7 @@ namespace Orx.Core.Domain
             EncounteredNewAdviserCards = saveModel.EncounteredNewAdviserCards ?? new HashSet<string>();
             EncounteredNewOrxCards = new HashSet<string>(saveModel.EncounteredNewOrxCards);
 
-            _persistentCards = new Dictionary<Guid, CampaignCard>(100);
+            _persistentCards = new Dictionary<Guid, CampaignCard>(ListCapacity.CardsCapacity);
             for (int i = 0, n = saveModel.Cards.Length; i < n; i++)
             {
                 var card = new CampaignCard(saveModel.Cards[i], gameDataManager);
@@ -393,7 +393,7 @@ namespace Orx.Core.Domain
             _campaignService = campaignService;
             _orxCardsProgressService = orxCardsProgressService;
 
-            Artifacts = new List<string>(30);
+            Artifacts = new List<string>(ListCapacity.ArtifactsCapacity);
             Ascensions = selectedAscensionCodes.ToArray();
 
             _passedQuestionCodes = new HashSet<string>();
@@ -409,7 +409,7 @@ namespace Orx.Core.Domain
             Statistic = new CampaignStatistic();
             var campaignData = gameDataManager.Campaigns[campaignCode];
             var cardPack = gameDataManager.CardPacks[campaignData.StartDeckCode];
-            _persistentCards = new Dictionary<Guid, CampaignCard>(100);
+            _persistentCards = new Dictionary<Guid, CampaignCard>(ListCapacity.CardsCapacity);
             for (int i = 0, n = cardPack.CardCodes.Length; i < n; i++)
             {
                 // AddCardOrArtifact calls UpdateCampaignCards and sends messages, so

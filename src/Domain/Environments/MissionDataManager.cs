@@ -51,12 +51,12 @@ namespace Orx.Core.Domain.Environments
         /// <summary>
         /// Starting capacities of 100 only reserve room; they set no limit on size.
         /// </summary>
-        public Dictionary<Guid, CampaignCard> CurrentCampaignCards { get; } = new Dictionary<Guid, CampaignCard>(100);
+        public Dictionary<Guid, CampaignCard> CurrentCampaignCards { get; } = new Dictionary<Guid, CampaignCard>(ListCapacity.CardsCapacity);
         public List<Guid> DeckCards { get; set; }
         public Dictionary<Guid, MissionCard> OrxMissionCards { get; set; }
-        public Dictionary<Guid, MissionCard> MissionCards { get; } = new Dictionary<Guid, MissionCard>(100);
+        public Dictionary<Guid, MissionCard> MissionCards { get; } = new Dictionary<Guid, MissionCard>(ListCapacity.CardsCapacity);
         public List<Guid> OrxHandCards { get; set; }
-        public List<Guid> DiscardedCards { get; } = new List<Guid>(100);
+        public List<Guid> DiscardedCards { get; } = new List<Guid>(ListCapacity.CardsCapacity);
         public List<Guid> HandCards { get; } = new List<Guid>();
         public List<ITradingPost> TradingPosts { get; } = new List<ITradingPost>();
 

@@ -94,7 +94,7 @@ namespace Orx.Core.Domain.Services
 		{
 			// A rented array may be longer than 32 entries, so only the first enemyCount entries
 			// are valid.
-			var enemyArray = ArrayPool<IAttackTarget>.Shared.Rent(32);
+			var enemyArray = ArrayPool<IAttackTarget>.Shared.Rent(ListCapacity.MaxAoeTargetsCount);
 			var enemyCount = _targetObserver.GetTargetsInsidePolygon(polygonPoints, damageInfo, true, enemyArray);
 
 			for (var i = 0; i < enemyCount; i++)
@@ -157,7 +157,7 @@ namespace Orx.Core.Domain.Services
 
 			if (isAoeHit)
 			{
-				var targetArray = ArrayPool<IAttackTarget>.Shared.Rent(32);
+				var targetArray = ArrayPool<IAttackTarget>.Shared.Rent(ListCapacity.MaxAoeTargetsCount);
 				var targetCount = _targetObserver.GetNearestTargets(damageInfo, range, hitPosition, true, targetArray);
 
 				for (var i = 0; i < targetCount; i++)

@@ -56,7 +56,7 @@ namespace Orx.Core.Domain.Services
             {
                 // The pooled buffer may be longer than 32 and hold stale entries, so only the
                 // first foundTargetsNum slots are read.
-                var healTargetsBuffer = ArrayPool<IHealTarget>.Shared.Rent(32);
+                var healTargetsBuffer = ArrayPool<IHealTarget>.Shared.Rent(ListCapacity.MaxAoeTargetsCount);
                 int foundTargetsNum = _targetObserver.GetNearestHealTargets(healInfo, detectRange, hitPosition,
                     ignoreInvisible: false, healTargetsBuffer);
                 for (int i = 0; i < foundTargetsNum; i++)

@@ -24,7 +24,7 @@ namespace Orx.Core.Domain.Services
         {
             _missionMessenger = missionMessenger;
             _gameDataManager = gameDataManager;
-            MissionItems = new List<string>(20);
+            MissionItems = new List<string>(ListCapacity.ItemsCapacity);
         }
 
         public void AddItem(string itemCode)

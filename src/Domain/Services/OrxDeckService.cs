@@ -38,8 +38,8 @@ namespace Orx.Core.Domain.Services
 
             // Both collections are replaced on construction, so the enemy cards from a previous
             // mission are discarded.
-            _missionDataManager.OrxMissionCards = new Dictionary<Guid, MissionCard>(30);
-            _missionDataManager.OrxHandCards = new List<Guid>(30);
+            _missionDataManager.OrxMissionCards = new Dictionary<Guid, MissionCard>(ListCapacity.OrxCardsCapacity);
+            _missionDataManager.OrxHandCards = new List<Guid>(ListCapacity.OrxCardsCapacity);
 
             foreach (CampaignCard pair in campaignService.Campaign.Cards.Values)
             {

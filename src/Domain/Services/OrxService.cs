@@ -46,7 +46,7 @@ namespace Orx.Core.Domain.Services
 
             // The shared unit registry is replaced here, so any units tracked before this service
             // was built are dropped.
-            missionDataManager.Orx = new Dictionary<Guid, IOrxUnit>(100);
+            missionDataManager.Orx = new Dictionary<Guid, IOrxUnit>(ListCapacity.OrxCapacity);
 
             BloodlastPerkTemplate = gameDataManager.PerkTemplates.GetItem("perk_template_bloodlust");
             var corruptionLevel = campaignService.Campaign.CorruptionLevel;

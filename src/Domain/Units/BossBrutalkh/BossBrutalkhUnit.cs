@@ -61,7 +61,7 @@ namespace Orx.Core.Domain.Units.BossBrutalkh
 
         public void Cast(HashSet<Point> targetLocations)
         {
-            var units = ArrayPool<IAttackTarget>.Shared.Rent(32);
+            var units = ArrayPool<IAttackTarget>.Shared.Rent(ListCapacity.MaxAoeTargetsCount);
             var playerTargetsCount = Context.TargetObserver.GetPlayerTargetsByLocations(targetLocations, units);
             for (var i = 0; i < playerTargetsCount; i++)
             {

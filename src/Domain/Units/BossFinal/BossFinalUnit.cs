@@ -335,7 +335,7 @@ namespace Orx.Core.Domain.Units.BossFinal
 
             // The rented buffer may be larger than 32. Only the first playerTargetsCount entries
             // are valid.
-            var playerUnits = ArrayPool<IAttackTarget>.Shared.Rent(32);
+            var playerUnits = ArrayPool<IAttackTarget>.Shared.Rent(ListCapacity.MaxAoeTargetsCount);
             var playerTargetsCount = _targetObserver.GetPlayerTargetsByLocations(damageLocations, playerUnits);
 
             for (var i = 0; i < playerTargetsCount; i++)
