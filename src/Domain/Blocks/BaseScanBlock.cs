@@ -130,15 +130,15 @@ namespace Orx.Core.Domain.Blocks
         {
             if (!_isActive || _inMeleeAggression || !(damageSource is IAttackTarget attackTarget))
                 return;
-            if (Target is IAttackTarget attackTarget2)
+            if (Target is IAttackTarget currentTarget)
             {
                 // A hit from the squad already targeted changes nothing.
-                if (attackTarget2.Squad.Id == attackTarget.Squad.Id) 
+                if (currentTarget.Squad.Id == attackTarget.Squad.Id) 
                     return;
             
                 // A unit already meleeing a melee target in range ignores other attackers.
-                if (DistanceToTarget <= Entity.AttackRange && attackTarget2 is IDamageSource damageSource2 &&
-                    damageSource2.DamageType == GameData.Enums.DamageType.Melee)
+                if (DistanceToTarget <= Entity.AttackRange && currentTarget is IDamageSource currentTargetSource &&
+                    currentTargetSource.DamageType == GameData.Enums.DamageType.Melee)
                 {
                     return;
                 }
@@ -147,14 +147,14 @@ namespace Orx.Core.Domain.Blocks
             if (damageSource.DamageType != GameData.Enums.DamageType.Melee)
                 return;
 
-            var num = Vector2.Distance(PositionBlock.Position, attackTarget.AimPosition);
-            if (num > Entity.AttackRange)
+            var distanceToAttacker = Vector2.Distance(PositionBlock.Position, attackTarget.AimPosition);
+            if (distanceToAttacker > Entity.AttackRange)
                 return;
 
             ClearTarget();
             _inMeleeAggression = true;
             // The cast assumes every IAttackTarget damage source is also a T.
-            SetTarget((T) attackTarget, num);
+            SetTarget((T) attackTarget, distanceToAttacker);
         }
         
         private void ScanOnUpdate()

@@ -106,8 +106,8 @@ namespace Orx.Core.Domain.Blocks
             }
 
             // Last resort: head for the nearest mission objective so the medic is never left idle.
-            var objTarget = TargetHelper.GetNearestTarget<IAttackTarget>(this.PositionBlock.Position, 10000, true, out _, TargetScanFilterType.Default, this.TargetObserver.MissionObjectives, null, null);
-            return objTarget;
+            var nearestObjective = TargetHelper.GetNearestTarget<IAttackTarget>(this.PositionBlock.Position, 10000, true, out _, TargetScanFilterType.Default, this.TargetObserver.MissionObjectives, null, null);
+            return nearestObjective;
         }
 
         protected override float GetScanRange()

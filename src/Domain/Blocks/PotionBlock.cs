@@ -74,16 +74,16 @@ namespace Orx.Core.Domain.Blocks
                 return false;
             // A potion is considered only once current health is at or below half of max; with 100
             // max health the cutoff is 50.
-            int num1 = (int)Math.Ceiling(this._borealUnit.Health * FirstHealPotionUseThresholdRatio);
-            if (this._borealUnit.CurrentHealth > num1)
+            int firstThresholdHealth = (int)Math.Ceiling(this._borealUnit.Health * FirstHealPotionUseThresholdRatio);
+            if (this._borealUnit.CurrentHealth > firstThresholdHealth)
                 return false;
             // Drink when the cheapest potion fits in the missing health without waste; otherwise
             // drink anyway once health is at or below 30%, e.g. 30 of 100.
-            int num2 = this._equippedHealPotion.Min(x => x.HealthToRestore);
-            if ((this._borealUnit.Health - this._borealUnit.CurrentHealth) >= num2)
+            int smallestPotionHeal = this._equippedHealPotion.Min(x => x.HealthToRestore);
+            if ((this._borealUnit.Health - this._borealUnit.CurrentHealth) >= smallestPotionHeal)
                 return true;
-            int num3 = (int)Math.Ceiling(this._borealUnit.Health * SecondHealPotionUseThresholdRatio);
-            return this._borealUnit.CurrentHealth <= num3;
+            int secondThresholdHealth = (int)Math.Ceiling(this._borealUnit.Health * SecondHealPotionUseThresholdRatio);
+            return this._borealUnit.CurrentHealth <= secondThresholdHealth;
         }
     }
 }

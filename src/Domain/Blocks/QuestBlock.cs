@@ -80,16 +80,16 @@ namespace Orx.Core.Domain.Blocks
             this._rewardCode = rewardCode;
             this._areaEffectPerkCodes = areaEffectPerkCodes;
             this._allQuestsFinished = allQuestsFinished;
-            int num = areaEffectPerkCodes != null ? areaEffectPerkCodes.Length : 0;
+            int perkCodeCount = areaEffectPerkCodes != null ? areaEffectPerkCodes.Length : 0;
             
-            this._hasPerks = 0 < num;
+            this._hasPerks = 0 < perkCodeCount;
             
             // With perk codes, the quest line gets at most one step per perk code; e.g. 5 model
             // steps and 3 perk codes give 3 steps.
-            if (0 < num && this._questModel.DifficultySteps.Length > num)
+            if (0 < perkCodeCount && this._questModel.DifficultySteps.Length > perkCodeCount)
             {
-                this._difficultySteps = new int[num];
-                Array.Copy(this._questModel.DifficultySteps, 0, this._difficultySteps, 0, num);
+                this._difficultySteps = new int[perkCodeCount];
+                Array.Copy(this._questModel.DifficultySteps, 0, this._difficultySteps, 0, perkCodeCount);
             }
             else
                 this._difficultySteps = this._questModel.DifficultySteps;
@@ -212,8 +212,8 @@ namespace Orx.Core.Domain.Blocks
         {
             // Handlers and the mission message fire only on a real state change, so repeated
             // updates stay silent.
-            bool flag = this.State != actualState;
-            if (!flag)
+            bool stateChanged = this.State != actualState;
+            if (!stateChanged)
                 return;
             this.State = actualState;
             if (this.State == QuestKeeperState.KeeperIsFinished)
