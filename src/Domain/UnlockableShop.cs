@@ -151,13 +151,13 @@ namespace Orx.Core.Domain
                     if (product.Reward.SelectedCampaignCardId == null)
                         break;
                     var cardId = product.Reward.SelectedCampaignCardId.Value;
-                    var card1 = _campaignService.Campaign.Cards[cardId];
-                    var product1 = (EnchantUnlockableProduct)product;
+                    var cardToEnchant = _campaignService.Campaign.Cards[cardId];
+                    var enchantProduct = (EnchantUnlockableProduct)product;
                     // An Undefined selection finishes the product without enchanting the card.
-                    if (product1.SelectedEnchant != EnchantCode.Undefined)
-                        product.Reward.EnchantCard(cardId, product1.SelectedEnchant);
+                    if (enchantProduct.SelectedEnchant != EnchantCode.Undefined)
+                        product.Reward.EnchantCard(cardId, enchantProduct.SelectedEnchant);
 
-                    product.EventFinished(card1);
+                    product.EventFinished(cardToEnchant);
                     break;
             }
         }

@@ -84,8 +84,8 @@ namespace Orx.Core.Domain.AnswerActions
                     answerAction = new AddCorruptionAnswerAction(model, campaignService);
                     break;
                 case AnswerActionType.AddReward:
-                    var rewardCode1 = model.Settings["RewardCode"];
-                    answerAction = new AddRewardAnswerAction(model, rewardCode1, campaignService);
+                    var rewardCodeToAdd = model.Settings["RewardCode"];
+                    answerAction = new AddRewardAnswerAction(model, rewardCodeToAdd, campaignService);
                     break;
                 case AnswerActionType.AddPerkToNextMission:
                     var perkCode = model.Settings["PerkCode"];

@@ -52,16 +52,16 @@ namespace Orx.Core.Domain.Transactions.Castles
             for (int sideIndex = 0; sideIndex < finishedSideCount; sideIndex++)
             {
                 var finishedSideSet = finishedSideSetsRented[sideIndex];
-                var newCastleParts1 = new List<CastlePart>();
+                var closedCastleParts = new List<CastlePart>();
                 foreach (var id in finishedSideSet)
                 {
                     // Every id in a finished set must already be in CastleParts or the indexer
                     // throws.
-                    var newCastlePart = context.MissionDataManager.CastleParts[id];
-                    newCastleParts1.Add(newCastlePart);
+                    var castlePart = context.MissionDataManager.CastleParts[id];
+                    closedCastleParts.Add(castlePart);
                 }
 
-                var castle = new Castle(newCastleParts1, context.GameDataManager,
+                var castle = new Castle(closedCastleParts, context.GameDataManager,
                     context.TowerPlaceholderService, context.ObstacleObserver,
                     context.MissionMessenger, context.TargetObserver, context.AreaEffectObserver,
                     context.TickObserver, context.MissionStatisticService, context.GoldService,

@@ -24,24 +24,24 @@ namespace Orx.Core.Domain.Transactions.Spells
         protected override bool TryProcessInner(IContext context, ITransactionContext transactionContext, Queue<ITransaction> transactionsQueue,
             List<IMissionEventArgs> messageOutbox)
         {
-            var tagBonusGoldToCount = 0;
+            var taggedBuildingCount = 0;
 
             var buildingTagToCount = _spellModel.Settings["BuildingTag"];
             var bonusGoldPerBuilding = int.Parse(_spellModel.Settings["GoldPerBuilding"]);
 
             foreach (var building in context.MissionDataManager.Buildings.Values)
             {
-                if (building.Tags.Contains(buildingTagToCount)) tagBonusGoldToCount++;
+                if (building.Tags.Contains(buildingTagToCount)) taggedBuildingCount++;
             }
 
             // No tagged building means no gold generator is created.
-            if (tagBonusGoldToCount <= 0)
+            if (taggedBuildingCount <= 0)
                 return true;
 
             // Example: 4 tagged buildings at 3 gold each give 12.
-            var bonusGoldForSw = tagBonusGoldToCount * bonusGoldPerBuilding;
+            var bonusGold = taggedBuildingCount * bonusGoldPerBuilding;
 
-            transactionsQueue.Enqueue(new CreateGoldGeneratorTransaction(bonusGoldForSw, _location));
+            transactionsQueue.Enqueue(new CreateGoldGeneratorTransaction(bonusGold, _location));
 
             return true;
         }

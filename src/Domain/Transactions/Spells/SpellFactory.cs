@@ -181,8 +181,8 @@ namespace Orx.Core.Domain.Transactions.Spells
                         spell = new ElementSwitchSpell(elementTarget);
                     break;
                 case SpellType.RandomTowers:
-                    if (spellTarget is Castle castleTarget2)
-                        spell = new RandomTowersSpell(spellModel, castleTarget2);
+                    if (spellTarget is Castle randomTowersTarget)
+                        spell = new RandomTowersSpell(spellModel, randomTowersTarget);
                     break;
                 case SpellType.AboveTheLaw:
                     // Needs at least one preselected card; an empty set gives no spell. A null set
