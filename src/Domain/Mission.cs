@@ -291,9 +291,9 @@ namespace Orx.Core.Domain
         /// </summary>
         private Point GetOrxSpawnLocationByVillage(Point location)
         {
-            var temp = new Vector2(location.X, location.Y);
-            temp.Normalize();
-            var result = temp * 17f;
+            var direction = new Vector2(location.X, location.Y);
+            direction.Normalize();
+            var result = direction * 17f;
             return result.ToPoint();
         }
 

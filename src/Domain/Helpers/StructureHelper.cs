@@ -21,8 +21,8 @@ namespace Orx.Core.Domain.Helpers
         public static int GetNewlyFinishedSideSets(IEnumerable<IStructurePart> newStructureParts, Point point,
             IEnumerable<IStructurePart> allStructureParts, HashSet<Guid>[] result)
         {
-            int newEnemyCampLength = result.Length;
-            if (newEnemyCampLength == 0)
+            int capacity = result.Length;
+            if (capacity == 0)
             {
                 return 0;
             }
@@ -38,7 +38,7 @@ namespace Orx.Core.Domain.Helpers
                     // A part with no sides is closed on its own; this branch also stops once
                     // result is full.
                     result[count - 1] = new HashSet<Guid>(){structurePart.Id};
-                    if (count >= newEnemyCampLength)
+                    if (count >= capacity)
                     {
                         break;
                     }
@@ -46,13 +46,13 @@ namespace Orx.Core.Domain.Helpers
                     continue;
                 }
 
-                var newSities = new HashSet<Guid>();
-                if (IsAllDirectionsClosed(point, structurePart, newSities, allStructureArray))
+                var sideIds = new HashSet<Guid>();
+                if (IsAllDirectionsClosed(point, structurePart, sideIds, allStructureArray))
                 {
                     count++;
-                    result[count - 1] = newSities;
+                    result[count - 1] = sideIds;
 
-                    if (count >= newEnemyCampLength)
+                    if (count >= capacity)
                     {
                         break;
                     }

@@ -50,11 +50,11 @@ namespace Orx.Core.Domain.Messengers
         {
             var index = GetIndex(eventEnum);
             // The cast throws unless the consumer also implements IDisposableConsumer.
-            var tempConsumer = (IDisposableConsumer)consumer;
+            var disposableConsumer = (IDisposableConsumer)consumer;
             // A pending removal is cancelled rather than followed by an add.
-            if (!_consumersToRemove[index].Remove(tempConsumer))
+            if (!_consumersToRemove[index].Remove(disposableConsumer))
             {
-                _consumersToAdd[index].Add(tempConsumer);
+                _consumersToAdd[index].Add(disposableConsumer);
             }
         }
 
@@ -72,8 +72,8 @@ namespace Orx.Core.Domain.Messengers
         {
             // Only consumers applied by the last ResetCache are called. A registration made during
             // this call waits for the next reset.
-            HashSet<IDisposableConsumer> hashSet = _consumers[GetIndex(eventArgs.EventCode)];
-            foreach (var consumer in hashSet)
+            HashSet<IDisposableConsumer> consumers = _consumers[GetIndex(eventArgs.EventCode)];
+            foreach (var consumer in consumers)
             {
                 // A consumer that is being disposed but not yet removed is skipped.
                 if (!consumer.IsDisposing)

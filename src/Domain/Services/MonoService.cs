@@ -145,9 +145,9 @@ namespace Orx.Core.Domain.Services
                 {
                     _transactionService.Process(new Domain.Transactions.Wonders.SpawnWondersPluginTickTransaction(waveTime, spawnWondersPlugin), null);
                 }
-                else if (plugin is IPluginWithUpdate plugin2)
+                else if (plugin is IPluginWithUpdate updatablePlugin)
                 {
-                    plugin2.OnUpdate(gameSpeed, deltaTime);
+                    updatablePlugin.OnUpdate(gameSpeed, deltaTime);
                 }
             }
         }

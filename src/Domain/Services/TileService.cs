@@ -169,10 +169,10 @@ namespace Orx.Core.Domain.Services
                 // An existing border keeps its first ground type, and None sides add no border.
                 if (_missionDataManager.Borders.ContainsKey(border))
                     continue;
-                var left = sides[i];
-                if (left == GroundType.Any)
+                var sideGround = sides[i];
+                if (sideGround == GroundType.Any)
                     continue;
-                _missionDataManager.Borders.Add(border, left);
+                _missionDataManager.Borders.Add(border, sideGround);
             }
         }
     }

@@ -131,9 +131,9 @@ namespace Orx.Core.Domain.Units
             // A unit may only go invisible while alive and not fighting; the same rule is
             // recomputed on every state change.
             var defaultInvisibleCondition = !_stateBlock.IsInFightingState && AliveState == AliveState.Alive;
-            var canInvisible = AttributeBlock.GetAttributeValue<bool>(AttributeEnum.Stealth);
+            var hasStealth = AttributeBlock.GetAttributeValue<bool>(AttributeEnum.Stealth);
 
-            _invisibleBlock = new InvisibleBlock(canInvisible, IsStunned, IsTaunt, defaultInvisibleCondition,
+            _invisibleBlock = new InvisibleBlock(hasStealth, IsStunned, IsTaunt, defaultInvisibleCondition,
                 fogService.PointIsFog(Location), this, revealObserver, InvisibleChanged);
 
             _fogBlock = new FogBlock(fogService, missionMessenger, Location, new FogBlockEventsMediator(_invisibleBlock));

@@ -26,31 +26,31 @@ namespace Orx.Core.GameData.Factories
         public BaseGameDataFactory(IEnumerable<T> items, GameDataModel gameDataModel, string sourceFile)
         {
             _sourceFile = sourceFile;
-            foreach (var castedItem in items)
+            foreach (var item in items)
             {
                 // Add throws on a duplicate code, which aborts the whole load rather than letting
                 // a later entry overwrite an earlier one.
-                Items.Add(castedItem.Code, castedItem);
+                Items.Add(item.Code, item);
                 
                 // Precalculation and cache reset run as each item is added, so they can only see
                 // items added before it in this registry.
-                if (castedItem is IModelWithPrecalculate castedItem2)
+                if (item is IModelWithPrecalculate precalculatable)
                 {
-                    castedItem2.Precalculate(gameDataModel);
+                    precalculatable.Precalculate(gameDataModel);
                 }
 
-                if (castedItem is IModelWithLocalizationCache castedItem3)
+                if (item is IModelWithLocalizationCache localizationCacheHolder)
                 {
-                    castedItem3.ResetLocalizationCache(gameDataModel);
+                    localizationCacheHolder.ResetLocalizationCache(gameDataModel);
                 }
                 
                 // A validation failure is logged and loading continues, so a bad entry stays in
                 // Items.
                 try
                 {
-                    if (castedItem is IModelWithValidate castedItem4)
+                    if (item is IModelWithValidate validatable)
                     {
-                        castedItem4.Validate(gameDataModel);
+                        validatable.Validate(gameDataModel);
                     }
                 }
                 catch (Exception e)
