@@ -78,10 +78,10 @@ namespace Orx.Core.Common
             // result is assigned but never read. The hash is x XOR (y<<2), for example (1,1) gives
             // 1^4=5.
             int result = _x;
-            var v = _x.GetHashCode();
+            var xHash = _x.GetHashCode();
             result = _y;
-            var v2 = _y.GetHashCode() << 2;
-            return v ^ v2;
+            var shiftedYHash = _y.GetHashCode() << 2;
+            return xHash ^ shiftedYHash;
         }
 
         public override string ToString()

@@ -29,7 +29,7 @@ namespace Orx.Core.Extensions
             bool isMatch = false;
             // The outer loop repeats the same rotation test, so only the first pass can find a
             // match.
-            for (int i = sides1.Length, sideIndex = 0; sideIndex < i; sideIndex++)
+            for (int sideCount = sides1.Length, sideIndex = 0; sideIndex < sideCount; sideIndex++)
             {
                 foreach (Rotation rotation in EnumValues.Rotations)
                 {
@@ -38,9 +38,9 @@ namespace Orx.Core.Extensions
 
                     GroundType[] rotatedSides = sides1.RotateSides((int) rotation);
 
-                    int sj = sides2.Length;
+                    int otherSideCount = sides2.Length;
                     bool match = true;
-                    for (int neighborSideIndex = 0; neighborSideIndex < sj; neighborSideIndex++)
+                    for (int neighborSideIndex = 0; neighborSideIndex < otherSideCount; neighborSideIndex++)
                     {
                         if ((rotatedSides[neighborSideIndex] != GroundType.Any)
                             && (sides2[neighborSideIndex] != GroundType.Any)

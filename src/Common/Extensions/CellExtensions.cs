@@ -47,7 +47,7 @@ namespace Orx.Core.Common.Extensions
             var obstacleOffset = squareSideLength / 2;
             var cells = new Cell[squareSideLength * squareSideLength - 4];
 
-            var adder = 0;
+            var cellIndex = 0;
             for (int i = 0; i < squareSideLength; i++)
             {
                 for (int k = 0; k < squareSideLength; k++)
@@ -56,7 +56,7 @@ namespace Orx.Core.Common.Extensions
                         i == 0 && k == squareSideLength - 1 ||
                         i == squareSideLength - 1 && k == 0 ||
                         i == squareSideLength - 1 && k == squareSideLength - 1) continue;
-                    cells[adder++] = new Cell(cellX - obstacleOffset + i, cellY - obstacleOffset + k);
+                    cells[cellIndex++] = new Cell(cellX - obstacleOffset + i, cellY - obstacleOffset + k);
                 }
             }
 

@@ -15,8 +15,8 @@ namespace Orx.Core.Common.Extensions
             var subX = vector1.x - vector2.x;
             var subY = vector1.y - vector2.y;
             // Closeness is tested per axis against 0.05, not by Euclidean distance.
-            var zero = 0.05f;
-            return subX < zero && subX > -zero && subY < zero && subY > -zero;
+            var tolerance = 0.05f;
+            return subX < tolerance && subX > -tolerance && subY < tolerance && subY > -tolerance;
         }
         
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
