@@ -145,7 +145,7 @@ namespace Orx.Core.Domain
             IGameDataManager gameDataManager,
             CampaignService campaignService,
             SpellPlayStrategyFactory spellPlayStrategyFactory)
-            : this(Guid.NewGuid(), (ICardData) gameDataManager.Cards.GetItem(cardCode), null, EnchantCode.Undefined, null,
+            : this(Guid.NewGuid(), gameDataManager.Cards.GetItem(cardCode), null, EnchantCode.Undefined, null,
                 missionMessenger, goldService, missionDataManager, itemService, castleService, nomadLandService, gameDataManager, campaignService, spellPlayStrategyFactory)
         {
         }

@@ -3,9 +3,6 @@ using Orx.Core.GameData;
 using Orx.Core.GameData.Interfaces;
 using Orx.Core.GameData.Models;
 using Orx.Core.SaveData.Models;
-using IPlayerDeckService = Orx.Core.Domain.Services.IPlayerDeckService;
-using IMissionDataManager = Orx.Core.Domain.Environments.IMissionDataManager;
-using ICampaignService = Orx.Core.Domain.Services.ICampaignService;
 using CampaignService = Orx.Core.Domain.Services.CampaignService;
 
 namespace Orx.Core.Domain
@@ -62,7 +59,7 @@ namespace Orx.Core.Domain
         {
             // The reward is rebuilt with only the campaign service; the deck service and mission
             // data manager are null here.
-            Reward = new Reward(saveProduct.Reward, (IPlayerDeckService)null, (IMissionDataManager)null, (ICampaignService)campaignService, gameDataManager);
+            Reward = new Reward(saveProduct.Reward, null, null, campaignService, gameDataManager);
         }
 
         BaseUnlockableProduct(Guid id,

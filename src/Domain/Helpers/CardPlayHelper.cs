@@ -303,7 +303,7 @@ namespace Orx.Core.Domain.Helpers
                 for (int i = 0; i < Constants.TileSideCount; i++)
                 {
                     if (missionDataManager.Borders.TryGetValue(neighborBorders[i], out var neighbourGround)
-                        && (GroundType)neighbourGround !=
+                        && neighbourGround !=
                         model.Sides.GetShifted((int)rotation + i))
                     {
                         isSuitable = false;
@@ -694,7 +694,7 @@ namespace Orx.Core.Domain.Helpers
                 for (int i = 0; i < Constants.TileSideCount; i++)
                 {
                     if (missionDataManager.Borders.TryGetValue(neighborBorders[i], out var neighbourGround)
-                        && (GroundType)neighbourGround != model.Sides.GetShifted((int)rotation + i))
+                        && neighbourGround != model.Sides.GetShifted((int)rotation + i))
                     {
                         isSuitable = false;
                         break;

@@ -101,7 +101,7 @@ namespace Orx.Core.Domain.Services
             // Ranges are read as floats and truncated to int, so an attack range of 3.9 covers a
             // radius of 3.
             var towerLocations = _castleService.Towers.SelectMany(x => x.Location.GetCircleRange((int) x.GetAttributeValue<float>(AttributeEnum.AttackRange)));
-            var campLocations = _missionDataManager.Camps.Values.SelectMany(x => x.Location.GetCircleRange((int) ((IEntityWithAttributes) x).GetAttributeValue<float>(AttributeEnum.AgrRange)));
+            var campLocations = _missionDataManager.Camps.Values.SelectMany(x => x.Location.GetCircleRange((int) x.GetAttributeValue<float>(AttributeEnum.AgrRange)));
  
             var blockedLocations = new HashSet<Point>(towerLocations.Union(campLocations));
             if (lockedLocation != null)

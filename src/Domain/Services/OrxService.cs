@@ -251,7 +251,7 @@ namespace Orx.Core.Domain.Services
                 if (orxUnit is IOrxBossUnit)
                     continue;
 
-                ((IAliveEntity)orxUnit).Kill(false);
+                orxUnit.Kill(false);
             }
         }
 

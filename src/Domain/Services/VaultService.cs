@@ -30,7 +30,7 @@ namespace Orx.Core.Domain.Services
             foreach (var vaultSpawnPoint in vaultSpawnPoints)
             {
                 // Every vault building starts with no rotation and a null set of Guids.
-                var tileBuilding = new TileBuilding(vaultSpawnPoint.BuildingCode, vaultSpawnPoint.BuildingPrefabCode, Rotation.Rotation0, (System.Collections.Generic.HashSet<System.Guid>)null);
+                var tileBuilding = new TileBuilding(vaultSpawnPoint.BuildingCode, vaultSpawnPoint.BuildingPrefabCode, Rotation.Rotation0, null);
                 var vault = new Vault(vaultSpawnPoint.Location, tileBuilding, vaultSpawnPoint.QuestCode, vaultSpawnPoint.VaultSettings,
                                       gameDataManager, obstacleObserver, missionStatisticService, playerDeckService, missionDataManager,
                                       missionMessenger, campaignService, perkService, damageForwardService, chainHitService, antiDecorationObserver,

@@ -323,7 +323,7 @@ namespace Orx.Core.Domain.Units
 
         private void InitStateBlock()
         {
-            _stateBlock = StateBlockFactory.Create((IBaseOrxUnit) this, AttributeBlock, _missionMessenger,
+            _stateBlock = StateBlockFactory.Create(this, AttributeBlock, _missionMessenger,
                 _targetObserver, _pathService, _perkService);
             _stateBlock.OnStateChanged += StateBlockOnStateChanged;
         }

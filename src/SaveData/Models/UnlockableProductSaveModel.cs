@@ -1,6 +1,5 @@
 using System;
 using Orx.Core.Domain;
-using Orx.Core.Domain.Interfaces;
 using Orx.Core.GameData.Enums;
 using Orx.Core.GameData.Interfaces;
 
@@ -36,9 +35,7 @@ namespace Orx.Core.SaveData.Models
         public UnlockableProductSaveModel(IUnlockableProduct product)
         {
             Id = product.Id;
-            // The cast throws InvalidCastException if the product's reward does not implement
-            // IReward.
-            Reward = new RewardSaveModel((IReward)product.Reward);
+            Reward = new RewardSaveModel(product.Reward);
 
             IsLocked = product.IsLocked;
             IsFinished = product.IsFinished;

@@ -217,7 +217,7 @@ namespace Orx.Core.Domain.Units.BaseBoss
         {
             foreach (var unit in units)
             {
-                SpawnedUnits.Add((IUnit) unit);
+                SpawnedUnits.Add(unit);
                 unit.OnDestroyed += SpawnedUnitOnDestroy;
             }
         }

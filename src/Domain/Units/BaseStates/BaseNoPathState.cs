@@ -87,7 +87,7 @@ namespace Orx.Core.Domain.Units.BaseStates
             if (_timeInNoPathSec > 20)
             {
                 _missionMessenger.Invoke(
-                    new RequestDisposeOnErrorEventArgs((IUnit) Entity));
+                    new RequestDisposeOnErrorEventArgs(Entity));
             }
         }
     }

@@ -65,8 +65,7 @@ namespace Orx.Core.Domain.Units.BossBrutalkh
             var playerTargetsCount = Context.TargetObserver.GetPlayerTargetsByLocations(targetLocations, units);
             for (var i = 0; i < playerTargetsCount; i++)
             {
-                var entity = units[i];
-                ((IAliveEntity) entity).Kill(false);
+                units[i].Kill(false);
             }
             ArrayPool<IAttackTarget>.Shared.Return(units);
 

@@ -340,8 +340,7 @@ namespace Orx.Core.Domain.Units.BossFinal
 
             for (var i = 0; i < playerTargetsCount; i++)
             {
-                var target = playerUnits[i];
-                ((IAliveEntity) target).Kill(true);
+                playerUnits[i].Kill(true);
             }
 
             ArrayPool<IAttackTarget>.Shared.Return(playerUnits);

@@ -26,7 +26,7 @@ namespace Orx.Core.Domain.Units.BorealDruidUnitBehaviour.States
 
             // Heal range here is the unit's AttackRange attribute; the factory then picks standing
             // or moving heal.
-            if (Entity.TargetType == TargetType.Heal && Entity.Distance <= ((IEntityWithAttributes)Entity).GetAttributeValue<float>(GameData.Enums.AttributeEnum.AttackRange))
+            if (Entity.TargetType == TargetType.Heal && Entity.Distance <= Entity.GetAttributeValue<float>(GameData.Enums.AttributeEnum.AttackRange))
             {
                 newState = _factory.GetHealingStateBasedOnHealFollowRange();
                 return true;
