@@ -101,7 +101,7 @@ namespace Orx.Core.Domain
             {
                 // Counts for codes already present are summed. For example, 3 plus 2 of one code
                 // gives 5.
-                bool orxWasAlreadyInPart = OrxCount.TryGetValue(unitCode, out int count);
+                bool orxWasAlreadyInPart = OrxCount.TryGetValue(unitCode, out _);
                 if (orxWasAlreadyInPart)
                 {
                     OrxCount[unitCode] += orxCountToAdd[unitCode];

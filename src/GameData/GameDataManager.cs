@@ -407,8 +407,7 @@ namespace Orx.Core.GameData
         public void AddResolution(ResolutionModel model)
         {
             Resolutions.Add(model);
-            var list = Resolutions.OrderBy(x => x.Width);
-            Resolutions = list.ToList();
+            Resolutions = Resolutions.OrderBy(x => x.Width).ToList();
         }
 
         /// <summary>

@@ -223,8 +223,7 @@ namespace Orx.Core.Domain.Camps
 
 		public T GetTotalAttributeValue<T>(AttributeEnum attributeEnum)
 		{
-			var value = GetAttributeValue<T>(attributeEnum);
-			return value;
+			return GetAttributeValue<T>(attributeEnum);
 		}
 
 		public T AddToAttributeValue<T>(AttributeEnum attributeEnum, T value)
@@ -249,8 +248,7 @@ namespace Orx.Core.Domain.Camps
 
 		public bool IsValueDefault(AttributeEnum attributeCode)
 		{
-			var result = _units[0].IsValueDefault(attributeCode);
-			return result;
+			return _units[0].IsValueDefault(attributeCode);
 		}
 
 		public void Consume(DisposeTickEventArgs eventArgs)
@@ -354,9 +352,7 @@ namespace Orx.Core.Domain.Camps
 		{
 			var movePricePerPoint = GetAttributeValue<int>(AttributeEnum.MovePricePerPoint);
 			var movePrice = GetMovePrice(location, movePricePerPoint);
-			var result = _goldService.TryPay(movePrice);
-
-			return result;
+			return _goldService.TryPay(movePrice);
 		}
 
 		private void MoveInner(Point location)

@@ -23,8 +23,7 @@ namespace Orx.Core.Domain.Camps
 		{
 			// Affordable when the price is equal to or less than the gold held; a free road move
 			// always passes with 0 or more gold.
-			var result = _movePrice <= currentGold;
-			return result;
+			return _movePrice <= currentGold;
 		}
 	}
 }

@@ -261,8 +261,7 @@ namespace Orx.Core.Domain.EntityAttributes
                 return false;
             }
 
-            var result = _hasCurrentValue ? (_value == _attributeDefaultValue && CurrentValue == _attributeDefaultValue) : _value == _attributeDefaultValue;
-            return result;
+            return _hasCurrentValue ? (_value == _attributeDefaultValue && CurrentValue == _attributeDefaultValue) : _value == _attributeDefaultValue;
         }
 
         /// <summary>

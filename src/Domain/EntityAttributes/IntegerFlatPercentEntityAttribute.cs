@@ -278,8 +278,7 @@ namespace Orx.Core.Domain.EntityAttributes
                 return false;
             }
 
-            var result = _hasCurrentValue ? (_value == _attributeDefaultValue && CurrentValue == _attributeDefaultValue) : _value == _attributeDefaultValue;
-            return result;
+            return _hasCurrentValue ? (_value == _attributeDefaultValue && CurrentValue == _attributeDefaultValue) : _value == _attributeDefaultValue;
         }
 
         private void ResetInner(int newBasicValue, List<AttributeUpgradeModel> attributeUpgradeModels)

@@ -54,7 +54,7 @@ namespace Orx.Core.Domain.Environments
             {
                 FractionService.TryUnlockFaction("slav");
                 // Progress points are added after the faction unlock.
-                ProgressPointsService.TryAddProgressPoints(1000, "slav", 0, out var result);
+                ProgressPointsService.TryAddProgressPoints(1000, "slav", 0, out _);
             }
         }
 
@@ -79,13 +79,13 @@ namespace Orx.Core.Domain.Environments
 
             if (demoAllMedievalCards)
             {
-                ProgressPointsService.TryAddProgressPoints(1000, "medieval", 0, out var result);
+                ProgressPointsService.TryAddProgressPoints(1000, "medieval", 0, out _);
             }
 
             if (withAllBorealCards)
             {
                 FractionService.TryUnlockFaction("slav");
-                ProgressPointsService.TryAddProgressPoints(1000, "slav", 0, out var result);
+                ProgressPointsService.TryAddProgressPoints(1000, "slav", 0, out _);
             }
         }
 

@@ -225,8 +225,7 @@ namespace Orx.Core.Domain.Helpers
             if (perkModel.PerkCategory == PerkCategory.Zone)
             {
                 areaType = AreaType.InfluenceZone;
-                var zonedArea = missionDataManager.InfluenceZones.GetZoneByLocation(location);
-                return zonedArea;
+                return missionDataManager.InfluenceZones.GetZoneByLocation(location);
             }
             else if (perkModel.PerkCategory == PerkCategory.Road)
             {
@@ -237,32 +236,26 @@ namespace Orx.Core.Domain.Helpers
             }
 
             areaType = AreaType.Square;
-            var range = GetSquareRangeArea(location);
-            return range;
+            return GetSquareRangeArea(location);
         }
 
         private static HashSet<Point> GetSquareRangeArea(Point location)
         {
-            var range = location.GetSquareRangeHashSet(Constants.AreaEffectRange);
-            return range;
+            return location.GetSquareRangeHashSet(Constants.AreaEffectRange);
         }
 
         public static AreaEffectView GetBorealAreaEffect(Point location)
         {
             var effectLocations = new HashSet<Point>();
             location.GetCircleRangeHashSet(1, effectLocations);
-            var result = new AreaEffectView(AreaType.BorealZone, effectLocations);
-
-            return result;
+            return new AreaEffectView(AreaType.BorealZone, effectLocations);
         }
 
         public static AreaEffectView GetHolidayAreaEffect(Point location, INomadLandService nomadLandService)
         {
             NomadLand nomadLand = nomadLandService.GetNomadLandByLocation(location);
             // Uses the BorealZone area type for the whole nomad land found at the location.
-            var result = new AreaEffectView(AreaType.BorealZone, nomadLand.Locations);
-
-            return result;
+            return new AreaEffectView(AreaType.BorealZone, nomadLand.Locations);
         }
     }
 }

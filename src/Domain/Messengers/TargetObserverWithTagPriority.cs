@@ -184,7 +184,6 @@ namespace Orx.Core.Domain.Messengers
 			out IAttackTarget result, HashSet<Guid> blackList = null)
 		{
 			result = null;
-			var currentRange = range;
 
 			// The side is fixed by the source's side, not by its target tags: player-side sources
 			// look for "Orx", others for "Player".
@@ -192,7 +191,7 @@ namespace Orx.Core.Domain.Messengers
 			var targetSet = GetTargetsByTag(tag);
 
 			if (targetSet.Aims.Count != 0)
-				result = TargetHelper.GetNearestTarget(attackPosition, range, ignoreInvisible, out currentRange,
+				result = TargetHelper.GetNearestTarget(attackPosition, range, ignoreInvisible, out _,
 					TargetScanFilterType.Default, targetSet.Aims, blackList);
 
 			return result != null;

@@ -204,8 +204,7 @@ namespace Orx.Core.Domain.Services
                 var maxLevelExperienceCount = GetExperienceCountForMaxFractionLevel(fractionCode);
                 // Exact equality relies on experience being clamped to the max in
                 // AddFactionExperience.
-                var result = _fractionInfos[fractionCode].Experience == maxLevelExperienceCount;
-                return result;
+                return _fractionInfos[fractionCode].Experience == maxLevelExperienceCount;
             }
 
             return false;

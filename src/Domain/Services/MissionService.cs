@@ -111,9 +111,7 @@ namespace Orx.Core.Domain.Services
         {
             var missionModel = GameDataManager.Instance.Missions.GetItem(_missionDataManager.Mission.Code);
             // Missions without their own rewards fall back to the default reward from settings.
-            var result = missionModel.Rewards ?? new[] { GameDataManager.Instance.Settings.DefaultMissionRewardCode };
-
-            return result;
+            return missionModel.Rewards ?? new[] { GameDataManager.Instance.Settings.DefaultMissionRewardCode };
         }
 
         public void ForceLose()

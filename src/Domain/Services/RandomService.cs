@@ -21,8 +21,7 @@ namespace Orx.Core.Domain.Services
             // The offset separates stages, e.g. seed 100 with diff 3 gives seed 100 + 3 = 103. A
             // null diff means offset 0.
             var seed = _currentMissionSeed + (diff ?? 0);
-            var result =  new Random(seed);
-            return result;
+            return new Random(seed);
         }
     }
 }

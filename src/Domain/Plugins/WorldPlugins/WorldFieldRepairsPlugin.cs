@@ -102,8 +102,7 @@ namespace Orx.Core.Domain.Plugins.WorldPlugins
             // The heal is based on the entity's current health, not its maximum, and rounds up.
             // For example, 45 health at 0.2 gives 9.
             var healAmount = Mathf.CeilToInt(unit.Health * _healthHealRatio);
-            var result = new TrueHealInfo(healAmount);
-            return result;
+            return new TrueHealInfo(healAmount);
         }
 
 

@@ -102,8 +102,7 @@ namespace Orx.Core.Domain.Units.BossFinal
                     // diagonally beyond it, at (X+1, Y+1).
                     var finish = new Corner(_context.BossService.SpawnCorner.X + 1,
                         _context.BossService.SpawnCorner.Y + 1).GetConnectedLocation();
-                    var result = start.Concat(finish).ToArray();
-                    return result;
+                    return start.Concat(finish).ToArray();
                 }
                 return null;
             }
