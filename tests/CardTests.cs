@@ -86,7 +86,7 @@ namespace Orx.Core.Tests
             Assert.Single(mission.NomadLandService.NomadLandParts);
             Assert.Empty(mission.NomadLandService.NomadLands);
             var open = first.GetNeighbours().First(x =>
-                data.Borders.TryGetValue(new Border(first, x), out var ground) && (GroundType)ground == GroundType.NomadLand);
+                data.Borders.TryGetValue(new Border(first, x), out var ground) && ground == GroundType.NomadLand);
             session.Execute($"play {Give(session, "tile_nomad_camp")} {open.X} {open.Y}");
 
             Assert.Single(mission.NomadLandService.NomadLands);

@@ -94,11 +94,11 @@ namespace Orx.Core.Tests
             }
 
             session.Tick(1);
-            Assert.True(((IRestorable)camp).NeedRestore);
+            Assert.True(camp.NeedRestore);
 
             GameFixture.Play(session, "card_spell_restore", camp.Location);
 
-            Assert.False(((IRestorable)camp).NeedRestore);
+            Assert.False(camp.NeedRestore);
             Assert.All(camp.Units.Cast<BaseUnit>(), x => Assert.Equal(Domain.Enums.AliveState.Alive, x.AliveState));
         }
 

@@ -201,7 +201,7 @@ namespace Orx.Core.Tests
             var first = new Point(2 * side.X, 2 * side.Y);
             Play(session, "tile_nomad_camp", first, FirstRotation(session, "tile_nomad_camp", first));
             var open = first.GetNeighbours().First(x =>
-                data.Borders.TryGetValue(new Border(first, x), out var ground) && (GroundType)ground == GroundType.NomadLand);
+                data.Borders.TryGetValue(new Border(first, x), out var ground) && ground == GroundType.NomadLand);
             session.Execute($"play {Give(session, "tile_nomad_camp")} {open.X} {open.Y}");
             return Assert.Single(session.Mission.NomadLandService.NomadLands);
         }

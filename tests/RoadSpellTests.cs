@@ -137,7 +137,6 @@ namespace Orx.Core.Tests
         public void OrchardPaysMoreForEachOrchardBesideTheCamp()
         {
             var session = StartFreshMission();
-            var mission = session.Mission;
             var side = FreeSide(session);
             Play(session, "tile_castle_gate", side);
             Play(session, "tile_field_road", new Point(2 * side.X, 2 * side.Y));
