@@ -94,7 +94,7 @@ namespace Orx.Core.Domain.Messengers
                 }
                 foreach (var camp in _missionDataManager.Camps.Values)
                 {
-                    if (!IsInAnyZone(camp))
+                    if (_missionDataManager.InfluenceZones.GetZoneByLocation(camp.Location) == null)
                     {
                         RemoveMotivationBuff(camp);
                     }
@@ -165,18 +165,6 @@ namespace Orx.Core.Domain.Messengers
         private bool IsProvider(IEntity recipient)
         {
             return _providerIds.Contains(recipient.Id);
-        }
-
-        private bool IsInAnyZone(IMotivationRecipient recipient)
-        {
-            foreach (var influenceZone in _missionDataManager.InfluenceZones.Items)
-            {
-                if (influenceZone.Contains(recipient.Location))
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         private void RequireCacheReset()
