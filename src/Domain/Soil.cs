@@ -135,11 +135,7 @@ namespace Orx.Core.Domain
             neighbours.ExceptWith(locations);
             foreach (var point in neighbours)
             {
-                UpdatePointSoil(point, _soilModel, TileSoils, _missionMessenger, _generatedSoil, _gameDataManager, _obstacleObserver, _antiDecorationObserver);
-                if (_companionSoilModel != null)
-                {
-                    UpdatePointSoil(point, _companionSoilModel, CompanionTileSoils, _missionMessenger, _generatedSoil, _gameDataManager, _obstacleObserver, _antiDecorationObserver);
-                }
+                UpdateTileSoil(point);
             }
         }
 
@@ -222,11 +218,16 @@ namespace Orx.Core.Domain
             {
                 // The companion soil follows the same generated shape as the main soil, so both
                 // are rebuilt for every point.
-                UpdatePointSoil(point, _soilModel, TileSoils, _missionMessenger, _generatedSoil, _gameDataManager, _obstacleObserver, _antiDecorationObserver);
-                if (_companionSoilModel != null)
-                {
-                    UpdatePointSoil(point, _companionSoilModel, CompanionTileSoils, _missionMessenger, _generatedSoil, _gameDataManager, _obstacleObserver, _antiDecorationObserver);
-                }
+                UpdateTileSoil(point);
+            }
+        }
+
+        private void UpdateTileSoil(Point point)
+        {
+            UpdatePointSoil(point, _soilModel, TileSoils, _missionMessenger, _generatedSoil, _gameDataManager, _obstacleObserver, _antiDecorationObserver);
+            if (_companionSoilModel != null)
+            {
+                UpdatePointSoil(point, _companionSoilModel, CompanionTileSoils, _missionMessenger, _generatedSoil, _gameDataManager, _obstacleObserver, _antiDecorationObserver);
             }
         }
 
