@@ -2,7 +2,9 @@ using Orx.Core.Common.Extensions;
 using Orx.Core.Domain.Interfaces;
 using Orx.Core.Domain.Services;
 using Orx.Core.GameData;
+using Orx.Core.GameData.Models;
 using Orx.Core.Helpers;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace Orx.Core.Domain.Plugins.TradePlugins
@@ -42,20 +44,24 @@ namespace Orx.Core.Domain.Plugins.TradePlugins
         /// </summary>
         public bool CanTrade(MissionCard missionCard)
         {
-            return GameDataManager.Instance.Cards.Values.Any(x => !x.HasXPrice && x.Price == missionCard.PlayPrice.GoldPrice);
+            return CardsOfTheSamePrice(missionCard).Any();
         }
 
         public void Trade(MissionCard missionCard)
         {
-            // Cards with an X price are excluded and only an exact gold price match counts; CanTrade
-            // lets through only a price that some card has.
-            var card = GameDataManager.Instance.Cards.Values.Where(x => !x.HasXPrice && x.Price == missionCard.PlayPrice.GoldPrice)
-                                                            .OrderByRandom(RandomHelper.TrueRnd)
-                                                            .First();
+            // CanTrade lets through only a price that some card has.
+            var card = CardsOfTheSamePrice(missionCard).OrderByRandom(RandomHelper.TrueRnd)
+                                                       .First();
 
             // The new card goes into the draw deck at the building's location; the traded card is
             // not removed here.
             _playerDeckService.AddCardToDrawDeck(card.Code, false, _building.Location);
         }
+
+        /// <summary>
+        /// Cards with an X price are excluded and only an exact gold price match counts.
+        /// </summary>
+        private static IEnumerable<CardModel> CardsOfTheSamePrice(MissionCard missionCard) =>
+            GameDataManager.Instance.Cards.Values.Where(x => !x.HasXPrice && x.Price == missionCard.PlayPrice.GoldPrice);
     }
 }
