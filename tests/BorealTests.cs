@@ -192,8 +192,10 @@ namespace Orx.Core.Tests
             public void Consume(ExplodeEventArgs eventArgs) => Sources.Add(eventArgs.DamageInfo.DamageSource);
         }
 
-        [Fact]
-        public void ABorealUnitDeliversARelicToItsCircleWhoseSageHolidayRaisesThePerk()
+        [Theory]
+        [InlineData("wonder_relic_stone")]
+        [InlineData("wonder_relic_wind")]
+        public void ABorealUnitDeliversARelicToItsCircleWhoseSageHolidayRaisesThePerk(string relicWonderCode)
         {
             var session = StartSlavMission();
             var mission = session.Mission;
@@ -206,7 +208,7 @@ namespace Orx.Core.Tests
             mission.TransactionService.Process(new CircleSpell(circleSpell, platform));
             session.Tick(1);
 
-            mission.TransactionService.Process(new SpawnWonderTransaction("wonder_relic_stone"));
+            mission.TransactionService.Process(new SpawnWonderTransaction(relicWonderCode));
             var states = new List<string>();
             for (var i = 0; i < 2000 && mission.WonderService.WondersCount > 0; i++)
             {
@@ -220,6 +222,16 @@ namespace Orx.Core.Tests
             // Damage 4 times the relic's 1.5, times the sage's 1 + 4 power * 5%.
             var perk = Assert.Single(unit.Perks, x => x.Code == "perk_template_circle_stone");
             Assert.Equal(4 * 1.5f * 1.2f, perk.Upgrades[0].AddFlat!.Value, 3);
+
+            // The relic broken and restored turns the circle off and on again; the unit then
+            // carries the same perks once each (the wind relic's iron curtain stacks).
+            var perkCodes = unit.Perks.Select(x => x.Code).OrderBy(x => x).ToList();
+            var relicBuilding = platform.RelicSlots[0].Relic.RelicBuilding;
+            relicBuilding.Damage(new ExplodeDamageInfo(1000, 0.1f, mission.CastleService.Castles.Values.First()));
+            Assert.False(platform.IsActive);
+            relicBuilding.Restore();
+            Assert.True(platform.IsActive);
+            Assert.Equal(perkCodes, unit.Perks.Select(x => x.Code).OrderBy(x => x).ToList());
         }
 
         [Fact]

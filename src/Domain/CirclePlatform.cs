@@ -107,8 +107,8 @@ namespace Orx.Core.Domain
 		}
 		
 		/// <summary>
-		/// Relic perks are kept even after deactivation, so reactivation re-adds them together with
-		/// a new circle perk.
+		/// The perks of the other active relics are kept after deactivation, so reactivation
+		/// re-adds them together with this relic's perk and a new circle perk.
 		/// </summary>
 		public void RelicSlotActivated(Perk relicPerk)
 		{
@@ -119,15 +119,16 @@ namespace Orx.Core.Domain
 		}
 		
 		/// <summary>
-		/// Drops the count and removes every perk from the unit. The old _circlePerk stays in
-		/// _allCirclePerks, so the next activation adds a second circle perk alongside it.
+		/// Drops the count and removes every perk from the unit. The relic's perk and the old
+		/// _circlePerk leave _allCirclePerks, so the next activation adds each of them once.
 		/// </summary>
-		public void RelicSlotDeactivated()
+		public void RelicSlotDeactivated(Perk relicPerk)
 		{
 			_activeRelicsCount--;
 
 			if (_isActive)
 				DeactivateCircle();
+			_allCirclePerks.Remove(relicPerk);
 		}
 
 		/// <summary>
@@ -200,6 +201,7 @@ namespace Orx.Core.Domain
 		private void DeactivateCircle()
 		{
 			_borealUnit.RemovePerks(_allCirclePerks);
+			_allCirclePerks.Remove(_circlePerk);
 			IsActive = false;
 		}
 	}

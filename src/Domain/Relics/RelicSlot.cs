@@ -134,7 +134,7 @@ namespace Orx.Core.Domain.Relics
                 // No observer call: an installed slot stays out of the empty and reserved pools
                 // even while inactive.
                 case RelicSlotState.InstalledInactive:
-                    _circlePlatform.RelicSlotDeactivated();
+                    _circlePlatform.RelicSlotDeactivated(_relic.Perk);
                     break;
             }
         }
