@@ -88,12 +88,13 @@ namespace Orx.Core.Domain.Units.DefaultWarriorBehaviour.States
 
         /// <summary>
         /// Releases the flow-field subscription taken in UpdatePath so the shared field is not kept
-        /// alive.
+        /// alive. It is keyed by the ordered position, as a failed subscription is stored too and
+        /// leaves the path null.
         /// </summary>
         public override void Dispose()
         {
             base.Dispose();
-            _pathService.CellFlowFieldObserver.Unsubscribe(_path.Cell);
+            _pathService.CellFlowFieldObserver.Unsubscribe(_orderedPosition);
         }
     }
 }

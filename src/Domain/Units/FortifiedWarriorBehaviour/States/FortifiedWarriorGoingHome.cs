@@ -93,13 +93,14 @@ namespace Orx.Core.Domain.Units.FortifiedWarriorBehaviour.States
         }
         
         /// <summary>
-        /// Unsubscribes using the path's cell, which pairs with the earlier subscription.
+        /// Unsubscribes using the ordered position, which pairs with the earlier subscription even
+        /// when it failed and left the path null.
         /// </summary>
         public override void Dispose()
         {
             base.Dispose();
             
-            _pathService.CellFlowFieldObserver.Unsubscribe(_path.Cell);
+            _pathService.CellFlowFieldObserver.Unsubscribe(_orderedPosition);
         }
     }
 }

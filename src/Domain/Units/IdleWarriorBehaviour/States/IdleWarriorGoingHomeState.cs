@@ -100,14 +100,14 @@ namespace Orx.Core.Domain.Units.IdleWarriorBehaviour.States
         }
         
         /// <summary>
-        /// Unsubscribes by the path's own cell, matching the subscription made for the ordered
-        /// position.
+        /// Unsubscribes by the ordered position the subscription was made for, which also holds
+        /// when the subscription failed and the path is null.
         /// </summary>
         public override void Dispose()
         {
             base.Dispose();
             
-            _pathService.CellFlowFieldObserver.Unsubscribe(_path.Cell);
+            _pathService.CellFlowFieldObserver.Unsubscribe(_orderedPosition);
         }
     }
 }
