@@ -47,9 +47,9 @@ namespace Orx.Core.Domain
 
         public void RegisterUnit(IUnit unit)
         {
-            // The handler is attached even when the unit is already a member, so registering a
-            // unit twice subscribes it twice.
-            if (unit is IAgrRangeDamageSource agrRangeDamageSource)
+            // The handler is attached only for a unit that is not yet a member, so registering a
+            // unit twice subscribes it once, as RemoveUnit detaches it once.
+            if (!_units.Contains(unit) && unit is IAgrRangeDamageSource agrRangeDamageSource)
             {
                 agrRangeDamageSource.OnAttackTargetFound += UnitOnTargetFound;
             }
